@@ -1,0 +1,7 @@
+namespace CalMAN_Workflow
+{
+  public class AppActionContainer
+  {
+    public bool IsCancled { get; set; }
+  }
+}

@@ -1,0 +1,35 @@
+using System.Xml.Serialization;
+using System.Windows;
+using System.Windows.Automation.Peers;
+using System.Windows.Automation.Provider;
+using Cal.CalIO;
+
+namespace CalMAN_Workflow
+{
+    /// <summary>
+    /// Child window holding a data grid; its grid state is saved and restored along with the
+    /// window.
+    /// </summary>
+    public class DatagridWindow : ChildWindow
+    {
+        private ChildWindowBaseVM theAppContext;
+        #region Properties
+
+        public DataGridProperty DataGridProp { get; private set; }
+        #endregion 		
+        
+        public override ChildWindowSaved GetXMLData()
+        {
+           // Nothing beyond the base window data is added here.
+           ChildWindowSaved data = base.GetXMLData();
+           return data;
+        }
+        public override void RestoreChildWindow2(ChildWindowSaved restoreData)
+        {
+            base.RestoreChildWindow2(restoreData);
+            // Base window state is restored first, then the grid state from the same saved data.
+            DataGridProp.RestoreData(restoreData);
+        }
+
+    }
+}

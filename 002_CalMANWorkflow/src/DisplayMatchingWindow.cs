@@ -1,0 +1,29 @@
+using Cal.CalIO;
+namespace CalMAN_Workflow {
+    /// <summary>
+    /// Mirrors its check boxes into MatchingVM: verification-only mode and whether gamut is
+    /// included.
+    /// </summary>
+    public class DisplayMatchingWindow : ChildWindow, IDisplayMatchingDataContext {
+        public DisplayMatchingVM MatchingVM { get; private set; }
+        CheckBoxProperty VerificationCheckBox;
+        CheckBoxProperty _MatchGamutCheckBox;
+        public CheckBoxProperty MatchGamutCheckBox { get { return _MatchGamutCheckBox; } }
+        /// <summary>
+        /// Uses EffectiveCheck, not the raw check state.
+        /// </summary>
+        private void VerificationCheckBox_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e) {
+            MatchingVM.VerificationOnly = VerificationCheckBox.EffectiveCheck;
+        }
+        private void MatchGamutCheckBox_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e) {
+            MatchingVM.IncludeGamut = MatchGamutCheckBox.EffectiveCheck;
+        }
+        /// <summary>
+        /// The view model is disposed before the base window.
+        /// </summary>
+        protected override void DisposeManaged() {
+            MatchingVM.Dispose();
+            base.DisposeManaged();
+        }
+    }
+}

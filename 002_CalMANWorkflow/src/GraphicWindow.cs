@@ -1,0 +1,41 @@
+using System.Drawing.Design;
+using Cal.CalIO;
+using UIComponents;
+using Cal.Toolbox.PerformUIAction;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace CalMAN_Workflow
+{
+    /// <summary>
+    /// Panel that shows an image; all of its saved state goes through the base properties.
+    /// </summary>
+    public class GraphicWindow : ChildWindow
+    {
+        protected string filename;
+
+        public ImageProperty ImageProp { get; private set; }
+
+        public override ChildWindowSaved GetXMLData()
+        {
+            ChildWindowSaved csaSaveData = base.GetXMLData();
+            return csaSaveData;
+        }
+
+        public override void RestoreChildWindow2(ChildWindowSaved restoreData)
+        {
+            base.RestoreChildWindow2(restoreData);
+            RestoreLocalData(restoreData);
+        }
+        void RestoreLocalData(ChildWindowSaved restoreData)
+        {
+            InRestore = true;
+            // restoreData can be null here, so the null check guards BaseProps.RestoreData.
+            if (restoreData != null)
+            {
+                BaseProps.RestoreData(restoreData);
+            }
+            InRestore = false;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Cal.CalIO;
+namespace CalMAN_Workflow {
+    /// <summary>
+    /// Hosts the hardware settings pages. childContextForVMS is the context handed to their view
+    /// models.
+    /// </summary>
+    public class HardwareSettingsWindow : ChildWindow {
+        public ChildWindowBaseVM childContextForVMS { get; private set; }
+        /// <summary>
+        /// Restores only what the base window restores.
+        /// </summary>
+        public override void RestoreChildWindow2(ChildWindowSaved restoreData) {
+            base.RestoreChildWindow2(restoreData);
+        }
+
+    }
+}

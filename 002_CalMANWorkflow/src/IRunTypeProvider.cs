@@ -1,0 +1,10 @@
+namespace CalMAN_Workflow
+{
+    /// <summary>
+    /// Provides the run type property.
+    /// </summary>
+    public interface IRunTypeProvider
+    {
+        RunTypeProperty RunTypeProp { get; }
+    }
+}

@@ -1,0 +1,53 @@
+// RGB_BalanceWindow.cs, part of CalMAN_Workflow
+
+using Cal.CalIO;
+using CalBinding;
+
+namespace CalMAN_Workflow
+{
+	/// <summary>
+	/// RGB balance chart. It is never interactive, whatever the reference mode.
+	/// </summary>
+	public class RGB_BalanceWindow : BaseLineChartWindow
+	{
+		private readonly AbsoluteRelProperty _AbsoluteRelProp;
+		public AbsoluteRelProperty AbsoluteRelProp
+		{
+			get { return _AbsoluteRelProp; }
+		}
+
+		private void AbsoluteRelProp_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+		{
+			if (e.PropertyName == "SelectedRefType")
+			{
+				SetInteractiveState();
+				SetAxisLogic();
+			}
+		}
+
+		/// <summary>
+		/// In absolute mode the axis is centred on a 100 target and never drops below 0. In
+		/// relative mode it is ±30 around zero.
+		/// </summary>
+		private void SetAxisLogic()
+		{
+			if (AbsoluteRelProp.SelectedRefType == Reference.Absolute)
+				AxisProp.YAxisLogic = new Target100Axis() {AbsoluteMin = 0.0};
+			else
+				AxisProp.YAxisLogic = new TargetZeroAxis(30.0);
+			SetScale();
+		}
+
+		protected override IBarLineColumnVM GetLineChartVM()
+		{
+			return new RGB_BalanceVM(this, childWindowContext);
+		}
+		protected void chart_ValueChanged(object sender, ChartValueChangedEventArgs e)
+		{
+		}
+		protected override bool ChartInteractiveCheck()
+		{
+			return false;
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace CalMAN_Workflow
+{
+    /// <summary>
+    /// Whether values are relative or absolute.
+    /// </summary>
+    public enum Reference
+    {
+        Relative, Absolute
+    }
+}

@@ -1,0 +1,11 @@
+namespace CalMAN_Workflow
+{
+    /// <summary>
+    /// What to do with a report.
+    /// </summary>
+    public enum ReportRequestType
+    {
+        Print,
+        SaveToPDF
+    }
+}

@@ -1,0 +1,10 @@
+namespace CalMAN_Workflow
+{
+    /// <summary>
+    /// Load state; Layout is the only member.
+    /// </summary>
+    public enum WorkflowLoadState
+    {
+        Layout
+    }
+}

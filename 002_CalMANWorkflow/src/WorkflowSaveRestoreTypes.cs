@@ -1,0 +1,14 @@
+namespace CalMAN_Workflow
+{
+    /// <summary>
+    /// What a save or restore includes. The misspelling WorkflowCopyPate is part of the member
+    /// name.
+    /// </summary>
+    public enum WorkflowSaveRestoreTypes
+    {
+        WorkflowOnly,
+        WorkflowAndData,
+        WorkflowCopyPate,
+        CustomerDBNew
+    }
+}

@@ -1,0 +1,70 @@
+using System;
+using System.Linq;
+using CalMAN_Workflow;
+using System.ComponentModel;
+
+namespace CalUI
+{
+    /// <summary>
+    /// Display-control view model. It offers a fixed set of chart modes and wraps the context's
+    /// display control.
+    /// </summary>
+    public class UI_DDC_VM : INotifyPropertyChanged, I_DDC_Provider
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public DisplayControlWrapper DDC_VM { get; private set; }
+        public DDC_FilteredList ControlsList { get; private set; }
+        public CheckBoxProperty ShowTitle { get; private set; }
+
+
+        public ChartSubType[] DDC_Modes { get { return _DDC_Modes; } }
+        private ChartSubType[] _DDC_Modes = { ChartSubType.Group_Gamut,ChartSubType.Gamut_3D, ChartSubType.Group_Gamma, ChartSubType.CIE_ChromEtc };
+
+        public ChartSubType _DDC_Mode = ChartSubType.Group_Gamut;
+        /// <summary>
+        /// A value outside DDC_Modes is not stored, but the change is still announced. That lets a
+        /// bound selector snap back to the current mode.
+        /// </summary>
+        public ChartSubType DDC_Mode
+        {
+            get
+            {
+                return _DDC_Mode;
+            }
+            set
+            {
+                if (_DDC_Mode != value)
+                {
+                    if (DDC_Modes.Contains(value))
+                    {
+                        _DDC_Mode = value;
+                    }
+                    OnPropertyChanged("DDC_Mode");
+                }
+            }
+        }
+
+        public UI_DDC_VM(AppContext context)
+        {
+            DDC_VM = new DisplayControlWrapper(context);
+            ControlsList = new DDC_FilteredList(DDC_VM);
+            ShowTitle = new CheckBoxProperty(CheckBoxTypes.ShowTitles)
+            {
+                IsRequested = true,
+                IsBoxEnabled = true
+            };
+        }
+
+        #region Private Methods
+        private void OnPropertyChanged(string propertyName)
+        {
+            if (PropertyChanged != null)
+            {
+                PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+        #endregion Private Methods
+
+    }
+}

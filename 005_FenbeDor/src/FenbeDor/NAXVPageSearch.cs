@@ -1,0 +1,379 @@
+namespace FenbeDor;
+
+using NCommon;
+using RalleRio;
+using System;
+
+using SMatrix = System.Windows.Media.Matrix;
+using STransform = System.Windows.Media.Transform;
+using BPaint = System.Windows.Media.Brush;
+using RaltaRia;
+using NXType = NiXPSObjects.NXType;
+
+/// <summary>
+/// Visitor that keeps a matrix stack while walking a page for text search. The top of the stack is
+/// the current transform, and each save in a visit is paired with a restore in the matching leave.
+/// </summary>
+class NAXVPageSearch : NAXVisitor
+{
+    public NAFixedPagePart mPage;
+    public string mSearchString;
+    public uint mNum;
+    public uint mCur;
+    public uint mID;
+    public bool mFound;
+    public bool mInImageBrush;
+    public NAMatrix mMatrix;
+    public NVector<NAMatrix> mMatrixStack = new NVector<NAMatrix>();
+    public bool mSelectAll;
+    public doubleRect mRect;
+    public NMap<uint, NATextSelectionEntry> mTextEntries;
+
+    public NAXVPageSearch(NAFixedPagePart pPage, string pSearchString, uint pNum, uint pID, bool pSelectAll) :
+        base(pPage.getPackage())
+    {
+        mPage = pPage;
+        mSearchString = pSearchString;
+        mNum = pNum;
+        mCur = 0;
+        mFound = false;
+        mID = pID;
+        mSelectAll = pSelectAll;
+        mInImageBrush = false;
+
+        // Seeds the stack so that matrix_save always has a top entry to duplicate.
+        mMatrixStack.push_back(mMatrix);
+        // Select-all clears the page's existing text selections before the walk.
+        if (mSelectAll) {
+            mPage.getSelectionBase().clearTextSelections();
+        }
+    }
+
+   ~NAXVPageSearch()
+    {}
+
+    /// <summary>
+    /// Returns mMatrix, not the top of the stack, so it does not follow canvas transforms.
+    /// </summary>
+    public doubleMatrix getMatrix()
+    {
+        doubleMatrix vRet = new doubleMatrix();
+        vRet.xx = mMatrix.mM11;
+        vRet.xy = mMatrix.mM12;
+        vRet.yx = mMatrix.mM21;
+        vRet.yy = mMatrix.mM22;
+        vRet.x0 = mMatrix.mOffsetX;
+        vRet.y0 = mMatrix.mOffsetY;
+        return vRet;
+    }
+
+    /// <summary>
+    /// pMatrix is a by-value parameter, so the assignment is not seen by the caller.
+    /// </summary>
+    public void getMatrix(uint pObjectID, NAMatrix pMatrix)
+    {
+        if (mTextEntries.find(pObjectID).mHasValue) {
+            pMatrix = mTextEntries.getValueForKey(pObjectID).mMatrix;
+        }
+    }
+
+    public NMap<uint, NAMatrix> getTextMatrices()
+    {
+        throw new Exception("ERR_GENERIC_ERROR");
+    }
+
+    public void matrix_save()
+    {
+        // Pushes a copy of the top entry; a canvas then replaces that copy instead of changing the
+        // outer level.
+        mMatrixStack.push_back(mMatrixStack.atIndex(mMatrixStack.count()-1));
+    }
+
+    public void matrix_restore()
+    {
+        // Pops one level; it must match an earlier save, or the seed entry is removed.
+        mMatrixStack.RemoveRange(mMatrixStack.count()-1, 1);
+    }
+
+    public uint getID()
+    {
+        return mID;
+    }
+
+    public bool getFound()
+    {
+        return mFound;
+    }
+
+    // NAXVisitor interfaces
+
+    public bool visit(NAXCanvas pObject)
+    {
+        // The save happens even without a RenderTransform, because leave(NAXCanvas) always
+        // restores.
+        matrix_save();
+
+        if (pObject.hasRenderTransform()) {
+            string vTransform = pObject.getRenderTransform();
+            NAXMatrixAdapter vMatrixAdapter = new NAXMatrixAdapter(vTransform);
+
+            NAMatrix vMatrix = vMatrixAdapter.getMatrix();
+
+            NAMatrix vCurMatrix = mMatrixStack.atIndex(mMatrixStack.count()-1);
+            // The canvas transform is applied before the inherited one: for a translate of (10,0)
+            // inside a scale of 2, a point at 0 ends up at 20.
+            vMatrix = NAMatrix.multiply(vMatrix, vCurMatrix);
+
+            // Replaces the copy pushed by matrix_save with the combined matrix.
+            mMatrixStack.RemoveRange(mMatrixStack.count()-1, 1);
+            mMatrixStack.push_back(vMatrix);
+        }
+        return true;
+    }
+
+    public bool visit(NAXGlyphs pObject)
+    {
+        // This save is paired with the restore in leave(NAXGlyphs).
+        matrix_save();
+        return true;
+    }
+
+    public bool visit(NAXPath pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXMatrixTransform pMatrixTransform)
+    {
+        return true;
+    }
+
+    public bool visit(NAXSolidColorBrush pSolidColorBrush)
+    {
+        return true;
+    }
+
+    public bool visit(NAXImageBrush pImageBrush)
+    {
+        // Marks that the walk is inside an image brush until leave(NAXImageBrush); nested image
+        // brushes are not counted.
+        mInImageBrush = true;
+        return true;
+    }
+
+    public bool visit(NAXVisualBrush pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXLinearGradientBrush pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXRadialGradientBrush pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXGradientStop pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXPathGeometry pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXPathFigure pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXArcSegment pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXPolyQuadraticBezierSegment pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXPolyLineSegment pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXPolyBezierSegment pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXResourceDictionary pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXFixedPage pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXFixedDocument pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXPageContent pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXFixedDocumentSequence pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXDocumentReference pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXLinkTarget pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXCP_LinkTargets pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXCP_Transform pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXCP_Visual pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXCP_GradientStops pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXCP_Geometry pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXCP_Brush pObject)
+    {
+        return true;
+    }
+
+    public bool visit(NAXCP_Resources pObject)
+    {
+        return true;
+    }
+
+    public void leave(NAXCanvas pObject)
+    {
+        matrix_restore();
+    }
+
+    public void leave(NAXGlyphs pObject)
+    {
+        matrix_restore();
+    }
+
+    public void leave(NAXPath pObject)
+    {}
+
+    public void leave(NAXMatrixTransform pObject)
+    {}
+
+    public void leave(NAXSolidColorBrush pObject)
+    {}
+
+    public void leave(NAXImageBrush pImageBrush)
+    {
+        mInImageBrush = false;
+    }
+
+    public void leave(NAXVisualBrush pObject)
+    {}
+
+    public void leave(NAXLinearGradientBrush pObject)
+    {}
+
+    public void leave(NAXRadialGradientBrush pObject)
+    {}
+
+    public void leave(NAXGradientStop pObject)
+    {}
+
+    public void leave(NAXPathGeometry pObject)
+    {}
+
+    public void leave(NAXPathFigure pObject)
+    {}
+
+    public void leave(NAXArcSegment pObject)
+    {}
+
+    public void leave(NAXPolyQuadraticBezierSegment pObject)
+    {}
+
+    public void leave(NAXPolyLineSegment pObject)
+    {}
+
+    public void leave(NAXPolyBezierSegment pObject)
+    {}
+
+    public void leave(NAXResourceDictionary pObject)
+    {}
+
+    public void leave(NAXFixedPage pObject)
+    {}
+
+    public void leave(NAXFixedDocument pObject)
+    {}
+
+    public void leave(NAXPageContent pObject)
+    {}
+
+    public void leave(NAXFixedDocumentSequence pObject)
+    {}
+
+    public void leave(NAXDocumentReference pObject)
+    {}
+
+    public void leave(NAXLinkTarget pObject)
+    {}
+
+    public void leave(NAXCP_LinkTargets pObject)
+    {}
+
+    public void leave(NAXCP_Transform pObject)
+    {}
+
+    public void leave(NAXCP_Visual pObject)
+    {}
+
+    public void leave(NAXCP_GradientStops pObject)
+    {}
+
+    public void leave(NAXCP_Geometry pObject)
+    {}
+
+    public void leave(NAXCP_Brush pObject)
+    {}
+
+    public void leave(NAXCP_Resources pObject)
+    {}
+}

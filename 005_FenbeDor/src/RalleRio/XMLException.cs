@@ -1,0 +1,9 @@
+namespace RalleRio
+{
+    class XMLException
+    {
+        public XMLException()
+        {
+        }
+    }
+}
