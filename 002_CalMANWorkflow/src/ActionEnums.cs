@@ -1,20 +1,6 @@
 namespace CalMAN_Workflow
 {
     /// <summary>
-    /// Shape options for an alias region.
-    /// </summary>
-    public enum AliasShape
-    {
-        TopLeftTriangle,
-        TopRightTriangle,
-        BottomLeftTriangle,
-        BottomRightTriangle,
-        LeftRightTrapazoid,
-        TopBottomTrapazoid,
-        NoShape
-    }
-
-    /// <summary>
     /// Which workflow the application loads at start.
     /// </summary>
     public enum AppWorkflowLoadModes
@@ -36,16 +22,11 @@ namespace CalMAN_Workflow
         Cube
     }
 
-    public enum BrushTypes
-    {
-        Solid,
-        Gradient
-    }
-
     public enum ButtonTypes
     {
         ImageButton,
-        TextButton
+        TextButton,
+        ACTION
     }
 
     /// <summary>

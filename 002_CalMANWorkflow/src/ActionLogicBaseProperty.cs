@@ -19,6 +19,7 @@ namespace CalMAN_Workflow
         public static readonly string PRE_ACTION_KEY = "Pre_Action";
         public static readonly string POST_ACTION_KEY = "Post_Action";
         public static readonly string LOGIC_ACTION_KEY = "Logic_Action";
+        public static readonly string ACTION_KEY = "Action";
 
         /// <summary>
         /// Saved under this key both nested inside the TOP_ACTION_KEY node and at the top level of

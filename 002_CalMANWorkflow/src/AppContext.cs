@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CalBinding;
+using Binding = CalBinding.Binding;
 using Cal.CalIO;
 using System.Threading;
 using Cal.CalDB;

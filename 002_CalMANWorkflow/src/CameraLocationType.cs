@@ -8,6 +8,7 @@ namespace CalMAN_Workflow
     {
         Fixed,
         Auto_Target,
-        Auto_Measured
+        Auto_Measured,
+        Manual
     }
 }

@@ -176,7 +176,7 @@ namespace CalMAN_Workflow
         /// <summary>
         /// Returns the same bound brush for every point and chart style.
         /// </summary>
-        public IBrushInfo GetBrush(MeasureDataPoint refPoint, StaticChartInfo.ChartStyle chartStyle)
+        public IBrushInfo GetBrush(MeasureDataPoint refPoint, ChartStyle chartStyle)
         {
             return this.boundBrush;
         }
@@ -233,7 +233,7 @@ namespace CalMAN_Workflow
         public string DataPath { get; private set; }
         public TimeSpan TransitionDuration { get; set; }
         public ISeriesColorBindInfo SeriesColorInfo { get; private set; }
-        public StaticChartInfo.ChartStyle SeriesDisplayType { get; set; }
+        public ChartStyle SeriesDisplayType { get; set; }
         public IEnumerable<MeasureDataPoint> FilteredPoints { get; set; }
         public object NativeChartSeries { get; set; }
 

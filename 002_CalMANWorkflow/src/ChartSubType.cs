@@ -52,6 +52,18 @@ namespace CalMAN_Workflow
         MISCELLANEOUS,
         PREFERENCES,
         LICENSE,
-        LOGGING
+        LOGGING,
+        CieLab,
+        CieLUV,
+        CIE31xyL,
+        uvLuminance,
+        RedGamma,
+        GreenGamma,
+        BlueGamma,
+        GrayLog,
+        RedLog,
+        GreenLog,
+        BlueLog,
+        AllGammaOnly
     }
 }

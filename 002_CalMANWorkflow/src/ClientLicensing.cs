@@ -22,7 +22,7 @@ namespace CalMAN_Workflow
             licensingController = loader;
             this.appLic = appLic;
             appLic.PropertyChanged += appLic_PropertyChanged;
-            appLic.Licenses.CollectionChanged += ClientLicensing_CollectionChanged;
+            ((INotifyCollectionChanged)appLic.Licenses).CollectionChanged += ClientLicensing_CollectionChanged;
             InitLicensedList();
         }
 

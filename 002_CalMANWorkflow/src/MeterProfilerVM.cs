@@ -1,4 +1,5 @@
 using CalBinding;
+using Binding = CalBinding.Binding;
 using Cal.CalIO;
 using System;
 using System.Collections.Generic;

@@ -66,7 +66,7 @@ namespace CalMAN_Workflow
         {
             bool singlePoint = this.WindowData.SinglePoint.EffectiveCheck;
             bool graySweepPoint = (this.WindowData.RunTypeProp.CurrentRunType == RunType.NONE) || (this.WindowData.RunTypeProp.CurrentRunType == RunType.GraySweep);
-            bool isLineChart = (this.LineChartWindow.ChartStyleProp.SelectedChartStyle == StaticChartInfo.ChartStyle.LINE);
+            bool isLineChart = (this.LineChartWindow.ChartStyleProp.SelectedChartStyle == ChartStyle.LINE);
             if (singlePoint || !isLineChart || !graySweepPoint)
             {
                 return AxisType.Category;

@@ -114,12 +114,12 @@ namespace CalMAN_Workflow
             {
                 oldIndex = oldManager.AvailableReportSources.IndexOf(this._CurrentReportSource);
                 // Unhooks from the old list so it no longer holds this object or sends it events.
-                oldManager.AvailableReportSources.CollectionChanged -= new System.Collections.Specialized.NotifyCollectionChangedEventHandler(ReportSourceProperty_CollectionChanged);
+                ((System.Collections.Specialized.INotifyCollectionChanged)oldManager.AvailableReportSources).CollectionChanged -= new System.Collections.Specialized.NotifyCollectionChangedEventHandler(ReportSourceProperty_CollectionChanged);
             }
 
             if (newManager != null)
             {
-                newManager.AvailableReportSources.CollectionChanged += new System.Collections.Specialized.NotifyCollectionChangedEventHandler(ReportSourceProperty_CollectionChanged);
+                ((System.Collections.Specialized.INotifyCollectionChanged)newManager.AvailableReportSources).CollectionChanged += new System.Collections.Specialized.NotifyCollectionChangedEventHandler(ReportSourceProperty_CollectionChanged);
                 if (oldIndex >= 0 && oldIndex < newManager.AvailableReportSources.Count)
                 {
                     this.CurrentReportSource = newManager.AvailableReportSources[oldIndex];

@@ -9,6 +9,7 @@ namespace CalMAN_Workflow
         FixedSize,
         ShrinkToHeight,
         ShrinkToWidth,
-        MultiLineShrinkToHeight
+        MultiLineShrinkToHeight,
+        None
     }
 }

@@ -9,6 +9,7 @@ namespace CalMAN_Workflow
         WorkflowOnly,
         WorkflowAndData,
         WorkflowCopyPate,
-        CustomerDBNew
+        CustomerDBNew,
+        UserMemory
     }
 }

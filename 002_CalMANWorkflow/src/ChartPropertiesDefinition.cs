@@ -6,7 +6,7 @@ using System.Xml.Schema;
 using System.Xml.Serialization;
 using System.IO;
 
-namespace CalUI
+namespace CalMAN_Workflow
 {
     public class ChartPropertiesDefinition : INotifyPropertyChanged 
     {
