@@ -14,6 +14,21 @@ namespace CalMAN_Workflow
     /// </summary>
     public class ActionButtonWindow : ChildWindow
     {
+        public ActionButtonWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+            : base(newContext, ChildWindowTypes.ACTIONBUTTON, parent, restoreData, new ChartSubType[] { ChartSubType.NOSUBTYPE }, new RunType[0])
+        {
+
+            ButtonProps = new ButtonProperty(newContext);
+            EnableLogic = new GenericBoolLogicProperty(newContext, restoreData);
+            AutoStopProp = new CheckBoxProperty(CheckBoxTypes.AUTOSTOP_IO);
+            _Properties.Add(ButtonProps);
+            _Properties.Add(EnableLogic);
+            CheckBoxProps.CheckBoxes.Add(AutoStopProp);
+            ButtonProps.PropertyChanged += ButtonProps_PropertyChanged;
+            RestoreChildWindow2(restoreData);
+            SetActionState();
+        }
+
         public ButtonProperty ButtonProps { get; private set; }
         public GenericBoolLogicProperty EnableLogic { get; private set; }
         public CheckBoxProperty AutoStopProp;

@@ -2,11 +2,7 @@ using System;
 using System.Drawing.Design;
 using System.Windows;
 using Cal.CalIO;
-using Cal.Toolbox.PerformUIAction;
 using System.ComponentModel;
-using DataConversionIO;
-using UIComponents;
-using Cal.Toolbox.DataRecord;
 
 namespace CalMAN_Workflow
 {

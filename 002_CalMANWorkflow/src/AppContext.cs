@@ -11,7 +11,6 @@ using System.IO;
 using System.Xml.Serialization;
 using System.Reflection;
 using System.Windows.Forms;
-using Cal;
 using System.Diagnostics;
 using System.Windows;
 

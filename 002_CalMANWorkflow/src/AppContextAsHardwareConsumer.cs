@@ -3,11 +3,9 @@ namespace CalMAN_Workflow
     using System;
     using System.Linq;
     using Cal.CalIO;
-    using Cal_App_Data;
     using CalBinding;
     using System.Windows;
     using System.ComponentModel;
-    using Debug;
 
     /// <summary>
     /// This class is used as a dependency aware IHardwareConsumer to allow pass thru of hardware responses as DependencyProperties

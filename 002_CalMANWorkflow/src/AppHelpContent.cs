@@ -2,9 +2,6 @@ namespace CalMAN_Workflow
 {
     using System.Windows;
     using Cal.CalIO;
-    using Cal_DB_Interface;
-    using Cal_DB_Source;
-    using Debug;
     using System.Xml.Serialization;
     using System.Windows.Controls;
     using RoboHelpAPI;

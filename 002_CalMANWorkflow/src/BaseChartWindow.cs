@@ -2,10 +2,8 @@ using Cal.CalIO;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Cal.AppPlatform;
 using System.Collections;
 using System.Reflection;
-using Cal.Database;
 
 namespace CalMAN_Workflow
 {

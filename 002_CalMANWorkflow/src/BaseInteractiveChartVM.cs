@@ -5,9 +5,7 @@ using System.Linq;
 using CalBinding;
 using Cal.CalIO;
 using System.ComponentModel;
-using Cal.DataBase;
 using System.Collections.ObjectModel;
-using Cal.UI;
 using System.Drawing;
 
 namespace CalMAN_Workflow

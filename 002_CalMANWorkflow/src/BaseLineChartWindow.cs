@@ -1,7 +1,5 @@
 using Cal.CalIO;
 using System;
-using Cal.AppPlatform;
-using Cal.Database;
 
 namespace CalMAN_Workflow
 {

@@ -8,7 +8,6 @@ using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Xml;
 using System.Xml.Serialization;
-using Cal;
 using Cal.CalDB;
 using Cal.CalIO;
 using CalMAN_Workflow;

@@ -3,7 +3,6 @@
 using System;
 using System.Drawing;
 using Cal.CalIO;
-using Cal.CalIO.Drawing;
 using CalBinding;
 
 namespace CalMAN_Workflow

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Cal.CalIO;
 using CalBinding;
-using Cal.UI;
 using System.Drawing;
 
 

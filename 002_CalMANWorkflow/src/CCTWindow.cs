@@ -1,5 +1,3 @@
-using Cal.AppPlatform;
-using Cal.Database;
 using System.Xml.Serialization;
 using Cal.CalIO;
 
@@ -12,6 +10,12 @@ namespace CalMAN_Workflow
     /// </summary>
     public class CCTWindow : BaseLineChartWindow        
     {                          
+        public CCTWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+            : base(newContext, ChildWindowTypes.CCT, parent, new AxisProperty(false, true, new AutoRangeAxis()), restoreData,
+                new ChartSubType[] { ChartSubType.NOSUBTYPE }, new RunType[] { RunType.GRAYSCALE }, new RunType[0], new ChartSubType[0])
+        {
+        }
+
         protected override IBarLineColumnVM GetLineChartVM()
         {
             return new CCT_VM(this, childWindowContext);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CALtech.ApplicationPlatform.ProgressTools;
 using System.ComponentModel;
 using System.Drawing;
 using CalBinding;

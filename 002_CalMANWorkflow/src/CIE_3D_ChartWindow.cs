@@ -1,6 +1,4 @@
 using System.Linq.Expressions;
-using Cal;
-using Cal.AssistPatterns;
 using Cal.CalIO;
 
 namespace CalMAN_Workflow
@@ -10,6 +8,20 @@ namespace CalMAN_Workflow
 	/// </summary>
 	public class CIE_3D_ChartWindow : BaseChartWindow
 	{
+		public CIE_3D_ChartWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+			: base(newContext, ChildWindowTypes.GAMUT_CIE_3D, parent, restoreData, new AxisProperty(true, true, new AutoRangeAxis()),
+				new ChartSubType[] { ChartSubType.XY, ChartSubType.UV, ChartSubType.AB, ChartSubType.LUV, ChartSubType.XYZ, ChartSubType.RGB_Linear, ChartSubType.RGB_Stimulus },
+				new RunType[] { RunType.GAMUT, RunType.GAMUT_L, RunType.GAMUT_S, RunType.COLORCHECKER, RunType.GRAYSCALE, RunType.CUBE }, new RunType[0], new ChartSubType[0])
+		{
+			ChildWindowContext = newContext;
+			OutlineProp = new Gamut_3D_OutlineProperty();
+			OutlineProp.RestoreData(restoreData);
+			_Properties.Add(OutlineProp);
+			CameraProp = new Gamut_3D_CameraProperty(this, (CIE_3D_ChartVM)CurrentChartVM);
+			CameraProp.RestoreData(restoreData);
+			_Properties.Add(CameraProp);
+		}
+
         public Gamut_3D_OutlineProperty OutlineProp { get; private set; }
 		public Gamut_3D_CameraProperty CameraProp { get; private set; }
         

@@ -1,5 +1,4 @@
 using System;
-using CALtech.ApplicationPlatform.ProgressTools;
 using System.ComponentModel;
 using CalBinding;
 using Cal.CalIO;

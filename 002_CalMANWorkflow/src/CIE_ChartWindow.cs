@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows;
-using Cal;
 using Cal.CalIO;
 
 namespace CalMAN_Workflow
@@ -12,28 +11,40 @@ namespace CalMAN_Workflow
 	/// </summary>
 	public class CIE_ChartWindow : BaseChartWindow
 	{
+		public CIE_ChartWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+			: base(newContext, ChildWindowTypes.GAMUT_CIE, parent, restoreData, new AxisProperty(true, true, new AutoRangeAxis()),
+				new ChartSubType[] { ChartSubType.XY, ChartSubType.UV, ChartSubType.AB }, new RunType[] { RunType.GAMUT, RunType.GAMUT_L, RunType.GAMUT_S, RunType.COLORCHECKER, RunType.GRAYSCALE, RunType.CUBE },
+				new RunType[] { RunType.GAMUT }, new ChartSubType[] { ChartSubType.XY, ChartSubType.UV, ChartSubType.AB })
+		{
+			foreach (CheckBoxProperty checkBox in new CheckBoxProperty[] { GridLines, CIEBackground, Outline, Blackbody })
+			{
+				checkBox.RestoreData(restoreData);
+				CheckBoxProps.CheckBoxes.Add(checkBox);
+			}
+		}
+
         #region Properties and privates
         public CIEChartVM GamutChartVM { get; private set; }
 
-        private readonly CheckBoxProperty _GridLines;
+        private readonly CheckBoxProperty _GridLines = new CheckBoxProperty(CheckBoxTypes.GRIDLINES);
         public CheckBoxProperty GridLines
         {
             get { return _GridLines; }
         }
 
-        public readonly CheckBoxProperty _CIEBackground;
+        public readonly CheckBoxProperty _CIEBackground = new CheckBoxProperty(CheckBoxTypes.BACKGROUND);
         public CheckBoxProperty CIEBackground
         {
             get { return _CIEBackground; }
         }
 
-        private readonly CheckBoxProperty _Outline;
+        private readonly CheckBoxProperty _Outline = new CheckBoxProperty(CheckBoxTypes.GAMUT_OUTLINE);
         public CheckBoxProperty Outline
         {
             get { return _Outline; }
         }
 
-        private readonly CheckBoxProperty _Blackbody;
+        private readonly CheckBoxProperty _Blackbody = new CheckBoxProperty(CheckBoxTypes.BLACKBODY_CURVE);
         public CheckBoxProperty Blackbody
         {
             get { return _Blackbody; }

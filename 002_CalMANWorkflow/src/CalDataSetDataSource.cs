@@ -1,5 +1,4 @@
 using Cal.CalIO;
-using Cal.CalIO.Basics;
 using CalBinding;
 using System;
 using System.Collections.Generic;

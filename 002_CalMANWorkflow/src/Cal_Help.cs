@@ -3,8 +3,6 @@ namespace CalMAN_Workflow
     using System;
     using System.Windows.Controls;
     using RoboHelpAPI;
-    using Cal.CalControls;
-    using Cal.AppPlatformUtilities;
     using Cal.CalIO;
 
     /// <summary>

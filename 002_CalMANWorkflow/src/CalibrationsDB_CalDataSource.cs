@@ -1,7 +1,5 @@
 using Cal.CalDB;
 using Cal.CalIO;
-using Cal.CalIO.Basics;
-using Cal.CalIO.ControlUtils;
 using CalBinding;
 using System;
 using System.Collections.Generic;

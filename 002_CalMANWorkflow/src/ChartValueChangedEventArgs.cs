@@ -1,6 +1,4 @@
 using System;
-using Cal.AppPlatform;
-using Cal.Database;
 using System.Xml.Serialization;
 using Cal.CalIO;
 using System.Xml.XPath;

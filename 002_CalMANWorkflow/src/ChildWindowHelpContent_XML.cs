@@ -6,14 +6,9 @@ namespace CalMAN_Workflow
     using System.Windows;
     using System.Windows.Documents;
     using Cal.CalIO;
-    using Cal_DB_Interface;
-    using Cal_DB_Source;
-    using Debug;
     using System.Xml.Serialization;
     using System.Windows.Controls;
-    using Pixel_Management_Structs;
     using CalBinding;
-    using Cal.AppPlatformUtilities;
 
     
     /// <summary>

@@ -4,12 +4,8 @@ namespace CalMAN_Workflow
     using System.Linq;
     using System.Windows;
     using Cal.CalIO;
-    using Cal_DB_Interface;
-    using Cal_DB_Source;
-    using Debug;
     using System.Xml.Serialization;
     using System.Windows.Controls;
-    using Pixel_Management_Structs;
     using CalBinding;
 
     public class ChildWindowHelpElement : HelpContentBase

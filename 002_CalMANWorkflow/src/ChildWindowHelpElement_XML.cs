@@ -4,14 +4,9 @@ namespace CalMAN_Workflow
     using System.Linq;
     using System.Windows;
     using Cal.CalIO;
-    using Cal_DB_Interface;
-    using Cal_DB_Source;
-    using Debug;
     using System.Xml.Serialization;
     using System.Windows.Controls;
-    using Pixel_Management_Structs;
     using CalBinding;
-    using Cal.AppPlatformUtilities;
 
     /// <summary>
     /// This class is used a pass through wrapper for help objects to be read from a Xml helpsource file

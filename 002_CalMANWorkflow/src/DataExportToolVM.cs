@@ -9,7 +9,6 @@ namespace CalMAN_Workflow
     using System.IO;
     using System.Xml.Serialization;
     using Cal.CalIO;
-    using Cal.AppPlatform;
 
     /// <summary>
     /// View model for the data export window; holds the user's export choices and writes the chosen

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
-using Cal.Toolbox.PerformUIAction;
 using CalBinding;
-using UIComponents;
 using System.ComponentModel;
 using Cal.CalIO;
-using DataConversionIO;
 
 namespace CalMAN_Workflow
 {
@@ -16,6 +13,30 @@ namespace CalMAN_Workflow
     /// </summary>
     public class DataFieldWindow : ChildWindow, IChangeVisualsRequest
     {
+        public DataFieldWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+            : base(newContext, ChildWindowTypes.DATAFIELD, parent, restoreData, new ChartSubType[] { ChartSubType.NOSUBTYPE }, new RunType[0])
+        {
+
+            TabStopProp = new TabStopProperty();
+            FieldChooserProp = new DataProviderProperty(newContext);
+            ScalingProp = new ScalingProperty(new ScalingTypes[] { ScalingTypes.ShrinkToFit, ScalingTypes.FixedSize, ScalingTypes.ShrinkToHeight, ScalingTypes.ShrinkToWidth, ScalingTypes.MultiLineShrinkToHeight }, ScalingTypes.ShrinkToFit);
+            TextAlignmentProp = new TextAlignmentProperty();
+            if (restoreData != null)
+            {
+                TabStopProp.RestoreData(restoreData);
+            }
+            TextAlignmentProp.RestoreData(restoreData);
+            RestoreChildWindow2(restoreData);
+            _Properties.Add(FieldChooserProp);
+            _Properties.Add(ScalingProp);
+            _Properties.Add(TextAlignmentProp);
+            _Properties.Add(TabStopProp);
+            FieldChooserProp.PropertyChanged += FieldChooserPropertyChanged;
+            ScalingProp.PropertyChanged += ScalingProp_PropertyChanged;
+            SetBinding(CurrentDataFieldProperty, new Binding("FieldChooserProp.MyDataSource.PropertyValue") { Source = this });
+            SetBinding(CurrentFieldNameProperty, new Binding("FieldChooserProp.MyDataSource.CurrentPropertyName") { Source = this });
+        }
+
         public static readonly SimpleDependencyProperty CurrentDataFieldProperty = SimpleDependencyProperty.Register("CurrentDataField", typeof(IFieldValue), typeof(DataFieldWindow), new PropertyChangedCallback(FieldChanged));
 
         public TabStopProperty TabStopProp { get; private set; }

@@ -1,5 +1,4 @@
 using CalBinding;
-using Cal.Database;
 using Cal.CalIO;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -7,7 +6,6 @@ using System.Data;
 using System.Linq;
 using System;
 using System.Text;
-using Cal.Common.Extensions;
 using System.Globalization;
 
 namespace CalMAN_Workflow

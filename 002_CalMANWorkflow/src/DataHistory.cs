@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Cal.CalIO;
 using CalBinding;
-using Cal.CalIO.Options;
 
 namespace CalMAN_Workflow
 {

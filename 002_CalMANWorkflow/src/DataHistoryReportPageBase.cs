@@ -1,6 +1,4 @@
 using Cal.CalIO;
-using Cal.Structs;
-using Cal.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Cal.CalIO;
-using Cal.IPC;
 using CalBinding;
 
 namespace CalMAN_Workflow

@@ -12,6 +12,16 @@ namespace CalMAN_Workflow
     /// </summary>
     public class DatagridWindow : ChildWindow
     {
+        public DatagridWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+            : base(newContext, ChildWindowTypes.DATAGRID, parent, restoreData, new ChartSubType[] { ChartSubType.NOSUBTYPE }, new RunType[] { RunType.GRAYSCALE, RunType.GAMUT, RunType.GAMUT_L, RunType.GAMUT_S, RunType.COLORCHECKER, RunType.CUBE, RunType.SPECTRUM })
+        {
+
+            theAppContext = newContext;
+            DataGridProp = new DataGridProperty(this, newContext, restoreData, "RGB_Triplet");
+            _Properties.Add(DataGridProp);
+            RestoreChildWindow2(restoreData);
+        }
+
         private ChildWindowBaseVM theAppContext;
         #region Properties
 

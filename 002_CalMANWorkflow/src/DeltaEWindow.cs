@@ -7,9 +7,25 @@ namespace CalMAN_Workflow
 	/// </summary>
 	public class DeltaEWindow : BaseLineChartWindow
 	{
-        private CheckBoxProperty _SignedDeBox;
-        public CheckBoxProperty _ShowColoredLines;
-        public CheckBoxProperty _IncludeLuminanceError;
+		public DeltaEWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+			: base(newContext, ChildWindowTypes.DELTAE, parent, new AxisProperty(false, true, new ZeroRootedAxis(15d)), restoreData,
+				new ChartSubType[] { ChartSubType.DE2000, ChartSubType.DE1976, ChartSubType.DE1976_LAB, ChartSubType.DE1994, ChartSubType.DEUV, ChartSubType.MAX, ChartSubType.DELTAL, ChartSubType.DELTAC, ChartSubType.DELTAH },
+				new RunType[] { RunType.GRAYSCALE, RunType.GAMUT, RunType.GAMUT_L, RunType.GAMUT_S, RunType.COLORCHECKER, RunType.CUBE }, new RunType[0], new ChartSubType[0])
+		{
+			foreach (CheckBoxProperty checkBox in new CheckBoxProperty[] { SignedDeBox, ShowColoredLines, IncludeLuminanceError })
+			{
+				checkBox.RestoreData(restoreData);
+				CheckBoxProps.CheckBoxes.Add(checkBox);
+			}
+			SignedDeBox.PropertyChanged += SignedDeBox_PropertyChanged;
+			IncludeLuminanceError.PropertyChanged += IncludeLuminanceError_PropertyChanged;
+			SinglePoint.PropertyChanged += SinglePoint_PropertyChanged;
+			SetScale();
+		}
+
+        private CheckBoxProperty _SignedDeBox = new CheckBoxProperty(CheckBoxTypes.SHOWSIGNED_dE);
+        public CheckBoxProperty _ShowColoredLines = new CheckBoxProperty(CheckBoxTypes.SHOWTARGETLINES);
+        public CheckBoxProperty _IncludeLuminanceError = new CheckBoxProperty(CheckBoxTypes.INCLUDE_LUMINANCE_ERROR);
         
         public CheckBoxProperty SignedDeBox { get { return _SignedDeBox; } }
         

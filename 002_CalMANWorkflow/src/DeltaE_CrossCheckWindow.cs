@@ -9,6 +9,23 @@ namespace CalMAN_Workflow
 {
     public partial class DeltaE_CrossCheckWindow : ChildWindow
     {
+        public DeltaE_CrossCheckWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+            : this(newContext, parent, restoreData, ChildWindowTypes.dE_CrossCheck)
+        {
+        }
+
+        protected DeltaE_CrossCheckWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData, ChildWindowTypes windowType)
+            : base(newContext, windowType, parent, restoreData, new ChartSubType[] { ChartSubType.NOSUBTYPE },
+                new RunType[] { RunType.ColorChecker, RunType.Grayscale, RunType.RealWorldGamut, RunType.LuminanceGamut, RunType.SaturationGamut, RunType.Cube, RunType.Spectrum })
+        {
+            RestoreChildWindow2(restoreData);
+            RunTypeProp.PropertyChanged += RunTypeProp_PropertyChanged;
+            SubTypeProps.PropertyChanged += SubTypeProps_PropertyChanged;
+            childWindowContext.PropertyChanged += DataSourceProp_PropertyChanged;
+            InitDataSet();
+            UpdateBindings();
+        }
+
         CalDataSet _CurrentDataset;
         public CalDataSet CurrentDataset
         {

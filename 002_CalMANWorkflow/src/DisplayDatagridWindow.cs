@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Cal.Toolbox.PerformUIAction;
-using UIComponents;
 using CalBinding;
 using Cal.CalIO;
 
@@ -13,6 +11,23 @@ namespace CalMAN_Workflow
     /// </summary>
     public class DisplayDatagridWindow : ChildWindow, I_DDC_Provider
     {
+        public DisplayDatagridWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+            : base(newContext, ChildWindowTypes.DISPLAY_DATAGRID, parent, restoreData, new ChartSubType[] { ChartSubType.RGB_ADJUST, ChartSubType.CMS, ChartSubType.DISPLAYCONTROLS, ChartSubType.CUBE_LUT }, new RunType[0])
+        {
+
+            DDC_VM = new DisplayControlWrapper(newContext);
+            ControlsList = new DDC_FilteredList(DDC_VM);
+            ShowTitle = new CheckBoxProperty(CheckBoxTypes.SHOWTITLE, restoreData);
+            OrientationProp = new OrientationProperty(restoreData);
+            CheckBoxProps.CheckBoxes.Add(ShowTitle);
+            _Properties.Add(OrientationProp);
+            if (restoreData != null)
+            {
+                ControlsList.LoadSettings(restoreData);
+            }
+            RestoreChildWindow2(restoreData);
+        }
+
         public DisplayControlWrapper DDC_VM { get; private set; }
 
         public CheckBoxProperty ShowTitle { get; private set; }

@@ -5,6 +5,22 @@ namespace CalMAN_Workflow {
     /// included.
     /// </summary>
     public class DisplayMatchingWindow : ChildWindow, IDisplayMatchingDataContext {
+        public DisplayMatchingWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+            : base(newContext, ChildWindowTypes.DISPLAY_MATCHING_TOOL, parent, restoreData, new ChartSubType[] { ChartSubType.NOSUBTYPE }, new RunType[0])
+        {
+
+            MatchingVM = new DisplayMatchingVM(newContext.TheAppContext);
+            VerificationCheckBox = new CheckBoxProperty(CheckBoxTypes.VERIFICATION, restoreData);
+            _MatchGamutCheckBox = new CheckBoxProperty(CheckBoxTypes.MATCH_INCLUDES_GAMUT, restoreData);
+            CheckBoxProps.CheckBoxes.Add(VerificationCheckBox);
+            CheckBoxProps.CheckBoxes.Add(MatchGamutCheckBox);
+            VerificationCheckBox.PropertyChanged += VerificationCheckBox_PropertyChanged;
+            MatchGamutCheckBox.PropertyChanged += MatchGamutCheckBox_PropertyChanged;
+            MatchingVM.VerificationOnly = VerificationCheckBox.EffectiveCheck;
+            MatchingVM.IncludeGamut = MatchGamutCheckBox.EffectiveCheck;
+            RestoreChildWindow2(restoreData);
+        }
+
         public DisplayMatchingVM MatchingVM { get; private set; }
         CheckBoxProperty VerificationCheckBox;
         CheckBoxProperty _MatchGamutCheckBox;

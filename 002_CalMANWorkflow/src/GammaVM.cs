@@ -4,11 +4,8 @@ using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Drawing;
 
-using Cal.Core;
-using Cal.Utilities;
 using Cal.CalIO;
 using System.ComponentModel;
-using Cal.Database;
 
 
 namespace CalMAN_Workflow

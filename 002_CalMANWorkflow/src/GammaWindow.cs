@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows;
-using Cal;
 using Cal.CalIO;
 
 namespace CalMAN_Workflow
@@ -11,7 +10,16 @@ namespace CalMAN_Workflow
 	/// </summary>
 	public class GammaWindow : BaseLineChartWindow
 	{
-		private readonly CheckBoxProperty _Breakout;
+		public GammaWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+			: base(newContext, ChildWindowTypes.GAMMA, parent, new AxisProperty(false, true, new RangeTargetAxis(2.2, 1.0, 0.1)), restoreData,
+				new ChartSubType[] { ChartSubType.POINT, ChartSubType.ABSOLUTE_POINT }, new RunType[] { RunType.GRAYSCALE }, new RunType[] { RunType.GRAYSCALE }, new ChartSubType[] { ChartSubType.POINT })
+		{
+			Breakout.RestoreData(restoreData);
+			CheckBoxProps.CheckBoxes.Add(Breakout);
+			SubTypeProps.PropertyChanged += SubTypeProps_PropertyChanged;
+		}
+
+		private readonly CheckBoxProperty _Breakout = new CheckBoxProperty(CheckBoxTypes.BREAKOUT);
 		/// <summary>
 		/// Shows Breakout calibrated luminance's on gamma
 		/// </summary>

@@ -12,7 +12,17 @@ namespace CalMAN_Workflow
 	/// </summary>
 	public class GamutLuminanceWindow : BaseLineChartWindow
 	{
-		private readonly AbsoluteRelProperty _AbsoluteRelProp;
+		public GamutLuminanceWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+			: base(newContext, ChildWindowTypes.GAMUT_LUMINANCE, parent, new AxisProperty(false, true, new TargetZeroAxis()), restoreData,
+				new ChartSubType[] { ChartSubType.NOSUBTYPE }, new RunType[] { RunType.GAMUT, RunType.GAMUT_L, RunType.GAMUT_S },
+				new RunType[] { RunType.GAMUT, RunType.GAMUT_L, RunType.GAMUT_S }, new ChartSubType[] { ChartSubType.NOSUBTYPE })
+		{
+			AbsoluteRelProp.PropertyChanged += AbsoluteRelProp_PropertyChanged;
+			AbsoluteRelProp.RestoreData(restoreData);
+			_Properties.Add(AbsoluteRelProp);
+		}
+
+		private readonly AbsoluteRelProperty _AbsoluteRelProp = new AbsoluteRelProperty(null);
 		public AbsoluteRelProperty AbsoluteRelProp
 		{
 			get { return _AbsoluteRelProp; }

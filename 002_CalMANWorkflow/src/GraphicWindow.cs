@@ -1,7 +1,5 @@
 using System.Drawing.Design;
 using Cal.CalIO;
-using UIComponents;
-using Cal.Toolbox.PerformUIAction;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -12,6 +10,16 @@ namespace CalMAN_Workflow
     /// </summary>
     public class GraphicWindow : ChildWindow
     {
+        public GraphicWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+            : base(newContext, ChildWindowTypes.GRAPHIC, parent, restoreData, new ChartSubType[] { ChartSubType.NOSUBTYPE }, new RunType[0])
+        {
+
+            ImageProp = new ImageProperty(newContext);
+            ImageProp.RestoreData(restoreData);
+            _Properties.Add(ImageProp);
+            RestoreChildWindow2(restoreData);
+        }
+
         protected string filename;
 
         public ImageProperty ImageProp { get; private set; }

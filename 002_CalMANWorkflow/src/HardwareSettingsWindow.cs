@@ -5,6 +5,14 @@ namespace CalMAN_Workflow {
     /// models.
     /// </summary>
     public class HardwareSettingsWindow : ChildWindow {
+        public HardwareSettingsWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+            : base(newContext, ChildWindowTypes.HARDWARE_SETTINGS, parent, restoreData, new ChartSubType[] { ChartSubType.METERSETTINGS, ChartSubType.SOURCESETTINGS, ChartSubType.DISPLAYSETTINGS, ChartSubType.DARKCAL }, new RunType[0])
+        {
+
+            childContextForVMS = newContext;
+            RestoreChildWindow2(restoreData);
+        }
+
         public ChildWindowBaseVM childContextForVMS { get; private set; }
         /// <summary>
         /// Restores only what the base window restores.

@@ -2,12 +2,9 @@ namespace CalMAN_Workflow
 {
     using System;
     using System.Collections.Generic;
-    using Cal.AppPlatformUtilities;
     using Cal.CalIO;
-    using Cal_DB_Interface;
     using CalBinding;
     using System.Windows;
-    using Debug;
 
     /// <summary>
     /// A dervied context manager for selecting the active hardware in every possible combination

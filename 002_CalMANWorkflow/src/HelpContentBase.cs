@@ -10,10 +10,8 @@ namespace CalMAN_Workflow
     using Cal.CalIO;
     using System.Xml;
     using System.Windows.Media.TextFormatting;
-    using Cal.AppPlatformUtilities;
     using System.Xml.Serialization;
     using System.Xml.Schema;
-    using Debug;
 
     /// <summary>
     /// Base class so that all objects which contain help can be treated the same

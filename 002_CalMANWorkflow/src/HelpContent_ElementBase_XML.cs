@@ -7,11 +7,8 @@ namespace CalMAN_Workflow
     using Cal.CalIO;
     using System.Xml;
     using System.Windows.Media.TextFormatting;
-    using Cal.AppPlatformUtilities;
     using System.Xml.Serialization;
     using System.Xml.Schema;
-    using Debug;
-    using Cal.CalControls;
 
     /// <summary>
     /// This class is used as a base for all helpcontent nodes to define the Xml structure

@@ -10,7 +10,19 @@ namespace CalMAN_Workflow
 	/// </summary>
 	public class JND_Window : BaseLineChartWindow
 	{
-		public CheckBoxProperty _ShowColoredLines;
+		public JND_Window(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+			: base(newContext, ChildWindowTypes.JND, parent, new AxisProperty(false, true, new AutoRangeAxis()), restoreData,
+				new ChartSubType[] { ChartSubType.JND, ChartSubType.DE_JND, ChartSubType.D_GSDF, ChartSubType.JND_DDL }, new RunType[] { RunType.GRAYSCALE }, new RunType[0], new ChartSubType[0])
+		{
+			ShowColoredLines.RestoreData(restoreData);
+			CheckBoxProps.CheckBoxes.Add(ShowColoredLines);
+			SubTypeProps.PropertyChanged += SubTypeProps_PropertyChanged;
+			SinglePoint.PropertyChanged += SinglePoint_PropertyChanged;
+			SetColoredLinesEnabled();
+			SetScale();
+		}
+
+		public CheckBoxProperty _ShowColoredLines = new CheckBoxProperty(CheckBoxTypes.SHOWTARGETLINES);
 
 		public CheckBoxProperty ShowColoredLines
 		{

@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Cal.Toolbox.PerformUIAction;
-using UIComponents;
 using CalBinding;
 using Cal.CalIO;
 
@@ -13,6 +11,21 @@ namespace CalMAN_Workflow
     /// </summary>
     public class LabelWindow : ChildWindow, IChangeVisualsRequest
     {
+        public LabelWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+            : base(newContext, ChildWindowTypes.LABEL, parent, restoreData, new ChartSubType[] { ChartSubType.NOSUBTYPE }, new RunType[0])
+        {
+
+            ContentProp = new TextContentProperty(Localizer.LOC("LABEL"));
+            TextAlignmentProp = new TextAlignmentProperty();
+            ContentProp.RestoreData(restoreData);
+            TextAlignmentProp.RestoreData(restoreData);
+            _Properties.Add(ContentProp);
+            _Properties.Add(TextAlignmentProp);
+            ContentProp.PropertyChanged += (sender, e) => OnVisualsRequest();
+            TextAlignmentProp.PropertyChanged += (sender, e) => OnVisualsRequest();
+            RestoreChildWindow2(restoreData);
+        }
+
         public TextContentProperty ContentProp { get; private set; }
         public TextAlignmentProperty TextAlignmentProp { get; private set; }
 

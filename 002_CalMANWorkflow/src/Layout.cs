@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Cal.CalBinding;
 using System.Windows;
 using Cal.CalIO;
 using System.Xml.Serialization;

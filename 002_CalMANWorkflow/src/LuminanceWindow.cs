@@ -3,7 +3,6 @@
 using System;
 using System.Windows;
 using Cal.CalIO;
-using Cal.CalIO.Drawing;
 using CalBinding;
 
 namespace CalMAN_Workflow
@@ -13,9 +12,26 @@ namespace CalMAN_Workflow
 	/// </summary>
 	public class LuminanceWindow : BaseLineChartWindow
 	{
-		private readonly CheckBoxProperty _Breakout;
-		private readonly CheckBoxProperty _UseLog;
-		private readonly CheckBoxProperty _NormalizeY;
+		public LuminanceWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+			: base(newContext, ChildWindowTypes.LUMINANCE, parent, new AxisProperty(false, true, new AutoRangeAxis()), restoreData,
+				new ChartSubType[] { ChartSubType.LUMINANCE, ChartSubType.POINT }, new RunType[] { RunType.GRAYSCALE, RunType.GAMUT, RunType.AUTO },
+				new RunType[] { RunType.GRAYSCALE }, new ChartSubType[] { ChartSubType.POINT })
+		{
+			foreach (CheckBoxProperty checkBox in new CheckBoxProperty[] { Breakout, UseLog, NormalizeY })
+			{
+				checkBox.RestoreData(restoreData);
+				CheckBoxProps.CheckBoxes.Add(checkBox);
+			}
+			RunTypeProp.PropertyChanged += RunTypeProp_PropertyChanged;
+			UseLog.PropertyChanged += AxisTypeUpdated;
+			NormalizeY.PropertyChanged += AxisTypeUpdated;
+			Breakout.IsBoxEnabled = RunTypeProp.CurrentRunType == RunType.AUTO;
+			SetAxisType();
+		}
+
+		private readonly CheckBoxProperty _Breakout = new CheckBoxProperty(CheckBoxTypes.BREAKOUT);
+		private readonly CheckBoxProperty _UseLog = new CheckBoxProperty(CheckBoxTypes.USE_LOG_SCALE);
+		private readonly CheckBoxProperty _NormalizeY = new CheckBoxProperty(CheckBoxTypes.NORMALIZE_Y);
 
 		public CheckBoxProperty Breakout
 		{

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 using Cal.CalIO;
-using Cal.CalAppPlatform;
 
 namespace CalMAN_Workflow
 {

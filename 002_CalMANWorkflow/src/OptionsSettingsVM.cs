@@ -1,6 +1,5 @@
 using System;
 using Cal.CalIO;
-using Cal.CalIO.CalCubeCore;
 
 namespace CalMAN_Workflow {
     /// <summary>

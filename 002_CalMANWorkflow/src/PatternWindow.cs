@@ -2,10 +2,8 @@ using System;
 using System.Linq;
 using System.Drawing.Design;
 using System.ComponentModel;
-using Cal.Toolbox.PerformUIAction;
 using Cal.CalIO;
 using CalBinding;
-using UIComponents;
 
 namespace CalMAN_Workflow
 {
@@ -23,11 +21,22 @@ namespace CalMAN_Workflow
     }
     public class PatternWindow : ChildWindow, IPatternControlContainer, INotifyPropertyChanged
     {
+        public PatternWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+            : base(newContext, ChildWindowTypes.PATTERN_WINDOW, parent, restoreData, new ChartSubType[] { ChartSubType.NOSUBTYPE }, new RunType[0])
+        {
+
+            ExpandLevelsProp.SetBinding(CheckBoxProperty.IsRequestedProperty, new Binding("UI_Preferences.ExpandPatterns") { Source = newContext.TheAppContext.CurrentAppSettings });
+            SetBinding(CurrentPatternProperty, new Binding("GlobalHardware.SourceResponse.LastPattern") { Source = newContext.TheAppContext });
+            SetBinding(GamutOptionsProperty, new Binding("ChildCalContext.Options") { Source = newContext });
+            SetBinding(UseICCProperty, new Binding("ChildCalContext.DisplayResponse.HasICC") { Source = newContext });
+            RestoreChildWindow2(restoreData);
+        }
+
         public static readonly SimpleDependencyProperty UseICCProperty = SimpleDependencyProperty.Register("UseICC", typeof(Boolean), typeof(PatternWindow));
         public static readonly SimpleDependencyProperty GamutOptionsProperty = SimpleDependencyProperty.Register("GamutOptions", typeof(IOptions), typeof(PatternWindow));
 
 
-        CheckBoxProperty _ExpandLevelsProp;
+        CheckBoxProperty _ExpandLevelsProp = new CheckBoxProperty(CheckBoxTypes.EXPANDPATTERN);
         public CheckBoxProperty ExpandLevelsProp
         {
             get

@@ -1,4 +1,3 @@
-using UIComponents;
 using System.Windows;
 
 namespace CalMAN_Workflow
@@ -8,6 +7,14 @@ namespace CalMAN_Workflow
     /// </summary>
     public class PreferencesWindow : ChildWindow, IPreferencesDataContext
     {
+        public PreferencesWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+            : base(newContext, ChildWindowTypes.PREFERENCES, parent, restoreData, new ChartSubType[] { ChartSubType.PREFERENCES }, new RunType[0])
+        {
+
+            PrefsVM = new OptionsSettingsVM(newContext);
+            RestoreChildWindow2(restoreData);
+        }
+
         public OptionsSettingsVM PrefsVM { get; private set; }
 
         public override void RestoreChildWindow2(ChildWindowSaved restoreData)

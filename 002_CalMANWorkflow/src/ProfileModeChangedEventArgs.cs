@@ -4,11 +4,6 @@ namespace CalMAN_Workflow
     using Cal.CalIO;
     using CalBinding;
     using System.Windows;
-    using Cal.AppPlatformUtilities;
-    using Debug;
-    using Cal_DB_Interface;
-    using Cal_DB_Source;
-    using Profile_Storage_Utilities;
 
     /// <summary>
     /// This class is used to send interop event info about the ProfileMode being changed to Auto/Manual - triggered by the "AllowedComPortChanged" Change Event

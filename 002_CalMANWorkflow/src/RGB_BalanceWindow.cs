@@ -10,7 +10,16 @@ namespace CalMAN_Workflow
 	/// </summary>
 	public class RGB_BalanceWindow : BaseLineChartWindow
 	{
-		private readonly AbsoluteRelProperty _AbsoluteRelProp;
+		public RGB_BalanceWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+			: base(newContext, ChildWindowTypes.GRAYSCALE, parent, new AxisProperty(false, true, new TargetZeroAxis(30.0)), restoreData,
+				new ChartSubType[] { ChartSubType.NOSUBTYPE }, new RunType[] { RunType.GRAYSCALE }, new RunType[0], new ChartSubType[0])
+		{
+			AbsoluteRelProp.PropertyChanged += AbsoluteRelProp_PropertyChanged;
+			AbsoluteRelProp.RestoreData(restoreData);
+			_Properties.Add(AbsoluteRelProp);
+		}
+
+		private readonly AbsoluteRelProperty _AbsoluteRelProp = new AbsoluteRelProperty(null);
 		public AbsoluteRelProperty AbsoluteRelProp
 		{
 			get { return _AbsoluteRelProp; }

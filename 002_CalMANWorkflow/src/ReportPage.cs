@@ -5,8 +5,6 @@ using System.Linq;
 using System.ComponentModel;
 
 using Cal.CalIO;
-using Cal.CalIO.XML;
-using Cal.AppPlatform;
 
 namespace CalMAN_Workflow
 {

@@ -13,6 +13,15 @@ namespace CalMAN_Workflow
     /// </summary>
     public class SliderWindow : ChildWindow
     {
+        public SliderWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+            : base(newContext, ChildWindowTypes.SLIDER, parent, restoreData, new ChartSubType[] { ChartSubType.NOSUBTYPE }, new RunType[] { RunType.GrayScale, RunType.Gamut, RunType.GamutLuminance, RunType.GamutSaturation, RunType.ColorChecker, RunType.Cube, RunType.Uniformity })
+        {
+
+            RunTypeProp.PropertyChanged += RunTypeProp_PropertyChanged;
+            RestoreChildWindow2(restoreData);
+            ResetDataSetBinding();
+        }
+
 
         public static readonly SimpleDependencyProperty CurrentDataSetProperty = SimpleDependencyProperty.Register("CurrentDataSet",typeof(CalDataSet),typeof(SliderWindow), new PropertyChangedCallback(DataSetChanged));
         public static readonly SimpleDependencyProperty SliderPointsProperty = SimpleDependencyProperty.Register("SliderPoints", typeof(IEnumerable<MeasureDataPoint>), typeof(SliderWindow), new PropertyChangedCallback(SliderPointsReset));

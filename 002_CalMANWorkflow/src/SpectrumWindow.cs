@@ -8,10 +8,23 @@ namespace CalMAN_Workflow
 {
 	public class SpectrumWindow : BaseChartWindow
 	{
+		public SpectrumWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+			: base(newContext, ChildWindowTypes.SPECTRUM, parent, restoreData, new AxisProperty(false, true, new ZeroRootedAxis(1d)),
+				new ChartSubType[] { ChartSubType.NOSUBTYPE }, new RunType[] { RunType.SPECTRUM, RunType.GRAYSCALE, RunType.GAMUT, RunType.GAMUT_L, RunType.GAMUT_S },
+				new RunType[0], new ChartSubType[0])
+		{
+			ShowBackground = new CheckBoxProperty(CheckBoxTypes.BACKGROUND);
+			foreach (CheckBoxProperty checkBox in new CheckBoxProperty[] { ShowBackground, ShowObserverCurve, ShowSPD_XYZ })
+			{
+				checkBox.RestoreData(restoreData);
+				CheckBoxProps.CheckBoxes.Add(checkBox);
+			}
+		}
+
 		public CheckBoxProperty ShowBackground { get; private set; }
 
-		private CheckBoxProperty _ShowObserverCurve;
-		private CheckBoxProperty _ShowSPD_XYZ;
+		private CheckBoxProperty _ShowObserverCurve = new CheckBoxProperty(CheckBoxTypes.OBSERVER_CURVES);
+		private CheckBoxProperty _ShowSPD_XYZ = new CheckBoxProperty(CheckBoxTypes.SPD_XYZ);
 		public CheckBoxProperty ShowObserverCurve
 		{
 			get { return _ShowObserverCurve; }

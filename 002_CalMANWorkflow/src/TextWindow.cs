@@ -1,7 +1,5 @@
 using System;
 using System.Text;
-using Cal.Toolbox.PerformUIAction;
-using UIComponents;
 using CalBinding;
 using System.Windows;
 using Cal.CalIO;
@@ -14,6 +12,16 @@ namespace CalMAN_Workflow
     /// </summary>
     public class TextWindow : ChildWindow
     {
+        public TextWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+            : base(newContext, ChildWindowTypes.TEXTAREA, parent, restoreData, new ChartSubType[] { ChartSubType.NOSUBTYPE }, new RunType[0])
+        {
+
+            _EditModeProp = new CheckBoxProperty(CheckBoxTypes.TEXT_EDITMODE);
+            CheckBoxProps.CheckBoxes.Add(EditModeProp);
+            RTF_File = new byte[0];
+            RestoreChildWindow2(restoreData);
+        }
+
         
         CheckBoxProperty _EditModeProp;
         public CheckBoxProperty EditModeProp

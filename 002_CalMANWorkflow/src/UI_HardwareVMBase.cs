@@ -5,7 +5,6 @@ namespace CalMAN_Workflow
     using Cal.CalIO;
     using CalBinding;
     using System.Windows;
-    using Debug;
 
     /// <summary>
     /// This class is used to allow binding between the UI and hardware interface class in the newest most target bound version

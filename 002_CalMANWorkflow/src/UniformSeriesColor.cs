@@ -2,7 +2,6 @@
 
 using System.Drawing;
 using Cal.CalIO;
-using Cal.CalIO.Drawing;
 using CalBinding;
 
 namespace CalMAN_Workflow

@@ -1,4 +1,3 @@
-using Cal;
 using Cal.CalIO;
 using CalMAN_Workflow;
 using CalBinding;
@@ -7,6 +6,16 @@ namespace CalMAN_Workflow
 {
     public partial class UniformityWindow : ChildWindow
     {
+        public UniformityWindow(ChildWindowBaseVM newContext, DataHistoryReportPageBase parent, ChildWindowSaved restoreData)
+            : base(newContext, ChildWindowTypes.UNIFORMITY, parent, restoreData, new ChartSubType[] { ChartSubType.NOSUBTYPE }, new RunType[] { RunType.Uniformity })
+        {
+
+            SetBinding(UniformityDataProperty, new Binding("ChildCalContext.Data.UniformityData") { Source = newContext });
+            SetBinding(ColsProperty, new Binding("ChildCalContext.Options.UniformityColumns") { Source = newContext });
+            SetBinding(RowsProperty, new Binding("ChildCalContext.Options.UniformityRows") { Source = newContext });
+            RestoreChildWindow2(restoreData);
+        }
+
         /// <summary>
         /// Grid data with its column and row counts, registered as dependency properties so
         /// bindings follow changes.

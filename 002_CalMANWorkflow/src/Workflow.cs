@@ -9,9 +9,6 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using Cal.CalIO;
-using CalIO;
-using CalIO.MeasurementTypeData;
-using Cal.Database;
 
 namespace CalMAN_Workflow {
     public class Workflow : WorkflowBase, IUserFieldSource {

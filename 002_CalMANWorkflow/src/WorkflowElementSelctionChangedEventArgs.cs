@@ -1,7 +1,6 @@
 using System;
 
 using System.Dynamic;
-using Cal.DataPacketTypes;
 
 namespace CalMAN_Workflow
 {

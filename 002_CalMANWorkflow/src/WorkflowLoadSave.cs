@@ -8,9 +8,6 @@ using System.Windows.Forms;
 using Cal.CalIO;
 using CalAppPlatform;
 using Cal.CalDB;
-using CalMAN;
-using CalMAN.LogicActions;
-using Cal.CalMANLicensing;
 
 namespace CalMAN_Workflow
 {
