@@ -1,6 +1,5 @@
 using SyriTix.Windows;
 using CCWirelessServerToolsBase.MVVM;
-using CCWirelessServerToolsBase.Util;
 using CCWirelessServerToolsBase.ViewModel_Base;
 using CCWirelessServerCiLib.Data_Objects;
 using Microsoft.Win32;
@@ -17,7 +16,7 @@ namespace SyriTix.View_Models
 {
     internal class MainWindowVM : ServerConnectionViewModelBase
     {
-        public static readonly string GATEWAY_SEARCH_CODE = "CCMMEI";
+        public const string GATEWAY_SEARCH_CODE = "CCMMEI";
 
         private class Utf8StringWriter : StringWriter
         {

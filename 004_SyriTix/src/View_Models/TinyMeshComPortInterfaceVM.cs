@@ -1,5 +1,5 @@
 using System;
-using WelvaLioServerToolsBase.MVVM;
+using CCWirelessServerToolsBase.MVVM;
 using System.Xml.Linq;
 
 namespace SyriTix.View_Models

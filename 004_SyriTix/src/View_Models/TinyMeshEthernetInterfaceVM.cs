@@ -1,6 +1,6 @@
 using System;
 using SyriTix.Windows;
-using WelvaLioServerToolsBase.MVVM;
+using CCWirelessServerToolsBase.MVVM;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;

@@ -1,5 +1,5 @@
 using System;
-using WelvaLioServerToolsBase.MVVM;
+using CCWirelessServerToolsBase.MVVM;
 using System.Windows.Input;
 using System.Xml.Linq;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Net;
 using System.Collections.ObjectModel;
-using WelvaLioServerToolsBase.MVVM;
+using CCWirelessServerToolsBase.MVVM;
 using SyriTix.Windows;
 using System.Windows;
 using System.Windows.Input;
