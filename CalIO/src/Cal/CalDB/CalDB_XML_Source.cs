@@ -1,0 +1,179 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Serialization;
+
+namespace Cal.CalDB
+{
+    /// <summary>
+    /// The session database kept in one XML file, read when opened and written whole on each
+    /// change.
+    /// </summary>
+    internal class CalDB_XML_Source : ICalDB_Source
+    {
+        private const string DefaultName = "Default";
+
+        private static readonly XmlSerializer Serializer = new XmlSerializer(typeof(CalDB_Data));
+
+        private readonly string filePath;
+        private readonly object fileLock = new object();
+        private readonly CalDB_Data data;
+
+        public CalDB_XML_Source(string filePath, IDB_Localizer localizer)
+        {
+            this.filePath = filePath;
+            Localizer = localizer;
+            if (File.Exists(filePath))
+            {
+                using (StreamReader reader = new StreamReader(filePath))
+                {
+                    data = (CalDB_Data)Serializer.Deserialize(reader);
+                }
+            }
+            else
+            {
+                data = new CalDB_Data();
+            }
+            if (data.Identity != null)
+            {
+                data.Identity.Attach(this);
+            }
+            if (data.Calibrator != null)
+            {
+                data.Calibrator.Attach(this);
+            }
+            data.Clients.ForEach(client => client.Attach(this));
+        }
+
+        public IDB_Localizer Localizer { get; private set; }
+
+        /// <summary>
+        /// Only a client of this database can be selected; anything else clears the selection.
+        /// </summary>
+        public IClient SelectedClient
+        {
+            get { return data.SelectedClientIndex >= 0 && data.SelectedClientIndex < data.Clients.Count ? data.Clients[data.SelectedClientIndex] : null; }
+            set { data.SelectedClientIndex = data.Clients.IndexOf(value as Client_XML); }
+        }
+
+        public IClient AddClient(string name, string notes, string email, TemporaryAddress address)
+        {
+            Client_XML client = new Client_XML() { Name = name, Notes = notes, Email = email };
+            if (address != null)
+            {
+                client.Address = new Address_XML(address);
+            }
+            client.Attach(this);
+            lock (fileLock)
+            {
+                data.Clients.Add(client);
+            }
+            Save();
+            return client;
+        }
+
+        public TemporaryCalibration GetDefaultTempCalibration()
+        {
+            bool created = false;
+            if (data.Identity == null)
+            {
+                data.Identity = new Identity_XML() { Name = DefaultName };
+                data.Identity.Attach(this);
+                created = true;
+            }
+            if (data.Calibrator == null)
+            {
+                data.Calibrator = new Calibrator_XML() { Name = DefaultName };
+                data.Calibrator.Attach(this);
+                created = true;
+            }
+            if (SelectedClient == null)
+            {
+                SelectedClient = data.Clients.FirstOrDefault() ?? AddClient(DefaultName, null, null, null);
+                created = true;
+            }
+            IClient client = SelectedClient;
+            if (client.SelectedLocation == null)
+            {
+                client.SelectedLocation = client.Locations.FirstOrDefault() ?? client.AddLocation(DefaultName, null, null);
+                created = true;
+            }
+            IClientLocation location = client.SelectedLocation;
+            if (location.SelectedWorkstation == null)
+            {
+                location.SelectedWorkstation = location.Workstations.FirstOrDefault() ?? location.AddWorkstation(DefaultName, null);
+                created = true;
+            }
+            IWorkstation workstation = location.SelectedWorkstation;
+            if (workstation.SelectedDisplay == null)
+            {
+                workstation.SelectedDisplay = workstation.Displays.FirstOrDefault() ?? workstation.AddDisplay(null, DefaultName, null, null, 0, 0);
+                created = true;
+            }
+            if (created)
+            {
+                Save();
+            }
+            return new TemporaryCalibration()
+            {
+                Identity = data.Identity,
+                Calibrator = data.Calibrator,
+                Client = client,
+                Location = location,
+                Workstation = workstation,
+                Display = workstation.SelectedDisplay,
+                Name = DateTime.Now.ToString("yyyy-MM-dd")
+            };
+        }
+
+        /// <summary>
+        /// The session's client, site, workstation and display become the selected ones where they
+        /// are records of this database.
+        /// </summary>
+        public bool AddCalibration(TemporaryCalibration session, string filePath)
+        {
+            Calibration_XML stored = new Calibration_XML(session) { FilePath = filePath };
+            if (data.Clients.Contains(session.Client as Client_XML))
+            {
+                SelectedClient = session.Client;
+                if (session.Client.Locations.Contains(session.Location))
+                {
+                    session.Client.SelectedLocation = session.Location;
+                    if (session.Location.Workstations.Contains(session.Workstation))
+                    {
+                        session.Location.SelectedWorkstation = session.Workstation;
+                        if (session.Workstation.Displays.Contains(session.Display))
+                        {
+                            session.Workstation.SelectedDisplay = session.Display;
+                        }
+                    }
+                }
+            }
+            lock (fileLock)
+            {
+                data.Calibrations.Add(stored);
+            }
+            Save();
+            return true;
+        }
+
+        /// <summary>
+        /// Writes the whole database to its file.
+        /// </summary>
+        internal void Save()
+        {
+            lock (fileLock)
+            {
+                string folder = Path.GetDirectoryName(filePath);
+                if (!String.IsNullOrEmpty(folder))
+                {
+                    Directory.CreateDirectory(folder);
+                }
+                using (StreamWriter writer = new StreamWriter(filePath))
+                {
+                    Serializer.Serialize(writer, data);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,86 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Xml.Serialization;
+
+namespace Cal.CalDB
+{
+    /// <summary>
+    /// The stored form of a client site and its workstations.
+    /// </summary>
+    public class ClientLocation_XML : CalDB_Record, IClientLocation
+    {
+        private string _Name;
+        private string _Notes;
+
+        public ClientLocation_XML()
+        {
+            Address = new Address_XML();
+            WorkstationList = new List<Workstation_XML>();
+            SelectedWorkstationIndex = -1;
+        }
+
+        /// <summary>
+        /// A copy of the site's own fields, without its workstations.
+        /// </summary>
+        public ClientLocation_XML(IClientLocation source)
+            : this()
+        {
+            Name = source.Name;
+            Address = Address_XML.CopyOf(source.Address);
+            Notes = source.Notes;
+        }
+
+        public string Name { get { return _Name; } set { SetField(ref _Name, value); } }
+        public Address_XML Address { get; set; }
+        public string Notes { get { return _Notes; } set { SetField(ref _Notes, value); } }
+
+        [XmlArray("Workstations")]
+        public List<Workstation_XML> WorkstationList { get; set; }
+
+        public int SelectedWorkstationIndex { get; set; }
+
+        [XmlIgnore]
+        public ReadOnlyCollection<IWorkstation> Workstations
+        {
+            get { return new ReadOnlyCollection<IWorkstation>(WorkstationList.ToArray()); }
+        }
+
+        /// <summary>
+        /// Only a workstation of this site can be selected; anything else clears the selection.
+        /// </summary>
+        [XmlIgnore]
+        public IWorkstation SelectedWorkstation
+        {
+            get { return SelectedWorkstationIndex >= 0 && SelectedWorkstationIndex < WorkstationList.Count ? WorkstationList[SelectedWorkstationIndex] : null; }
+            set
+            {
+                SelectedWorkstationIndex = WorkstationList.IndexOf(value as Workstation_XML);
+                OnPropertyChanged("SelectedWorkstation");
+            }
+        }
+
+        /// <summary>
+        /// Adds a workstation to this site and writes the store.
+        /// </summary>
+        public IWorkstation AddWorkstation(string name, string description)
+        {
+            Workstation_XML workstation = new Workstation_XML() { Name = name, Description = description };
+            WorkstationList.Add(workstation);
+            workstation.Attach(Owner);
+            OnPropertyChanged("Workstations");
+            SaveChanges();
+            return workstation;
+        }
+
+        internal override void Attach(CalDB_XML_Source owner)
+        {
+            base.Attach(owner);
+            WorkstationList.ForEach(workstation => workstation.Attach(owner));
+        }
+
+        IAddress IClientLocation.Address
+        {
+            get { return Address; }
+        }
+    }
+}

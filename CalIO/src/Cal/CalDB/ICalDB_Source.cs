@@ -1,0 +1,30 @@
+namespace Cal.CalDB
+{
+    /// <summary>
+    /// The session database: the company identity, the technician, the clients with their sites,
+    /// workstations and displays, and the saved sessions.
+    /// </summary>
+    public interface ICalDB_Source
+    {
+        IDB_Localizer Localizer { get; }
+
+        /// <summary>
+        /// The client of the last saved session, or the one chosen since.
+        /// </summary>
+        IClient SelectedClient { get; set; }
+
+        IClient AddClient(string name, string notes, string email, TemporaryAddress address);
+
+        /// <summary>
+        /// A new session with the identity, the technician and the selected client, site,
+        /// workstation and display. Where nothing is selected the first record is taken, and where
+        /// there is none a record named "Default" is made.
+        /// </summary>
+        TemporaryCalibration GetDefaultTempCalibration();
+
+        /// <summary>
+        /// Stores a copy of the session with the path of its workflow file and selects its records.
+        /// </summary>
+        bool AddCalibration(TemporaryCalibration session, string filePath);
+    }
+}
