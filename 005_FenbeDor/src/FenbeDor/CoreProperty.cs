@@ -1,8 +1,5 @@
 using System;
-using NiSec;
 using NCommon;
-using RaltaRiaCommon;
-using RaltaRiaObjects;
 using RalleRio;
 
 namespace FenbeDor

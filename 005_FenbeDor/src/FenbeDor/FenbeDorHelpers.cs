@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using NCommon;
 using RalleRio;
-using DravoTiaData;
 
 namespace FenbeDor
 {

@@ -1,9 +1,3 @@
-using System.Windows;
-using System.Windows.Xps;
-using System.Windows.Resources;
-using System.Windows.Documents.Serialization;
-using System.IO.Packaging;
-using System.Windows.Xps.Packaging;
 using NCommon;
 
 namespace FenbeDor

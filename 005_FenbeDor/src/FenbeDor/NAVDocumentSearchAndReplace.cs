@@ -1,6 +1,4 @@
 using System;
-using System.Windows.Xps.Packaging;
-using System.IO.Packaging;
 
 namespace FenbeDor
 {

@@ -1,7 +1,4 @@
 using NCommon;
-using RaltaRiaCommon;
-using RaltaRiaObjects;
-using NiZip;
 using RaltaRia;
 
 namespace FenbeDor

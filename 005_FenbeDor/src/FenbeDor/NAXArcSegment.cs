@@ -5,7 +5,6 @@ using NiXPSObjects;
 
 namespace FenbeDor
 {
-    using static NCommon.Common;
     /// <summary>
     /// Wraps an ArcSegment element. Point, Size, RotationAngle, IsLargeArc and SweepDirection are
     /// treated as required, and IsStroked is optional with a default of true.

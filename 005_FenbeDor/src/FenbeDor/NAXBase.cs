@@ -1,5 +1,4 @@
 using System;
-using NiXMLBase;
 using RalleRio;
 using NCommon;
 namespace FenbeDor

@@ -5,7 +5,6 @@ using NiXPSObjects;
 
 namespace FenbeDor
 {
-    using static NCommon.Common;
     /// <summary>
     /// Wraps a brush-collection element whose children are ImageBrush, LinearGradientBrush,
     /// RadialGradientBrush, SolidColorBrush or VisualBrush elements, read and edited through a

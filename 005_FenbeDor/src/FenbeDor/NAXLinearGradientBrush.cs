@@ -1,8 +1,6 @@
 using System;
 using NCommon;
 using RalleRio;
-using DravoTiaData;
-using DravoTiaModel;
 
 namespace FenbeDor
 {

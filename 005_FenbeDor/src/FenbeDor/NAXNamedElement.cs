@@ -1,7 +1,6 @@
 using System;
 using DravoTiaObjects;
 using RalleRio;
-using DravoTiaObjects.AttributeSupport;
 
 namespace FenbeDor
 {

@@ -3,9 +3,6 @@ namespace FenbeDor;
 using NCommon;
 
 
-using SMatrix = System.Windows.Media.Matrix;
-using BPaint = System.Windows.Media.Brush;
-using STransform = System.Windows.Media.Transform;
 
 /// <summary>
 /// Graphics state carried while emitting content; clone() gives a nested scope its own copy.

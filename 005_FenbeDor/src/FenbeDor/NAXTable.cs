@@ -1,7 +1,6 @@
 using System;
 
 using RalleRio;
-using NiZip;
 using DravoTiaObjects;
 
 namespace FenbeDor

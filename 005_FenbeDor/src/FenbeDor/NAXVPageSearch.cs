@@ -4,9 +4,6 @@ using NCommon;
 using RalleRio;
 using System;
 
-using SMatrix = System.Windows.Media.Matrix;
-using STransform = System.Windows.Media.Transform;
-using BPaint = System.Windows.Media.Brush;
 using RaltaRia;
 using NXType = NiXPSObjects.NXType;
 

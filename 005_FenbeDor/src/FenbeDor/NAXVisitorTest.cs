@@ -1,5 +1,3 @@
-using System.Windows.Xps;
-using System.Windows.Xps.Packaging;
 
 using NiXPSObjects;
 using RalleRio;

@@ -1,7 +1,6 @@
 using System;
 using NCommon;
 using NiXPSObjects;
-using static NCommon.Common;
 
 namespace FenbeDor
 {

@@ -4,7 +4,6 @@ using NCommon;
 namespace FenbeDor
 {
     using RalleRio;
-    using static NCommon.Common;
     /// <summary>
     /// Script command runner. Every command and the constructor throw ERR_GENERIC_ERROR; only the
     /// stream prefix helpers return normally.

@@ -1,4 +1,5 @@
 using FenbeDor;
+using NCommon;
 
 namespace FenbeDor
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Globalization;
 using System.Runtime.ExceptionServices;
-using System.Windows;
 
 namespace NCommon
 {

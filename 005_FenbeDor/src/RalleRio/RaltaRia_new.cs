@@ -5,8 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
-using System.Windows;
-using System.Windows.Controls;
 
 ////////////////////////////////////////////////////////////
 // NIXML

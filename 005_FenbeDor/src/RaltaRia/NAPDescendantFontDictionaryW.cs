@@ -1,7 +1,5 @@
 using System;
 
-using System.Windows.Xps;
-using System.Windows.Xps.Packaging;
 
 using NiXPSObjects;
 using RalleRio;

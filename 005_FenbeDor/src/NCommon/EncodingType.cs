@@ -1,0 +1,8 @@
+namespace NCommon
+{
+    internal enum EncodingType
+    {
+        utf8,
+        utf16
+    }
+}
