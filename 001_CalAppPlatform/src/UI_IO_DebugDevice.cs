@@ -30,6 +30,16 @@ namespace CalAppPlatform
         /// <summary>
         /// A .NET exception occured.
         /// </summary>
-        DotNetException
+        DotNetException,
+
+        /// <summary>
+        /// Loading and saving of files.
+        /// </summary>
+        File,
+
+        /// <summary>
+        /// Memory and object life-time diagnostics.
+        /// </summary>
+        Memory
     }
 }
