@@ -1,0 +1,6 @@
+namespace LicensingModels
+{
+    public class ClientRegistrationV2
+    {
+    }
+}
