@@ -1,0 +1,14 @@
+namespace Cal.CalIO
+{
+    /// <summary>
+    /// How the application reaches a device.
+    /// </summary>
+    public enum ConnectionMethod
+    {
+        None,
+        COMM,
+        Socket,
+        IR,
+        Ext
+    }
+}

@@ -1,0 +1,7 @@
+namespace Cal.CalIO
+{
+    public enum DataExportFormat
+    {
+        CSV
+    }
+}

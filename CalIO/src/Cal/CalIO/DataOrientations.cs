@@ -1,0 +1,8 @@
+namespace Cal.CalIO
+{
+    public enum DataOrientations
+    {
+        Rows,
+        VerticalLists
+    }
+}

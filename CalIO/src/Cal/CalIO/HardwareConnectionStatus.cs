@@ -1,0 +1,13 @@
+namespace Cal.CalIO
+{
+    /// <summary>
+    /// State of a device connection.
+    /// </summary>
+    public enum HardwareConnectionStatus
+    {
+        NotConnected,
+        Connected,
+        Good,
+        Error
+    }
+}

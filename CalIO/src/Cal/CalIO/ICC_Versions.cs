@@ -1,0 +1,8 @@
+namespace Cal.CalIO
+{
+    public enum ICC_Versions
+    {
+        V2,
+        V4
+    }
+}

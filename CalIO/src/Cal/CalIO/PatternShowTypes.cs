@@ -1,0 +1,10 @@
+namespace Cal.CalIO
+{
+    public enum PatternShowTypes
+    {
+        Show,
+        Hide,
+        ToTestPattern,
+        ToSpecialtyPattern
+    }
+}

@@ -1,0 +1,9 @@
+namespace Cal.CalIO
+{
+    public enum WhiteGammaAdjMode
+    {
+        NoMode,
+        White,
+        Gamma
+    }
+}
