@@ -1,0 +1,17 @@
+namespace Cal.CalIO
+{
+    /// <summary>
+    /// A standard observer: the colour matching functions over a wavelength range.
+    /// </summary>
+    public interface IColorMatchingFunction
+    {
+        double Min_nm { get; }
+
+        double Max_nm { get; }
+
+        /// <summary>
+        /// The x-bar, y-bar and z-bar values at a wavelength (zero outside the range).
+        /// </summary>
+        void GetValues(double nm, out double xBar, out double yBar, out double zBar);
+    }
+}

@@ -1,0 +1,4 @@
+namespace Cal.CalIO
+{
+    public delegate void PatternCursorEventHandler(object sender, PatternCursorEventArgs e);
+}

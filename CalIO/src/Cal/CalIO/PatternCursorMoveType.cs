@@ -1,0 +1,13 @@
+namespace Cal.CalIO
+{
+    /// <summary>
+    /// Moves of a data set's pattern cursor.
+    /// </summary>
+    public enum PatternCursorMoveType
+    {
+        First,
+        Last,
+        Next,
+        Previous
+    }
+}
