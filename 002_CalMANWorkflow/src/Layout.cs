@@ -245,7 +245,7 @@ namespace CalMAN_Workflow
             // This subscription to GlobalHardware is undone in ManagedDispose. Without that,
             // disposed layouts would keep reacting to source changes.
             MainAppContext.GlobalHardware.PropertyChanged += new PropertyChangedEventHandler(MainAppContext_PropertyChanged);
-            LayoutHelp = new LayoutHelpSelectorProperty(Cal.CalIO.AppContext.RoboHelp);
+            LayoutHelp = new LayoutHelpSelectorProperty(AppContext.RoboHelp);
             _Properties.Add(ColorspaceOptionsProp);
             _Properties.Add(HideDefaultButtons);
             _Properties.Add(LayoutHelp);

@@ -18,7 +18,7 @@ namespace CalMAN_Workflow
             this.DisplayOrder = 2;
 
             // Set before restoring so a missing or bad saved value leaves Vertical in place.
-            this.SelectedOrientation = Cal.CalIO.Orientation.Vertical;
+            this.SelectedOrientation = Orientation.Vertical;
 
             if (restoreData != null)
             {
@@ -37,7 +37,7 @@ namespace CalMAN_Workflow
                 // A saved name that does not parse is ignored and the current orientation kept.
                 try
                 {
-                    Orientation setTo = (Cal.CalIO.Orientation)Enum.Parse(typeof(Cal.CalIO.Orientation), savedOrientation.Value);
+                    Orientation setTo = (Orientation)Enum.Parse(typeof(Orientation), savedOrientation.Value);
                     this.SelectedOrientation = setTo;
                 }
                 catch
