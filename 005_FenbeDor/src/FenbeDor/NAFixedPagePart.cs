@@ -10,7 +10,7 @@ namespace FenbeDor
     class NAFixedPagePart : NAXMLPart
     {
         public NAFixedPagePart(NAPackage pPackage, string pName)
-            : base(pPackage, pName, DravoTiaObjects.Part.Type.FixedPage)
+            : base(pPackage, pName, Part.Type.FixedPage)
         { }
 
         ~NAFixedPagePart()
@@ -615,7 +615,7 @@ namespace FenbeDor
 
             string lData = System.Text.Encoding.UTF8.GetString(lMemStream.ToArray());
 
-            NAPackage.getNormalizedPartName(pOpt, lData, DravoTiaObjects.Part.Type.FixedPage, pDocNum, pPageNum,
+            NAPackage.getNormalizedPartName(pOpt, lData, Part.Type.FixedPage, pDocNum, pPageNum,
                                              out pNormalizedName);
         }
 
@@ -638,13 +638,13 @@ namespace FenbeDor
                 + "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"></Relationships>";
 
             /* insert relationship into package*/
-            return mPackage.createNewXMLPart(DravoTiaObjects.Part.Type.Relationship, lRelationshipPartName,
+            return mPackage.createNewXMLPart(Part.Type.Relationship, lRelationshipPartName,
                                             lRelationshipString);
         }
 
         public NAXStoryFragments getStoryFragments()
         {
-            ushort lSFPartID = getPartIDOfPartWithRelationshipToThisPartOfType(DravoTiaObjects.Relationship.Type.StoryFragments);
+            ushort lSFPartID = getPartIDOfPartWithRelationshipToThisPartOfType(Relationship.Type.StoryFragments);
             RalleRio.XMLNavigator lNav = ((NAXMLPart)mPackage.getPart(lSFPartID)).getXMLNavigator();
             // Throws when the linked part has no StoryFragments root.
             if (!lNav.toChild("StoryFragments"))
@@ -658,7 +658,7 @@ namespace FenbeDor
 
         public bool hasStoryFragments()
         {
-            return hasPartIDOfPartWithRelationshipToThisPartOfType(DravoTiaObjects.Relationship.Type.StoryFragments);
+            return hasPartIDOfPartWithRelationshipToThisPartOfType(Relationship.Type.StoryFragments);
         }
 
         /* This(FixedPage) Visitor accepts a FixedPageVisitor*/

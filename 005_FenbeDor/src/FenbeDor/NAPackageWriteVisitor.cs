@@ -66,6 +66,7 @@ namespace FenbeDor
         public void close()
         {
             szip.zipClose();
+            mFileSize = szip.mFileSize;
         }
 
         public void copyFileToZip(String pPartname, String pFilename)

@@ -1,7 +1,7 @@
 using System;
 using NCommon;
 using RalleRio;
-using NiXPSObjects;
+using DravoTiaObjects;
 
 namespace FenbeDor
 {

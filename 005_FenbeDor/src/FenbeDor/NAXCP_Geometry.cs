@@ -4,7 +4,7 @@ using NCommon;
 using RalleRio;
 using System;
 
-using NXType = NiXPSObjects.NXType;
+using NXType = DravoTiaObjects.NXType;
 
 /// <summary>
 /// Geometry property holding PathGeometry children only; accept() throws on anything else.

@@ -4,7 +4,7 @@ using NCommon;
 using RalleRio;
 using System;
 
-using NXType = NiXPSObjects.NXType;
+using NXType = DravoTiaObjects.NXType;
 
 /// <summary>
 /// Wraps a LinkTargets collection; accept() throws on any child that is not a LinkTarget.

@@ -4,7 +4,6 @@ using NCommon;
 using RalleRio;
 using System;
 
-using NXType = NiXPSObjects.NXType;
 
 /// <summary>
 /// Only Aliased is recognized; labels are indexed by the enum value.

@@ -10,13 +10,13 @@ namespace FenbeDor
         {
         }
         public NAXFigure(XMLNavigator pNav)
-            : base(pNav, CalbeVik.NXType.xFigure)
+            : base(pNav, DravoTiaObjects.NXType.xFigure)
         {
         }
         public NAXFigure(NAXBase pBase)
             : base(pBase.mNav, pBase.mType)
         {
-            if (this.mType != CalbeVik.NXType.xFigure)
+            if (this.mType != DravoTiaObjects.NXType.xFigure)
                 throw new Exception(RalleRio.XMLCore.Error.ERR_OBJECT_TYPE_MISMATCH);
         }
         public NAXNamedElement getNamedElement(uint pIndex)
@@ -101,7 +101,7 @@ namespace FenbeDor
             // elsewhere.
             if (tName.compare("NamedElement"))
             {
-                return (new NAXBase(tNav, CalbeVik.NXType.xNamedElement));
+                return (new NAXBase(tNav, DravoTiaObjects.NXType.xNamedElement));
             }
             throw new Exception(RalleRio.XMLCore.Error.ERR_OBJECT_PARSE_ERROR);
         }

@@ -4,7 +4,6 @@ using NCommon;
 using RalleRio;
 using System;
 
-using NXType = NiXPSObjects.NXType;
 
 /// <summary>
 /// Labels are indexed by the enum value; EvenOdd=0 maps to "EvenOdd".

@@ -4,7 +4,7 @@ using NCommon;
 using RalleRio;
 using System;
 
-using NXType = NiXPSObjects.NXType;
+using NXType = DravoTiaObjects.NXType;
 
 /// <summary>
 /// Wraps a FixedDocument element; its children are expected to be PageContent elements only, and

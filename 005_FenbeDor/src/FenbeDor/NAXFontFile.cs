@@ -4,7 +4,6 @@ using NCommon;
 using RalleRio;
 using System;
 
-using NXType = NiXPSObjects.NXType;
 
 /// <summary>
 /// Font access, either by path through the TTF parser or from a raw buffer; glyph lookups need the

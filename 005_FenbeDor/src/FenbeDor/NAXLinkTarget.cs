@@ -10,14 +10,14 @@ namespace FenbeDor
         {
         }
         public NAXLinkTarget(XMLNavigator pNav)
-            : base(pNav, CalbeVik.NXType.xLinkTarget)
+            : base(pNav, DravoTiaObjects.NXType.xLinkTarget)
         {
         }
         public NAXLinkTarget(NAXBase pBase)
             : base(pBase.mNav, pBase.mType)
         {
             // Only a base object already typed as a link target is accepted.
-            if (this.mType != CalbeVik.NXType.xLinkTarget)
+            if (this.mType != DravoTiaObjects.NXType.xLinkTarget)
                 throw new Exception(RalleRio.XMLCore.Error.ERR_OBJECT_TYPE_MISMATCH);
         }
         public string getName()

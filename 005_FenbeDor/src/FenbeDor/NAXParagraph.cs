@@ -2,7 +2,7 @@ namespace FenbeDor
 {
     using System;
     using RalleRio;
-    using NiXPSObjects;
+    using DravoTiaObjects;
 
 
     /// <summary>

@@ -1,6 +1,6 @@
 using System;
 using RalleRio;
-using NiXPSObjects;
+using DravoTiaObjects;
 
 namespace FenbeDor
 {

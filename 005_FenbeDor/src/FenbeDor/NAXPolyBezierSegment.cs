@@ -4,7 +4,7 @@ using NCommon;
 using RalleRio;
 using System;
 
-using NXType = NiXPSObjects.NXType;
+using NXType = DravoTiaObjects.NXType;
 
 /// <summary>
 /// PolyBezierSegment element; Points is required, and IsStroked defaults to true when it is absent.

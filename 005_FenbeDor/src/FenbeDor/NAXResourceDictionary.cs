@@ -1,7 +1,7 @@
 using System;
 
 
-using NiXPSObjects;
+using DravoTiaObjects;
 using RalleRio;
 using NCommon;
 

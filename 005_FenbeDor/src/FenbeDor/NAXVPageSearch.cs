@@ -5,7 +5,6 @@ using RalleRio;
 using System;
 
 using RaltaRia;
-using NXType = NiXPSObjects.NXType;
 
 /// <summary>
 /// Visitor that keeps a matrix stack while walking a page for text search. The top of the stack is

@@ -1,5 +1,5 @@
 
-using NiXPSObjects;
+using DravoTiaObjects;
 using RalleRio;
 using NCommon;
 

@@ -1,6 +1,6 @@
 using System;
 using NCommon;
-using NiXPSObjects;
+using DravoTiaObjects;
 
 namespace FenbeDor
 {

@@ -4,7 +4,6 @@ using NCommon;
 using RaltaRia;
 using RalleRio;
 
-using NXType = NiXPSObjects.NXType;
 
 /// <summary>
 /// Settings for a PDF shading or tiling pattern built from an XPS brush; x0..y1 are the gradient

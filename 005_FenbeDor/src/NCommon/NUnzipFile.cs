@@ -31,7 +31,7 @@ namespace NCommon
         public void unzOpenMem(byte[] pBufferWithFile, uint pSize)
         {
             // we assume the file exists in the buffer
-            szip = Ionic.Zip.ZipFile.Read(pBufferWithFile);
+            szip = Ionic.Zip.ZipFile.Read(new MemoryStream(pBufferWithFile, 0, (int)pSize, false));
         }
 
         // opens a file on disk
@@ -85,15 +85,16 @@ namespace NCommon
             return true;
         }
 
-        // returns the current offset position
+        // returns the current offset position: the index of the current entry
         public ulong unzGetOffset64()
         {
-            return 0;
+            return (ulong)mEnum;
         }
 
-        // sets the offset position
+        // sets the offset position, as returned by unzGetOffset64
         public void unzSetOffset64(ulong pOffset)
         {
+            mEnum = (int)pOffset;
         }
 
         // closes the current unzip operation

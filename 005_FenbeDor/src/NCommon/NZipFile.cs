@@ -22,6 +22,15 @@ namespace NCommon
         /// Data of the entry currently being written
         /// </summary>
         public MemoryStream mStream;
+        /// <summary>
+        /// Buffer that zipClose saves the archive to when it was opened by zipOpenMem
+        /// </summary>
+        public byte[] mBuffer;
+        public uint mBufferSize;
+        /// <summary>
+        /// Size of the archive saved to mBuffer
+        /// </summary>
+        public uint mFileSize;
 
         public NZipFile()
         {
@@ -136,11 +145,26 @@ namespace NCommon
 
         public void zipClose()
         {
-            szip.Save();
+            if (mBuffer == null)
+            {
+                szip.Save();
+                return;
+            }
+            // The archive goes into the caller's buffer; mFileSize tells its full size, which is
+            // larger than mBufferSize when it did not fit and only the first part was copied.
+            MemoryStream lOutput = new MemoryStream();
+            szip.Save(lOutput);
+            byte[] lArchive = lOutput.ToArray();
+            mFileSize = (uint)lArchive.Length;
+            Array.Copy(lArchive, mBuffer, Math.Min(lArchive.Length, (int)mBufferSize));
         }
 
         public void zipOpenMem(byte[] pBufferWithFile, uint pSize, out uint pFileSize)
         {
+            szip = new Ionic.Zip.ZipFile();
+            mBuffer = pBufferWithFile;
+            mBufferSize = pSize;
+            mFileSize = 0;
             pFileSize = 0;
         }
     }

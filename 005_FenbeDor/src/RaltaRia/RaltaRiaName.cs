@@ -1,7 +1,6 @@
 namespace RaltaRia;
 
 using NCommon;
-using NXType = NiXPSObjects.NXType;
 
 /// <summary>
 /// Name token read from a PDF buffer; it holds its own navigator copy, taken at initialize.

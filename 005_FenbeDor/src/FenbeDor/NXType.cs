@@ -1,0 +1,65 @@
+namespace DravoTiaObjects
+{
+    /// <summary>
+    /// The XPS element types. A value that names an entry of XMLString.gVocabulary is that entry's
+    /// index, so XMLString.compare((uint)type) matches the element; the compound properties carry
+    /// the index of their Canvas form. Types with no vocabulary entry follow the table's end.
+    /// </summary>
+    internal enum NXType : uint
+    {
+        xUnknown = 0,
+        xArcSegment = 1,
+        xCanvas = 2,
+        xCP_Geometry = 3,
+        xCP_Brush = 4,
+        xCP_Transform = 5,
+        xCP_Resources = 6,
+        xDocumentOutline = 9,
+        xDocumentReference = 10,
+        xCP_Outline = 11,
+        xFigure = 13,
+        xGlyphs = 15,
+        xElements_Glyphs_Clip = 16,
+        xElements_Glyphs_Fill = 17,
+        xElements_Glyphs_OpacityMask = 18,
+        xElements_Glyphs_RenderTransform = 19,
+        xGradientStop = 20,
+        xImageBrush = 21,
+        xLinearGradientBrush = 23,
+        xCP_GradientStops = 24,
+        xLinkTarget = 26,
+        xListItem = 27,
+        xList = 28,
+        xMatrixTransform = 29,
+        xNamedElement = 30,
+        xOutlineEntry = 31,
+        xPageContent = 33,
+        xCP_LinkTargets = 34,
+        xParagraph = 35,
+        xPath = 37,
+        xPathFigure = 44,
+        xPathGeometry = 45,
+        xPolyBezierSegment = 47,
+        xPolyLineSegment = 48,
+        xPolyQuadraticBezierSegment = 49,
+        xRadialGradientBrush = 50,
+        xResourceDictionary = 53,
+        xSection = 54,
+        xSolidColorBrush = 55,
+        xStory = 56,
+        xBreak = 57,
+        xStoryFragment = 58,
+        xStoryFragmentReference = 59,
+        xTableCell = 60,
+        xTableRowGroup = 61,
+        xTableRow = 62,
+        xTable = 63,
+        xVisualBrush = 65,
+        xCP_Visual = 67,
+        xDocumentStructure = 69,
+        xFixedDocument = 70,
+        xFixedDocumentSequence = 71,
+        xFixedPage = 72,
+        xStoryFragments = 73
+    }
+}

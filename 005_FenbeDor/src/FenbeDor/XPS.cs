@@ -1,0 +1,7 @@
+namespace CalbeVik
+{
+    internal static class XPS
+    {
+        public const string cName = "Name";
+    }
+}
