@@ -706,7 +706,7 @@ internal class NAPackage
 	/// except for the document specific part itself.
 	///
 	/// pagenum: see docnum.
-	public static void getNormalizedPartName(NAOPTNormalize pOpt, string pNameString, Part.Type pType, uint pDocNum, uint pPageNum, out string pNormalizedName, Image.Format pImageFormatHint)
+	public static void getNormalizedPartName(NAOPTNormalize pOpt, string pNameString, Part.Type pType, uint pDocNum, uint pPageNum, out string pNormalizedName, Image.Format pImageFormatHint = Image.Format.unknown)
 	{
 		// extract filename+extension from name
 		NStringAdapter mInputName = new NStringAdapter();

@@ -33,7 +33,7 @@ internal class NAPackageReader : NAPackageSource
     { 
     }
 
-  public void moveSourceFileToTemporary ( 
+  public override void moveSourceFileToTemporary ( 
     )
     {
     String    lFilenameTemporary = NCommon.NFile.getTemporaryFilename();

@@ -299,7 +299,7 @@ namespace RalleRio
 			return true;
 		}
 
-		public bool setAttributeValueString	( string pKey, string pValue, bool pEncodeEntities )
+		public bool setAttributeValueString	( string pKey, string pValue, bool pEncodeEntities = true )
 		{
 			uint lIndex;
 			lIndex = getAttributeValueIndex( pKey );
@@ -333,12 +333,12 @@ namespace RalleRio
 		{
 			return setAttributeValueString( pName, pValue.ToString(), pEncodeEntities );
 		}		
-		public bool setAttributeValueString	( string pName, double		pValue, bool pEncodeEntities  )
+		public bool setAttributeValueString	( string pName, double		pValue, bool pEncodeEntities = true )
 		{
 			return setAttributeValueString( pName, pValue.ToString(), pEncodeEntities );
 		}
 
-		public bool addAttribute( string pName, string pValue, bool pEncodeEntities )
+		public bool addAttribute( string pName, string pValue, bool pEncodeEntities = true )
 		{
 			byte lPrefix = 0;
 			// The prefix byte records where the colon sits, for example 3 for "svg:rect"; a colon
@@ -404,7 +404,7 @@ namespace RalleRio
 			return addAttribute( pName, pValue.ToString(), pEncodeEntities );
 		}
 
-		public bool addAttribute( string pName, double pValue, bool pEncodeEntities )
+		public bool addAttribute( string pName, double pValue, bool pEncodeEntities = true )
 		{
 			return addAttribute( pName, pValue.ToString(), pEncodeEntities );
 		}
@@ -634,7 +634,7 @@ namespace RalleRio
 		}
 		
 
-		public bool deleteCurrent( bool lSupressSemaCheck )
+		public bool deleteCurrent( bool lSupressSemaCheck = false )
 		{
 			EntryType lToken = mVTDTable.getEntry( getIndex() );
 			uint lStartIndex	= getIndex();

@@ -130,12 +130,12 @@ namespace RalleRio
 				mCurrentVersion.mBuffer [pStartPos + i] = (byte)32;
 		}
 		
-		public unsafe uint getLength ()
+		public uint getLength ()
 		{
 			return mCurrentVersion.mLength;
 		}
 		
-		unsafe public uint calculateLength ()
+		public uint calculateLength ()
 		{
         System.IO.BinaryWriter lTmpWriter = new System.IO.BinaryWriter(new MemoryStream());
         NCommon.NOutputStream lTmpOutputStream = new NOutputStream ();
@@ -221,7 +221,7 @@ namespace RalleRio
         return;
 	   }
 	   
-	   unsafe public void print(uint pOffset, uint pLength)
+	   public void print(uint pOffset, uint pLength)
 	   {
 		   uint i = 0;
 		   System.Console.Write("[");

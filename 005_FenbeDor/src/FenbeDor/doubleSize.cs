@@ -1,0 +1,14 @@
+namespace FenbeDor
+{
+    struct doubleSize
+    {
+        public double width;
+        public double height;
+
+        public doubleSize(double pWidth, double pHeight)
+        {
+            width = pWidth;
+            height = pHeight;
+        }
+    }
+}
