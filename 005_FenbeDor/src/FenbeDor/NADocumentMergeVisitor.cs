@@ -45,7 +45,7 @@ namespace FenbeDor
         }
 
         // visiting:
-        public bool visit(NAPart pObject)
+        public override bool visit(NAPart pObject)
         {
             string lPartName;
 
@@ -63,7 +63,7 @@ namespace FenbeDor
             return true;
         }
 
-        public bool visit(NAFixedDocumentPart pObject)
+        public override bool visit(NAFixedDocumentPart pObject)
         {
             string lPartName;
 
@@ -88,7 +88,7 @@ namespace FenbeDor
             return true;
         }
 
-        public bool visit(NAFixedPagePart pObject)
+        public override bool visit(NAFixedPagePart pObject)
         {
             string lPartName;
 
@@ -101,7 +101,7 @@ namespace FenbeDor
             return true;
         }
 
-        public bool visit(NARelationship pObject)
+        public override bool visit(NARelationship pObject)
         {
             string lRelationshipName;
 

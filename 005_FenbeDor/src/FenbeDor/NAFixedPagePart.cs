@@ -440,7 +440,7 @@ namespace FenbeDor
 
         /* Replaces the text identified by its ID with pReplaceString */
         public bool replace(uint pTextID, string pSearchString, string pReplaceString, NAHSearchResultsReporter pReporter,
-                            uint pReplaced, NCommon.NMap<ushort, uint> pSkipped, bool pDryRun, bool pForceReplace)
+                            ref uint pReplaced, NCommon.NMap<ushort, uint> pSkipped, bool pDryRun, bool pForceReplace)
         {
             this.copyDataToMemory();
             bool lHasFoundSomething = false;
@@ -523,8 +523,10 @@ namespace FenbeDor
 
 
                                 lNewUcStr = lNewUcAdapter;
-                                lIndex = lIndex + lGlyphIdsAdapter.length() - lSearchStringEncoded.length();
-                                lIndex = lNewUcAdapter.toLowerCase().find(lSearchStringEncoded.toLowerCase().mString);
+                                // The search goes on after the inserted text, so a replacement that
+                                // contains the search string is not matched again.
+                                lIndex = lIndex + lGlyphIdsAdapter.length();
+                                lIndex = lNewUcAdapter.toLowerCase().mString.IndexOf(lSearchStringEncoded.toLowerCase().mString, lIndex);
 
                                 ++(pReplaced);
                             }
@@ -569,7 +571,7 @@ namespace FenbeDor
 
         /* returns wheather the search string matched at all */
         public bool searchAndReplace(string pSearchString, string pReplaceString, NAHSearchResultsReporter pReporter,
-                                        uint pReplaced, NCommon.NMap<ushort, uint> pSkipped, bool pDryRun)
+                                        ref uint pReplaced, NCommon.NMap<ushort, uint> pSkipped, bool pDryRun)
         {
             this.copyDataToMemory();
 
@@ -581,7 +583,7 @@ namespace FenbeDor
                 // Every Glyphs element is processed even after a match; |= only records whether
                 // any run matched.
                 lSearchedPhraseFound |= replace(lNav.getCurrentID(), pSearchString, pReplaceString, pReporter,
-                                                    pReplaced, pSkipped, pDryRun, false);
+                                                    ref pReplaced, pSkipped, pDryRun, false);
             }
 
             return lSearchedPhraseFound;
@@ -662,14 +664,14 @@ namespace FenbeDor
         }
 
         /* This(FixedPage) Visitor accepts a FixedPageVisitor*/
-        public void accept(NAPackageVisitor pVisitor)
+        public override void accept(NAPackageVisitor pVisitor)
         {
             // A package visitor sees only the page, not its relationship part.
             pVisitor.visit(this);
         }
 
         /* This(FixedPage) Visitor accepts a DocumentVisitor*/
-        public void accept(NADocumentVisitor pVisitor)
+        public override void accept(NADocumentVisitor pVisitor)
         {
             ushort lRelationshipID;
             // Document and page visitors see the page's relationship part first, then the page
@@ -682,7 +684,7 @@ namespace FenbeDor
             pVisitor.visit(this);
         }
         /* This(FixedPage) Visitor accepts a PageVisitor*/
-        public void accept(NAPageVisitor pVisitor)
+        public override void accept(NAPageVisitor pVisitor)
         {
             ushort lRelationshipID;
             if (this.getRelationshipID(out lRelationshipID))

@@ -262,7 +262,7 @@ namespace FenbeDor
             pVisitor.visit(this);
         }
 
-        public void accept(NAPageVisitor pVisitor)
+        public override void accept(NAPageVisitor pVisitor)
         {
             pVisitor.visit(this);
         }

@@ -17,11 +17,11 @@ namespace FenbeDor
 		~NAPackageInfoVisitor()
 		{
 		}
-		public Boolean visit(NAPart pObject)
+		public override Boolean visit(NAPart pObject)
 		{
 			return true;
 		}
-		public Boolean visit(NAFixedDocumentPart pObject)
+		public override Boolean visit(NAFixedDocumentPart pObject)
 		{
 			NStringAdapter fullPath = new NStringAdapter(pObject.getPackage().getSource().getFilename());
 			mInfo.setFullPath(fullPath.mString);

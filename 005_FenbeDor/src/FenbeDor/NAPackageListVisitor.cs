@@ -14,77 +14,77 @@ internal class NAPackageListVisitor : NAPackageVisitor
     {
     }
     
-  public bool visit ( NAPart pObject )
+  public override bool visit ( NAPart pObject )
     {
     mOut.write ( "<?? part> " );
     mOut.writeLine ( pObject.getName() );
     return true;
     }
 
-  public bool visit ( NAFixedDocumentSequencePart pObject )
+  public override bool visit ( NAFixedDocumentSequencePart pObject )
     {
     mOut.write ( "<FixedDocumentSequence part> " );
     mOut.writeLine ( pObject.getName() );
     return true;
     }
 
-  public bool visit ( NAFixedDocumentPart pObject )
+  public override bool visit ( NAFixedDocumentPart pObject )
     {
     mOut.write ( "<FixedDocument part> " );
     mOut.writeLine ( pObject.getName() );
     return true;
     }
 
-  public bool visit ( NAFixedPagePart pObject )
+  public override bool visit ( NAFixedPagePart pObject )
     {
     mOut.write ( "<FixedPage part> " );
     mOut.writeLine ( pObject.getName() );
     return true;      
     }
 
-  public bool visit ( NAThumbnailPart pObject )
+  public override bool visit ( NAThumbnailPart pObject )
     {
     mOut.write ( "<Thumbnail part> " );
     mOut.writeLine ( pObject.getName() );
     return true;
     }
 
-  public bool visit ( NACorePropertiesPart pObject )
+  public override bool visit ( NACorePropertiesPart pObject )
     {
     mOut.write ( "<Core Properties part> " );
     mOut.writeLine ( pObject.getName() );
     return true;
     }
 
-  public bool visit ( NAExtendedPropertiesPart pObject )
+  public override bool visit ( NAExtendedPropertiesPart pObject )
     {
     mOut.write ( "<Extended Properties part> " );
     mOut.writeLine ( pObject.getName() );
     return true;
     }
 
-  public bool visit ( NAContentTypesPart pObject )
+  public override bool visit ( NAContentTypesPart pObject )
     {
     mOut.write ( "<Content Types part> " );
     mOut.writeLine ( pObject.getName() );
     return true;
     }
 
-  public bool visit ( NAResourceDictionaryPart pObject )
+  public override bool visit ( NAResourceDictionaryPart pObject )
     {
     mOut.write ( "<Resource Dictionary part> " );
     mOut.writeLine ( pObject.getName() );
     return true;
     }
 
-  public bool visit ( NAPrintTicketPart pObject )
+  public override bool visit ( NAPrintTicketPart pObject )
     {
     mOut.write ( "<Print Ticket part> " );
     mOut.writeLine ( pObject.getName() );
     return true;
     }
 
-  public bool visit ( NAFontPart pObject )
+  public override bool visit ( NAFontPart pObject )
     {
     mOut.write ( "<Font part> " );
     mOut.writeLine ( pObject.getName() );
@@ -99,14 +99,14 @@ internal class NAPackageListVisitor : NAPackageVisitor
     return true;
     }
   
-  public bool visit ( NAImagePart pObject )
+  public override bool visit ( NAImagePart pObject )
     {
     mOut.write ( "<Image part> " );
     mOut.writeLine ( pObject.getName() );
     return true;
     }
 
-  public bool visit ( NARelationship pObject )
+  public override bool visit ( NARelationship pObject )
     {
     mOut.write ( "<Relationship> " );
     mOut.writeLine ( pObject.getName() );
@@ -115,7 +115,7 @@ internal class NAPackageListVisitor : NAPackageVisitor
     return true;
     }
 
-  public bool visit ( NAPackageRelationship pObject )
+  public override bool visit ( NAPackageRelationship pObject )
     {
     mOut.write ( "<package relationship> " );
     mOut.writeLine ( pObject.getName() );

@@ -34,7 +34,7 @@ namespace FenbeDor
         }
 
         /// accept visitor pVisitor
-        public void accept(NAPackageVisitor pVisitor)
+        public override void accept(NAPackageVisitor pVisitor)
         {
             // accept returns nothing, so the visitor's result is dropped and cannot stop traversal
             // here.

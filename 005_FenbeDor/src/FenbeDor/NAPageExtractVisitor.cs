@@ -59,7 +59,7 @@ namespace FenbeDor
         }
 
 
-        public bool visit(NAPart pObject)
+        public override bool visit(NAPart pObject)
         {
             string lTargetPartName = pObject.getName();
             // The initial value of lTargetPartName is overwritten by the out parameter. Only the
@@ -70,7 +70,7 @@ namespace FenbeDor
         }
 
 
-        public bool visit(NARelationship pObject)
+        public override bool visit(NARelationship pObject)
         {
             // Relationship content is normalized on the copy in the destination, not on the
             // source, so the source package keeps its names unchanged.
@@ -80,7 +80,7 @@ namespace FenbeDor
         }
 
 
-        public bool visit(NAFixedPagePart pObject)
+        public override bool visit(NAFixedPagePart pObject)
         {
             // The page is copied under the name computed in the constructor, and its content is
             // then rewritten with the same options, numbers and postfix.

@@ -24,21 +24,21 @@ class NAPrintTicketPart : NAXMLPart
         return vRet;
     }
 
-    public void accept(NAPackageVisitor pVisitor)
+    public override void accept(NAPackageVisitor pVisitor)
     {
         pVisitor.visit(this);
     }
 
     // NAXMLPart interfaces
 
-    public void accept(NADocumentVisitor pVisitor)
+    public override void accept(NADocumentVisitor pVisitor)
     {
         pVisitor.visit(this);
     }
 
     // NADocumentVisual interfaces
 
-    public void accept(NAPageVisitor pVisitor)
+    public override void accept(NAPageVisitor pVisitor)
     {
         pVisitor.visit(this);
     }

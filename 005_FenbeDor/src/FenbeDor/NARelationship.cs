@@ -94,14 +94,14 @@ namespace FenbeDor {
     }
     
     // handle all parts in Source
-    public void accept(NAPackageVisitor pVisitor) {
+    public override void accept(NAPackageVisitor pVisitor) {
       // Package visitors see only this relationship, not the parts it references.
       initIfNotAlready();
       pVisitor.visit(this);
     }
     
     // handle all parts in Source
-    public void accept(NADocumentVisitor pVisitor) {
+    public override void accept(NADocumentVisitor pVisitor) {
       // Referenced parts are visited first, in reference order, and this relationship last.
       initIfNotAlready();
       for (int i = 0; (i 
@@ -114,7 +114,7 @@ namespace FenbeDor {
     }
     
     // handle all parts in Source
-    public void accept(NAPageVisitor pVisitor) {
+    public override void accept(NAPageVisitor pVisitor) {
       // Same order as for document visitors: referenced parts first, then this relationship.
       initIfNotAlready();
       for (int i = 0; (i 

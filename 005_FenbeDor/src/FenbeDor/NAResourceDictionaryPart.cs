@@ -92,17 +92,17 @@ namespace FenbeDor
         #endregion
 
         #region Acceptors
-        public void accept(NAPackageVisitor pVisitor)
+        public override void accept(NAPackageVisitor pVisitor)
         {
             pVisitor.visit(this);
         }
 
-        public void accept(NADocumentVisitor pVisitor)
+        public override void accept(NADocumentVisitor pVisitor)
         {
             pVisitor.visit(this);
         }
 
-        public void accept(NAPageVisitor pVisitor)
+        public override void accept(NAPageVisitor pVisitor)
         {
             pVisitor.visit(this);
         }

@@ -23,18 +23,17 @@ namespace FenbeDor
 			return a;
 		}
 		/// <summary>
-		/// These are new methods, not overrides, so calls through an NAPart reference dispatch to
-		/// the base image overrides.
+		/// Thumbnails reach their visitors as thumbnails, also through an NAPart reference.
 		/// </summary>
-		public void accept(NAPackageVisitor pVisitor)
+		public override void accept(NAPackageVisitor pVisitor)
 		{
 			pVisitor.visit(this);
 		}
-		public void accept(NADocumentVisitor pVisitor)
+		public override void accept(NADocumentVisitor pVisitor)
 		{
 			pVisitor.visit(this);
 		}
-		public void accept(NAPageVisitor pVisitor)
+		public override void accept(NAPageVisitor pVisitor)
 		{
 			pVisitor.visit(this);
 		}

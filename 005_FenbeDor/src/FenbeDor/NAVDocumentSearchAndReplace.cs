@@ -23,6 +23,7 @@ namespace FenbeDor
             mSearchReporter = pSearchReporter;
             mDryRun = pDryRun;
             mReplaced = 0;
+            mSkipped = new NCommon.NMap<UInt16, UInt32>();
         }
 
         ~NAVDocumentSearchAndReplace()
@@ -41,13 +42,13 @@ namespace FenbeDor
 
 
 
-        public bool visit(NAPart pObject)
+        public override bool visit(NAPart pObject)
         {
             return true;
         }
 
         /// visit FixedPage
-        public bool visit(NAFixedPagePart pObject)
+        public override bool visit(NAFixedPagePart pObject)
         {
 
             // The reporter is optional. When it is present, it is told which page the following
@@ -56,7 +57,7 @@ namespace FenbeDor
             {
                 mSearchReporter.toPage(mCurrentPageNumber);
             }
-            pObject.searchAndReplace(mSearchString, mReplaceString, mSearchReporter, mReplaced, mSkipped, mDryRun);
+            pObject.searchAndReplace(mSearchString, mReplaceString, mSearchReporter, ref mReplaced, mSkipped, mDryRun);
             // Marks the package dirty only when this is not a dry run and mReplaced is non-zero.
             if ((mReplaced != 0) && !mDryRun)
             {

@@ -22,18 +22,18 @@ namespace FenbeDor
 		/// <summary>
 		/// Parts other than pages and fonts are accepted unchanged so the traversal continues.
 		/// </summary>
-		public bool visit(NAPart pObject)
+		public override bool visit(NAPart pObject)
 		{
 			return true;
 		}
-		public bool visit(NAFixedPagePart pObject)
+		public override bool visit(NAFixedPagePart pObject)
 		{
 			// Pages lose their index data for glyphs that use this font, because the old indices
 			// may not match the new font file.
 			pObject.stripIndicesForFontURI(pObject.getPackage().getPart(mFontID).getName());
 			return true;
 		}
-		public Boolean visit(NAFontPart pObject)
+		public override Boolean visit(NAFontPart pObject)
 		{
 			if(pObject.getPackageID() == mFontID)
 			{

@@ -38,7 +38,7 @@ namespace FenbeDor
          * @param pObject <code>NAPart</code> to be handled.
          * @return Always true. Continue with content.
          */
-        public bool visit(NAPart pObject)
+        public override bool visit(NAPart pObject)
         {
             // Fallback for a generic part, with a placeholder tag because no specific type is
             // known.
@@ -49,7 +49,7 @@ namespace FenbeDor
             return true;
         }
 
-        public bool visit(NAFixedDocumentSequencePart pObject)
+        public override bool visit(NAFixedDocumentSequencePart pObject)
         {
             mOut.write("<FixedDocumentSequence part> ");
             mOut.writeLine(pObject.getName());
@@ -57,7 +57,7 @@ namespace FenbeDor
             return true;
         }
 
-        public bool visit(NAFixedDocumentPart pObject)
+        public override bool visit(NAFixedDocumentPart pObject)
         {
             mOut.write("<FixedDocument part> ");
             mOut.writeLine(pObject.getName());
@@ -65,7 +65,7 @@ namespace FenbeDor
             return true;
         }
 
-        public bool visit(NAFixedPagePart pObject)
+        public override bool visit(NAFixedPagePart pObject)
         {
             mOut.write("<FixedPage part> ");
             mOut.writeLine(pObject.getName());
@@ -73,7 +73,7 @@ namespace FenbeDor
             return true;
         }
 
-        public bool visit(NAThumbnailPart pObject)
+        public override bool visit(NAThumbnailPart pObject)
         {
             mOut.write("<Thumbnail part> ");
             mOut.writeLine(pObject.getName());
@@ -81,7 +81,7 @@ namespace FenbeDor
             return true;
         }
 
-        public bool visit(NACorePropertiesPart pObject)
+        public override bool visit(NACorePropertiesPart pObject)
         {
             mOut.write("<Core Properties part> ");
             mOut.writeLine(pObject.getName());
@@ -89,7 +89,7 @@ namespace FenbeDor
             return true;
         }
 
-        public bool visit(NAExtendedPropertiesPart pObject)
+        public override bool visit(NAExtendedPropertiesPart pObject)
         {
             mOut.write("<Extended Properties part> ");
             mOut.writeLine(pObject.getName());
@@ -97,7 +97,7 @@ namespace FenbeDor
             return true;
         }
 
-        public bool visit(NAContentTypesPart pObject)
+        public override bool visit(NAContentTypesPart pObject)
         {
             mOut.write("<Content Types part> ");
             mOut.writeLine(pObject.getName());
@@ -105,7 +105,7 @@ namespace FenbeDor
             return true;
         }
 
-        public bool visit(NAPrintTicketPart pObject)
+        public override bool visit(NAPrintTicketPart pObject)
         {
             mOut.write("<Print Ticket part> ");
             mOut.writeLine(pObject.getName());
@@ -113,7 +113,7 @@ namespace FenbeDor
             return true;
         }
 
-        public bool visit(NAFontPart pObject)
+        public override bool visit(NAFontPart pObject)
         {
             mOut.write("<Font part> ");
             mOut.writeLine(pObject.getName());
@@ -130,7 +130,7 @@ namespace FenbeDor
             return true;
         }
 
-        public bool visit(NAImagePart pObject)
+        public override bool visit(NAImagePart pObject)
         {
             mOut.write("<Image part> ");
             mOut.writeLine(pObject.getName());
@@ -144,7 +144,7 @@ namespace FenbeDor
         * @param pObject <code>NARelationship</code> to be handled. 
         * @return Always true. Continue with content.
         */
-        public bool visit(NARelationship pObject)
+        public override bool visit(NARelationship pObject)
         {
             mOut.write("<Relationship> ");
             mOut.writeLine(pObject.getName());
@@ -162,7 +162,7 @@ namespace FenbeDor
         * @param pObject <code>NAPackageRelationship</code> to be handled. 
         * @return Always true. Continue with content.
         */
-        public bool visit(NAPackageRelationship pObject)
+        public override bool visit(NAPackageRelationship pObject)
         {
             mOut.write("<package relationship> ");
             mOut.writeLine(pObject.getName());

@@ -80,7 +80,7 @@ namespace FenbeDor
                     break;
                 case DataSourceType.SourcePackage:
                     {
-                        uint lSize = mPackage.getSource().getPartDataSize(mReaderID);
+                        uint lSize = mPackage.getSource().getPartDataSize(mSourceName);
                         byte[] lBuffer = new byte[lSize];
                         mPackage.getSource().copyPartDataInMemory(mSourceName, mReaderID, lBuffer, lSize);
                         copyBufferInMemory(lBuffer, lSize);

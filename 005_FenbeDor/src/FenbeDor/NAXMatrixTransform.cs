@@ -14,6 +14,18 @@ namespace FenbeDor
         {
         }
 
+        /// <summary>
+        /// The Matrix attribute: "m11,m12,m21,m22,offsetX,offsetY"; throws when it is missing.
+        /// </summary>
+        public string getMatrix()
+        {
+            if (!mNav.hasAttributeValue("Matrix"))
+            {
+                throw new Exception("ERR_OBJECT_ATTRIBUTE_NOT_FOUND");
+            }
+            return new XMLNavigator(mNav).getAttributeValue("Matrix").getDecoded();
+        }
+
         public static NAXMatrixTransform create(XMLNavigator pNav, uint pIndex, string pName)
         {
             pNav.insertChild(pName, pIndex, true);

@@ -14,6 +14,45 @@ namespace FenbeDor
         {
         }
 
+        public uint getNumPageContentLinkTargets()
+        {
+            uint lFound = 0;
+            XMLNavigator lNav = new XMLNavigator(mNav);
+            if (lNav.toChild(0))
+            {
+                do
+                {
+                    if (lNav.getName().compare(34u))
+                    {
+                        lFound++;
+                    }
+                }
+                while (lNav.toSibling());
+            }
+            return lFound;
+        }
+
+        /// <summary>
+        /// pIndex counts only the PageContent.LinkTargets children.
+        /// </summary>
+        public NAXCP_LinkTargets getPageContentLinkTargets(uint pIndex)
+        {
+            uint lFound = 0;
+            XMLNavigator lNav = new XMLNavigator(mNav);
+            if (lNav.toChild(0))
+            {
+                do
+                {
+                    if (lNav.getName().compare(34u) && lFound++ == pIndex)
+                    {
+                        return new NAXCP_LinkTargets(lNav);
+                    }
+                }
+                while (lNav.toSibling());
+            }
+            throw new Exception("ERR_OBJECT_NOT_FOUND");
+        }
+
         public static NAXPageContent create(XMLNavigator pNav, uint pIndex, string pName)
         {
             pNav.insertChild(pName, pIndex, true);

@@ -83,7 +83,7 @@ class NAVDocumentContentCollector : NAXVisitor
    ~NAVDocumentContentCollector()
     {}
 
-    public bool visit(NAXGlyphs pObject)
+    public override bool visit(NAXGlyphs pObject)
     {
         if (pObject.hasUnicodeString()) {
             // mCollectedString starts out null; string concatenation treats null as empty, so the

@@ -59,7 +59,7 @@ namespace FenbeDor {
       }
     }
 
-    public bool visit(NAXGlyphs pObject) {
+    public override bool visit(NAXGlyphs pObject) {
       // The ID is read before the base visit runs.
       bool foundme = (pObject.mNav.getCurrentID() == mObjectID);
       base.visit(pObject);

@@ -18,7 +18,7 @@ namespace FenbeDor
 		
 		// visitors
 		
-		public bool visit(NAXCanvas pObject)
+		public override bool visit(NAXCanvas pObject)
 		{
 			// Only the first canvas opacity mask, index 0, is deleted; any further masks stay in
 			// place.
@@ -29,12 +29,12 @@ namespace FenbeDor
 			return true;
 		}
 		
-		public bool visit(NAXGlyphs pObject)
+		public override bool visit(NAXGlyphs pObject)
 		{
 			return true; // end of this branch
 		}
 		
-		public bool visit(NAXPath pObject)
+		public override bool visit(NAXPath pObject)
 		{
 	
 			// check, if path contains image brush i.e. embedded transparent images
@@ -62,13 +62,13 @@ namespace FenbeDor
 			return true;
 		}
 		
-		public bool visit(NAXMatrixTransform pMatrixTransform)
+		public override bool visit(NAXMatrixTransform pMatrixTransform)
 		{
 			// no transformation of the matrix is needed			
 			return true;
 		}
 		
-		public bool visit(NAXSolidColorBrush pSolidColorBrush)
+		public override bool visit(NAXSolidColorBrush pSolidColorBrush)
 		{
 			// get color
 			string color = pSolidColorBrush.getColor();
@@ -90,28 +90,28 @@ namespace FenbeDor
 			return true;
 		}
 		
-		public bool visit( NAXImageBrush pImageBrush)
+		public override bool visit( NAXImageBrush pImageBrush)
 		{
 			return true;
 		}
 		
-		public bool visit( NAXVisualBrush pBrush)
+		public override bool visit( NAXVisualBrush pBrush)
 		{
 			// currently not supported
 			return true;
 		}
 		
-		public bool visit(NAXLinearGradientBrush pObject)
+		public override bool visit(NAXLinearGradientBrush pObject)
 		{
 			return true;
 		}
 		
-		public bool visit(NAXRadialGradientBrush pObject)
+		public override bool visit(NAXRadialGradientBrush pObject)
 		{
 			return true;
 		}
 		
-		public bool visit(NAXGradientStop pObject)
+		public override bool visit(NAXGradientStop pObject)
 		{
 			// Stops without a colour attribute are left unchanged.
 			if(pObject.hasColor() == true) // "ColorProfileCollection" is not considered
@@ -124,109 +124,109 @@ namespace FenbeDor
 			return true;
 		}
 		
-		public bool visit(NAXPathGeometry pObject)
+		public override bool visit(NAXPathGeometry pObject)
 		{
 			return true;
 		}
 		
-		public bool visit(NAXPathFigure pObject)
+		public override bool visit(NAXPathFigure pObject)
 		{
 			return true;
 		}
 		
-		public bool visit(NAXArcSegment pObject)
+		public override bool visit(NAXArcSegment pObject)
 		{
 			return true;
 		}
 		
-		public bool visit(NAXPolyQuadraticBezierSegment pObject)
+		public override bool visit(NAXPolyQuadraticBezierSegment pObject)
 		{
 			return true;
 		}
 		
-		public bool visit(NAXPolyLineSegment pObject)
+		public override bool visit(NAXPolyLineSegment pObject)
 		{
 			return true;
 		}
 		
-		public bool visit(NAXPolyBezierSegment pObject)
+		public override bool visit(NAXPolyBezierSegment pObject)
 		{
 			return true;
 		}
 		
-		public bool visit(NAXResourceDictionary pObject)
+		public override bool visit(NAXResourceDictionary pObject)
 		{
 			return true;
 		}
 		
-		public bool visit(NAXFixedPage pObject)
+		public override bool visit(NAXFixedPage pObject)
 		{
 			return true;
 		}
 		
-		public bool visit(NAXFixedDocument pObject)
+		public override bool visit(NAXFixedDocument pObject)
 		{
 			return true;
 		}
 		
-		public bool visit(NAXPageContent pObject)
+		public override bool visit(NAXPageContent pObject)
 		{
 			return true;
 		}
 		
-		public bool visit(NAXFixedDocumentSequence pObject)
+		public override bool visit(NAXFixedDocumentSequence pObject)
 		{
 			return true;
 		}
 		
-		public bool visit(NAXDocumentReference pObject)
+		public override bool visit(NAXDocumentReference pObject)
 		{
 			return true;
 		}
 		
-		public bool visit(NAXLinkTarget pObject)
+		public override bool visit(NAXLinkTarget pObject)
 		{
 			return true;
 		}
 		
-		public bool visit(NAXCP_LinkTargets pObject)
+		public override bool visit(NAXCP_LinkTargets pObject)
 		{
 			return true;
 		}
 		
-		public bool visit(NAXCP_Transform pObject)
+		public override bool visit(NAXCP_Transform pObject)
 		{
 			return true;
 		}
 		
-		public bool visit(NAXCP_Visual pObject)
+		public override bool visit(NAXCP_Visual pObject)
 		{
 			return true;
 		}
 		
-		public bool visit(NAXCP_GradientStops pObject)
+		public override bool visit(NAXCP_GradientStops pObject)
 		{
 			return true;
 		}
 		
-		public bool visit(NAXCP_Geometry pObject)
+		public override bool visit(NAXCP_Geometry pObject)
 		{
 			return true;
 		}
 		
-		public bool visit(NAXCP_Brush pObject)
+		public override bool visit(NAXCP_Brush pObject)
 		{
 			return true;
 		}
 		
-		public bool visit(NAXCP_Resources pObject)
+		public override bool visit(NAXCP_Resources pObject)
 		{
 			return true;
 		}
 		
 	 	// leavers
 		
-		public void leave(NAXCanvas pObject)
+		public override void leave(NAXCanvas pObject)
 		{
 			// Canvas opacity is dropped in leave, after the children have been visited, and is not
 			// folded into child colours here.
@@ -244,7 +244,7 @@ namespace FenbeDor
 		/// Opacity is removed before colours are flattened, so no opacity value remains on the
 		/// glyphs afterwards.
 		/// </summary>
-		public void leave(NAXGlyphs pObject)
+		public override void leave(NAXGlyphs pObject)
 		{
 			// remove opacity
 			if(pObject.hasOpacity() == true)
@@ -292,7 +292,7 @@ namespace FenbeDor
 		/// Order: opacity, then fill, then stroke. A resource-referenced stroke returns early,
 		/// which is safe only because the fill has already been handled.
 		/// </summary>
-		public void leave(NAXPath pObject)
+		public override void leave(NAXPath pObject)
 		{
 			// remove opacity
 			if(pObject.hasOpacity() == true)
@@ -349,111 +349,111 @@ namespace FenbeDor
 			}
 		}
 		
-		public void leave(NAXMatrixTransform pObject)
+		public override void leave(NAXMatrixTransform pObject)
 		{
 		}
 		
-		public void leave(NAXSolidColorBrush pObject)
+		public override void leave(NAXSolidColorBrush pObject)
 		{
 		}
 		
-		public void leave(NAXImageBrush pImageBrush)
+		public override void leave(NAXImageBrush pImageBrush)
 		{
 		}
 		
-		public void leave(NAXVisualBrush pBrush)
+		public override void leave(NAXVisualBrush pBrush)
 		{
 		}
 		
-		public void leave(NAXLinearGradientBrush pObject)
+		public override void leave(NAXLinearGradientBrush pObject)
 		{
 		}
 		
-		public void leave(NAXRadialGradientBrush pObject)
+		public override void leave(NAXRadialGradientBrush pObject)
 		{
 		}
 		
-		public void leave(NAXGradientStop pObject)
+		public override void leave(NAXGradientStop pObject)
 		{
 		}
 				
-		public void leave(NAXPathGeometry pObject)
+		public override void leave(NAXPathGeometry pObject)
 		{
 		}
 		
-		public void leave(NAXPathFigure pObject)
+		public override void leave(NAXPathFigure pObject)
 		{
 		}
 		
-		public void leave(NAXArcSegment pObject)
+		public override void leave(NAXArcSegment pObject)
 		{
 		}
 		
-		public void leave(NAXPolyQuadraticBezierSegment pObject)
+		public override void leave(NAXPolyQuadraticBezierSegment pObject)
 		{
 		}
 		
-		public void leave(NAXPolyLineSegment pObject)
+		public override void leave(NAXPolyLineSegment pObject)
 		{
 		}
 		
-		public void leave(NAXPolyBezierSegment pObject)
+		public override void leave(NAXPolyBezierSegment pObject)
 		{
 		}
 		
-		public void leave(NAXResourceDictionary pObject)
+		public override void leave(NAXResourceDictionary pObject)
 		{
 		}
 		
-		public void leave(NAXFixedPage pObject)
+		public override void leave(NAXFixedPage pObject)
 		{
 		}
 		
-		public void leave(NAXFixedDocument pObject)
+		public override void leave(NAXFixedDocument pObject)
 		{
 		}
 		
-		public void leave(NAXPageContent pObject)
+		public override void leave(NAXPageContent pObject)
 		{
 		}
 		
-		public void leave(NAXFixedDocumentSequence pObject)
+		public override void leave(NAXFixedDocumentSequence pObject)
 		{
 		}
 		
-		public void leave(NAXDocumentReference pObject)
+		public override void leave(NAXDocumentReference pObject)
 		{
 		}
 		
-		public void leave(NAXLinkTarget pObject)
+		public override void leave(NAXLinkTarget pObject)
 		{
 		}
 		
-		public void leave(NAXCP_LinkTargets pObject)
+		public override void leave(NAXCP_LinkTargets pObject)
 		{
 		}
 		
-		public void leave(NAXCP_Transform pObject)
+		public override void leave(NAXCP_Transform pObject)
 		{
 		}
 		
-		public void leave(NAXCP_Visual pObject)
+		public override void leave(NAXCP_Visual pObject)
 		{
 		}
 		
-		public void leave(NAXCP_GradientStops pObject)
+		public override void leave(NAXCP_GradientStops pObject)
 		{
 		}
 		
-		public void leave(NAXCP_Geometry pObject)
+		public override void leave(NAXCP_Geometry pObject)
 		{
 		}
 		
-		public void leave(NAXCP_Brush pObject)
+		public override void leave(NAXCP_Brush pObject)
 		{
 		}
 		
-		public void leave(NAXCP_Resources pObject)
+		public override void leave(NAXCP_Resources pObject)
 		{
 		}
 	}

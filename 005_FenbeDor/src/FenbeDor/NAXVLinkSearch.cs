@@ -43,7 +43,7 @@ namespace FenbeDor
         /// Always returns true, so the traversal continues after a match. With duplicate names, mID
         /// ends up as the ID of the last match visited.
         /// </summary>
-        public bool visit(NAXCanvas pObject)
+        public override bool visit(NAXCanvas pObject)
         {
             // hasName is checked first because getName throws when the attribute is absent. The ==
             // operator on strings is an ordinal comparison.
@@ -54,7 +54,7 @@ namespace FenbeDor
             }
             return true;
         }
-        public bool visit(NAXGlyphs pObject)
+        public override bool visit(NAXGlyphs pObject)
         {
             if (pObject.hasName() && pObject.getName() == mSearchLink)
             {
@@ -63,7 +63,7 @@ namespace FenbeDor
             }
             return true;
         }
-        public bool visit(NAXPath pObject)
+        public override bool visit(NAXPath pObject)
         {
             if (pObject.hasName() && pObject.getName() == mSearchLink)
             {
@@ -76,205 +76,205 @@ namespace FenbeDor
         /// All remaining kinds are traversed without being compared, so that named elements nested
         /// beneath them are still reached.
         /// </summary>
-        public bool visit(NAXMatrixTransform pMatrixTransform)
+        public override bool visit(NAXMatrixTransform pMatrixTransform)
         {
             return true;
         }
-        public bool visit(NAXSolidColorBrush pSolidColorBrush)
+        public override bool visit(NAXSolidColorBrush pSolidColorBrush)
         {
             return true;
         }
-        public bool visit(NAXImageBrush pImageBrush)
+        public override bool visit(NAXImageBrush pImageBrush)
         {
             return true;
         }
-        public bool visit(NAXVisualBrush pObject)
+        public override bool visit(NAXVisualBrush pObject)
         {
             return true;
         }
-        public bool visit(NAXLinearGradientBrush pObject)
+        public override bool visit(NAXLinearGradientBrush pObject)
         {
             return true;
         }
-        public bool visit(NAXRadialGradientBrush pObject)
+        public override bool visit(NAXRadialGradientBrush pObject)
         {
             return true;
         }
-        public bool visit(NAXGradientStop pObject)
+        public override bool visit(NAXGradientStop pObject)
         {
             return true;
         }
-        public bool visit(NAXPathGeometry pObject)
+        public override bool visit(NAXPathGeometry pObject)
         {
             return true;
         }
-        public bool visit(NAXPathFigure pObject)
+        public override bool visit(NAXPathFigure pObject)
         {
             return true;
         }
-        public bool visit(NAXArcSegment pObject)
+        public override bool visit(NAXArcSegment pObject)
         {
             return true;
         }
-        public bool visit(NAXPolyQuadraticBezierSegment pObject)
+        public override bool visit(NAXPolyQuadraticBezierSegment pObject)
         {
             return true;
         }
-        public bool visit(NAXPolyLineSegment pObject)
+        public override bool visit(NAXPolyLineSegment pObject)
         {
             return true;
         }
-        public bool visit(NAXPolyBezierSegment pObject)
+        public override bool visit(NAXPolyBezierSegment pObject)
         {
             return true;
         }
-        public bool visit(NAXResourceDictionary pObject)
+        public override bool visit(NAXResourceDictionary pObject)
         {
             return true;
         }
-        public bool visit(NAXFixedPage pObject)
+        public override bool visit(NAXFixedPage pObject)
         {
             return true;
         }
-        public bool visit(NAXFixedDocument pObject)
+        public override bool visit(NAXFixedDocument pObject)
         {
             return true;
         }
-        public bool visit(NAXPageContent pObject)
+        public override bool visit(NAXPageContent pObject)
         {
             return true;
         }
-        public bool visit(NAXFixedDocumentSequence pObject)
+        public override bool visit(NAXFixedDocumentSequence pObject)
         {
             return true;
         }
-        public bool visit(NAXDocumentReference pObject)
+        public override bool visit(NAXDocumentReference pObject)
         {
             return true;
         }
-        public bool visit(NAXLinkTarget pObject)
+        public override bool visit(NAXLinkTarget pObject)
         {
             return true;
         }
-        public bool visit(NAXCP_LinkTargets pObject)
+        public override bool visit(NAXCP_LinkTargets pObject)
         {
             return true;
         }
-        public bool visit(NAXCP_Transform pObject)
+        public override bool visit(NAXCP_Transform pObject)
         {
             return true;
         }
-        public bool visit(NAXCP_Visual pObject)
+        public override bool visit(NAXCP_Visual pObject)
         {
             return true;
         }
-        public bool visit(NAXCP_GradientStops pObject)
+        public override bool visit(NAXCP_GradientStops pObject)
         {
             return true;
         }
-        public bool visit(NAXCP_Geometry pObject)
+        public override bool visit(NAXCP_Geometry pObject)
         {
             return true;
         }
-        public bool visit(NAXCP_Brush pObject)
+        public override bool visit(NAXCP_Brush pObject)
         {
             return true;
         }
-        public bool visit(NAXCP_Resources pObject)
+        public override bool visit(NAXCP_Resources pObject)
         {
             return true;
         }
         /// <summary>
         /// leave needs no work, because the search keeps no per-node state.
         /// </summary>
-        public void leave(NAXCanvas pObject)
+        public override void leave(NAXCanvas pObject)
         {
         }
-        public void leave(NAXGlyphs pObject)
+        public override void leave(NAXGlyphs pObject)
         {
         }
-        public void leave(NAXPath pObject)
+        public override void leave(NAXPath pObject)
         {
         }
-        public void leave(NAXMatrixTransform pObject)
+        public override void leave(NAXMatrixTransform pObject)
         {
         }
-        public void leave(NAXSolidColorBrush pObject)
+        public override void leave(NAXSolidColorBrush pObject)
         {
         }
-        public void leave(NAXImageBrush pImageBrush)
+        public override void leave(NAXImageBrush pImageBrush)
         {
         }
-        public void leave(NAXVisualBrush pObject)
+        public override void leave(NAXVisualBrush pObject)
         {
         }
-        public void leave(NAXLinearGradientBrush pObject)
+        public override void leave(NAXLinearGradientBrush pObject)
         {
         }
-        public void leave(NAXRadialGradientBrush pObject)
+        public override void leave(NAXRadialGradientBrush pObject)
         {
         }
-        public void leave(NAXGradientStop pObject)
+        public override void leave(NAXGradientStop pObject)
         {
         }
-        public void leave(NAXPathGeometry pObject)
+        public override void leave(NAXPathGeometry pObject)
         {
         }
-        public void leave(NAXPathFigure pObject)
+        public override void leave(NAXPathFigure pObject)
         {
         }
-        public void leave(NAXArcSegment pObject)
+        public override void leave(NAXArcSegment pObject)
         {
         }
-        public void leave(NAXPolyQuadraticBezierSegment pObject)
+        public override void leave(NAXPolyQuadraticBezierSegment pObject)
         {
         }
-        public void leave(NAXPolyLineSegment pObject)
+        public override void leave(NAXPolyLineSegment pObject)
         {
         }
-        public void leave(NAXPolyBezierSegment pObject)
+        public override void leave(NAXPolyBezierSegment pObject)
         {
         }
-        public void leave(NAXResourceDictionary pObject)
+        public override void leave(NAXResourceDictionary pObject)
         {
         }
-        public void leave(NAXFixedPage pObject)
+        public override void leave(NAXFixedPage pObject)
         {
         }
-        public void leave(NAXFixedDocument pObject)
+        public override void leave(NAXFixedDocument pObject)
         {
         }
-        public void leave(NAXPageContent pObject)
+        public override void leave(NAXPageContent pObject)
         {
         }
-        public void leave(NAXFixedDocumentSequence pObject)
+        public override void leave(NAXFixedDocumentSequence pObject)
         {
         }
-        public void leave(NAXDocumentReference pObject)
+        public override void leave(NAXDocumentReference pObject)
         {
         }
-        public void leave(NAXLinkTarget pObject)
+        public override void leave(NAXLinkTarget pObject)
         {
         }
-        public void leave(NAXCP_LinkTargets pObject)
+        public override void leave(NAXCP_LinkTargets pObject)
         {
         }
-        public void leave(NAXCP_Transform pObject)
+        public override void leave(NAXCP_Transform pObject)
         {
         }
-        public void leave(NAXCP_Visual pObject)
+        public override void leave(NAXCP_Visual pObject)
         {
         }
-        public void leave(NAXCP_GradientStops pObject)
+        public override void leave(NAXCP_GradientStops pObject)
         {
         }
-        public void leave(NAXCP_Geometry pObject)
+        public override void leave(NAXCP_Geometry pObject)
         {
         }
-        public void leave(NAXCP_Brush pObject)
+        public override void leave(NAXCP_Brush pObject)
         {
         }
-        public void leave(NAXCP_Resources pObject)
+        public override void leave(NAXCP_Resources pObject)
         {
         }
 

@@ -272,6 +272,14 @@ namespace RalleRio
 		}
 
 
+		/// <summary>
+		/// Compares against the vocabulary entry whose index is the element type's value.
+		/// </summary>
+		public bool compare(DravoTiaObjects.NXType pKey)
+		{
+			return compare((uint)pKey);
+		}
+
 		public bool compare(uint pKey)
 		{
 			if (mEmpty) return false;
