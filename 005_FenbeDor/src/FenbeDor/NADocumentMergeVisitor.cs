@@ -39,9 +39,7 @@ namespace FenbeDor
 
         ~NADocumentMergeVisitor()
         {
-            // Runs at finalization, so the target package is re-initialized only when the
-            // collector gets to this object, not when visiting ends.
-            mMergeIntoPackage.reInitialize();
+            // The caller re-initializes the target package when visiting ends.
         }
 
         // visiting:

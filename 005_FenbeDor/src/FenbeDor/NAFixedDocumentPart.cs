@@ -608,6 +608,7 @@ namespace FenbeDor
                                                                          getPackage().getFixedDocumentSequence().getDocumentNumberOf(getPackageID()), 
                                                                          pPosition);
             pSourcePart.getPackage().accept(lPageVisitor, pSourcePart.getPackageID());
+            getPackage().reInitialize();
             return getPage(pPosition);
         }
 

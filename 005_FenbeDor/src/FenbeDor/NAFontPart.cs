@@ -205,10 +205,29 @@ namespace FenbeDor
             }
         }
 
+        /// <summary>
+        /// True when the font maps every character of the string to a glyph other than 0.
+        /// </summary>
         public bool hasGlyphsFor(string pStringPointer)
         {
             saveAndDeObfuscate();
-            return false;
+            NVector<UInt32> lCharacters = new NVector<UInt32>();
+            NStringAdapter.ConvertUTF8toUTF32CharVector(pStringPointer, lCharacters);
+            for (int i = 0; i < lCharacters.count(); i++)
+            {
+                try
+                {
+                    if (getFontInterface().getGlyphIndex(lCharacters.atIndex(i)) == 0)
+                    {
+                        return false;
+                    }
+                }
+                catch (Exception)
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         public bool isRestricted()

@@ -1015,6 +1015,7 @@ internal class NAPackage
 		NAOPTNormalize mOptions = new NAOPTNormalize();
 		NADocumentMergeVisitor mVisitor = new NADocumentMergeVisitor(pReporter, mOptions, pDocument.getPackageID(), this);
 		pDocument.getPackage().accept(mVisitor, (ushort)pDocument.getPackageID());
+		reInitialize();
 	}
 	
 	/// gets a document's fixed document part from within mPartID

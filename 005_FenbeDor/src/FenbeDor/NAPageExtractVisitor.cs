@@ -50,12 +50,11 @@ namespace FenbeDor
 
 
         /// <summary>
-        /// The destination package is reinitialized when the finalizer runs, which happens at a
-        /// time the garbage collector chooses and not when the copy ends.
+        /// The caller reinitializes the destination package when the copy ends (a finalizer runs
+        /// at a time the collector chooses, maybe after the package's own).
         /// </summary>
         ~NAPageExtractVisitor()
         {
-            mDestinationPackage.reInitialize();
         }
 
 

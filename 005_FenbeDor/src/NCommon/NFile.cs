@@ -149,8 +149,8 @@ namespace NCommon
 
         static public void copyFile(string pSource, string pDestination)
         {
-            // File.Copy throws when the destination already exists.
-            File.Copy(pSource, pDestination);
+            // The destination is replaced; the temporary names it is given exist already.
+            File.Copy(pSource, pDestination, true);
         }
 
         static public void copyBufferToFile(byte[] pBytes, UInt32 pLen, string pDestination)
