@@ -18,11 +18,6 @@ namespace Cal.CalIO
 
         public double y { get; private set; }
 
-        public double CCT
-        {
-            get { return Formulas.CCT(x, y); }
-        }
-
         /// <summary>
         /// The standard white points (CIE 15:2004), with the DCI projector white and, when asked,
         /// the equal-energy white E.
