@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 
@@ -33,6 +34,26 @@ namespace Cal.CalDB
         internal virtual void Attach(CalDB_XML_Source owner)
         {
             Owner = owner;
+        }
+
+        /// <summary>
+        /// Adds a record below this one, joins it to this record's store and writes the store.
+        /// </summary>
+        protected T AddChild<T>(List<T> children, T child, string collectionName) where T : CalDB_Record
+        {
+            children.Add(child);
+            child.Attach(Owner);
+            OnPropertyChanged(collectionName);
+            SaveChanges();
+            return child;
+        }
+
+        /// <summary>
+        /// The record at a stored selection index; null for no selection.
+        /// </summary>
+        internal static T ItemAt<T>(List<T> list, int index) where T : class
+        {
+            return index >= 0 && index < list.Count ? list[index] : null;
         }
 
         protected void SetField<T>(ref T field, T value, [CallerMemberName] string propertyName = null)

@@ -52,7 +52,7 @@ namespace Cal.CalDB
         /// </summary>
         public IClient SelectedClient
         {
-            get { return data.SelectedClientIndex >= 0 && data.SelectedClientIndex < data.Clients.Count ? data.Clients[data.SelectedClientIndex] : null; }
+            get { return CalDB_Record.ItemAt(data.Clients, data.SelectedClientIndex); }
             set { data.SelectedClientIndex = data.Clients.IndexOf(value as Client_XML); }
         }
 

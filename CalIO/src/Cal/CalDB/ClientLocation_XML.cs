@@ -51,7 +51,7 @@ namespace Cal.CalDB
         [XmlIgnore]
         public IWorkstation SelectedWorkstation
         {
-            get { return SelectedWorkstationIndex >= 0 && SelectedWorkstationIndex < WorkstationList.Count ? WorkstationList[SelectedWorkstationIndex] : null; }
+            get { return ItemAt(WorkstationList, SelectedWorkstationIndex); }
             set
             {
                 SelectedWorkstationIndex = WorkstationList.IndexOf(value as Workstation_XML);
@@ -64,12 +64,7 @@ namespace Cal.CalDB
         /// </summary>
         public IWorkstation AddWorkstation(string name, string description)
         {
-            Workstation_XML workstation = new Workstation_XML() { Name = name, Description = description };
-            WorkstationList.Add(workstation);
-            workstation.Attach(Owner);
-            OnPropertyChanged("Workstations");
-            SaveChanges();
-            return workstation;
+            return AddChild(WorkstationList, new Workstation_XML() { Name = name, Description = description }, "Workstations");
         }
 
         internal override void Attach(CalDB_XML_Source owner)

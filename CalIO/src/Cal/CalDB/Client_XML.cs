@@ -54,7 +54,7 @@ namespace Cal.CalDB
         [XmlIgnore]
         public IClientLocation SelectedLocation
         {
-            get { return SelectedLocationIndex >= 0 && SelectedLocationIndex < LocationList.Count ? LocationList[SelectedLocationIndex] : null; }
+            get { return ItemAt(LocationList, SelectedLocationIndex); }
             set
             {
                 SelectedLocationIndex = LocationList.IndexOf(value as ClientLocation_XML);
@@ -72,11 +72,7 @@ namespace Cal.CalDB
             {
                 location.Address = new Address_XML(address);
             }
-            LocationList.Add(location);
-            location.Attach(Owner);
-            OnPropertyChanged("Locations");
-            SaveChanges();
-            return location;
+            return AddChild(LocationList, location, "Locations");
         }
 
         internal override void Attach(CalDB_XML_Source owner)

@@ -1,18 +1,14 @@
-using System.Drawing;
-using System.Xml.Serialization;
-
 namespace Cal.CalDB
 {
     /// <summary>
     /// The stored form of the calibrating company.
     /// </summary>
-    public class Identity_XML : CalDB_Record, IIdentity
+    public class Identity_XML : CalDB_LogoRecord, IIdentity
     {
         private string _Name;
         private string _URL;
         private string _Email;
         private string _Notes;
-        private Image _Logo;
 
         public Identity_XML()
         {
@@ -34,19 +30,6 @@ namespace Cal.CalDB
         public string URL { get { return _URL; } set { SetField(ref _URL, value); } }
         public string Email { get { return _Email; } set { SetField(ref _Email, value); } }
         public string Notes { get { return _Notes; } set { SetField(ref _Notes, value); } }
-
-        [XmlIgnore]
-        public Image Logo { get { return _Logo; } set { SetField(ref _Logo, value); } }
-
-        /// <summary>
-        /// The logo as stored: the bytes of an image file.
-        /// </summary>
-        [XmlElement("Logo")]
-        public byte[] LogoData
-        {
-            get { return ImageByteConverter.GetBytes(Logo); }
-            set { Logo = ImageByteConverter.GetImageEX(value); }
-        }
 
         IAddress IIdentity.Address
         {

@@ -6,8 +6,25 @@ namespace Cal.CalDB
     /// <summary>
     /// An address that belongs to no record: it carries the fields from one record to another.
     /// </summary>
-    public class TemporaryAddress
+    public class TemporaryAddress : IAddress
     {
+        public TemporaryAddress()
+        {
+        }
+
+        public TemporaryAddress(TemporaryAddress source)
+        {
+            ContactName = source.ContactName;
+            Company = source.Company;
+            AddressLine1 = source.AddressLine1;
+            AddressLine2 = source.AddressLine2;
+            City = source.City;
+            State = source.State;
+            Zip = source.Zip;
+            Phone1 = source.Phone1;
+            Phone2 = source.Phone2;
+        }
+
         public string ContactName { get; set; }
         public string Company { get; set; }
         public string AddressLine1 { get; set; }
@@ -17,6 +34,16 @@ namespace Cal.CalDB
         public string Zip { get; set; }
         public string Phone1 { get; set; }
         public string Phone2 { get; set; }
+
+        public string CityStateZip
+        {
+            get { return CityStateZipFormat(City, State, Zip); }
+        }
+
+        public TemporaryAddress ToTemporaryAddress()
+        {
+            return new TemporaryAddress(this);
+        }
 
         /// <summary>
         /// "City, State Zip"; empty parts are left out with their separator.

@@ -50,7 +50,7 @@ namespace Cal.CalDB
         [XmlIgnore]
         public IDisplays SelectedDisplay
         {
-            get { return SelectedDisplayIndex >= 0 && SelectedDisplayIndex < DisplayList.Count ? DisplayList[SelectedDisplayIndex] : null; }
+            get { return ItemAt(DisplayList, SelectedDisplayIndex); }
             set
             {
                 SelectedDisplayIndex = DisplayList.IndexOf(value as Display_XML);
@@ -64,11 +64,7 @@ namespace Cal.CalDB
         public IDisplays AddDisplay(string manufacturer, string model, string serial, string notes, int col, int row)
         {
             Display_XML display = new Display_XML() { Manufacturer = manufacturer, Model = model, Serial = serial, Notes = notes, Col = col, Row = row };
-            DisplayList.Add(display);
-            display.Attach(Owner);
-            OnPropertyChanged("Displays");
-            SaveChanges();
-            return display;
+            return AddChild(DisplayList, display, "Displays");
         }
 
         internal override void Attach(CalDB_XML_Source owner)
