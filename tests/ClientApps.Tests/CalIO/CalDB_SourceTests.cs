@@ -28,6 +28,7 @@ namespace ClientApps.Tests.CalIO
             IWorkstation workstation = client.AddLocation("Studio", null, null).AddWorkstation("Bench 1", "grading");
             IDisplays display = workstation.AddDisplay("Maker", "X1", "42", null, 2, 1);
             display.AuxData.MaxY = 100;
+            display.AuxData.RedTarget.x = 0.64;
             display.SaveChanges();
             TemporaryCalibration session = db.GetDefaultTempCalibration();
             session.Identity.Logo = new Bitmap(3, 2);
@@ -40,6 +41,7 @@ namespace ClientApps.Tests.CalIO
             Assert.Equal("grading", read.Workstation.Description);
             Assert.Equal("42", read.Display.Serial);
             Assert.Equal(100, read.Display.AuxData.MaxY);
+            Assert.Equal(0.64, read.Display.AuxData.RedTarget.x);
             Assert.Equal(3, read.Identity.Logo.Width);
         }
 

@@ -1,3 +1,5 @@
+using Cal.CalIO;
+
 namespace Cal.CalDB
 {
     /// <summary>
@@ -5,7 +7,17 @@ namespace Cal.CalDB
     /// </summary>
     public class DisplayAuxData
     {
+        public DisplayAuxData()
+        {
+            RedTarget = new SingleColorTarget() { Color = GamutColor.R };
+            GreenTarget = new SingleColorTarget() { Color = GamutColor.G };
+            BlueTarget = new SingleColorTarget() { Color = GamutColor.B };
+        }
+
         public double MinY { get; set; }
         public double MaxY { get; set; }
+        public SingleColorTarget RedTarget { get; set; }
+        public SingleColorTarget GreenTarget { get; set; }
+        public SingleColorTarget BlueTarget { get; set; }
     }
 }
