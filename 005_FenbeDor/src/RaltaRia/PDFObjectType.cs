@@ -51,7 +51,19 @@ namespace RaltaRia
         /// <summary>
         /// Reference to an indirect object
         /// </summary>
-		ePDFReference
+		ePDFReference,
+        /// <summary>
+        /// Dictionary followed by stream data
+        /// </summary>
+		ePDFStream,
+        /// <summary>
+        /// Boolean object (true or false)
+        /// </summary>
+		ePDFBool,
+        /// <summary>
+        /// Not recognized
+        /// </summary>
+		ePDFUnknown
 	}
 
     #endregion //Enums

@@ -154,34 +154,16 @@ internal class RaltaRiaFile
             // Get current object position
             int lOffset = lNav.mCursor; // preserve current offset
             int lLength = 0;
-            int lNextObjectNumber, lNextGenerationNumber;
             // if the Navigator is in memory, lLength is the length of the buffer
             if(lNav.mFile.isInMemory() == true)
             { // Local file (only in memory)
                 NiRandomAccessMemoryBuffer lBuffer = (NiRandomAccessMemoryBuffer)(object)(lNav.mFile);
                 lLength = lBuffer.mBufferSize;
             }
-                // the object (ending) offset is equal to the next objects offset
-            else if(mTable.getObjectByIndex(lObjectIndex + 1, out lNextObjectNumber, out lNextGenerationNumber) == true)
-            {
-                RaltaRiaNavigator lNavNext = new RaltaRiaNavigator();
-                mTable.getNavigator(lNextObjectNumber, lNextGenerationNumber, lNavNext);
-                if(lNavNext.mFile.isInMemory() == true)
-                {
-                    // Local file (only in memory)
-                    lLength = mTable.mPosition - lOffset;
-                }
-                else
-                {
-                    // The object runs up to the next object's offset; next at 61 and this at 9
-                    // gives 52 bytes.
-                    lLength = mTable.getObjectOffset(lNextObjectNumber, lNextGenerationNumber) - lOffset;
-                }
-            }
             else
-            { // Last object in the Document
-                // The last object runs up to mTable.mPosition.
-                lLength = mTable.mPosition - lNav.mCursor;
+            { // An object in the file runs up to the next object in the file (by offset, not by
+              // number), or up to the xref table.
+                lLength = mTable.getObjectEnd(lOffset) - lOffset;
             }
             // So we know where we start when writing out the objects, we need to save this value
             // to be used as the xref table 'start' value

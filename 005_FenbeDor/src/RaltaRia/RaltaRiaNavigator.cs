@@ -350,7 +350,7 @@ namespace RaltaRia
 				}
 				
 			}
-			if (mFile.isPDFWhite(mFile.get(mCursor + lLength+1)))
+			if (mFile.isPDFWhite(mFile.get(mCursor + lLength+1)) || isPDFDelimiter(mFile.get(mCursor + lLength+1)))
 			{
 				// found a name (not only!)
 				// so this is what we were looking for
@@ -1060,7 +1060,23 @@ namespace RaltaRia
 		public bool advanceHexString()
 		
 		{
-			return false;
+			RaltaRiaNavigator lEnd = new RaltaRiaNavigator();
+			lEnd.initWithNavigator(this);
+			lEnd.skipWhites();
+			if (!lEnd.advance("<"))
+			{
+				return false;
+			}
+			while (!lEnd.eof() && lEnd.currentChar() != '>')
+			{
+				lEnd.skip(1);
+			}
+			if (!lEnd.advance(">"))
+			{
+				return false;
+			}
+			mCursor = lEnd.mCursor;
+			return true;
 		}
 		public bool advanceArray()
 		
