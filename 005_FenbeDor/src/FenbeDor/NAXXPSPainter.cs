@@ -129,6 +129,7 @@ namespace FenbeDor
             lBuffer.write(".ttf");
 
             var lFontName = lBuffer.getUTF8String();
+            mRenderStates.last().mFontSize = pFontSize;
             mRenderStates.last().mNormalizedFontName = lFontName;
             NAOPTNormalize fpn = new NAOPTNormalize();
             // The normalized name replaces the raw "Font-<id>.ttf" name in the state; glyphs later
