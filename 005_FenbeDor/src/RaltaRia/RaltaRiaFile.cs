@@ -133,7 +133,7 @@ internal class RaltaRiaFile
         // write normal header to the output stream
         int lHeaderPosition = mTable.getHeaderLength();
         // source will copy data from its buffer to output stream
-        pStream.write(mFile.mBuffer, lHeaderPosition); // write possibly modified version of input header
+        pStream.write(mFile.mBuffer, 0, (uint)lHeaderPosition); // write possibly modified version of input header
 
         // Entry 0 is skipped because it has no object body to copy.
         int lObjectIndex = 1; // 0 is always the head of the document
@@ -190,7 +190,7 @@ internal class RaltaRiaFile
         }
         // Captured before the xref table is written, since startxref must point at the table's
         // first byte.
-        int lXRefTablePosition = pStream.getFilePosition();
+        int lXRefTablePosition = (int)pStream.getFilePosition();
         mTable.write(pStream, lObjectOffsets); // done after writing all objects
 
         // write trailer
@@ -245,7 +245,7 @@ internal class RaltaRiaFile
             pStream.write("<a name=\""); pStream.write("obj"); pStream.write(lObjectNumber);
                 pStream.write("-"); pStream.write(lGenerationNumber); pStream.writeLine("\">");
             pStream.write("&nbsp;object "); pStream.write(lObjectNumber); pStream.write(" ");
-            pStream.writeLine(lGenerationNumber);
+            pStream.writeLine(lGenerationNumber.ToString());
             pStream.writeLine("</a>");
 
             // Skips the object header so only the object's value is rendered.

@@ -680,7 +680,7 @@ namespace RaltaRia
 				if (lWriteAsASCII)
 				{
 					pOut.write("<li><textarea rows=10 cols=80>");
-					pOut.write(lBuffer, lStreamLength);
+					pOut.write(lBuffer, 0, (uint) lStreamLength);
 					pOut.write("</textarea></li>");
 				}
 				else
