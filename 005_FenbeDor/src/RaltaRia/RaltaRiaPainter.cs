@@ -63,6 +63,7 @@ namespace RaltaRia
         Dictionary<uint, PatternInfo> mPatterns = new Dictionary<uint, PatternInfo>();
         Dictionary<uint, string> mImages = new Dictionary<uint, string>();
         Dictionary<string, string> mExtGStates = new Dictionary<string, string>();
+        Dictionary<string, string> mExtGStateObjects = new Dictionary<string, string>();
         Dictionary<string, string> mShadings = new Dictionary<string, string>();
         SortedDictionary<string, string> mPageFonts = new SortedDictionary<string, string>();
         SortedDictionary<string, string> mPageXObjects = new SortedDictionary<string, string>();
@@ -466,9 +467,9 @@ namespace RaltaRia
                 RaltaRiaNavigator lObject = createObject(PDFObjectType.ePDFDictionary, "Type", "/ExtGState",
                     "ca", num(pFillAlpha), "CA", num(pStrokeAlpha));
                 mExtGStates[lKey] = lName;
-                mExtGStates[lName] = reference(lObject);
+                mExtGStateObjects[lName] = reference(lObject);
             }
-            mPageExtGStates[lName] = mExtGStates[lName];
+            mPageExtGStates[lName] = mExtGStateObjects[lName];
             return lName;
         }
 
@@ -927,7 +928,18 @@ namespace RaltaRia
             if (lPath != "")
             {
                 NMap<uint, double> lAdvances = pFont.mFont.getWidths();
+                // characters to glyphs, turned round for the glyphs used (the lowest character wins)
                 NMap<uint, uint> lCharacters = pFont.mFont.getCharactersToGlyphs();
+                Dictionary<uint, uint> lGlyphCharacters = new Dictionary<uint, uint>();
+                NVector<uint> lKeys = lCharacters.allKeys();
+                for (int i = 0; i < lKeys.count(); i++)
+                {
+                    uint lGlyph = lCharacters.getValueForKey(lKeys.atIndex(i));
+                    if (pFont.mGlyphs.Contains(lGlyph) && !lGlyphCharacters.ContainsKey(lGlyph))
+                    {
+                        lGlyphCharacters[lGlyph] = lKeys.atIndex(i);
+                    }
+                }
                 foreach (uint lGlyph in pFont.mGlyphs)
                 {
                     NNullable<double> lAdvance = lAdvances.find(lGlyph);
@@ -935,10 +947,10 @@ namespace RaltaRia
                     {
                         lWidths.Append(lGlyph).Append(" [").Append(num(lAdvance.mValue * 1000)).Append("] ");
                     }
-                    NNullable<uint> lCharacter = lCharacters.find(lGlyph);
-                    if (lCharacter.mHasValue && lCharacter.mValue <= 0xFFFF)
+                    uint lCharacter;
+                    if (lGlyphCharacters.TryGetValue(lGlyph, out lCharacter) && lCharacter <= 0xFFFF)
                     {
-                        lUnicode.Append('<').Append(lGlyph.ToString("X4")).Append("> <").Append(lCharacter.mValue.ToString("X4")).Append(">\n");
+                        lUnicode.Append('<').Append(lGlyph.ToString("X4")).Append("> <").Append(lCharacter.ToString("X4")).Append(">\n");
                     }
                 }
             }
