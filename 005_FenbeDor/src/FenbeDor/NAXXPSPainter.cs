@@ -168,6 +168,9 @@ namespace FenbeDor
             lGlyphs.setOriginX(mCurrentX);
             lGlyphs.setOriginY(mCurrentY);
             lGlyphs.setFontRenderingEmSize(mRenderStates.last().mFontSize);
+            var lFill = mRenderStates.last().mColor;
+            lGlyphs.setFill("#" + ((uint)(lFill.alpha * 255)).ToString("X2") + ((uint)(lFill.red * 255)).ToString("X2") +
+                ((uint)(lFill.green * 255)).ToString("X2") + ((uint)(lFill.blue * 255)).ToString("X2"));
         }
 
         public override void setStrokeThickness(double pValue)
