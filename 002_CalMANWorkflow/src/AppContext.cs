@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CalBinding;
+using Binding = CalBinding.Binding;
 using Cal.CalIO;
 using System.Threading;
 using Cal.CalDB;
@@ -10,7 +11,6 @@ using System.IO;
 using System.Xml.Serialization;
 using System.Reflection;
 using System.Windows.Forms;
-using Cal;
 using System.Diagnostics;
 using System.Windows;
 

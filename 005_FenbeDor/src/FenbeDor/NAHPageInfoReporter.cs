@@ -1,9 +1,7 @@
 using System;
 
-using System.Windows.Xps;
-using System.Windows.Xps.Packaging;
 
-using NiXPSObjects;
+using DravoTiaObjects;
 using RalleRio;
 using NCommon;
 

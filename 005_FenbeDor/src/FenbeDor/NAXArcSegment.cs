@@ -1,11 +1,10 @@
 using System;
 using NCommon;
 using RalleRio;
-using NiXPSObjects;
+using DravoTiaObjects;
 
 namespace FenbeDor
 {
-    using static NCommon.Common;
     /// <summary>
     /// Wraps an ArcSegment element. Point, Size, RotationAngle, IsLargeArc and SweepDirection are
     /// treated as required, and IsStroked is optional with a default of true.

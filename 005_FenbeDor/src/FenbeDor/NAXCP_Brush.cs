@@ -1,11 +1,10 @@
 using System;
 using NCommon;
 using RalleRio;
-using NiXPSObjects;
+using DravoTiaObjects;
 
 namespace FenbeDor
 {
-    using static NCommon.Common;
     /// <summary>
     /// Wraps a brush-collection element whose children are ImageBrush, LinearGradientBrush,
     /// RadialGradientBrush, SolidColorBrush or VisualBrush elements, read and edited through a

@@ -3,9 +3,6 @@ namespace FenbeDor;
 using NCommon;
 
 
-using SMatrix = System.Windows.Media.Matrix;
-using BPaint = System.Windows.Media.Brush;
-using STransform = System.Windows.Media.Transform;
 
 /// <summary>
 /// Graphics state carried while emitting content; clone() gives a nested scope its own copy.
@@ -86,7 +83,7 @@ class NAVDocumentContentCollector : NAXVisitor
    ~NAVDocumentContentCollector()
     {}
 
-    public bool visit(NAXGlyphs pObject)
+    public override bool visit(NAXGlyphs pObject)
     {
         if (pObject.hasUnicodeString()) {
             // mCollectedString starts out null; string concatenation treats null as empty, so the

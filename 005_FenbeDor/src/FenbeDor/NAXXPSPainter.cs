@@ -1,7 +1,6 @@
 using System;
 using NCommon;
-using NiXPSObjects;
-using static NCommon.Common;
+using DravoTiaObjects;
 
 namespace FenbeDor
 {
