@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using System.Linq;
+using FenbeDor;
+using NCommon;
+using RaltaRia;
+using Xunit;
+
+namespace ClientApps.Tests.FenbeDorTests
+{
+    public class PdfTests
+    {
+        readonly string mXps = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xps");
+        readonly string mPdf = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
+
+        void Export(bool pDeflate)
+        {
+            NAPackage lPackage = XpsPackageTests.BuildPackage(mXps);
+            using (var lWriter = new BinaryWriter(File.Create(mPdf)))
+            {
+                var lStream = new NOutputStream();
+                lStream.setStream(lWriter);
+                lPackage.exportToPDFWithBackend(lStream, new NAProgressReporter(), pDeflate);
+            }
+        }
+
+        [Fact]
+        public void ExportsThePagesAndTheirTextAsPdf()
+        {
+            Export(false);
+            var lFile = new RaltaRiaFile();
+            lFile.initialize();
+            lFile.read(mPdf);
+            var lRoot = new RaltaRiaNavigator();
+            Assert.True(lFile.mTrailer.getKey("Root", lRoot));
+            var lReference = new RaltaRiaIndirectReference();
+            lReference.initialize(lRoot);
+            var lCatalog = new RaltaRiaNavigator();
+            Assert.True(lReference.resolve(lCatalog));
+            lCatalog.advanceObjHeader();
+            NAPPageTree lPages = new NAPCatalog(lCatalog).getPages();
+            Assert.Equal(2, lPages.getCount());
+
+            NAPContentStream lContents = lPages.getKids().getPage(0).getContents();
+            var lData = new RaltaRiaNavigator();
+            lContents.getData(lData);
+            string lText = lData.asStringWithLength(lContents.getLength());
+            // TinyFont gives character c the glyph c - 31, so "Hello" is drawn as glyphs 41, 70, 77, 77, 80.
+            string lGlyphs = string.Concat(lText.Split('<').Skip(1).Select(s => (char)(Convert.ToInt32(s.Substring(0, 4), 16) + 31)));
+            Assert.Equal("Hello World", lGlyphs);
+        }
+
+        [Fact]
+        public void ImportsTheExportedPdfAsXps()
+        {
+            Export(true);
+            NAPackage lPackage = NAPackage.importPackageFromPDF(mPdf);
+            Assert.Equal(2u, lPackage.getDocument(0).getNumberOfPages());
+            Assert.Equal("Hello World", lPackage.getDocument(0).getPage(0).getContent());
+        }
+    }
+}
