@@ -14,9 +14,14 @@ namespace Cal.CalIO
         private IEnumerable<MeasureDataPoint> _FilteredPoints;
 
         public CalDataSet(RunType runType)
+            : this(runType, new MeasureCollection())
+        {
+        }
+
+        protected CalDataSet(RunType runType, MeasureCollection measurements)
         {
             RunType = runType;
-            Measurements = new MeasureCollection();
+            Measurements = measurements;
         }
 
         public event PropertyChangedEventHandler PropertyChanged;

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 
 namespace Cal.CalIO
@@ -8,8 +9,22 @@ namespace Cal.CalIO
     public class GamutDataSet : XYZ_CalDataSet
     {
         public GamutDataSet(RunType runType)
-            : base(runType)
+            : base(runType, new GamutCollection())
         {
+        }
+
+        /// <summary>
+        /// Raised when the points are given a new target gamut.
+        /// </summary>
+        public event EventHandler TargetGamutChanged;
+
+        public void SetTargetGamut(CalGamut gamut)
+        {
+            foreach (MeasureDataPoint point in Measurements)
+                point.TargetGamut = gamut;
+            EventHandler handler = TargetGamutChanged;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
         }
 
         public MeasureDataPoint GetSingleMeasure(GamutColor color)

@@ -123,9 +123,12 @@ namespace Cal.CalIO
                 action(item);
         }
 
-        public static string ToString(double value, IFormatProvider provider)
+        /// <summary>
+        /// The value written so that it reads back exactly; empty when there is none.
+        /// </summary>
+        public static string ToString(double? value, IFormatProvider provider)
         {
-            return value.ToString("R", provider);
+            return value.HasValue ? value.Value.ToString("R", provider) : string.Empty;
         }
 
         /// <summary>

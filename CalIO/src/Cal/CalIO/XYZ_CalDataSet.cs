@@ -13,6 +13,11 @@ namespace Cal.CalIO
         {
         }
 
+        protected XYZ_CalDataSet(RunType runType, MeasureCollection measurements)
+            : base(runType, measurements)
+        {
+        }
+
         public double Y_Min
         {
             get { return SetPoints().Select(p => p.Y).DefaultIfEmpty(0).Min(); }
