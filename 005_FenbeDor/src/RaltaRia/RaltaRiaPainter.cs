@@ -668,13 +668,12 @@ namespace RaltaRia
                         lAlpha[lPixel] = 255;
                         continue;
                     }
-                    // cairo's layout: B, G, R, A bytes, the colour premultiplied by alpha
+                    // B, G, R, A bytes, the colour not premultiplied
                     long lSource = y * lStride + x * 4;
                     byte lA = lCairoFormat == PixelFormat.FORMAT_ARGB32 ? lImageBuffer[lSource + 3] : (byte)255;
                     for (int c = 0; c < 3; c++)
                     {
-                        int lValue = lImageBuffer[lSource + 2 - c];
-                        lColor[lPixel * 3 + c] = (byte)(lA == 0 ? 0 : Math.Min(255, lValue * 255 / lA));
+                        lColor[lPixel * 3 + c] = lImageBuffer[lSource + 2 - c];
                     }
                     lAlpha[lPixel] = lA;
                     lHasAlpha |= lA != 255;
