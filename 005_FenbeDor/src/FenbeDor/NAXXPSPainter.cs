@@ -20,6 +20,7 @@ namespace FenbeDor
         double mWidth;
         double mHeight;
         ZeroWindingRuleType mFillRule;
+        double mLineWidth = 1;
         public NOutputStream mStream = new NOutputStream();
 
         public string mData = "";
@@ -203,7 +204,7 @@ namespace FenbeDor
         public override void fillPreserve()
         {
             var lPath = mRenderStates.last().mCanvas.createPath(mRenderStates.last().mCanvas.getNumPath()+1);
-            lPath.setData(mRenderStates.last().mPath);
+            lPath.setData((mFillRule == ZeroWindingRuleType.eZeroWindingNonZero ? "F1" : "") + mRenderStates.last().mPath);
             NStringStream lColorValue = new NStringStream();
             lColorValue.write("#");
             var lColor = mRenderStates.last().mColor;
@@ -399,6 +400,7 @@ namespace FenbeDor
             lColorValue.writeHex((uint)(lColor.green * 255), 2);
             lColorValue.writeHex((uint)(lColor.blue * 255), 2);
             lPath.setStroke(lColorValue.getUTF8String());
+            lPath.setStrokeThickness(mLineWidth);
         }
 
         public override void moveToRelative(double x, double y)
@@ -408,6 +410,7 @@ namespace FenbeDor
 
         public override void setLineWidth(double pLineWidth)
         {
+            mLineWidth = pLineWidth;
         }
 
         public override void setLineCap(int pLineCap)

@@ -31,6 +31,7 @@ namespace RaltaRia
             public doubleColor mFill;
             public doubleColor mStroke;
             public FontInfo mFont;
+            public double mLineWidth = 1;
             public double mFontSize = 1;
             public double mCharSpacing;
             public double mWordSpacing;
@@ -584,6 +585,9 @@ namespace RaltaRia
                 case "SCN":
                     setColor(pOperands, char.IsUpper(pOperator[0]));
                     break;
+                case "w":
+                    mState.mLineWidth = number(pOperands, 1);
+                    break;
                 case "gs":
                     setExtGState(pOperands, pResources);
                     break;
@@ -741,6 +745,9 @@ namespace RaltaRia
                 }
                 if (pStroke)
                 {
+                    // the width on the backend's page; 0 (the thinnest line) as one unit there
+                    double lScale = Math.Sqrt(Math.Abs(mState.mCTM.mM11 * mState.mCTM.mM22 - mState.mCTM.mM12 * mState.mCTM.mM21));
+                    mBackend.setLineWidth(mState.mLineWidth > 0 ? mState.mLineWidth * lScale : 1);
                     mBackend.setStrokeColor(mState.mStroke);
                     mBackend.strokePreserve(false);
                 }
