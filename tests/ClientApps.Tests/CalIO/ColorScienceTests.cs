@@ -84,6 +84,23 @@ namespace ClientApps.Tests.CalIO
         }
 
         [Fact]
+        public void TheBlackBodyLocusAndGamutTrianglesAgreeWithTheWhitePoints()
+        {
+            var locus = StaticBlackBody.BlackBodyData_xy[(6467 - 1667) / 100];
+            var point = new MeasureDataPoint(0, 0, "6467 K", 1, 1, 1);
+            point.SetMeasurement(locus.X / locus.Y, 1, (1 - locus.X - locus.Y) / locus.Y);
+            Assert.InRange(point.CCT, 6457, 6477);
+
+            var d65 = new PointD(0.31271, 0.32902);
+            var rec709 = new GamutTriangle(CalGamut.GetD65());
+            Assert.True(rec709.VerifyContainsWhite(d65));
+            Assert.False(new GamutTriangle(new PointD(0.64, 0.33), new PointD(0.30, 0.60), new PointD(0.40, 0.40)).VerifyContainsWhite(d65));
+            var common = GamutCondenser.CommonTriangle(rec709, new GamutTriangle(new PointD(0.68, 0.32), new PointD(0.265, 0.69), new PointD(0.15, 0.06)));
+            Assert.Equal(0.64, common.Red.X, 6);
+            Assert.Equal(0.30, common.Green.X, 6);
+        }
+
+        [Fact]
         public void StimulusPercentMapsToCodeValuesOfTheRange()
         {
             Assert.Equal(126, Utility.GetBitFromPercent(50, true, true));
