@@ -1,6 +1,6 @@
 using System;
 using NCommon;
-using NiXPSObjects;
+using DravoTiaObjects;
 
 namespace FenbeDor
 {
@@ -20,6 +20,7 @@ namespace FenbeDor
         double mWidth;
         double mHeight;
         ZeroWindingRuleType mFillRule;
+        double mLineWidth = 1;
         public NOutputStream mStream = new NOutputStream();
 
         public string mData = "";
@@ -128,6 +129,7 @@ namespace FenbeDor
             lBuffer.write(".ttf");
 
             var lFontName = lBuffer.getUTF8String();
+            mRenderStates.last().mFontSize = pFontSize;
             mRenderStates.last().mNormalizedFontName = lFontName;
             NAOPTNormalize fpn = new NAOPTNormalize();
             // The normalized name replaces the raw "Font-<id>.ttf" name in the state; glyphs later
@@ -166,6 +168,9 @@ namespace FenbeDor
             lGlyphs.setOriginX(mCurrentX);
             lGlyphs.setOriginY(mCurrentY);
             lGlyphs.setFontRenderingEmSize(mRenderStates.last().mFontSize);
+            var lFill = mRenderStates.last().mColor;
+            lGlyphs.setFill("#" + ((uint)(lFill.alpha * 255)).ToString("X2") + ((uint)(lFill.red * 255)).ToString("X2") +
+                ((uint)(lFill.green * 255)).ToString("X2") + ((uint)(lFill.blue * 255)).ToString("X2"));
         }
 
         public override void setStrokeThickness(double pValue)
@@ -199,7 +204,7 @@ namespace FenbeDor
         public override void fillPreserve()
         {
             var lPath = mRenderStates.last().mCanvas.createPath(mRenderStates.last().mCanvas.getNumPath()+1);
-            lPath.setData(mRenderStates.last().mPath);
+            lPath.setData((mFillRule == ZeroWindingRuleType.eZeroWindingNonZero ? "F1" : "") + mRenderStates.last().mPath);
             NStringStream lColorValue = new NStringStream();
             lColorValue.write("#");
             var lColor = mRenderStates.last().mColor;
@@ -395,6 +400,7 @@ namespace FenbeDor
             lColorValue.writeHex((uint)(lColor.green * 255), 2);
             lColorValue.writeHex((uint)(lColor.blue * 255), 2);
             lPath.setStroke(lColorValue.getUTF8String());
+            lPath.setStrokeThickness(mLineWidth);
         }
 
         public override void moveToRelative(double x, double y)
@@ -404,6 +410,7 @@ namespace FenbeDor
 
         public override void setLineWidth(double pLineWidth)
         {
+            mLineWidth = pLineWidth;
         }
 
         public override void setLineCap(int pLineCap)
