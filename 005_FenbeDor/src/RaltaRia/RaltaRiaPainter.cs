@@ -192,6 +192,10 @@ namespace RaltaRia
             {
                 popGroup();
             }
+            while (mStates.count() > 1)
+            {
+                restoreState();
+            }
             List<string> lResources = new List<string>();
             lResources.Add("ProcSet");
             lResources.Add("[/PDF /Text /ImageC /ImageB]");
