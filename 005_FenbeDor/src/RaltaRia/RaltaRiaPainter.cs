@@ -930,26 +930,18 @@ namespace RaltaRia
             StringBuilder lUnicode = new StringBuilder();
             if (lPath != "")
             {
-                NMap<uint, double> lAdvances = pFont.mFont.getWidths();
                 // characters to glyphs, turned round for the glyphs used (the lowest character wins)
-                NMap<uint, uint> lCharacters = pFont.mFont.getCharactersToGlyphs();
                 Dictionary<uint, uint> lGlyphCharacters = new Dictionary<uint, uint>();
-                NVector<uint> lKeys = lCharacters.allKeys();
-                for (int i = 0; i < lKeys.count(); i++)
+                foreach (KeyValuePair<uint, uint> lEntry in pFont.mFont.getCharactersToGlyphs().mDictionary)
                 {
-                    uint lGlyph = lCharacters.getValueForKey(lKeys.atIndex(i));
-                    if (pFont.mGlyphs.Contains(lGlyph) && !lGlyphCharacters.ContainsKey(lGlyph))
+                    if (pFont.mGlyphs.Contains(lEntry.Value) && !lGlyphCharacters.ContainsKey(lEntry.Value))
                     {
-                        lGlyphCharacters[lGlyph] = lKeys.atIndex(i);
+                        lGlyphCharacters[lEntry.Value] = lEntry.Key;
                     }
                 }
                 foreach (uint lGlyph in pFont.mGlyphs)
                 {
-                    NNullable<double> lAdvance = lAdvances.find(lGlyph);
-                    if (lAdvance.mHasValue)
-                    {
-                        lWidths.Append(lGlyph).Append(" [").Append(num(lAdvance.mValue * 1000)).Append("] ");
-                    }
+                    lWidths.Append(lGlyph).Append(" [").Append(num(pFont.mFont.getCharAdvanceX(lGlyph) * 1000)).Append("] ");
                     uint lCharacter;
                     if (lGlyphCharacters.TryGetValue(lGlyph, out lCharacter) && lCharacter <= 0xFFFF)
                     {
