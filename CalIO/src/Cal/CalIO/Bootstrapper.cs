@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+
+namespace Cal.CalIO
+{
+    /// <summary>
+    /// Starts the I/O side of the application from its loader file: configuration, log, licence
+    /// controller, and the hardware driver the loader names (DEVICES, an assembly path).
+    /// </summary>
+    public class Bootstrapper
+    {
+        public Bootstrapper(string loaderPath, SynchronizationContext uiContext)
+        {
+            ConfigManager = new ConfigurationManager(loaderPath);
+            Logger = new CalLogger();
+            LicenseControler = new LicenseController();
+            CalUISync.Instance.UIContext = uiContext;
+        }
+
+        public ConfigurationManager ConfigManager { get; private set; }
+
+        public CalLogger Logger { get; private set; }
+
+        public LicenseController LicenseControler { get; private set; }
+
+        public ContextManager GetNewContextManager(IUserInteraction prompt)
+        {
+            return new ContextManager(LoadDriver(), prompt);
+        }
+
+        /// <summary>
+        /// The driver in the assembly the loader names; null when it names none.
+        /// </summary>
+        private IHardwareDriver LoadDriver()
+        {
+            string path;
+            if (!ConfigManager.LoaderFileInfo.AllXmlNodes.TryGetValue("DEVICES", out path) || string.IsNullOrEmpty(path))
+            {
+                return null;
+            }
+            path = Path.Combine(Path.GetDirectoryName(ConfigManager.LoaderFileInfo.FilePath), path);
+            Type driverType = Assembly.LoadFrom(path).GetTypes()
+                .FirstOrDefault(type => typeof(IHardwareDriver).IsAssignableFrom(type) && !type.IsAbstract);
+            if (driverType == null)
+            {
+                throw new InvalidOperationException("No hardware driver in " + path);
+            }
+            return (IHardwareDriver)Activator.CreateInstance(driverType);
+        }
+    }
+}

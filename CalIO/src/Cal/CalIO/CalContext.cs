@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+
+namespace Cal.CalIO
+{
+    /// <summary>
+    /// The I/O scope of a page or tool: its options, its measured data, and the devices of the
+    /// context manager it came from.
+    /// </summary>
+    public class CalContext : IContextInfo, IHardwareConsumer, IDisposable
+    {
+        private readonly ContextManager manager;
+        private DisplayControls interactiveControls = new DisplayControls();
+        private Color legendColor;
+        private string name;
+
+        internal CalContext(ContextManager manager, IOptions options)
+        {
+            this.manager = manager;
+            Options = options;
+            Data = new CalData(options);
+            manager.PropertyChanged += Manager_PropertyChanged;
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public event EventHandler InteractiveControlsChanged;
+
+        public IOptions Options { get; private set; }
+
+        /// <summary>
+        /// The pattern each run's cursor is on.
+        /// </summary>
+        internal Dictionary<RunType, int> PatternCursors { get; } = new Dictionary<RunType, int>();
+
+        public CalData Data { get; private set; }
+
+        public MeterHardwareResponse MeterResponse
+        {
+            get { return manager.MeterResponse; }
+        }
+
+        public SourceHardwareResponse SourceResponse
+        {
+            get { return manager.SourceResponse; }
+        }
+
+        public DisplayHardwareResponse DisplayResponse
+        {
+            get { return manager.DisplayResponse; }
+        }
+
+        public bool HardwareInIO
+        {
+            get { return manager.HardwareInIO; }
+        }
+
+        public string Name
+        {
+            get { return name; }
+            set
+            {
+                name = value;
+                OnPropertyChanged("Name");
+            }
+        }
+
+        public Color LegendColor
+        {
+            get { return legendColor; }
+            set
+            {
+                legendColor = value;
+                OnPropertyChanged("LegendColor");
+            }
+        }
+
+        /// <summary>
+        /// The display adjustments interactive charts of this context may drive.
+        /// </summary>
+        public DisplayControls InteractiveControls
+        {
+            get { return interactiveControls; }
+            set
+            {
+                interactiveControls = value ?? new DisplayControls();
+                OnPropertyChanged("InteractiveControls");
+                EventHandler handler = InteractiveControlsChanged;
+                if (handler != null)
+                {
+                    handler(this, EventArgs.Empty);
+                }
+            }
+        }
+
+        public void ClearData()
+        {
+            Data.ClearData();
+        }
+
+        public XML_ContextData GetSerializedData()
+        {
+            return new XML_ContextData() { Name = Name, ContextOptions = Options.GetSerializedData(), ContextData = Data.GetSerializedData() };
+        }
+
+        public void RestoreSerializedData(XML_ContextData data, bool restoreOptions)
+        {
+            if (data == null)
+            {
+                return;
+            }
+            if (data.Name != null)
+            {
+                Name = data.Name;
+            }
+            if (restoreOptions && data.ContextOptions != null)
+            {
+                Options.RestoreSerializedData(data.ContextOptions);
+            }
+            if (data.ContextData != null)
+            {
+                Data.RestoreSerializedData(data.ContextData);
+            }
+        }
+
+        public void Dispose()
+        {
+            manager.PropertyChanged -= Manager_PropertyChanged;
+        }
+
+        private void Manager_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            switch (e.PropertyName)
+            {
+                case "MeterResponse":
+                case "SourceResponse":
+                case "DisplayResponse":
+                case "HardwareInIO":
+                    OnPropertyChanged(e.PropertyName);
+                    break;
+            }
+        }
+
+        protected void OnPropertyChanged(string propertyName)
+        {
+            PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+}

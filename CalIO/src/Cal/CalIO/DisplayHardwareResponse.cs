@@ -1,0 +1,166 @@
+using System.Collections;
+using System.IO;
+using System.Linq;
+
+namespace Cal.CalIO
+{
+    /// <summary>
+    /// A connected display: its controls, LUTs and colour management, and the grey levels it is
+    /// adjusted at. Control changes reach the device when a display update is sent.
+    /// </summary>
+    public class DisplayHardwareResponse : HardwareResponse
+    {
+        private readonly IDisplayDevice device;
+        private DatapointSetDescription dataPoints;
+        private string outputPath;
+        private int memoryID;
+
+        public DisplayHardwareResponse(IDisplayDevice device)
+            : base(device == null ? null : device.Name, device == null || device.IsSimulated)
+        {
+            this.device = device;
+            AvailableControls = device == null ? new DynamicControl[0] : device.GetControls();
+            BitArray ends = new BitArray(256);
+            ends[0] = true;
+            ends[255] = true;
+            DataPointsAvailable = new DatapointSetDescription[] { new DatapointSetDescription("2_POINT", ends) };
+            dataPoints = DataPointsAvailable[0];
+            ActiveGrayscaleLUT = new GrayscaleLUT(new GrayscaleLUTPoint[0], false, true);
+            Cube_LUT = new CubeLUT_Control(new int[0]);
+            CMS = new CMS_Controls(CMS_ControlTypes.None);
+            CMS_StepSize = 1;
+            CMS_NativeStepSize = 1;
+            LuminanceKey = "Contrast";
+            if (device != null)
+            {
+                XMLInit = new XML_DisplayInit() { Name = device.Name };
+            }
+        }
+
+        public XML_DisplayInit XMLInit { get; private set; }
+
+        public DynamicControl[] AvailableControls { get; private set; }
+
+        /// <summary>
+        /// The key of the control that sets the white luminance.
+        /// </summary>
+        public string LuminanceKey { get; private set; }
+
+        public DatapointSetDescription[] DataPointsAvailable { get; private set; }
+
+        public DatapointSetDescription DataPoints
+        {
+            get { return dataPoints; }
+            set
+            {
+                dataPoints = value;
+                OnPropertyChanged("DataPoints");
+            }
+        }
+
+        public GrayscaleLUT ActiveGrayscaleLUT { get; private set; }
+
+        public CubeLUT_Control Cube_LUT { get; private set; }
+
+        public CMS_Controls CMS { get; private set; }
+
+        public double CMS_StepSize { get; private set; }
+
+        public double CMS_NativeStepSize { get; private set; }
+
+        public bool HasICC { get; private set; }
+
+        public bool SupportsVirutalLut
+        {
+            get { return false; }
+        }
+
+        /// <summary>
+        /// A simulated cube is written to OutputPath instead of the display.
+        /// </summary>
+        public bool IsSimulated_Cube
+        {
+            get { return false; }
+        }
+
+        public bool IsFastUpdate
+        {
+            get { return AvailableControls.All(control => control.IsFastUpdate); }
+        }
+
+        public string OutputPath
+        {
+            get { return outputPath; }
+            set
+            {
+                outputPath = value;
+                OnPropertyChanged("OutputPath");
+                OnPropertyChanged("OutputPathIsValid");
+            }
+        }
+
+        public bool OutputPathIsValid
+        {
+            get
+            {
+                if (string.IsNullOrWhiteSpace(outputPath))
+                {
+                    return false;
+                }
+                string folder = Path.GetDirectoryName(Path.GetFullPath(outputPath));
+                return Directory.Exists(folder);
+            }
+        }
+
+        public int MemoryID
+        {
+            get { return memoryID; }
+            set
+            {
+                memoryID = value;
+                OnPropertyChanged("MemoryID");
+            }
+        }
+
+        /// <summary>
+        /// Sends the changed controls to the display.
+        /// </summary>
+        public void SendControls()
+        {
+            foreach (DynamicControl control in AvailableControls.Where(control => (bool)control.IsDirty))
+            {
+                device.SetControl(control.Key, control.Value);
+                control.IsDirty = false;
+            }
+        }
+
+        /// <summary>
+        /// Resets a group of the display's controls ("1D", "CMS", "3D", "Picture"; null for all)
+        /// and reads the values back.
+        /// </summary>
+        public void Reset(string group)
+        {
+            device.Reset(group);
+            foreach (DynamicControl read in device.GetControls())
+            {
+                DynamicControl control = AvailableControls.FirstOrDefault(c => c.Key == read.Key);
+                if (control != null)
+                {
+                    control.Value = read.Value;
+                    control.IsDirty = false;
+                }
+            }
+            if (group == null || group == "CMS")
+            {
+                foreach (CMS_ControlNode node in CMS.AllControls)
+                {
+                    node.Reset();
+                }
+            }
+            if (group == null || group == "ICC")
+            {
+                HasICC = false;
+            }
+        }
+    }
+}

@@ -1,0 +1,38 @@
+namespace Cal.CalIO
+{
+    /// <summary>
+    /// Moves the run's cursor (first, last, next, previous) and shows the pattern there.
+    /// </summary>
+    public class PatternSourceRelativeCommand : PatternSourceCommand
+    {
+        private readonly PatternCursorMoveType move;
+
+        public PatternSourceRelativeCommand(RunType runType, PatternCursorMoveType move, PatternShowTypes showType)
+            : base(runType, showType)
+        {
+            this.move = move;
+        }
+
+        public override void Execute(CalContext context)
+        {
+            int count = context.Data.GetReadings(RunType).Length;
+            int cursor = GetCursor(context, RunType);
+            switch (move)
+            {
+                case PatternCursorMoveType.First:
+                    cursor = 0;
+                    break;
+                case PatternCursorMoveType.Last:
+                    cursor = count - 1;
+                    break;
+                case PatternCursorMoveType.Next:
+                    cursor = cursor + 1 < count ? cursor + 1 : 0;
+                    break;
+                case PatternCursorMoveType.Previous:
+                    cursor = cursor > 0 ? cursor - 1 : count - 1;
+                    break;
+            }
+            Show(context, cursor);
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace Cal.CalIO
+{
+    public delegate void RunTypeChangedEventHandler(object sender, RunTypeChangedEventArg e);
+}

@@ -1,0 +1,61 @@
+using System.Linq;
+
+namespace Cal.CalIO
+{
+    /// <summary>
+    /// A connected pattern source. While patterns are suppressed, nothing is sent to it.
+    /// </summary>
+    public class SourceHardwareResponse : HardwareResponse
+    {
+        private readonly IPatternSourceDevice device;
+
+        public SourceHardwareResponse(IPatternSourceDevice device)
+            : base(device == null ? null : device.Name, device == null || device.IsSimulated)
+        {
+            this.device = device;
+            SpecialtyPatterns = device == null
+                ? new SpecialtyPattern[0]
+                : device.SpecialtyPatterns.Select(key => new SpecialtyPattern(key, key)).ToArray();
+            if (device != null)
+            {
+                XMLInit = new XML_SourceInit() { Name = device.Name };
+            }
+        }
+
+        public XML_SourceInit XMLInit { get; private set; }
+
+        public SpecialtyPattern[] SpecialtyPatterns { get; private set; }
+
+        public bool SupressPatterns { get; set; }
+
+        /// <summary>
+        /// Whether the application drives the source (a manual source shows what the user picks).
+        /// </summary>
+        public bool IsAutomated
+        {
+            get { return device != null; }
+        }
+
+        /// <summary>
+        /// The last colour sent, each channel from 0 to 1.
+        /// </summary>
+        public double[] LastStimulus { get; private set; }
+
+        public void ShowStimulus(double red, double green, double blue)
+        {
+            LastStimulus = new[] { red, green, blue };
+            if (device != null && !SupressPatterns)
+            {
+                device.ShowRGB(red, green, blue);
+            }
+        }
+
+        public void ShowSpecialtyPattern(string command)
+        {
+            if (device != null && !SupressPatterns)
+            {
+                device.ShowSpecialtyPattern(command);
+            }
+        }
+    }
+}
