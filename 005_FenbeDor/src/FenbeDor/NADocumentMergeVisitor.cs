@@ -39,13 +39,11 @@ namespace FenbeDor
 
         ~NADocumentMergeVisitor()
         {
-            // Runs at finalization, so the target package is re-initialized only when the
-            // collector gets to this object, not when visiting ends.
-            mMergeIntoPackage.reInitialize();
+            // The caller re-initializes the target package when visiting ends.
         }
 
         // visiting:
-        public bool visit(NAPart pObject)
+        public override bool visit(NAPart pObject)
         {
             string lPartName;
 
@@ -63,7 +61,7 @@ namespace FenbeDor
             return true;
         }
 
-        public bool visit(NAFixedDocumentPart pObject)
+        public override bool visit(NAFixedDocumentPart pObject)
         {
             string lPartName;
 
@@ -88,7 +86,7 @@ namespace FenbeDor
             return true;
         }
 
-        public bool visit(NAFixedPagePart pObject)
+        public override bool visit(NAFixedPagePart pObject)
         {
             string lPartName;
 
@@ -101,7 +99,7 @@ namespace FenbeDor
             return true;
         }
 
-        public bool visit(NARelationship pObject)
+        public override bool visit(NARelationship pObject)
         {
             string lRelationshipName;
 

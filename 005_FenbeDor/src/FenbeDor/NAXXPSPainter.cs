@@ -1,6 +1,6 @@
 using System;
 using NCommon;
-using NiXPSObjects;
+using DravoTiaObjects;
 
 namespace FenbeDor
 {
@@ -128,6 +128,7 @@ namespace FenbeDor
             lBuffer.write(".ttf");
 
             var lFontName = lBuffer.getUTF8String();
+            mRenderStates.last().mFontSize = pFontSize;
             mRenderStates.last().mNormalizedFontName = lFontName;
             NAOPTNormalize fpn = new NAOPTNormalize();
             // The normalized name replaces the raw "Font-<id>.ttf" name in the state; glyphs later
@@ -166,6 +167,9 @@ namespace FenbeDor
             lGlyphs.setOriginX(mCurrentX);
             lGlyphs.setOriginY(mCurrentY);
             lGlyphs.setFontRenderingEmSize(mRenderStates.last().mFontSize);
+            var lFill = mRenderStates.last().mColor;
+            lGlyphs.setFill("#" + ((uint)(lFill.alpha * 255)).ToString("X2") + ((uint)(lFill.red * 255)).ToString("X2") +
+                ((uint)(lFill.green * 255)).ToString("X2") + ((uint)(lFill.blue * 255)).ToString("X2"));
         }
 
         public override void setStrokeThickness(double pValue)

@@ -133,7 +133,7 @@ internal class RaltaRiaFile
         // write normal header to the output stream
         int lHeaderPosition = mTable.getHeaderLength();
         // source will copy data from its buffer to output stream
-        pStream.write(mFile.mBuffer, lHeaderPosition); // write possibly modified version of input header
+        pStream.write(mFile.mBuffer, 0, (uint)lHeaderPosition); // write possibly modified version of input header
 
         // Entry 0 is skipped because it has no object body to copy.
         int lObjectIndex = 1; // 0 is always the head of the document
@@ -154,34 +154,16 @@ internal class RaltaRiaFile
             // Get current object position
             int lOffset = lNav.mCursor; // preserve current offset
             int lLength = 0;
-            int lNextObjectNumber, lNextGenerationNumber;
             // if the Navigator is in memory, lLength is the length of the buffer
             if(lNav.mFile.isInMemory() == true)
             { // Local file (only in memory)
                 NiRandomAccessMemoryBuffer lBuffer = (NiRandomAccessMemoryBuffer)(object)(lNav.mFile);
                 lLength = lBuffer.mBufferSize;
             }
-                // the object (ending) offset is equal to the next objects offset
-            else if(mTable.getObjectByIndex(lObjectIndex + 1, out lNextObjectNumber, out lNextGenerationNumber) == true)
-            {
-                RaltaRiaNavigator lNavNext = new RaltaRiaNavigator();
-                mTable.getNavigator(lNextObjectNumber, lNextGenerationNumber, lNavNext);
-                if(lNavNext.mFile.isInMemory() == true)
-                {
-                    // Local file (only in memory)
-                    lLength = mTable.mPosition - lOffset;
-                }
-                else
-                {
-                    // The object runs up to the next object's offset; next at 61 and this at 9
-                    // gives 52 bytes.
-                    lLength = mTable.getObjectOffset(lNextObjectNumber, lNextGenerationNumber) - lOffset;
-                }
-            }
             else
-            { // Last object in the Document
-                // The last object runs up to mTable.mPosition.
-                lLength = mTable.mPosition - lNav.mCursor;
+            { // An object in the file runs up to the next object in the file (by offset, not by
+              // number), or up to the xref table.
+                lLength = mTable.getObjectEnd(lOffset) - lOffset;
             }
             // So we know where we start when writing out the objects, we need to save this value
             // to be used as the xref table 'start' value
@@ -208,7 +190,7 @@ internal class RaltaRiaFile
         }
         // Captured before the xref table is written, since startxref must point at the table's
         // first byte.
-        int lXRefTablePosition = pStream.getFilePosition();
+        int lXRefTablePosition = (int)pStream.getFilePosition();
         mTable.write(pStream, lObjectOffsets); // done after writing all objects
 
         // write trailer
@@ -263,7 +245,7 @@ internal class RaltaRiaFile
             pStream.write("<a name=\""); pStream.write("obj"); pStream.write(lObjectNumber);
                 pStream.write("-"); pStream.write(lGenerationNumber); pStream.writeLine("\">");
             pStream.write("&nbsp;object "); pStream.write(lObjectNumber); pStream.write(" ");
-            pStream.writeLine(lGenerationNumber);
+            pStream.writeLine(lGenerationNumber.ToString());
             pStream.writeLine("</a>");
 
             // Skips the object header so only the object's value is rendered.

@@ -49,22 +49,22 @@ namespace ClientApps.Tests.CalIO
             IOManager.Instance.EnqueueSyncCommand(read);
             Assert.True(read.WaitHandle.WaitOne(5000));
 
-            PatternReading[] grays = context.Data.GetReadings(RunType.Grayscale);
-            Assert.Equal(11, grays.Length);
-            Assert.All(grays, reading => Assert.True(reading.IsSet));
+            MeasureCollection grays = context.Data.GrayScaleData.Measurements;
+            Assert.Equal(11, grays.Count);
+            Assert.All(grays, point => Assert.True(point.IsSet));
             double white = grays[10].Y;
             Assert.InRange(grays[5].Y / white, 0.215, 0.225);
+            Assert.InRange(grays[10].x, 0.3127 - 0.01, 0.3127 + 0.01);
 
             // Doubling the display's contrast doubles what the meter reads on white.
             manager.DisplayResponse.AvailableControls[1].Value = 100;
             DirectHardwareCommand update = new DirectHardwareCommand(new DoDisplayUpdate(manager.DisplayResponse));
             IOManager.Instance.EnqueueSyncCommand(update);
             update.WaitHandle.WaitOne(5000);
-            context.Data.ClearData();
             read = new ContextIOCommand(new MeterCommand(RunType.Grayscale, MeterCommandTypes.ReadOneMeasure, 10), context);
             IOManager.Instance.EnqueueSyncCommand(read);
             read.WaitHandle.WaitOne(5000);
-            Assert.InRange(context.Data.GetReadings(RunType.Grayscale)[10].Y / white, 1.99, 2.0);
+            Assert.InRange(grays[10].Y / white, 1.99, 2.0);
         }
 
         [Fact]

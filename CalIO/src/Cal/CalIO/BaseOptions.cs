@@ -100,12 +100,12 @@ namespace Cal.CalIO
             set { SetValue("IsVideoLevels", value); }
         }
 
-        public double BlackLevel
+        public int BlackLevel
         {
             get { return Utility.GetBitFromPercent(0, Is8Bit, IsVideoLevels); }
         }
 
-        public double WhiteLevel
+        public int WhiteLevel
         {
             get { return Utility.GetBitFromPercent(100, Is8Bit, IsVideoLevels); }
         }

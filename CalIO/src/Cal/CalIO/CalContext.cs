@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 
@@ -15,12 +14,14 @@ namespace Cal.CalIO
         private DisplayControls interactiveControls = new DisplayControls();
         private Color legendColor;
         private string name;
+        private MeterHardwareResponse meterResponse;
+        private SourceHardwareResponse sourceResponse;
 
         internal CalContext(ContextManager manager, IOptions options)
         {
             this.manager = manager;
             Options = options;
-            Data = new CalData(options);
+            Data = new CalData();
             manager.PropertyChanged += Manager_PropertyChanged;
         }
 
@@ -30,21 +31,32 @@ namespace Cal.CalIO
 
         public IOptions Options { get; private set; }
 
-        /// <summary>
-        /// The pattern each run's cursor is on.
-        /// </summary>
-        internal Dictionary<RunType, int> PatternCursors { get; } = new Dictionary<RunType, int>();
-
         public CalData Data { get; private set; }
 
+        /// <summary>
+        /// The manager's meter, unless one was set for this context.
+        /// </summary>
         public MeterHardwareResponse MeterResponse
         {
-            get { return manager.MeterResponse; }
+            get { return meterResponse ?? manager.MeterResponse; }
+            set
+            {
+                meterResponse = value;
+                OnPropertyChanged("MeterResponse");
+            }
         }
 
+        /// <summary>
+        /// The manager's source, unless one was set for this context.
+        /// </summary>
         public SourceHardwareResponse SourceResponse
         {
-            get { return manager.SourceResponse; }
+            get { return sourceResponse ?? manager.SourceResponse; }
+            set
+            {
+                sourceResponse = value;
+                OnPropertyChanged("SourceResponse");
+            }
         }
 
         public DisplayHardwareResponse DisplayResponse
@@ -97,12 +109,19 @@ namespace Cal.CalIO
 
         public void ClearData()
         {
-            Data.ClearData();
+            foreach (RunType runType in Enum.GetValues(typeof(RunType)))
+            {
+                CalDataSet set = CalData.GetDataSets(Data, runType);
+                if (set != null)
+                {
+                    set.ClearData();
+                }
+            }
         }
 
         public XML_ContextData GetSerializedData()
         {
-            return new XML_ContextData() { Name = Name, ContextOptions = Options.GetSerializedData(), ContextData = Data.GetSerializedData() };
+            return new XML_ContextData() { Name = Name, ContextOptions = Options.GetSerializedData(), ContextData = CalDataPatterns.Save(Data) };
         }
 
         public void RestoreSerializedData(XML_ContextData data, bool restoreOptions)
@@ -121,7 +140,7 @@ namespace Cal.CalIO
             }
             if (data.ContextData != null)
             {
-                Data.RestoreSerializedData(data.ContextData);
+                CalDataPatterns.Restore(Data, data.ContextData, Options);
             }
         }
 

@@ -1,118 +1,93 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
 
 namespace Cal.CalIO
 {
     /// <summary>
-    /// The measured data of a context: for each run, its patterns (made from the options) and
-    /// the readings taken on them.
+    /// All data sets of a context, one per run type.
     /// </summary>
     public class CalData
     {
-        private readonly IOptions options;
-        private readonly Dictionary<RunType, PatternReading[]> runs = new Dictionary<RunType, PatternReading[]>();
-
-        public CalData(IOptions options)
+        public CalData()
         {
-            this.options = options;
+            GrayScaleData = Watch(new XYZ_CalDataSet(RunType.Grayscale));
+            GamutData = Watch(new GamutDataSet(RunType.Gamut));
+            GamutLuminanceData = Watch(new GamutDataSet(RunType.GamutLuminance));
+            GamutSaturationData = Watch(new GamutDataSet(RunType.GamutSaturation));
+            CubeData = Watch(new XYZ_CalDataSet(RunType.Cube));
+            ColorCheckerData = Watch(new XYZ_CalDataSet(RunType.ColorChecker));
+            SpectrumData = Watch(new XYZ_CalDataSet(RunType.Spectrum));
+            UniformityData = Watch(new UniformityDataSet());
+            HistoryData = Watch(new XYZ_CalDataSet(RunType.History));
         }
-
-        public event EventHandler DataChanged;
 
         /// <summary>
-        /// The run's patterns with what was read on them. A grayscale run steps through the
-        /// selected grey levels; a gamut run shows white and the primaries and secondaries at the
-        /// gamut level. The patterns follow the options until the first reading.
+        /// Raised when the points or measurements of any data set change.
         /// </summary>
-        public PatternReading[] GetReadings(RunType runType)
-        {
-            lock (runs)
-            {
-                PatternReading[] readings;
-                if (!runs.TryGetValue(runType, out readings) || !readings.Any(reading => reading.IsSet))
-                {
-                    readings = MakePatterns(runType);
-                    runs[runType] = readings;
-                }
-                return readings;
-            }
-        }
+        public event EventHandler ChildDataChanged;
 
-        public void SetReading(RunType runType, int index, double[] xyz)
-        {
-            PatternReading reading = GetReadings(runType)[index];
-            reading.X = xyz[0];
-            reading.Y = xyz[1];
-            reading.Z = xyz[2];
-            reading.IsSet = true;
-            OnDataChanged();
-        }
+        public XYZ_CalDataSet GrayScaleData { get; private set; }
 
-        public void ClearData()
-        {
-            lock (runs)
-            {
-                runs.Clear();
-            }
-            OnDataChanged();
-        }
+        public GamutDataSet GamutData { get; private set; }
 
-        public XML_CalData GetSerializedData()
-        {
-            lock (runs)
-            {
-                return new XML_CalData() { Readings = runs.Values.SelectMany(readings => readings).Where(reading => reading.IsSet).ToList() };
-            }
-        }
+        public GamutDataSet GamutLuminanceData { get; private set; }
 
-        public void RestoreSerializedData(XML_CalData data)
-        {
-            foreach (PatternReading saved in data.Readings)
-            {
-                PatternReading[] readings = GetReadings(saved.RunType);
-                if (saved.Index >= 0 && saved.Index < readings.Length)
-                {
-                    readings[saved.Index] = saved;
-                }
-            }
-            OnDataChanged();
-        }
+        public GamutDataSet GamutSaturationData { get; private set; }
 
-        private PatternReading[] MakePatterns(RunType runType)
+        public XYZ_CalDataSet CubeData { get; private set; }
+
+        public XYZ_CalDataSet ColorCheckerData { get; private set; }
+
+        public XYZ_CalDataSet SpectrumData { get; private set; }
+
+        public UniformityDataSet UniformityData { get; private set; }
+
+        public XYZ_CalDataSet HistoryData { get; private set; }
+
+        /// <summary>
+        /// The data set that holds a run type's measurements; null for run types without one.
+        /// </summary>
+        public static CalDataSet GetDataSets(CalData data, RunType runType)
         {
-            List<double[]> drives = new List<double[]>();
+            if (data == null)
+                return null;
             switch (runType)
             {
                 case RunType.Grayscale:
-                    CalLevels levels = options.SelectedGrayscaleLevels;
-                    double top = levels.PatternMask.Length - 1;
-                    foreach (int level in levels.PatternMask.GetActiveBitIndexes())
-                    {
-                        drives.Add(new[] { level / top, level / top, level / top });
-                    }
-                    break;
+                case RunType.Gray:
+                    return data.GrayScaleData;
                 case RunType.Gamut:
-                    double g = options.GamutLevel / 100.0;
-                    drives.Add(new[] { g, g, g });
-                    drives.Add(new[] { g, 0, 0 });
-                    drives.Add(new[] { 0, g, 0 });
-                    drives.Add(new[] { 0, 0, g });
-                    drives.Add(new[] { 0, g, g });
-                    drives.Add(new[] { g, 0, g });
-                    drives.Add(new[] { g, g, 0 });
-                    break;
+                    return data.GamutData;
+                case RunType.GamutLuminance:
+                    return data.GamutLuminanceData;
+                case RunType.GamutSaturation:
+                    return data.GamutSaturationData;
+                case RunType.Cube:
+                    return data.CubeData;
+                case RunType.ColorChecker:
+                    return data.ColorCheckerData;
+                case RunType.Spectrum:
+                    return data.SpectrumData;
+                case RunType.Uniformity:
+                    return data.UniformityData;
+                case RunType.History:
+                    return data.HistoryData;
+                default:
+                    return null;
             }
-            return drives.Select((drive, index) => new PatternReading() { RunType = runType, Index = index, Red = drive[0], Green = drive[1], Blue = drive[2] }).ToArray();
         }
 
-        private void OnDataChanged()
+        private T Watch<T>(T dataSet) where T : CalDataSet
         {
-            EventHandler handler = DataChanged;
+            dataSet.DataChanged += ChildChanged;
+            dataSet.DataPointsUpdated += ChildChanged;
+            return dataSet;
+        }
+
+        private void ChildChanged(object sender, EventArgs e)
+        {
+            EventHandler handler = ChildDataChanged;
             if (handler != null)
-            {
-                handler(this, EventArgs.Empty);
-            }
+                handler(sender, e);
         }
     }
 }

@@ -20,8 +20,6 @@ namespace Cal.CalIO
         public ContextManager(IHardwareDriver driver, IUserInteraction prompt)
         {
             UserPrompt = prompt;
-            ConnectedMeterResponses = new List<MeterHardwareResponse>();
-            ConnectedSourceResponses = new List<SourceHardwareResponse>();
             Connect(driver);
             IOManager.Instance.BlockingIOStarting += delegate { HardwareInIO = true; };
             IOManager.Instance.BlockingIOEnding += delegate { HardwareInIO = false; };
@@ -33,9 +31,9 @@ namespace Cal.CalIO
 
         public event EventHandler<DisplayActivationRequestEventArgs> ActivateDisplayRequested;
 
-        public List<MeterHardwareResponse> ConnectedMeterResponses { get; private set; }
+        public MeterHardwareResponse[] ConnectedMeterResponses { get; private set; }
 
-        public List<SourceHardwareResponse> ConnectedSourceResponses { get; private set; }
+        public SourceHardwareResponse[] ConnectedSourceResponses { get; private set; }
 
         public MeterHardwareResponse MeterResponse
         {
@@ -75,20 +73,12 @@ namespace Cal.CalIO
         public void Connect(IHardwareDriver driver)
         {
             MeterHardwareResponse meter = new MeterHardwareResponse(driver == null ? null : driver.FindMeter());
-            ConnectedMeterResponses.Clear();
-            if (meter.Status == HardwareConnectionStatus.Connected)
-            {
-                ConnectedMeterResponses.Add(meter);
-            }
+            ConnectedMeterResponses = meter.Status == HardwareConnectionStatus.Connected ? new[] { meter } : new MeterHardwareResponse[0];
             MeterResponse = meter;
             OnPropertyChanged("ConnectedMeterResponses");
 
             SourceHardwareResponse source = new SourceHardwareResponse(driver == null ? null : driver.FindSource());
-            ConnectedSourceResponses.Clear();
-            if (source.Status == HardwareConnectionStatus.Connected)
-            {
-                ConnectedSourceResponses.Add(source);
-            }
+            ConnectedSourceResponses = source.Status == HardwareConnectionStatus.Connected ? new[] { source } : new SourceHardwareResponse[0];
             SourceResponse = source;
 
             DisplayResponse = new DisplayHardwareResponse(driver == null ? null : driver.FindDisplay());

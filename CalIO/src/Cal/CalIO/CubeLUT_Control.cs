@@ -1,3 +1,5 @@
+using System.Collections;
+
 namespace Cal.CalIO
 {
     /// <summary>
@@ -8,13 +10,14 @@ namespace Cal.CalIO
         public CubeLUT_Control(int[] nativeIndexes)
         {
             NativeIndexes = nativeIndexes ?? new int[0];
+            NativeLUTPoints = new BitArray(256);
         }
 
         public int[] NativeIndexes { get; private set; }
 
-        public int NativeLUTPoints
-        {
-            get { return NativeIndexes.Length; }
-        }
+        /// <summary>
+        /// The 8-bit grey levels the native points sit on.
+        /// </summary>
+        public BitArray NativeLUTPoints { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -30,9 +31,17 @@ namespace Cal.CalIO
         /// </summary>
         public bool IsGrayscaleAligned { get; private set; }
 
-        public int[] ActiveLUTPoints
+        public BitArray ActiveLUTPoints
         {
-            get { return LUT.Keys.OrderBy(level => level).ToArray(); }
+            get
+            {
+                BitArray points = new BitArray(256);
+                foreach (int level in LUT.Keys)
+                {
+                    points[level] = true;
+                }
+                return points;
+            }
         }
 
         protected void OnPropertyChanged(string propertyName)

@@ -19,6 +19,7 @@ namespace Cal.CalIO
             RGB_Info = rgbInfo;
             Luma_Info = lumaInfo;
             RedEnabled = GreenEnabled = BlueEnabled = rgbInfo != null;
+            LumaEnabled = lumaInfo != null;
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -34,6 +35,8 @@ namespace Cal.CalIO
         public bool GreenEnabled { get; private set; }
 
         public bool BlueEnabled { get; private set; }
+
+        public bool LumaEnabled { get; private set; }
 
         public bool IsRedDirty { get; private set; }
 

@@ -3,10 +3,8 @@ namespace Cal.CalIO
     /// <summary>
     /// A set of measured data with the options it was measured under.
     /// </summary>
-    public interface IContextInfo
+    public interface IContextInfo : IHardwareConsumer
     {
-        IOptions Options { get; }
-
         CalData Data { get; }
 
         void ClearData();

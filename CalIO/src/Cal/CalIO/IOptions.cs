@@ -16,9 +16,9 @@ namespace Cal.CalIO
 
         bool IsVideoLevels { get; set; }
 
-        double BlackLevel { get; }
+        int BlackLevel { get; }
 
-        double WhiteLevel { get; }
+        int WhiteLevel { get; }
 
         double GamutLevel { get; set; }
 

@@ -1,13 +1,13 @@
-using System;
 using System.Linq;
 using System.Threading;
 
 namespace Cal.CalIO
 {
     /// <summary>
-    /// Reads a run with the meter: for each pattern the source shows it, the meter reads, and the
-    /// reading goes to the context's data. Read takes every pattern of the run, ReadOneMeasure
-    /// and Reading the one at the position, ReadContinuous repeats that until cancelled.
+    /// Reads a run with the meter: for each point the source shows its pattern, the meter reads,
+    /// and the reading goes to the point. Read takes every point of the run (or the given ones),
+    /// ReadOneMeasure and Reading the one at the position (the run's cursor when none is given),
+    /// ReadContinuous repeats that until cancelled.
     /// </summary>
     public class MeterCommand : IOCommand
     {
@@ -27,7 +27,7 @@ namespace Cal.CalIO
         }
 
         /// <summary>
-        /// Reads the given patterns of the run.
+        /// Reads the points with the given pattern indexes.
         /// </summary>
         public MeterCommand(RunType runType, int[] patternIndexes)
             : this(runType, MeterCommandTypes.Read)
@@ -46,49 +46,56 @@ namespace Cal.CalIO
             {
                 return;
             }
-            PatternReading[] patterns = context.Data.GetReadings(RunType);
-            int[] indexes;
+            if (ReadCommand == MeterCommandTypes.IndividualFunction || ReadCommand == MeterCommandTypes.MeterCalibrate)
+            {
+                meter.DoDarkCalibration(false, true);
+                return;
+            }
+            CalDataSet set = CalDataPatterns.GetPoints(context.Data, RunType, context.Options);
+            if (set == null || set.Measurements.Count == 0)
+            {
+                return;
+            }
+            int count = set.Measurements.Count;
+            int[] positions;
             switch (ReadCommand)
             {
                 case MeterCommandTypes.Read:
                 case MeterCommandTypes.GrayscalePoints:
                 case MeterCommandTypes.measureGrayscale:
-                    indexes = patternIndexes ?? Enumerable.Range(0, patterns.Length).ToArray();
+                    positions = patternIndexes == null
+                        ? Enumerable.Range(0, count).ToArray()
+                        : Enumerable.Range(0, count).Where(p => patternIndexes.Contains(set.Measurements[p].PatternIndex)).ToArray();
                     break;
-                case MeterCommandTypes.IndividualFunction:
-                case MeterCommandTypes.MeterCalibrate:
-                    meter.DoDarkCalibration(false, true);
-                    return;
                 default:
-                    indexes = position >= 0 && position < patterns.Length ? new[] { position } : new int[0];
+                    int at = position >= 0 ? position : set.PatternCursor;
+                    positions = at < count ? new[] { at } : new int[0];
                     break;
             }
-            if (indexes.Length > 0)
-            {
-                IOManager.Instance.OnRunTypeChanged(RunType);
-            }
+            IOManager.Instance.OnRunTypeChanged(RunType);
             do
             {
-                foreach (int index in indexes)
+                foreach (int at in positions)
                 {
                     if (IsCancelled)
                     {
                         return;
                     }
-                    PatternReading pattern = patterns[index];
+                    MeasureDataPoint point = set.Measurements[at];
+                    set.PatternCursor = at;
                     if (context.SourceResponse != null)
                     {
-                        context.SourceResponse.ShowStimulus(pattern.Red, pattern.Green, pattern.Blue);
+                        context.SourceResponse.ShowStimulus(point.Red_StimulusPercent, point.Green_StimulusPercent, point.Blue_StimulusPercent);
                     }
-                    IOManager.Instance.OnStatusUpdate(RunType + " " + (index + 1) + "/" + patterns.Length);
-                    context.Data.SetReading(RunType, index, meter.Read());
+                    IOManager.Instance.OnStatusUpdate(point.Label + " (" + (at + 1) + "/" + count + ")");
+                    CalDataPatterns.SetReading(set, at, meter.Read());
                 }
                 if (ReadCommand == MeterCommandTypes.ReadContinuous)
                 {
                     Thread.Sleep(10);
                 }
             }
-            while (ReadCommand == MeterCommandTypes.ReadContinuous && !IsCancelled && indexes.Length > 0);
+            while (ReadCommand == MeterCommandTypes.ReadContinuous && !IsCancelled && positions.Length > 0);
         }
     }
 }

@@ -16,37 +16,31 @@ namespace Cal.CalIO
         public PatternShowTypes ShowType { get; private set; }
 
         /// <summary>
-        /// The position of the run's cursor in the context.
+        /// The run's points in the context, made from its options when there are none yet.
         /// </summary>
-        protected static int GetCursor(CalContext context, RunType runType)
+        protected CalDataSet GetPoints(CalContext context)
         {
-            int cursor;
-            return context.PatternCursors.TryGetValue(runType, out cursor) ? cursor : 0;
+            return CalDataPatterns.GetPoints(context.Data, RunType, context.Options);
         }
 
+        /// <summary>
+        /// Moves the run's cursor to the position and shows that point (black when hiding).
+        /// </summary>
         protected void Show(CalContext context, int position)
         {
-            PatternReading[] patterns = context.Data.GetReadings(RunType);
-            if (context.SourceResponse == null || patterns.Length == 0)
+            CalDataSet set = GetPoints(context);
+            if (context.SourceResponse == null || set == null || set.Measurements.Count == 0)
             {
                 return;
             }
-            if (position < 0)
-            {
-                position = 0;
-            }
-            if (position >= patterns.Length)
-            {
-                position = patterns.Length - 1;
-            }
-            context.PatternCursors[RunType] = position;
+            set.PatternCursor = position;
             if (ShowType == PatternShowTypes.Hide)
             {
                 context.SourceResponse.ShowStimulus(0, 0, 0);
                 return;
             }
-            PatternReading pattern = patterns[position];
-            context.SourceResponse.ShowStimulus(pattern.Red, pattern.Green, pattern.Blue);
+            MeasureDataPoint point = set.GetSingleMeasure(set.PatternCursor);
+            context.SourceResponse.ShowStimulus(point.Red_StimulusPercent, point.Green_StimulusPercent, point.Blue_StimulusPercent);
         }
     }
 }

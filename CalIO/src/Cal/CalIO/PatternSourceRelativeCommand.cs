@@ -15,8 +15,13 @@ namespace Cal.CalIO
 
         public override void Execute(CalContext context)
         {
-            int count = context.Data.GetReadings(RunType).Length;
-            int cursor = GetCursor(context, RunType);
+            CalDataSet set = GetPoints(context);
+            if (set == null)
+            {
+                return;
+            }
+            int count = set.Measurements.Count;
+            int cursor = set.PatternCursor;
             switch (move)
             {
                 case PatternCursorMoveType.First:

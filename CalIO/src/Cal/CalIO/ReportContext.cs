@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 
 namespace Cal.CalIO
 {
@@ -10,21 +11,50 @@ namespace Cal.CalIO
         internal ReportContext(IOptions options)
         {
             Options = options;
-            Data = new CalData(options);
+            Data = new CalData();
         }
 
+        public event PropertyChangedEventHandler PropertyChanged;
+
         public IOptions Options { get; private set; }
+
+        public MeterHardwareResponse MeterResponse
+        {
+            get { return null; }
+        }
+
+        public SourceHardwareResponse SourceResponse
+        {
+            get { return null; }
+        }
+
+        public DisplayHardwareResponse DisplayResponse
+        {
+            get { return null; }
+        }
+
+        public bool HardwareInIO
+        {
+            get { return false; }
+        }
 
         public CalData Data { get; private set; }
 
         public void ClearData()
         {
-            Data.ClearData();
+            foreach (RunType runType in Enum.GetValues(typeof(RunType)))
+            {
+                CalDataSet set = CalData.GetDataSets(Data, runType);
+                if (set != null)
+                {
+                    set.ClearData();
+                }
+            }
         }
 
         public XML_ContextData GetSerializedData()
         {
-            return new XML_ContextData() { ContextOptions = Options.GetSerializedData(), ContextData = Data.GetSerializedData() };
+            return new XML_ContextData() { ContextOptions = Options.GetSerializedData(), ContextData = CalDataPatterns.Save(Data) };
         }
 
         public void RestoreSerializedData(XML_ContextData data, bool restoreOptions)
@@ -39,7 +69,7 @@ namespace Cal.CalIO
             }
             if (data.ContextData != null)
             {
-                Data.RestoreSerializedData(data.ContextData);
+                CalDataPatterns.Restore(Data, data.ContextData, Options);
             }
         }
 

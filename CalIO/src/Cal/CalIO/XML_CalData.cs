@@ -3,10 +3,10 @@ using System.Collections.Generic;
 namespace Cal.CalIO
 {
     /// <summary>
-    /// A context's measured data as saved.
+    /// A context's measured points as saved.
     /// </summary>
     public class XML_CalData
     {
-        public List<PatternReading> Readings = new List<PatternReading>();
+        public List<XML_MeasurePoint> Points = new List<XML_MeasurePoint>();
     }
 }
