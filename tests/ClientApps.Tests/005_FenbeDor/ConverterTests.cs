@@ -19,6 +19,7 @@ namespace ClientApps.Tests.FenbeDorTests
                 Assert.Equal("ERR_LICENSE_KEY_REFUSED", lError.Message);
             }
             Assert.Equal(0, lPdf.Length);
+            File.Delete(lFile);
         }
     }
 }

@@ -8,10 +8,16 @@ using Xunit;
 
 namespace ClientApps.Tests.FenbeDorTests
 {
-    public class PdfTests
+    public class PdfTests : IDisposable
     {
         readonly string mXps = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xps");
         readonly string mPdf = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
+
+        public void Dispose()
+        {
+            File.Delete(mXps);
+            File.Delete(mPdf);
+        }
 
         void Export(bool pDeflate)
         {

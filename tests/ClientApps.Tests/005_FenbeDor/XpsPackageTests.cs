@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ClientApps.Tests.FenbeDorTests
 {
-    public class XpsPackageTests
+    public class XpsPackageTests : IDisposable
     {
         internal const string FontName = "/Documents/1/Resources/Fonts/font.ttf";
 
@@ -47,6 +47,11 @@ namespace ClientApps.Tests.FenbeDorTests
         }
 
         readonly string mFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xps");
+
+        public void Dispose()
+        {
+            File.Delete(mFile);
+        }
 
         [Fact]
         public void ReadsThePackageWithItsInfoAndPageList()
