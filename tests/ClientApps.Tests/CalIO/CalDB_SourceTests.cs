@@ -30,6 +30,8 @@ namespace ClientApps.Tests.CalIO
             display.AuxData.MaxY = 100;
             display.AuxData.RedTarget.x = 0.64;
             display.SaveChanges();
+            workstation.AuxData.Targets.Gamut.Red.x = 0.68;
+            workstation.AuxData.Targets.MaxY = 120;
             TemporaryCalibration session = db.GetDefaultTempCalibration();
             session.Identity.Logo = new Bitmap(3, 2);
             Assert.True(db.AddCalibration(session, "First_1.cdfx"));
@@ -42,6 +44,7 @@ namespace ClientApps.Tests.CalIO
             Assert.Equal("42", read.Display.Serial);
             Assert.Equal(100, read.Display.AuxData.MaxY);
             Assert.Equal(0.64, read.Display.AuxData.RedTarget.x);
+            Assert.Equal(new[] { 0.68, 120 }, new[] { read.Workstation.AuxData.Targets.Gamut.Red.x, read.Workstation.AuxData.Targets.MaxY });
             Assert.Equal(3, read.Identity.Logo.Width);
         }
 
