@@ -1,0 +1,80 @@
+using System;
+using System.ComponentModel;
+
+namespace Cal.CalIO
+{
+    /// <summary>
+    /// Data and options a report page shows; it has no devices.
+    /// </summary>
+    public class ReportContext : IContextInfo, IDisposable
+    {
+        internal ReportContext(IOptions options)
+        {
+            Options = options;
+            Data = new CalData();
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public IOptions Options { get; private set; }
+
+        public MeterHardwareResponse MeterResponse
+        {
+            get { return null; }
+        }
+
+        public SourceHardwareResponse SourceResponse
+        {
+            get { return null; }
+        }
+
+        public DisplayHardwareResponse DisplayResponse
+        {
+            get { return null; }
+        }
+
+        public bool HardwareInIO
+        {
+            get { return false; }
+        }
+
+        public CalData Data { get; private set; }
+
+        public void ClearData()
+        {
+            foreach (RunType runType in Enum.GetValues(typeof(RunType)))
+            {
+                CalDataSet set = CalData.GetDataSets(Data, runType);
+                if (set != null)
+                {
+                    set.ClearData();
+                }
+            }
+        }
+
+        public XML_ContextData GetSerializedData()
+        {
+            return new XML_ContextData() { ContextOptions = Options.GetSerializedData(), ContextData = CalDataPatterns.Save(Data) };
+        }
+
+        public void RestoreSerializedData(XML_ContextData data, bool restoreOptions)
+        {
+            if (data == null)
+            {
+                return;
+            }
+            if (restoreOptions && data.ContextOptions != null)
+            {
+                Options.RestoreSerializedData(data.ContextOptions);
+            }
+            if (data.ContextData != null)
+            {
+                CalDataPatterns.Restore(Data, data.ContextData, Options);
+            }
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+}
