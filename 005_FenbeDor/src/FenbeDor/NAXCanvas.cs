@@ -879,9 +879,9 @@ namespace FenbeDor
 
         public static NAXCanvas create(RalleRio.XMLNavigator pNav, uint pIndex, string pName)
         {
-            // Inserts an element named pName at child position pIndex of pNav, then wraps pNav as
-            // it stands after the insert.
-            pNav.insertChild(pName, pIndex);
+            // Inserts an element named pName at child position pIndex of pNav and wraps the new
+            // element, as the other element wrappers do.
+            pNav.insertChild(pName, pIndex, true);
             return new NAXCanvas(pNav);
         }
 

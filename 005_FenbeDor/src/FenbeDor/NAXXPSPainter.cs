@@ -28,6 +28,7 @@ namespace FenbeDor
         public NAPackage mPackage;
         string mFontName = "";
         NMapStringUInt32 mCachedPatterns;
+        NVector<RaltaRiaPatternInfo> mPatterns = new NVector<RaltaRiaPatternInfo>();
         public NAXXPSPainter()
         {
             mPageID = 0;
@@ -139,7 +140,13 @@ namespace FenbeDor
             // If the font part already exists, it returns early. The content-type registration
             // below then runs only when the font is new.
             if (mPackage.searchInParts(mRenderStates.last().mNormalizedFontName, out lFontPart))
-                return; // font is already part of package
+            {
+                // font is already part of package; this page still needs its relationship to it
+                var lRelationship = (NARelationship)mPackage.getPart(lFontResource);
+                if (!lRelationship.hasTargetRelationship(lFontPart))
+                    lRelationship.addTargetRelationship(lFontPart, Relationship.Type.RequiredResource);
+                return;
+            }
             else
             {
                 /* add font to package */
@@ -161,8 +168,8 @@ namespace FenbeDor
         }
         public override void showGlyphs(NVector<glyphType> pGlyphs, string pString, bool pIsSideWays)
         {
-            // Each glyph run is appended after the existing ones, at count plus one.
-            var lGlyphs = mRenderStates.last().mCanvas.createGlyphs(mRenderStates.last().mCanvas.getNumGlyphs() + 1);
+            // Each glyph run is appended after all children, so the drawing order is kept.
+            var lGlyphs = mRenderStates.last().mCanvas.createGlyphs(mRenderStates.last().mCanvas.getNumChilds());
             lGlyphs.setUnicodeString(pString);
             lGlyphs.setFontUri(mRenderStates.last().mNormalizedFontName);
             lGlyphs.setOriginX(mCurrentX);
@@ -203,8 +210,13 @@ namespace FenbeDor
         }
         public override void fillPreserve()
         {
-            var lPath = mRenderStates.last().mCanvas.createPath(mRenderStates.last().mCanvas.getNumPath()+1);
+            var lPath = mRenderStates.last().mCanvas.createPath(mRenderStates.last().mCanvas.getNumChilds());
             lPath.setData((mFillRule == ZeroWindingRuleType.eZeroWindingNonZero ? "F1" : "") + mRenderStates.last().mPath);
+            if (mRenderStates.last().mFillPattern != 0)
+            {
+                fillWithImage(lPath, mPatterns.atIndex((int)mRenderStates.last().mFillPattern - 1));
+                return;
+            }
             NStringStream lColorValue = new NStringStream();
             lColorValue.write("#");
             var lColor = mRenderStates.last().mColor;
@@ -225,14 +237,33 @@ namespace FenbeDor
             curveTo(x1 + mCurrentX, y1 + mCurrentY, x2 + mCurrentX, y2 + mCurrentY, x3 + mCurrentX, y3 + mCurrentY);
         }
 
+        /// <summary>
+        /// Keeps the image (an image file); it becomes a part of the package when a path is filled
+        /// with it. Returns its number, from 1.
+        /// </summary>
         public override uint createImage(NAImageBase pImageBase, uint lStride, byte[] lImageBuffer, PixelFormat lCairoFormat)
         {
-            return 0;
+            mImages.push_back(pImageBase);
+            return (uint)mImages.count();
+        }
+
+        public override uint createPatternFromImage(NAImageBase pImageBase, doubleRect pViewbox, doubleRect pViewport, int pTileMode, uint pImage)
+        {
+            var lPattern = new RaltaRiaPatternInfo();
+            lPattern.mImage = pImage;
+            lPattern.mViewbox = pViewbox;
+            lPattern.mViewport = pViewport;
+            lPattern.mTileMode = pTileMode;
+            mPatterns.push_back(lPattern);
+            return (uint)mPatterns.count();
         }
 
         public override uint patternSetMatrix(uint pPattern, NAMatrix pMatrix)
         {
-            return 0;
+            if (pPattern == 0)
+                return 0;
+            mPatterns.atIndex((int)pPattern - 1).mMatrix.initWithMatrix(pMatrix);
+            return pPattern;
         }
 
         public override void setTileMode(uint pImagePatternInt, int pTileMode)
@@ -241,6 +272,60 @@ namespace FenbeDor
 
         public override void setFillPattern(uint pPattern)
         {
+            mRenderStates.last().mFillPattern = pPattern;
+        }
+
+        /// <summary>
+        /// Gives the path an ImageBrush fill; the image file becomes an image part of the package
+        /// and a required resource of the page.
+        /// </summary>
+        void fillWithImage(NAXPath pPath, RaltaRiaPatternInfo pPattern)
+        {
+            var lImage = (NAImageDotNet)mImages.atIndex((int)pPattern.mImage - 1);
+            string lExtension = lImage.mFormat == Image.Format.jpeg ? ".jpg" : lImage.mFormat == Image.Format.tiff ? ".tif" : ".png";
+            string lImageName;
+            NAPackage.getNormalizedPartName(new NAOPTNormalize(), "Image-" + pPattern.mImage + lExtension, Part.Type.Image, 0, 0, out lImageName, lImage.mFormat);
+            ushort lRelationships;
+            var lFPage = (NAFixedPagePart)mPackage.getPart(mPageID);
+            if (!lFPage.getRelationshipID(out lRelationships))
+                lRelationships = lFPage.createRelationshipPart();
+            ushort lImagePart;
+            if (!mPackage.searchInParts(lImageName, out lImagePart))
+            {
+                byte[] lData = System.IO.File.ReadAllBytes(lImage.mFile);
+                lImagePart = mPackage.createNewPartFromBuffer(Part.Type.Image, lImageName, lData, (uint)lData.Length);
+                mPackage.reInitialize();
+                ushort lContentTypes;
+                if (mPackage.searchInParts(NAPart.kPartName_ContentTypes, out lContentTypes) == false)
+                    throw new Exception("ERR_ACCESS_CANNOT_FIND_CONTENT_TYPES_PART");
+                ((NAContentTypesPart)mPackage.getPart(lContentTypes)).registerContentTypeOfPart(mPackage.getPart(lImagePart),
+                    lExtension == ".jpg" ? "image/jpeg" : lExtension == ".tif" ? "image/tiff" : "image/png");
+            }
+            var lRelationship = (NARelationship)mPackage.getPart(lRelationships);
+            if (!lRelationship.hasTargetRelationship(lImagePart))
+                lRelationship.addTargetRelationship(lImagePart, Relationship.Type.RequiredResource);
+
+            var lBrush = pPath.createPathFill(0).createImageBrush(0);
+            lBrush.setImageSource(lImageName);
+            lBrush.setViewbox(rectangleString(pPattern.mViewbox));
+            lBrush.setViewboxUnits(new NAXViewUnits(NAXViewUnits.NAXViewUnitsType.Absolute));
+            lBrush.setViewport(rectangleString(pPattern.mViewport));
+            lBrush.setViewportUnits(new NAXViewUnits(NAXViewUnits.NAXViewUnitsType.Absolute));
+            if (!pPattern.mMatrix.isEqualTo(new NAMatrix()))
+                lBrush.setTransform(getRenderTransformString(pPattern.mMatrix));
+        }
+
+        static string rectangleString(doubleRect pRectangle)
+        {
+            var lStream = new NStringStream();
+            lStream.write(pRectangle.mLeft);
+            lStream.write(",");
+            lStream.write(pRectangle.mTop);
+            lStream.write(",");
+            lStream.write(pRectangle.mRight - pRectangle.mLeft);
+            lStream.write(",");
+            lStream.write(pRectangle.mBottom - pRectangle.mTop);
+            return lStream.getUTF8String();
         }
         public override void doClip()
         {
@@ -389,8 +474,8 @@ namespace FenbeDor
         }
         public override void strokePreserve(bool pPathOnStateIsEmpty)
         {
-            // Drawn paths are appended after existing ones, at count plus one.
-            var lPath = mRenderStates.last().mCanvas.createPath(mRenderStates.last().mCanvas.getNumPath() + 1);
+            // Drawn paths are appended after all children, so the drawing order is kept.
+            var lPath = mRenderStates.last().mCanvas.createPath(mRenderStates.last().mCanvas.getNumChilds());
             lPath.setData(mRenderStates.last().mPath);
             NStringStream lColorValue = new NStringStream();
             lColorValue.write("#");

@@ -11,8 +11,8 @@ namespace RaltaRia
     /// Interprets the pages of a PDF read through the RaltaRia object model and draws them on a
     /// render backend in the backend's page space (1/96 inch, y down): paths with their fills,
     /// strokes and clips, text as runs of Unicode (through the fonts' ToUnicode maps) in the
-    /// embedded TrueType fonts, form XObjects. Images and shadings are skipped, and text whose
-    /// font has no TrueType program is not drawn.
+    /// embedded TrueType fonts, images (8-bit samples or JPEG), form XObjects. Shadings are
+    /// skipped, and text whose font has no TrueType program is not drawn.
     /// </summary>
     class RaltaRiaRenderer
     {
@@ -827,7 +827,16 @@ namespace RaltaRia
         {
             RaltaRiaNavigator lObjects, lObject, lSubtype, lValue;
             if (pName == null || !getValue(pResources, "XObject", out lObjects) || !getValue(lObjects, pName.Substring(1), out lObject) ||
-                !getValue(lObject, "Subtype", out lSubtype) || lSubtype.asString().Trim() != "/Form")
+                !getValue(lObject, "Subtype", out lSubtype))
+            {
+                return;
+            }
+            if (lSubtype.asString().Trim() == "/Image")
+            {
+                drawImage(lObject);
+                return;
+            }
+            if (lSubtype.asString().Trim() != "/Form")
             {
                 return;
             }
@@ -848,6 +857,109 @@ namespace RaltaRia
             execute(getStreamData(lObject), lResources, pDepth + 1);
             flushText();
             restoreState();
+        }
+
+        /// <summary>
+        /// An image of 8-bit gray, RGB or CMYK samples (with its soft mask), or a JPEG, goes to the
+        /// backend as an image file filling the unit square of the image space.
+        /// </summary>
+        void drawImage(RaltaRiaNavigator pImage)
+        {
+            string lFile = System.IO.Path.GetTempFileName();
+            try
+            {
+                Image.Format lFormat;
+                if (!writeImageFile(pImage, lFile, out lFormat))
+                {
+                    return;
+                }
+                NAImageDotNet lImage = new NAImageDotNet(lFile, true, lFormat);
+                bool lGray = lImage.getColorType() == Image.ColorType.GRAY;
+                PixelFormat lPixelFormat = lGray ? PixelFormat.FORMAT_A8 :
+                    lImage.getColorType() == Image.ColorType.RGB ? PixelFormat.FORMAT_RGB24 : PixelFormat.FORMAT_ARGB32;
+                uint lImageID = mBackend.createImage(lImage, lImage.getStride(), lImage.getImageBuffer(), lPixelFormat);
+                double lWidth = lImage.getWidthInPixels() * 96.0 / (lImage.getXResolution() > 0 ? lImage.getXResolution() : 96.0);
+                double lHeight = lImage.getHeightInPixels() * 96.0 / (lImage.getYResolution() > 0 ? lImage.getYResolution() : 96.0);
+                uint lPattern = mBackend.createPatternFromImage(lImage, new doubleRect(0, 0, lWidth, lHeight), new doubleRect(0, 0, 1, 1), 0, lImageID);
+                // the brush's unit square, y down from the image's top, onto the image space
+                NAMatrix lFlip = new NAMatrix();
+                lFlip.init(1, 0, 0, -1, 0, 1);
+                lPattern = mBackend.patternSetMatrix(lPattern, NAMatrix.multiply(lFlip, mState.mCTM));
+                mBackend.saveState();
+                mBackend.setFillPattern(lPattern);
+                moveTo(0, 0);
+                lineTo(1, 0);
+                lineTo(1, 1);
+                lineTo(0, 1);
+                closePath();
+                mBackend.setFillRule(ZeroWindingRuleType.eZeroWindingNonZero);
+                mBackend.fillPreserve();
+                mBackend.newPath();
+                mPathIsEmpty = true;
+                mBackend.restoreState();
+            }
+            finally
+            {
+                System.IO.File.Delete(lFile);
+            }
+        }
+
+        // a JPEG as it is, other images as PNG; false for what is not read (other depths, colour spaces)
+        static bool writeImageFile(RaltaRiaNavigator pImage, string pFile, out Image.Format pFormat)
+        {
+            pFormat = Image.Format.png;
+            RaltaRiaNavigator lValue;
+            byte[] lData = getStreamData(pImage);
+            if (getValue(pImage, "Filter", out lValue) && lValue.asString().Contains("DCTDecode"))
+            {
+                pFormat = Image.Format.jpeg;
+                System.IO.File.WriteAllBytes(pFile, lData);
+                return true;
+            }
+            int lWidth = getValue(pImage, "Width", out lValue) ? lValue.asInt32() : 0;
+            int lHeight = getValue(pImage, "Height", out lValue) ? lValue.asInt32() : 0;
+            int lBits = getValue(pImage, "BitsPerComponent", out lValue) ? lValue.asInt32() : 8;
+            string lSpace = getValue(pImage, "ColorSpace", out lValue) ? lValue.asString() : "";
+            int lComponents = lSpace.Contains("RGB") ? 3 : lSpace.Contains("CMYK") ? 4 : lSpace.Contains("Gray") ? 1 : 0;
+            if (lWidth <= 0 || lHeight <= 0 || lBits != 8 || lComponents == 0 || lData.Length < lWidth * lHeight * lComponents)
+            {
+                return false;
+            }
+            byte[] lAlpha = null;
+            RaltaRiaNavigator lMask;
+            if (getValue(pImage, "SMask", out lMask))
+            {
+                lAlpha = getStreamData(lMask);
+                if (lAlpha.Length < lWidth * lHeight)
+                {
+                    lAlpha = null;
+                }
+            }
+            using (var lBitmap = new System.Drawing.Bitmap(lWidth, lHeight, System.Drawing.Imaging.PixelFormat.Format32bppArgb))
+            {
+                var lRectangle = new System.Drawing.Rectangle(0, 0, lWidth, lHeight);
+                var lLocked = lBitmap.LockBits(lRectangle, System.Drawing.Imaging.ImageLockMode.WriteOnly, lBitmap.PixelFormat);
+                byte[] lPixels = new byte[lLocked.Stride * lHeight];
+                for (int lPixel = 0; lPixel < lWidth * lHeight; lPixel++)
+                {
+                    int lSource = lPixel * lComponents;
+                    int lTarget = lPixel / lWidth * lLocked.Stride + lPixel % lWidth * 4;
+                    for (int c = 0; c < 3; c++)
+                    {
+                        int lValueC = lComponents == 1 ? lData[lSource] : lData[lSource + 2 - c];
+                        if (lComponents == 4)
+                        {
+                            lValueC = (255 - lData[lSource + 2 - c]) * (255 - lData[lSource + 3]) / 255;
+                        }
+                        lPixels[lTarget + c] = (byte)lValueC;
+                    }
+                    lPixels[lTarget + 3] = lAlpha != null ? lAlpha[lPixel] : (byte)255;
+                }
+                System.Runtime.InteropServices.Marshal.Copy(lPixels, 0, lLocked.Scan0, lPixels.Length);
+                lBitmap.UnlockBits(lLocked);
+                lBitmap.Save(pFile, System.Drawing.Imaging.ImageFormat.Png);
+            }
+            return true;
         }
 
         // text
