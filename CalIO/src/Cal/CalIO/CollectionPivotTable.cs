@@ -21,7 +21,7 @@ namespace Cal.CalIO
             SimpleDependencyProperty.Register("Measurements", typeof(IEnumerable<MeasureDataPoint>), typeof(CollectionPivotTable), new CalBinding.PropertyChangedCallback(MeasurementsChanged));
 
         private readonly string pivotColumnName;
-        private int _Decimals = 2;
+        private uint _Decimals = 2;
         private DataTable _PivotTable;
 
         public CollectionPivotTable(string pivotColumnName)
@@ -35,7 +35,7 @@ namespace Cal.CalIO
             set { SetValue(MeasurementsProperty, value); }
         }
 
-        public int Decimals
+        public uint Decimals
         {
             get { return _Decimals; }
             set

@@ -100,6 +100,14 @@ namespace Cal.CalIO
         /// </summary>
         public double StimulusPercent { get; private set; }
 
+        /// <summary>
+        /// The stimulus in percent, the x axis of the grayscale charts.
+        /// </summary>
+        public double UnitStimulusPercent
+        {
+            get { return StimulusPercent * 100; }
+        }
+
         public double Red_StimulusPercent { get; private set; }
 
         public double Green_StimulusPercent { get; private set; }
