@@ -6,9 +6,10 @@ using System.Linq;
 namespace Cal.CalIO
 {
     /// <summary>
-    /// The measurements of one run type, with a pattern cursor over them.
+    /// The measurements of one run type, with a pattern cursor over them. As a data field source it
+    /// offers the colour space values of the measurement at the cursor.
     /// </summary>
-    public class CalDataSet : INotifyPropertyChanged
+    public class CalDataSet : ICalDataSourceProvider
     {
         private int _PatternCursor;
         private IEnumerable<MeasureDataPoint> _FilteredPoints;
@@ -71,6 +72,16 @@ namespace Cal.CalIO
         public MeasureDataPoint CurrentSingleMeasure
         {
             get { return GetSingleMeasure(_PatternCursor); }
+        }
+
+        public string[] PropertyNames
+        {
+            get { return MeasureDataPoint.ColorspaceProperties.Select(p => p.Name).ToArray(); }
+        }
+
+        public IFieldValue GetPropertyValue(string propertyName)
+        {
+            return FieldValueReflectorProperty.GetPropertyValue(CurrentSingleMeasure, propertyName);
         }
 
         public int GetCursorPosition()
