@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
+using System.Xml.Serialization;
+using Cal.CalIO;
 
 namespace Cal.CalDB
 {
@@ -9,11 +11,27 @@ namespace Cal.CalDB
     /// Base of the stored records. A record read from or added to a store saves through that
     /// store; a copy that belongs to no store has nothing to save to.
     /// </summary>
-    public abstract class CalDB_Record : INotifyPropertyChanged
+    public abstract class CalDB_Record : ICalDataSourceProvider
     {
         internal CalDB_XML_Source Owner;
 
         public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// The fields reports can show (CalDB_PropertyNames).
+        /// </summary>
+        [XmlIgnore]
+        public string[] PropertyNames
+        {
+            get { return FieldNames; }
+        }
+
+        protected abstract string[] FieldNames { get; }
+
+        public IFieldValue GetPropertyValue(string propertyName)
+        {
+            return FieldValueReflectorProperty.GetPropertyValue(this, propertyName);
+        }
 
         /// <summary>
         /// Writes the store that holds this record; false when the record belongs to no store.

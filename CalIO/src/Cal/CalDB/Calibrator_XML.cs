@@ -27,5 +27,10 @@ namespace Cal.CalDB
         public string Email { get { return _Email; } set { SetField(ref _Email, value); } }
         public string Phone { get { return _Phone; } set { SetField(ref _Phone, value); } }
         public string Notes { get { return _Notes; } set { SetField(ref _Notes, value); } }
+
+        protected override string[] FieldNames
+        {
+            get { return CalDB_PropertyNames.CalibratorNames; }
+        }
     }
 }

@@ -77,5 +77,10 @@ namespace Cal.CalDB
         {
             get { return Address; }
         }
+
+        protected override string[] FieldNames
+        {
+            get { return CalDB_PropertyNames.ClientLocationNames; }
+        }
     }
 }

@@ -35,5 +35,10 @@ namespace Cal.CalDB
         public int Row { get { return _Row; } set { SetField(ref _Row, value); } }
         public int Col { get { return _Col; } set { SetField(ref _Col, value); } }
         public DisplayAuxData AuxData { get; set; }
+
+        protected override string[] FieldNames
+        {
+            get { return CalDB_PropertyNames.DisplayNames; }
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
+using Cal.CalIO;
 
 namespace Cal.CalDB
 {
@@ -7,7 +8,7 @@ namespace Cal.CalDB
     /// A calibration session being worked on: who calibrates, for whom, where and on which
     /// display, with its notes and the measured data before and after.
     /// </summary>
-    public class TemporaryCalibration : INotifyPropertyChanged
+    public class TemporaryCalibration : ICalDataSourceProvider
     {
         private IIdentity _Identity;
         private ICalibrator _Calibrator;
@@ -42,6 +43,26 @@ namespace Cal.CalDB
         /// The data measured after calibration, as XML.
         /// </summary>
         public string PostData { get; set; }
+
+        public string[] PropertyNames
+        {
+            get { return CalDB_PropertyNames.CalibrationNames; }
+        }
+
+        public IFieldValue GetPropertyValue(string propertyName)
+        {
+            return FieldValueReflectorProperty.GetPropertyValue(this, propertyName);
+        }
+
+        public void SetPreDataAsXML(IContextInfo context)
+        {
+            PreData = CalXML_Writer.ObjectToXML_String(context.GetSerializedData());
+        }
+
+        public void SetPostDataAsXML(IContextInfo context)
+        {
+            PostData = CalXML_Writer.ObjectToXML_String(context.GetSerializedData());
+        }
 
         private void SetField<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
         {

@@ -72,5 +72,10 @@ namespace Cal.CalDB
             base.Attach(owner);
             DisplayList.ForEach(display => display.Attach(owner));
         }
+
+        protected override string[] FieldNames
+        {
+            get { return CalDB_PropertyNames.WorkstationNames; }
+        }
     }
 }
