@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Xml.Serialization;
 using Cal.CalDB;
 using Xunit;
 
@@ -12,7 +13,10 @@ namespace ClientApps.Tests.CalIO
 
         public void Dispose()
         {
-            Directory.Delete(Path.GetDirectoryName(file), true);
+            if (File.Exists(file))
+            {
+                Directory.Delete(Path.GetDirectoryName(file), true);
+            }
         }
 
         private TemporaryCalibration ReadBack()
@@ -78,6 +82,15 @@ namespace ClientApps.Tests.CalIO
             TemporaryCalibration again = ReadBack();
             Assert.Single(again.Client.Locations);
             Assert.Single(again.Workstation.Displays);
+        }
+
+        [Fact]
+        public void NamingDefinitionsFileGivesAliasesAndKeepsUnknownNames()
+        {
+            string xml = "<DB_Definitions><Definitions><Definition Name=\"Shop\"><Column Column=\"Name\" Alias=\"Customer\" /></Definition></Definitions></DB_Definitions>";
+            DB_Definition shop = ((DB_Definitions)new XmlSerializer(typeof(DB_Definitions)).Deserialize(new StringReader(xml))).Definitions[0];
+            Assert.Equal(new[] { "Customer", "Notes", "Name", "Notes" },
+                new[] { shop.Localize("Name"), shop.Localize("Notes"), shop.Delocalize("Customer"), shop.Delocalize("Notes") });
         }
     }
 }
