@@ -11,8 +11,8 @@ namespace RaltaRia
     /// Interprets the pages of a PDF read through the RaltaRia object model and draws them on a
     /// render backend in the backend's page space (1/96 inch, y down): paths with their fills,
     /// strokes and clips, text as runs of Unicode (through the fonts' ToUnicode maps) in the
-    /// embedded TrueType fonts, images (8-bit samples or JPEG), form XObjects. Shadings are
-    /// skipped, and text whose font has no TrueType program is not drawn.
+    /// embedded TrueType fonts (a system font for one not embedded), images (8-bit samples or
+    /// JPEG), form XObjects. Shadings are skipped; an encrypted file is refused.
     /// </summary>
     class RaltaRiaRenderer
     {
@@ -80,6 +80,11 @@ namespace RaltaRia
             if (mFile.mTrailer.mNavigator == null)
             {
                 throw new Exception("ERR_FILE_CANNOT_READ");
+            }
+            RaltaRiaNavigator lEncrypt;
+            if (getValue(mFile.mTrailer.mNavigator, "Encrypt", out lEncrypt))
+            {
+                throw new Exception("ERR_PDF_ENCRYPTED");
             }
         }
 
@@ -1097,9 +1102,17 @@ namespace RaltaRia
             }
             getValue(lWidthSource, "FontDescriptor", out lDescriptor);
             RaltaRiaNavigator lProgram;
+            byte[] lData = null;
             if (getValue(lDescriptor, "FontFile2", out lProgram))
             {
-                byte[] lData = getStreamData(lProgram);
+                lData = getStreamData(lProgram);
+            }
+            else if (getValue(lFontObject, "BaseFont", out lValue))
+            {
+                lData = findSystemFont(lValue.asString());
+            }
+            if (lData != null)
+            {
                 lFont.mFont = new NAXFontFile(lData, (uint)lData.Length, (uint)lFontObject.mObjectIdentifier);
             }
             if (getValue(lFontObject, "ToUnicode", out lValue))
@@ -1108,6 +1121,37 @@ namespace RaltaRia
             }
             mFonts[lFontObject.mObjectIdentifier] = lFont;
             return lFont;
+        }
+
+        /// <summary>
+        /// A font that is not embedded (as the standard Helvetica, Times and Courier) is drawn with
+        /// the nearest TrueType font of the system: the Windows font of that family, else a Liberation
+        /// or DejaVu font. null when none is found.
+        /// </summary>
+        static byte[] findSystemFont(string pBaseFont)
+        {
+            string lName = pBaseFont.ToLowerInvariant();
+            string[] lCandidates = lName.Contains("courier") || lName.Contains("mono") ?
+                new[] { "cour.ttf", "LiberationMono-Regular.ttf", "DejaVuSansMono.ttf" } :
+                lName.Contains("times") || lName.Contains("serif") && !lName.Contains("sans") ?
+                new[] { "times.ttf", "LiberationSerif-Regular.ttf", "DejaVuSerif.ttf" } :
+                new[] { "arial.ttf", "LiberationSans-Regular.ttf", "DejaVuSans.ttf" };
+            foreach (string lFolder in new[] { Environment.GetFolderPath(Environment.SpecialFolder.Fonts), "/usr/share/fonts" })
+            {
+                if (lFolder == "" || !System.IO.Directory.Exists(lFolder))
+                {
+                    continue;
+                }
+                foreach (string lCandidate in lCandidates)
+                {
+                    string[] lFiles = System.IO.Directory.GetFiles(lFolder, lCandidate, System.IO.SearchOption.AllDirectories);
+                    if (lFiles.Length > 0)
+                    {
+                        return System.IO.File.ReadAllBytes(lFiles[0]);
+                    }
+                }
+            }
+            return null;
         }
 
         // W array: "c [w1 w2 ...]" or "cFirst cLast w"
