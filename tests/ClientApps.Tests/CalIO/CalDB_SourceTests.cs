@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Xml.Serialization;
 using Cal.CalDB;
 using Xunit;
 
@@ -12,7 +13,10 @@ namespace ClientApps.Tests.CalIO
 
         public void Dispose()
         {
-            Directory.Delete(Path.GetDirectoryName(file), true);
+            if (File.Exists(file))
+            {
+                Directory.Delete(Path.GetDirectoryName(file), true);
+            }
         }
 
         private TemporaryCalibration ReadBack()
@@ -30,6 +34,8 @@ namespace ClientApps.Tests.CalIO
             display.AuxData.MaxY = 100;
             display.AuxData.RedTarget.x = 0.64;
             display.SaveChanges();
+            workstation.AuxData.Targets.Gamut.Red.x = 0.68;
+            workstation.AuxData.Targets.MaxY = 120;
             TemporaryCalibration session = db.GetDefaultTempCalibration();
             session.Identity.Logo = new Bitmap(3, 2);
             Assert.True(db.AddCalibration(session, "First_1.cdfx"));
@@ -42,6 +48,7 @@ namespace ClientApps.Tests.CalIO
             Assert.Equal("42", read.Display.Serial);
             Assert.Equal(100, read.Display.AuxData.MaxY);
             Assert.Equal(0.64, read.Display.AuxData.RedTarget.x);
+            Assert.Equal(new[] { 0.68, 120 }, new[] { read.Workstation.AuxData.Targets.Gamut.Red.x, read.Workstation.AuxData.Targets.MaxY });
             Assert.Equal(3, read.Identity.Logo.Width);
         }
 
@@ -75,6 +82,15 @@ namespace ClientApps.Tests.CalIO
             TemporaryCalibration again = ReadBack();
             Assert.Single(again.Client.Locations);
             Assert.Single(again.Workstation.Displays);
+        }
+
+        [Fact]
+        public void NamingDefinitionsFileGivesAliasesAndKeepsUnknownNames()
+        {
+            string xml = "<DB_Definitions><Definitions><Definition Name=\"Shop\"><Column Column=\"Name\" Alias=\"Customer\" /></Definition></Definitions></DB_Definitions>";
+            DB_Definition shop = ((DB_Definitions)new XmlSerializer(typeof(DB_Definitions)).Deserialize(new StringReader(xml))).Definitions[0];
+            Assert.Equal(new[] { "Customer", "Notes", "Name", "Notes" },
+                new[] { shop.Localize("Name"), shop.Localize("Notes"), shop.Delocalize("Customer"), shop.Delocalize("Notes") });
         }
     }
 }
