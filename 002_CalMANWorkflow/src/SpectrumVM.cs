@@ -53,9 +53,9 @@ namespace CalMAN_Workflow
 				string path = GetSpectralDataPath(WindowData.RunTypeProp.CurrentRunType, SpectralDataType.ObserverCurve);
 				TargetBindings = new System.Collections.Generic.List<SeriesBindingInfo>()
 			   	{ 
-			   		new SeriesBindingInfo(ChildWindowContext, path, "nm", point => point.X, new UniformSeriesColor(System.Drawing.Color.Red)){ SeriesDisplayType = ChartStyle.LINE },
-			   		new SeriesBindingInfo(ChildWindowContext, path, "nm", point => point.Y, new UniformSeriesColor(System.Drawing.Color.Green)){ SeriesDisplayType = ChartStyle.LINE }, 
-			   		new SeriesBindingInfo(ChildWindowContext, path, "nm", point => point.Z, new UniformSeriesColor(System.Drawing.Color.Blue)){ SeriesDisplayType = ChartStyle.LINE }
+			   		new SeriesBindingInfo(ChildWindowContext, path, "nm", (SpectrumXYZ point) => point.X, new UniformSeriesColor(System.Drawing.Color.Red)){ SeriesDisplayType = ChartStyle.LINE },
+			   		new SeriesBindingInfo(ChildWindowContext, path, "nm", (SpectrumXYZ point) => point.Y, new UniformSeriesColor(System.Drawing.Color.Green)){ SeriesDisplayType = ChartStyle.LINE }, 
+			   		new SeriesBindingInfo(ChildWindowContext, path, "nm", (SpectrumXYZ point) => point.Z, new UniformSeriesColor(System.Drawing.Color.Blue)){ SeriesDisplayType = ChartStyle.LINE }
 			   	};
 		    }
 		    else
@@ -78,9 +78,9 @@ namespace CalMAN_Workflow
 
             if (WindowData.ShowSPD_XYZ.EffectiveCheck)
             {
-                paths.Add(new SeriesBindingInfo(ChildWindowContext, dataPath, xAxisPath, point => point.X, new UniformSeriesColor(System.Drawing.Color.Red)){ SeriesDisplayType = ChartStyle.LINE });
-                paths.Add(new SeriesBindingInfo(ChildWindowContext, dataPath, xAxisPath, point => point.Y, new UniformSeriesColor(System.Drawing.Color.Green)){ SeriesDisplayType = ChartStyle.LINE }); 
-                paths.Add(new SeriesBindingInfo(ChildWindowContext, dataPath, xAxisPath, point => point.Z, new UniformSeriesColor(System.Drawing.Color.Blue)){ SeriesDisplayType = ChartStyle.LINE });
+                paths.Add(new SeriesBindingInfo(ChildWindowContext, dataPath, xAxisPath, (WaveLengthData point) => point.X, new UniformSeriesColor(System.Drawing.Color.Red)){ SeriesDisplayType = ChartStyle.LINE });
+                paths.Add(new SeriesBindingInfo(ChildWindowContext, dataPath, xAxisPath, (WaveLengthData point) => point.Y, new UniformSeriesColor(System.Drawing.Color.Green)){ SeriesDisplayType = ChartStyle.LINE }); 
+                paths.Add(new SeriesBindingInfo(ChildWindowContext, dataPath, xAxisPath, (WaveLengthData point) => point.Z, new UniformSeriesColor(System.Drawing.Color.Blue)){ SeriesDisplayType = ChartStyle.LINE });
             }
 
             InteractiveBindings = paths;
