@@ -63,6 +63,9 @@ namespace Cal.CalIO
             values["CC_IncludeClassic"] = true;
             values["SelectedGrayscaleLevels"] = AvailableGrayscaleLevels.First(levels => levels.LevelFamily.Key == "10_Point");
             values["SelectedGamutRampLevels"] = AvailableGrayscaleLevels.First(levels => levels.LevelFamily.Key == "10_Point");
+            values["SelectedCubeDescription"] = AvailableCubeDescriptions[0];
+            values["SelectedCubeController"] = CubeDescriptionFactory.CreateDescription(AvailableCubeDescriptions[0]);
+            values["SaturationLevels"] = new SourceSaturationDescription() { Key = "25_Percent", Percentages = new double[] { 0, 25, 50, 75, 100 } };
         }
 
         private BaseOptions(string name, BaseOptions parent, IEnumerable<PropertyInfo> settable, IEnumerable<PropertyInfo> isolated)
@@ -163,22 +166,89 @@ namespace Cal.CalIO
             get { return new ReadOnlyCollection<CalLevels>(AvailableGrayscaleLevels.Where(levels => levels.PatternMask.CountActiveBits() == 2).ToList()); }
         }
 
-        public object SaturationLevels
+        public SourceSaturationDescription SaturationLevels
         {
-            get { return GetValue("SaturationLevels"); }
+            get { return (SourceSaturationDescription)GetValue("SaturationLevels"); }
             set { SetValue("SaturationLevels", value); }
         }
 
-        public object SelectedCubeDescription
+        /// <summary>
+        /// A 17-point cube and a luminance ramp cube on the 10 percent grey steps.
+        /// </summary>
+        public List<CubeDescription_XML> AvailableCubeDescriptions
         {
-            get { return GetValue("SelectedCubeDescription"); }
-            set { SetValue("SelectedCubeDescription", value); }
+            get
+            {
+                string ramp = Utility.BitArrayToString(Utility.Get_8Bit_Array(GetLevels("10_Point", "10 Point", Enumerable.Range(0, 11).Select(step => step * 10.0).ToArray()).PatternMask));
+                string cube = Utility.BitArrayToString(Utility.Get_8Bit_Array(GetLevels("17_Point", "17 Point", Enumerable.Range(0, 17).Select(step => step * 6.25).ToArray()).PatternMask));
+                return new List<CubeDescription_XML>
+                {
+                    new CubeDescription_XML() { Key = "17_Point", Name = "17 Point", CubeType = CubeDescriptionTypes.Standard, LumaMask = cube, ChromaMask = cube },
+                    new CubeDescription_XML() { Key = "LuminanceRamp", Name = "Luminance ramp", CubeType = CubeDescriptionTypes.LuminanceRamp, LumaMask = ramp, ChromaMask = ramp }
+                };
+            }
         }
 
-        public object SelectedCubeController
+        /// <summary>
+        /// Setting the description also sets its controller.
+        /// </summary>
+        public CubeDescription_XML SelectedCubeDescription
         {
-            get { return GetValue("SelectedCubeController"); }
+            get { return (CubeDescription_XML)GetValue("SelectedCubeDescription"); }
+            set
+            {
+                SetValue("SelectedCubeDescription", value);
+                SelectedCubeController = CubeDescriptionFactory.CreateDescription(value);
+            }
+        }
+
+        public ICubeDescription SelectedCubeController
+        {
+            get { return (ICubeDescription)GetValue("SelectedCubeController"); }
             set { SetValue("SelectedCubeController", value); }
+        }
+
+        public double AmbientOffset_Y
+        {
+            get { return GetDouble("AmbientOffset_Y"); }
+            set { SetValue("AmbientOffset_Y", value); }
+        }
+
+        public double BlackLevelTarget
+        {
+            get { return GetDouble("BlackLevelTarget"); }
+            set { SetValue("BlackLevelTarget", value); }
+        }
+
+        /// <summary>
+        /// The gamma of the target gamut.
+        /// </summary>
+        public GammaFormulas GammaFormula
+        {
+            get { return GamutCoordinates.GammaFormula ?? GammaFormulas.Power; }
+            set { GamutCoordinates.GammaFormula = value; OnPropertyChanged("GammaFormula"); }
+        }
+
+        public double Gamma
+        {
+            get { return GamutCoordinates.GammaExp; }
+            set { GamutCoordinates.GammaExp = value; OnPropertyChanged("Gamma"); }
+        }
+
+        public CustomGammaSpline CustomGamma
+        {
+            get { return GamutCoordinates.CustomGammaData; }
+            set { GamutCoordinates.CustomGammaData = value; OnPropertyChanged("CustomGamma"); }
+        }
+
+        public object GammaController
+        {
+            get { return GammaFormula == GammaFormulas.Power ? new GammaExponentController(Gamma) : null; }
+        }
+
+        public double GamutWhitePoint_CCT
+        {
+            get { return Formulas.CCT(GamutCoordinates.White.x, GamutCoordinates.White.y); }
         }
 
         public bool UseConstantSautrationLuminance
@@ -292,6 +362,57 @@ namespace Cal.CalIO
             return mask;
         }
 
+        public void SetFromTargets(FullColorspaceTargets targets)
+        {
+            if (targets == null)
+            {
+                return;
+            }
+            CalGamut gamut = new CalGamut(targets.Gamut.GamutName, true, true);
+            gamut.CopyFrom(targets.Gamut, true);
+            GamutCoordinates = gamut;
+            MinY = targets.MinY;
+            MaxY = targets.MaxY;
+        }
+
+        /// <summary>
+        /// The luminance range of the targets (cd/m²).
+        /// </summary>
+        public double MinY
+        {
+            get { return GetDouble("MinY"); }
+            set { SetValue("MinY", value); }
+        }
+
+        public double MaxY
+        {
+            get { return GetDouble("MaxY"); }
+            set { SetValue("MaxY", value); }
+        }
+
+        public bool TrySetProperty(string name, string value)
+        {
+            PropertyInfo property = typeof(BaseOptions).GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+            if (property == null || !property.CanWrite)
+            {
+                return false;
+            }
+            try
+            {
+                object converted = FromText(property.PropertyType, value);
+                if (converted == null)
+                {
+                    return false;
+                }
+                property.SetValue(this, converted, null);
+                return true;
+            }
+            catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is ArgumentException || ex is OverflowException)
+            {
+                return false;
+            }
+        }
+
         public IOptionParent GetChildOptions(string name, IEnumerable<PropertyInfo> settableProperties, IEnumerable<PropertyInfo> isolatedProperties)
         {
             BaseOptions child = new BaseOptions(name, this, settableProperties ?? new PropertyInfo[0], isolatedProperties ?? new PropertyInfo[0]);
@@ -379,6 +500,12 @@ namespace Cal.CalIO
             }
             values[name] = value;
             OnPropertyChanged(name);
+        }
+
+        private double GetDouble(string name)
+        {
+            object value = GetValue(name);
+            return value == null ? 0 : (double)value;
         }
 
         private bool GetBool(string name)

@@ -15,6 +15,14 @@ namespace Cal.CalIO
             AvailableValues = availableValues.Cast<object>().ToArray();
         }
 
+        /// <summary>
+        /// The values to pick from are themselves a property of another object.
+        /// </summary>
+        public BoundMultiObjFieldValue(object owner, PropertyInfo property, object optionsOwner, PropertyInfo optionsProperty)
+            : this(owner, property, (IEnumerable)optionsProperty.GetValue(optionsOwner, null) ?? new object[0])
+        {
+        }
+
         public object[] AvailableValues { get; private set; }
     }
 }

@@ -50,6 +50,19 @@ namespace Cal.CalIO
             }
         }
 
+        /// <summary>
+        /// X, Y, Z of a measured point in cd/m²; null when it has no reading.
+        /// </summary>
+        public static double[] AbsoluteXYZ(MeasureDataPoint point)
+        {
+            if (point == null || !point.IsSet || point.y <= 0)
+            {
+                return null;
+            }
+            double scale = point.Y / point.y;
+            return new[] { point.x * scale, point.Y, (1 - point.x - point.y) * scale };
+        }
+
         public static XML_CalData Save(CalData data)
         {
             XML_CalData saved = new XML_CalData();
@@ -62,11 +75,10 @@ namespace Cal.CalIO
                 }
                 for (int position = 0; position < set.Measurements.Count; position++)
                 {
-                    MeasureDataPoint point = set.Measurements[position];
-                    if (point.IsSet && point.y > 0)
+                    double[] xyz = AbsoluteXYZ(set.Measurements[position]);
+                    if (xyz != null)
                     {
-                        double scale = point.Y / point.y;
-                        saved.Points.Add(new XML_MeasurePoint() { RunType = runType, Position = position, X = point.x * scale, Y = point.Y, Z = (1 - point.x - point.y) * scale });
+                        saved.Points.Add(new XML_MeasurePoint() { RunType = runType, Position = position, X = xyz[0], Y = xyz[1], Z = xyz[2] });
                     }
                 }
             }

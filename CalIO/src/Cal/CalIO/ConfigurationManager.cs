@@ -63,6 +63,31 @@ namespace Cal.CalIO
             return ports;
         }
 
+        /// <summary>
+        /// The options' targets as saved in a targets file.
+        /// </summary>
+        public static FullColorspaceTargets_XML ExportTargets(IOptions options)
+        {
+            CalGamut gamut = options.GamutCoordinates;
+            BaseOptions withRange = options as BaseOptions;
+            return new FullColorspaceTargets_XML()
+            {
+                GamutName = gamut.GamutName,
+                White_x = gamut.White.x,
+                White_y = gamut.White.y,
+                Red_x = gamut.Red.x,
+                Red_y = gamut.Red.y,
+                Green_x = gamut.Green.x,
+                Green_y = gamut.Green.y,
+                Blue_x = gamut.Blue.x,
+                Blue_y = gamut.Blue.y,
+                GammaFormula = gamut.GammaFormula,
+                GammaExp = gamut.GammaExp,
+                MinY = withRange == null ? 0 : withRange.MinY,
+                MaxY = withRange == null ? 0 : withRange.MaxY
+            };
+        }
+
         public void AddColorGamut(CalGamut gamut)
         {
             gamuts.Add(gamut);

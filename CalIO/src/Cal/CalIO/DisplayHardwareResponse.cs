@@ -1,6 +1,7 @@
 using System.Collections;
 using System.IO;
 using System.Linq;
+using CalAppPlatform;
 
 namespace Cal.CalIO
 {
@@ -131,6 +132,22 @@ namespace Cal.CalIO
             {
                 device.SetControl(control.Key, control.Value);
                 control.IsDirty = false;
+            }
+        }
+
+        /// <summary>
+        /// Sends measured points to a display that takes them; other displays take none.
+        /// </summary>
+        public void ReceiveData(MeasureDataPoint[] points)
+        {
+            IDisplayDataReceiver receiver = device as IDisplayDataReceiver;
+            if (receiver != null)
+            {
+                receiver.ReceiveData(points);
+            }
+            else
+            {
+                AppLogger.WriteDebugMessage(UI_IO_DebugDevice.AutoCal, DisplayName + " takes no measured data.");
             }
         }
 

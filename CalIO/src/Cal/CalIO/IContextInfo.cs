@@ -3,10 +3,8 @@ namespace Cal.CalIO
     /// <summary>
     /// A set of measured data with the options it was measured under.
     /// </summary>
-    public interface IContextInfo : IHardwareConsumer
+    public interface IContextInfo : IHardwareConsumer, ChildCalibratorContext
     {
-        CalData Data { get; }
-
         void ClearData();
 
         XML_ContextData GetSerializedData();
