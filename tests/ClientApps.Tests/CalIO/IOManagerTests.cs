@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Threading;
 using Cal.CalIO;
 using CalDevices;
@@ -108,14 +111,53 @@ namespace ClientApps.Tests.CalIO
         }
 
         [Fact]
-        public void LicenceControllerRefuses()
+        public void AutoCalBringsWhiteAndGammaToTheTarget()
         {
-            LicenseController controller = new LicenseController();
-            Assert.Equal("", controller.LicenseDevices);
-            Assert.Throws<InvalidLicenseException>(() => controller.LicenseAdd("ANY-KEY", controller.LicenseDevices));
-            Assert.Equal("", controller.LicensedClientList);
-            Assert.Throws<InvalidLicenseException>(() => controller.ReadCatFileXML("Features.ccfx"));
-            Assert.False(new CalDisplay("CLIENT-1", controller).SetLicense());
+            ContextManager manager = new ContextManager(new SimulatedHardware(), null);
+            CalContext context = NewContext(manager);
+            manager.DisplayResponse.AvailableControls.First(control => control.Key == "Gamma").Value = 2.4;
+            manager.DisplayResponse.SendControls();
+
+            GrayscaleFull_Standard_Cal command = new GrayscaleFull_Standard_Cal(manager.DisplayResponse, context.Data.GrayScaleData, context.Options, 0.5, DeltaEFormulas.FORMULA_2000);
+            ContextIOCommand queued = new ContextIOCommand(command, context);
+            IOManager.Instance.EnqueueSyncCommand(queued);
+            Assert.True(queued.WaitHandle.WaitOne(10000));
+
+            MeasureDataPoint white = context.Data.GrayScaleData.Measurements.Last();
+            Assert.True(white.IsSet);
+            Assert.InRange(white.x, 0.3127 - 0.002, 0.3127 + 0.002);
+            Assert.InRange(white.y, 0.3290 - 0.002, 0.3290 + 0.002);
+            MeasureDataPoint half = context.Data.GrayScaleData.Measurements[5];
+            Assert.InRange(half.GammaPoint, 2.15, 2.25);
+        }
+
+        [Fact]
+        public void BootstrapperConnectsTheLoadersDevicesAndItsLicenceCheckRefuses()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "loader-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                File.WriteAllText(Path.Combine(folder, "Loader.ccfx"), "<Loader><Xml Key=\"USERS\" Value=\"Users.ccfx\"/><Xml Key=\"FEATURES\" Value=\"Features.ccfx\"/>"
+                    + "<Xml Key=\"DEVICES\" Value=\"" + typeof(SimulatedHardware).Assembly.Location + "\"/></Loader>");
+                File.WriteAllText(Path.Combine(folder, "Users.ccfx"), "<Users><Xml Key=\"SETTINGS\" Value=\"Settings.ccfx\"/></Users>");
+
+                Bootstrapper loader = new Bootstrapper(Path.Combine(folder, "Loader.ccfx"), null);
+                Assert.Equal(Path.Combine(folder, "Settings.ccfx"), loader.ConfigManager.UsersFileInfo.SettingsFilePath);
+                ContextManager manager = loader.GetNewContextManager(null);
+                Assert.Equal(HardwareConnectionStatus.Connected, manager.MeterResponse.Status);
+                Assert.True(manager.MeterResponse.IsSimulated);
+
+                LicenseController licensing = loader.LicenseControler;
+                Assert.Equal("", licensing.LicenseDevices);
+                Assert.Throws<InvalidLicenseException>(() => licensing.LicenseAdd("ANY-KEY", licensing.LicenseDevices));
+                Assert.Throws<InvalidLicenseException>(() => licensing.ReadCatFileXML(loader.ConfigManager.LoaderFileInfo.FeaturesXmlPath));
+                Assert.False(new CalDisplay("CLIENT-1", licensing).SetLicense());
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
     }
 }

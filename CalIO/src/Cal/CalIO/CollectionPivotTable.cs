@@ -1,8 +1,8 @@
-using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using CalBinding;
@@ -10,22 +10,23 @@ using CalBinding;
 namespace Cal.CalIO
 {
     /// <summary>
-    /// Measurements turned on their side for a data grid: a row per colour-space property (its
-    /// key, its display name, then its value at each measured point, rounded to Decimals) and a
-    /// column per point. The table is rebuilt when the measurements change.
+    /// Turns a list of measurements into a table with one row per colour space property (column 0
+    /// the property name as key, column 1 its shown name) and one column per measurement, headed
+    /// by the measurement's value of the pivot property (its label when it has no such property).
+    /// Rebuilt whenever the bound measurements or the number of decimals change.
     /// </summary>
     public class CollectionPivotTable : SimpleDependencyObject
     {
-        public static readonly SimpleDependencyProperty MeasurementsProperty = SimpleDependencyProperty.Register("Measurements", typeof(IEnumerable<MeasureDataPoint>), typeof(CollectionPivotTable), new PropertyChangedCallback(MeasurementsChanged));
+        public static readonly SimpleDependencyProperty MeasurementsProperty =
+            SimpleDependencyProperty.Register("Measurements", typeof(IEnumerable<MeasureDataPoint>), typeof(CollectionPivotTable), new CalBinding.PropertyChangedCallback(MeasurementsChanged));
 
         private readonly string pivotColumnName;
-        private DataTable pivotTable;
-        private uint decimals = 4;
+        private uint _Decimals = 2;
+        private DataTable _PivotTable;
 
         public CollectionPivotTable(string pivotColumnName)
         {
             this.pivotColumnName = pivotColumnName;
-            Rebuild();
         }
 
         public IEnumerable<MeasureDataPoint> Measurements
@@ -34,37 +35,35 @@ namespace Cal.CalIO
             set { SetValue(MeasurementsProperty, value); }
         }
 
-        public DataTable PivotTable
-        {
-            get { return pivotTable; }
-        }
-
         public uint Decimals
         {
-            get { return decimals; }
+            get { return _Decimals; }
             set
             {
-                if (decimals != value)
+                if (value != _Decimals)
                 {
-                    decimals = value;
+                    _Decimals = value;
+                    OnPropertyChanged("Decimals");
                     Rebuild();
                 }
             }
         }
 
+        public DataTable PivotTable
+        {
+            get { return _PivotTable; }
+        }
+
         private static void MeasurementsChanged(SimpleDependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             CollectionPivotTable table = (CollectionPivotTable)d;
-            INotifyCollectionChanged old = e.OldValue as INotifyCollectionChanged;
-            if (old != null)
-            {
-                old.CollectionChanged -= table.Measurements_CollectionChanged;
-            }
-            INotifyCollectionChanged current = e.NewValue as INotifyCollectionChanged;
-            if (current != null)
-            {
-                current.CollectionChanged += table.Measurements_CollectionChanged;
-            }
+            INotifyCollectionChanged oldList = e.OldValue as INotifyCollectionChanged;
+            if (oldList != null)
+                oldList.CollectionChanged -= table.Measurements_CollectionChanged;
+            INotifyCollectionChanged newList = e.NewValue as INotifyCollectionChanged;
+            if (newList != null)
+                newList.CollectionChanged += table.Measurements_CollectionChanged;
+            table.OnPropertyChanged("Measurements");
             table.Rebuild();
         }
 
@@ -75,28 +74,42 @@ namespace Cal.CalIO
 
         private void Rebuild()
         {
-            DataTable table = new DataTable("Pivot");
-            table.Columns.Add(pivotColumnName ?? "Key", typeof(string));
-            table.Columns.Add("Name", typeof(string));
             List<MeasureDataPoint> points = (Measurements ?? Enumerable.Empty<MeasureDataPoint>()).ToList();
-            for (int i = 0; i < points.Count; i++)
+            PropertyInfo[] rows = points.OfType<UniformityDataPoint>().Any() ? UniformityDataPoint.ColorspaceProperties : MeasureDataPoint.ColorspaceProperties;
+            string format = "F" + _Decimals.ToString(CultureInfo.InvariantCulture);
+
+            DataTable table = new DataTable();
+            table.Columns.Add("Key", typeof(string));
+            table.Columns.Add("Name", typeof(string));
+            foreach (MeasureDataPoint point in points)
             {
-                table.Columns.Add("P" + i, typeof(string)).Caption = points[i].Label;
+                string header = ColumnHeader(point);
+                string name = header;
+                for (int copy = 2; table.Columns.Contains(name); copy++)
+                    name = header + " (" + copy + ")";
+                table.Columns.Add(name, typeof(string));
             }
-            foreach (PropertyInfo property in MeasureDataPoint.ColorspaceProperties)
+            foreach (PropertyInfo row in rows)
             {
-                DataRow row = table.NewRow();
-                row[0] = property.Name;
-                row[1] = Localizer.GetDataDisplayName(property.Name);
+                DataRow dataRow = table.NewRow();
+                dataRow[0] = row.Name;
+                dataRow[1] = Localizer.GetDataDisplayName(row.Name);
                 for (int i = 0; i < points.Count; i++)
-                {
-                    row[i + 2] = points[i].IsSet ? Math.Round((double)property.GetValue(points[i], null), (int)decimals).ToString() : string.Empty;
-                }
-                table.Rows.Add(row);
+                    dataRow[i + 2] = ((double)row.GetValue(points[i], null)).ToString(format, CultureInfo.CurrentCulture);
+                table.Rows.Add(dataRow);
             }
             table.PrimaryKey = new[] { table.Columns[0] };
-            pivotTable = table;
+            table.AcceptChanges();
+
+            _PivotTable = table;
             OnPropertyChanged("PivotTable");
+        }
+
+        private string ColumnHeader(MeasureDataPoint point)
+        {
+            PropertyInfo pivot = string.IsNullOrEmpty(pivotColumnName) ? null : point.GetType().GetProperty(pivotColumnName);
+            object value = pivot == null ? null : pivot.GetValue(point, null);
+            return value != null ? value.ToString() : (point.Label ?? point.Index.ToString(CultureInfo.InvariantCulture));
         }
     }
 }
