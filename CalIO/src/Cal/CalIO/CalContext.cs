@@ -109,14 +109,7 @@ namespace Cal.CalIO
 
         public void ClearData()
         {
-            foreach (RunType runType in Enum.GetValues(typeof(RunType)))
-            {
-                CalDataSet set = CalData.GetDataSets(Data, runType);
-                if (set != null)
-                {
-                    set.ClearData();
-                }
-            }
+            CalDataPatterns.Clear(Data);
         }
 
         public XML_ContextData GetSerializedData()
@@ -134,14 +127,7 @@ namespace Cal.CalIO
             {
                 Name = data.Name;
             }
-            if (restoreOptions && data.ContextOptions != null)
-            {
-                Options.RestoreSerializedData(data.ContextOptions);
-            }
-            if (data.ContextData != null)
-            {
-                CalDataPatterns.Restore(Data, data.ContextData, Options);
-            }
+            CalDataPatterns.Restore(Data, Options, data, restoreOptions);
         }
 
         public void Dispose()

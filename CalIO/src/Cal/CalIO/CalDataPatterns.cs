@@ -85,9 +85,35 @@ namespace Cal.CalIO
             return saved;
         }
 
-        public static void Restore(CalData data, XML_CalData saved, IOptions options)
+        /// <summary>
+        /// Empties every data set.
+        /// </summary>
+        public static void Clear(CalData data)
         {
-            foreach (XML_MeasurePoint point in saved.Points)
+            foreach (RunType runType in Enum.GetValues(typeof(RunType)))
+            {
+                CalDataSet set = CalData.GetDataSets(data, runType);
+                if (set != null)
+                {
+                    set.ClearData();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Puts a saved context's options (when asked) and readings back.
+        /// </summary>
+        public static void Restore(CalData data, IOptions options, XML_ContextData saved, bool restoreOptions)
+        {
+            if (restoreOptions && saved.ContextOptions != null)
+            {
+                options.RestoreSerializedData(saved.ContextOptions);
+            }
+            if (saved.ContextData == null)
+            {
+                return;
+            }
+            foreach (XML_MeasurePoint point in saved.ContextData.Points)
             {
                 CalDataSet set = GetPoints(data, point.RunType, options);
                 if (set != null && point.Position < set.Measurements.Count)

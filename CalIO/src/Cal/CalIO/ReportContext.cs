@@ -42,14 +42,7 @@ namespace Cal.CalIO
 
         public void ClearData()
         {
-            foreach (RunType runType in Enum.GetValues(typeof(RunType)))
-            {
-                CalDataSet set = CalData.GetDataSets(Data, runType);
-                if (set != null)
-                {
-                    set.ClearData();
-                }
-            }
+            CalDataPatterns.Clear(Data);
         }
 
         public XML_ContextData GetSerializedData()
@@ -59,17 +52,9 @@ namespace Cal.CalIO
 
         public void RestoreSerializedData(XML_ContextData data, bool restoreOptions)
         {
-            if (data == null)
+            if (data != null)
             {
-                return;
-            }
-            if (restoreOptions && data.ContextOptions != null)
-            {
-                Options.RestoreSerializedData(data.ContextOptions);
-            }
-            if (data.ContextData != null)
-            {
-                CalDataPatterns.Restore(Data, data.ContextData, Options);
+                CalDataPatterns.Restore(Data, Options, data, restoreOptions);
             }
         }
 
