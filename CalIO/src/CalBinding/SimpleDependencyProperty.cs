@@ -33,9 +33,9 @@ namespace CalBinding
 
         internal CoerceValueCallback CoerceCallback { get; private set; }
 
-        public static SimpleDependencyProperty Register(string name, Type propertyType, Type ownerType, PropertyChangedCallback changedCallback = null, CoerceValueCallback coerceCallback = null, object defaultValue = null)
+        public static SimpleDependencyProperty Register(string Name, Type PropertyType, Type OwnerType, PropertyChangedCallback PropertyChangedCallback = null, CoerceValueCallback CoerceValueCallback = null, object DefaultValue = null)
         {
-            return new SimpleDependencyProperty(name, propertyType, ownerType, changedCallback, coerceCallback, defaultValue);
+            return new SimpleDependencyProperty(Name, PropertyType, OwnerType, PropertyChangedCallback, CoerceValueCallback, DefaultValue);
         }
 
         public override string ToString()

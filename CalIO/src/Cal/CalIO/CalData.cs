@@ -9,7 +9,7 @@ namespace Cal.CalIO
     {
         public CalData()
         {
-            GrayScaleData = Watch(new XYZ_CalDataSet(RunType.Grayscale));
+            GrayScaleData = Watch(new GrayscaleDataSet());
             GamutData = Watch(new GamutDataSet(RunType.Gamut));
             GamutLuminanceData = Watch(new GamutDataSet(RunType.GamutLuminance));
             GamutSaturationData = Watch(new GamutDataSet(RunType.GamutSaturation));

@@ -1,6 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
-
 namespace Cal.CalIO
 {
     /// <summary>
@@ -8,12 +5,5 @@ namespace Cal.CalIO
     /// </summary>
     public class MeasureCollection : ObservableRangeCollection<MeasureDataPoint>
     {
-        /// <summary>
-        /// The points in order of stimulus, for drawing the target luminance curve.
-        /// </summary>
-        public List<MeasureDataPoint> LuminanceTargetCollection
-        {
-            get { return this.OrderBy(p => p.StimulusPercent).ToList(); }
-        }
     }
 }

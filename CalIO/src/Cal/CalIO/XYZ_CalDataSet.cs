@@ -6,7 +6,7 @@ namespace Cal.CalIO
     /// <summary>
     /// A data set of X, Y, Z measurements with its luminance range.
     /// </summary>
-    public class XYZ_CalDataSet : CalDataSet
+    public class XYZ_CalDataSet : CalDataSet, IFilterableDataset
     {
         public XYZ_CalDataSet(RunType runType)
             : base(runType)
