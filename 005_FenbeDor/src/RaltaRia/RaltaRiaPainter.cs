@@ -268,40 +268,11 @@ namespace RaltaRia
             content().Append(matrix(pMatrix)).Append(" cm\n");
         }
 
-        public override void setMatrix(NAMatrix pMatrix)
-        {
-            NAMatrix lInverse = new NAMatrix();
-            lInverse.initWithMatrix(state().mCTM);
-            lInverse.invert();
-            transform(NAMatrix.multiply(pMatrix, lInverse));
-        }
-
         public override NAMatrix getCTM()
         {
             NAMatrix lMatrix = new NAMatrix();
             lMatrix.initWithMatrix(state().mCTM);
             return lMatrix;
-        }
-
-        public override void rotate(double pAngleInRadials)
-        {
-            NAMatrix lMatrix = new NAMatrix();
-            lMatrix.rotate(pAngleInRadials);
-            transform(lMatrix);
-        }
-
-        public override void scale(double pScaleX, double pScaleY)
-        {
-            NAMatrix lMatrix = new NAMatrix();
-            lMatrix.scale(pScaleX, pScaleY);
-            transform(lMatrix);
-        }
-
-        public override void translate(double x, double y)
-        {
-            NAMatrix lMatrix = new NAMatrix();
-            lMatrix.translate(x, y);
-            transform(lMatrix);
         }
 
         // arcs are flattened into curves by the renderer
@@ -544,11 +515,6 @@ namespace RaltaRia
         {
             clipPreserve();
             newPath();
-        }
-
-        public override void clip()
-        {
-            doClip();
         }
 
         public override void clipPreserve()
