@@ -45,12 +45,12 @@ namespace CalMAN_Workflow
         /// depends on how SimpleDependencyProperty handles that.
         /// </summary>
         public static readonly CalBinding.SimpleDependencyProperty ColorProperty = CalBinding.SimpleDependencyProperty.Register(
-                name: "Color",
-                propertyType: typeof(System.Drawing.Color),
-                ownerType: typeof(SolidBrushInfo),
-                changedCallback: null,
-                coerceCallback: null,
-                defaultValue: null);
+                Name: "Color",
+                PropertyType: typeof(System.Drawing.Color),
+                OwnerType: typeof(SolidBrushInfo),
+                PropertyChangedCallback: null,
+                CoerceValueCallback: null,
+                DefaultValue: null);
 
         /// <summary>
         /// Color Property defining the color to be used for this brush
@@ -143,12 +143,12 @@ namespace CalMAN_Workflow
         /// Same null default as Color, for a double; set Offset before reading it.
         /// </summary>
         public static readonly CalBinding.SimpleDependencyProperty OffsetProperty = CalBinding.SimpleDependencyProperty.Register(
-                name: "Offset",
-                propertyType: typeof (double),
-                ownerType: typeof (GradientStopInfo),
-                changedCallback: null,
-                coerceCallback: null,
-                defaultValue: null);
+                Name: "Offset",
+                PropertyType: typeof (double),
+                OwnerType: typeof (GradientStopInfo),
+                PropertyChangedCallback: null,
+                CoerceValueCallback: null,
+                DefaultValue: null);
         public double Offset
         {
             get { return (double)this.GetValue(OffsetProperty); }

@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using Cal.CalIO;
 
 namespace CalMAN_Workflow
 {

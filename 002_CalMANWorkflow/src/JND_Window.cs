@@ -1,6 +1,7 @@
 // JND_Window.cs, part of CalMAN_Workflow
 
 using CalBinding;
+using Cal.CalIO;
 
 namespace CalMAN_Workflow
 {

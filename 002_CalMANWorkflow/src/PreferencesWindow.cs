@@ -1,4 +1,5 @@
 using System.Windows;
+using Cal.CalIO;
 
 namespace CalMAN_Workflow
 {
