@@ -139,11 +139,17 @@ namespace ClientApps.Tests.CalIO
             try
             {
                 File.WriteAllText(Path.Combine(folder, "Loader.ccfx"), "<Loader><Xml Key=\"USERS\" Value=\"Users.ccfx\"/><Xml Key=\"FEATURES\" Value=\"Features.ccfx\"/>"
-                    + "<Xml Key=\"DEVICES\" Value=\"" + typeof(SimulatedHardware).Assembly.Location + "\"/></Loader>");
+                    + "<Xml Key=\"GAMUTS\" Value=\"Gamuts.ccfx\"/><Xml Key=\"DEVICES\" Value=\"" + typeof(SimulatedHardware).Assembly.Location + "\"/></Loader>");
                 File.WriteAllText(Path.Combine(folder, "Users.ccfx"), "<Users><Xml Key=\"SETTINGS\" Value=\"Settings.ccfx\"/></Users>");
 
                 Bootstrapper loader = new Bootstrapper(Path.Combine(folder, "Loader.ccfx"), null);
                 Assert.Equal(Path.Combine(folder, "Settings.ccfx"), loader.ConfigManager.UsersFileInfo.SettingsFilePath);
+                CalGamut wide = new CalGamut("Wide", true, false);
+                wide.CopyFrom(CalGamut.GetD65());
+                wide.Red.SetAll(0.708, 0.292);
+                loader.ConfigManager.AddColorGamut(wide);
+                CalGamut read = new ConfigurationManager(Path.Combine(folder, "Loader.ccfx")).SupportedGamuts.Single(gamut => gamut.GamutName == "Wide");
+                Assert.Equal(0.708, read.Red.x, 6);
                 ContextManager manager = loader.GetNewContextManager(null);
                 Assert.Equal(HardwareConnectionStatus.Connected, manager.MeterResponse.Status);
                 Assert.True(manager.MeterResponse.IsSimulated);

@@ -4,12 +4,14 @@ using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Cal.CalDB;
 
 namespace Cal.CalIO
 {
     /// <summary>
     /// The application's configuration: the loader file beside the program, the user's file it
-    /// names (USERS), the serial ports, the gamut targets and the disc players the user keeps.
+    /// names (USERS), the serial ports, and the gamut targets (GAMUTS) and disc players
+    /// (DVD_PLAYERS) the user keeps.
     /// </summary>
     public class ConfigurationManager
     {
@@ -20,7 +22,18 @@ namespace Cal.CalIO
         {
             LoaderFileInfo = new LoaderInfo(loaderPath);
             UsersFileInfo = new UsersInfo(LoaderFileInfo.UsersXmlPath);
-            gamuts.Add(CalGamut.GetD65());
+            string gamutsPath = LoaderFileInfo.GamutsXmlPath;
+            if (gamutsPath != null && File.Exists(gamutsPath))
+            {
+                foreach (FullColorspaceTargets_XML saved in (FullColorspaceTargets_XML[])CalXML_Writer.GetSerializedData(typeof(FullColorspaceTargets_XML[]), gamutsPath))
+                {
+                    gamuts.Add(new WorkstationAuxData() { TargetsData = saved }.Targets.Gamut);
+                }
+            }
+            if (gamuts.Count == 0)
+            {
+                gamuts.Add(CalGamut.GetD65());
+            }
             string playersPath = LoaderFileInfo.DVDPlayersXmlPath;
             if (playersPath != null && File.Exists(playersPath))
             {
@@ -68,29 +81,20 @@ namespace Cal.CalIO
         /// </summary>
         public static FullColorspaceTargets_XML ExportTargets(IOptions options)
         {
-            CalGamut gamut = options.GamutCoordinates;
             BaseOptions withRange = options as BaseOptions;
-            return new FullColorspaceTargets_XML()
+            FullColorspaceTargets targets = new FullColorspaceTargets()
             {
-                GamutName = gamut.GamutName,
-                White_x = gamut.White.x,
-                White_y = gamut.White.y,
-                Red_x = gamut.Red.x,
-                Red_y = gamut.Red.y,
-                Green_x = gamut.Green.x,
-                Green_y = gamut.Green.y,
-                Blue_x = gamut.Blue.x,
-                Blue_y = gamut.Blue.y,
-                GammaFormula = gamut.GammaFormula,
-                GammaExp = gamut.GammaExp,
+                Gamut = options.GamutCoordinates,
                 MinY = withRange == null ? 0 : withRange.MinY,
                 MaxY = withRange == null ? 0 : withRange.MaxY
             };
+            return new WorkstationAuxData() { Targets = targets }.TargetsData;
         }
 
         public void AddColorGamut(CalGamut gamut)
         {
             gamuts.Add(gamut);
+            SaveGamuts();
         }
 
         public void RemoveColorGamut(CalGamut gamut)
@@ -98,6 +102,7 @@ namespace Cal.CalIO
             if (gamut.Editable)
             {
                 gamuts.Remove(gamut);
+                SaveGamuts();
             }
         }
 
@@ -119,6 +124,19 @@ namespace Cal.CalIO
         public UIRT_Response GetUIRT()
         {
             return new UIRT_Response(null);
+        }
+
+        /// <summary>
+        /// Keeps the user's gamuts in the file the loader names (GAMUTS).
+        /// </summary>
+        private void SaveGamuts()
+        {
+            string gamutsPath = LoaderFileInfo.GamutsXmlPath;
+            if (gamutsPath != null)
+            {
+                FullColorspaceTargets_XML[] saved = gamuts.Select(gamut => new WorkstationAuxData() { Targets = new FullColorspaceTargets() { Gamut = gamut } }.TargetsData).ToArray();
+                CalXML_Writer.WriteXMLString(gamutsPath, saved, false);
+            }
         }
 
         private void SavePlayers()
