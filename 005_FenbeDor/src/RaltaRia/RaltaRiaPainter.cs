@@ -887,7 +887,8 @@ namespace RaltaRia
             paint(lText.ToString(), false);
         }
 
-        // the font objects: Type0 / CIDFontType2 with the TrueType program and a ToUnicode map
+        // the font objects: Type0 / CIDFontType2 with the TrueType program (CIDFontType0 for CFF
+        // outlines) and a ToUnicode map
         void writeFont(FontInfo pFont)
         {
             string lPath = pFont.mFont.getFontOnDisk();
@@ -919,14 +920,17 @@ namespace RaltaRia
             List<string> lDescriptor = new List<string> { "Type", "/FontDescriptor", "FontName", "/" + pFont.mName, "Flags", "4",
                 "FontBBox", "[-200 -300 1200 1000]", "ItalicAngle", "0", "Ascent", "900", "Descent", "-250", "CapHeight", "700",
                 "StemV", "80" };
+            // an OpenType font with CFF outlines ("OTTO") goes in as FontFile3 of a CIDFontType0
+            bool lCFF = lProgram != null && lProgram.Length > 4 && Encoding.ASCII.GetString(lProgram, 0, 4) == "OTTO";
             if (lProgram != null)
             {
-                RaltaRiaNavigator lFontFile = createStream(lProgram, true, "Length1", lProgram.Length.ToString());
-                lDescriptor.Add("FontFile2");
+                RaltaRiaNavigator lFontFile = lCFF ? createStream(lProgram, true, "Subtype", "/OpenType") :
+                    createStream(lProgram, true, "Length1", lProgram.Length.ToString());
+                lDescriptor.Add(lCFF ? "FontFile3" : "FontFile2");
                 lDescriptor.Add(reference(lFontFile));
             }
             RaltaRiaNavigator lFontDescriptor = createObject(PDFObjectType.ePDFDictionary, lDescriptor.ToArray());
-            RaltaRiaNavigator lCIDFont = createObject(PDFObjectType.ePDFDictionary, "Type", "/Font", "Subtype", "/CIDFontType2",
+            RaltaRiaNavigator lCIDFont = createObject(PDFObjectType.ePDFDictionary, "Type", "/Font", "Subtype", lCFF ? "/CIDFontType0" : "/CIDFontType2",
                 "BaseFont", "/" + pFont.mName, "CIDSystemInfo", "<< /Registry (Adobe) /Ordering (Identity) /Supplement 0 >>",
                 "FontDescriptor", reference(lFontDescriptor), "CIDToGIDMap", "/Identity", "DW", "1000", "W", lWidths.ToString());
             StringBuilder lCMap = new StringBuilder();

@@ -1103,7 +1103,8 @@ namespace RaltaRia
             getValue(lWidthSource, "FontDescriptor", out lDescriptor);
             RaltaRiaNavigator lProgram;
             byte[] lData = null;
-            if (getValue(lDescriptor, "FontFile2", out lProgram))
+            if (getValue(lDescriptor, "FontFile2", out lProgram) ||
+                getValue(lDescriptor, "FontFile3", out lProgram) && getValue(lProgram, "Subtype", out lValue) && lValue.asString().Trim() == "/OpenType")
             {
                 lData = getStreamData(lProgram);
             }
