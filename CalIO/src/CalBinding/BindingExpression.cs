@@ -102,7 +102,15 @@ namespace CalBinding
             PropertyInfo info = FindProperty(source.GetType(), name);
             if (info == null || info.GetIndexParameters().Length > 0)
                 return null;
-            return info.GetValue(source, null);
+            try
+            {
+                return info.GetValue(source, null);
+            }
+            catch (TargetInvocationException)
+            {
+                // A getter that fails reads as no value, as a broken path does.
+                return null;
+            }
         }
 
         private static PropertyInfo FindProperty(Type type, string name)
