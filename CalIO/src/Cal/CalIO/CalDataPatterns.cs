@@ -50,6 +50,19 @@ namespace Cal.CalIO
             }
         }
 
+        /// <summary>
+        /// X, Y, Z of a measured point in cd/m²; null when it has no reading.
+        /// </summary>
+        public static double[] AbsoluteXYZ(MeasureDataPoint point)
+        {
+            if (point == null || !point.IsSet || point.y <= 0)
+            {
+                return null;
+            }
+            double scale = point.Y / point.y;
+            return new[] { point.x * scale, point.Y, (1 - point.x - point.y) * scale };
+        }
+
         public static XML_CalData Save(CalData data)
         {
             XML_CalData saved = new XML_CalData();
@@ -62,20 +75,45 @@ namespace Cal.CalIO
                 }
                 for (int position = 0; position < set.Measurements.Count; position++)
                 {
-                    MeasureDataPoint point = set.Measurements[position];
-                    if (point.IsSet && point.y > 0)
+                    double[] xyz = AbsoluteXYZ(set.Measurements[position]);
+                    if (xyz != null)
                     {
-                        double scale = point.Y / point.y;
-                        saved.Points.Add(new XML_MeasurePoint() { RunType = runType, Position = position, X = point.x * scale, Y = point.Y, Z = (1 - point.x - point.y) * scale });
+                        saved.Points.Add(new XML_MeasurePoint() { RunType = runType, Position = position, X = xyz[0], Y = xyz[1], Z = xyz[2] });
                     }
                 }
             }
             return saved;
         }
 
-        public static void Restore(CalData data, XML_CalData saved, IOptions options)
+        /// <summary>
+        /// Empties every data set.
+        /// </summary>
+        public static void Clear(CalData data)
         {
-            foreach (XML_MeasurePoint point in saved.Points)
+            foreach (RunType runType in Enum.GetValues(typeof(RunType)))
+            {
+                CalDataSet set = CalData.GetDataSets(data, runType);
+                if (set != null)
+                {
+                    set.ClearData();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Puts a saved context's options (when asked) and readings back.
+        /// </summary>
+        public static void Restore(CalData data, IOptions options, XML_ContextData saved, bool restoreOptions)
+        {
+            if (restoreOptions && saved.ContextOptions != null)
+            {
+                options.RestoreSerializedData(saved.ContextOptions);
+            }
+            if (saved.ContextData == null)
+            {
+                return;
+            }
+            foreach (XML_MeasurePoint point in saved.ContextData.Points)
             {
                 CalDataSet set = GetPoints(data, point.RunType, options);
                 if (set != null && point.Position < set.Measurements.Count)
