@@ -24,10 +24,9 @@ namespace Cal.CalIO
             CalDataSet set = CalData.GetDataSets(data, runType);
             if (set != null && set.Measurements.Count == 0)
             {
-                foreach (MeasureDataPoint point in MakePoints(set, options))
-                {
-                    set.AddMeasurement(point);
-                }
+                // Added on the UI thread, where views of the collection listen.
+                List<MeasureDataPoint> points = MakePoints(set, options).ToList();
+                CalUISync.Instance.DoSendSync_(state => points.ForEach(set.AddMeasurement));
             }
             return set;
         }
