@@ -467,9 +467,8 @@ namespace CalMAN_Workflow
             ClientLicenses = 0;
             SetupFromExpirationFlags(expirationFlags, out dateOnlyString);
 
-            // expDate starts at DateTime.MaxValue so that it stays a sentinel when no date parses;
-            // ExpirationDate itself then keeps default(DateTime), not MaxValue.
-            if (Utility.TryParseMMDDYY_DateTime(dateOnlyString, ref expDate))
+            // ExpirationDate is set only when a date parses; otherwise it keeps default(DateTime).
+            if (Utility.TryParseMMDDYY_DateTime(dateOnlyString, out expDate))
             {
                 ExpirationDate = expDate;
                 HasExpiration = true;

@@ -8,8 +8,15 @@ namespace CalMAN_Workflow
     /// </summary>
     public class NamedWorkflowImagesWithLoader : NamedWorkflowImages
     {
+        /// <summary>
+        /// Loads the named images once; later calls keep the images already handed out.
+        /// </summary>
         public void InitializeImages()
         {
+            if (BUTTON_DEFAULT != null)
+            {
+                return;
+            }
             BUTTON_DEFAULT = LoadImage(WorkflowImageTypes.BUTTON_DEFAULT);
             EMPTY_LEFT = LoadImage(WorkflowImageTypes.EMPTY_LEFT);
             EMPTY_RIGHT = LoadImage(WorkflowImageTypes.EMPTY_RIGHT);
@@ -54,6 +61,7 @@ namespace CalMAN_Workflow
         /// </summary>
         public WorkflowImage CreateWorkflowImage(XML_WorkflowImage savedImage)
         {
+            InitializeImages();
             foreach (WorkflowImage named in GetCurrentImages())
             {
                 if (named != null && named.ImageType.ToString() == savedImage.ImageType)
