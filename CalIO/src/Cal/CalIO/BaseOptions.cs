@@ -40,6 +40,10 @@ namespace Cal.CalIO
 
         private static readonly string[] ColorSpaceProperties = { "GamutCoordinates", "GamutUseNativeGamma", "UseMeasuredWhite", "UseMeasuredBlack", "IsVideoLevels", "Is8Bit" };
 
+        private static readonly Dictionary<string, ReadOnlyCollection<CalLevels>> LevelsByRange = new Dictionary<string, ReadOnlyCollection<CalLevels>>();
+
+        private static readonly Dictionary<string, List<CubeDescription_XML>> CubesByRange = new Dictionary<string, List<CubeDescription_XML>>();
+
         private readonly BaseOptions parent;
         private readonly HashSet<string> ownProperties = new HashSet<string>();
         private readonly Dictionary<string, object> values = new Dictionary<string, object>();
@@ -150,14 +154,25 @@ namespace Cal.CalIO
         {
             get
             {
-                return new ReadOnlyCollection<CalLevels>(new[]
+                // One list per bit depth and range, so a selection is found again in the list.
+                string key = Is8Bit + "/" + IsVideoLevels;
+                lock (LevelsByRange)
                 {
-                    GetLevels("2_Point", "2 Point", 0, 100),
-                    GetLevels("Black_Only", "Black", 0),
-                    GetLevels("5_Point", "5 Point", 0, 25, 50, 75, 100),
-                    GetLevels("10_Point", "10 Point", Enumerable.Range(0, 11).Select(step => step * 10.0).ToArray()),
-                    GetLevels("20_Point", "20 Point", Enumerable.Range(0, 21).Select(step => step * 5.0).ToArray())
-                });
+                    ReadOnlyCollection<CalLevels> levels;
+                    if (!LevelsByRange.TryGetValue(key, out levels))
+                    {
+                        levels = new ReadOnlyCollection<CalLevels>(new[]
+                        {
+                            GetLevels("2_Point", "2 Point", 0, 100),
+                            GetLevels("Black_Only", "Black", 0),
+                            GetLevels("5_Point", "5 Point", 0, 25, 50, 75, 100),
+                            GetLevels("10_Point", "10 Point", Enumerable.Range(0, 11).Select(step => step * 10.0).ToArray()),
+                            GetLevels("20_Point", "20 Point", Enumerable.Range(0, 21).Select(step => step * 5.0).ToArray())
+                        });
+                        LevelsByRange[key] = levels;
+                    }
+                    return levels;
+                }
             }
         }
 
@@ -179,13 +194,23 @@ namespace Cal.CalIO
         {
             get
             {
-                string ramp = Utility.BitArrayToString(Utility.Get_8Bit_Array(GetLevels("10_Point", "10 Point", Enumerable.Range(0, 11).Select(step => step * 10.0).ToArray()).PatternMask));
-                string cube = Utility.BitArrayToString(Utility.Get_8Bit_Array(GetLevels("17_Point", "17 Point", Enumerable.Range(0, 17).Select(step => step * 6.25).ToArray()).PatternMask));
-                return new List<CubeDescription_XML>
+                string key = Is8Bit + "/" + IsVideoLevels;
+                lock (CubesByRange)
                 {
-                    new CubeDescription_XML() { Key = "17_Point", Name = "17 Point", CubeType = CubeDescriptionTypes.Standard, LumaMask = cube, ChromaMask = cube },
-                    new CubeDescription_XML() { Key = "LuminanceRamp", Name = "Luminance ramp", CubeType = CubeDescriptionTypes.LuminanceRamp, LumaMask = ramp, ChromaMask = ramp }
-                };
+                    List<CubeDescription_XML> cubes;
+                    if (!CubesByRange.TryGetValue(key, out cubes))
+                    {
+                        string ramp = Utility.BitArrayToString(Utility.Get_8Bit_Array(GetLevels("10_Point", "10 Point", Enumerable.Range(0, 11).Select(step => step * 10.0).ToArray()).PatternMask));
+                        string cube = Utility.BitArrayToString(Utility.Get_8Bit_Array(GetLevels("17_Point", "17 Point", Enumerable.Range(0, 17).Select(step => step * 6.25).ToArray()).PatternMask));
+                        cubes = new List<CubeDescription_XML>
+                        {
+                            new CubeDescription_XML() { Key = "17_Point", Name = "17 Point", CubeType = CubeDescriptionTypes.Standard, LumaMask = cube, ChromaMask = cube },
+                            new CubeDescription_XML() { Key = "LuminanceRamp", Name = "Luminance ramp", CubeType = CubeDescriptionTypes.LuminanceRamp, LumaMask = ramp, ChromaMask = ramp }
+                        };
+                        CubesByRange[key] = cubes;
+                    }
+                    return cubes;
+                }
             }
         }
 
