@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Effects;
 using System.Linq;
-using CalUI.Classes;
 namespace CalUI
 {
 	public partial class WorkflowTreeControl
