@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using CalAppPlatform;
 using System.Windows.Controls;
 using System.Printing;
@@ -16,7 +17,6 @@ using System.Windows.Xps.Packaging;
 using System.IO;
 using Cal.CalDB;
 using System.Windows.Input;
-using CalUI.Printing;
 using System.Windows.Markup;
 using DravoTia;
 

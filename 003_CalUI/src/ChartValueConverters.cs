@@ -7,7 +7,6 @@ using CalMAN_Workflow;
 using CalMAN_Workflow.ControllerObjects.FL7;
 using System.Windows.Controls;
 using Cal.CalIO;
-using CalMAN_Workflow.ControllerObjects;
 
 namespace CalUI
 {

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using SharpGL;
 using CalMAN_Workflow;
 using System.Windows.Media.Imaging;
 using System.ComponentModel;

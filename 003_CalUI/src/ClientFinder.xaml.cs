@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.IO.Ports;
 using LogStatusLevel = CalMAN_Workflow.LogStatusLevel;
-using CalPortListHelper;
 using System.Windows.Threading;
 using Cal.CalIO;
 using UDP_Discovery;

@@ -6,8 +6,8 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 
 using Forms = System.Windows.Forms;
-using Cal.QDataStructures;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using Cal.CalIO;
 
 namespace CalUI

@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using System.Windows.Input;
 using System.Windows.Controls.Primitives;
 using System.CodeDom.Compiler;

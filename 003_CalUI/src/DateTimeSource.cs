@@ -1,5 +1,4 @@
 using Cal.CalIO;
-using common.CalIO;
 using System;
 using System.ComponentModel;
 

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using System.Data.SqlClient;
 using Cal.CalDB;
 
 namespace CalUI

@@ -3,6 +3,7 @@ using System.Printing;
 using Cal.CalIO;
 using CalBinding;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 
 namespace CalUI
 {

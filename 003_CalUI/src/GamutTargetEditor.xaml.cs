@@ -4,7 +4,9 @@ using System.Windows.Controls;
 
 using Cal.CalIO;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using CalBinding;
+using DependencyPropertyChangedEventArgs = System.Windows.DependencyPropertyChangedEventArgs;
 
 namespace CalUI
 {

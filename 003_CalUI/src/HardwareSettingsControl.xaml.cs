@@ -3,6 +3,7 @@ using CalMAN_Workflow;
 using System.Windows.Controls;
 using System.Windows;
 using CalBinding;
+using DependencyPropertyChangedEventArgs = System.Windows.DependencyPropertyChangedEventArgs;
 using System.ComponentModel;
 
 namespace CalUI

@@ -5,12 +5,10 @@ using System.Windows.Input;
 using System.ComponentModel;
 using Cal.CalIO;
 using System.Windows.Threading;
-using DisplayVendorInterface;
-using ClientPlatform.VCGT_Port.Services;
-using ClientPlatform.VCGT_Port.Contracts;
 using System.ServiceModel;
 using System.Windows.Interop;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 
 namespace CalUI
 {

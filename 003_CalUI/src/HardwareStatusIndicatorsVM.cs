@@ -1,4 +1,5 @@
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using Cal.CalIO;
 using System.Linq;
 using System;

@@ -7,6 +7,7 @@ using System.Windows.Input;
 using System.ComponentModel;
 using System.IO;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 
 namespace CalUI
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using CalBinding;
 using Cal.CalIO;
 using System.Windows;

@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Cal.CalIO;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using System.ComponentModel;
 
 namespace CalUI

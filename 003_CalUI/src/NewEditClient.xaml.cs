@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Cal.CalDB;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 
 namespace CalUI
 {

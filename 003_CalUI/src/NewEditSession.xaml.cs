@@ -2,6 +2,7 @@ using Cal.CalDB;
 using Cal.CalIO;
 
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 
 using System;
 using System.ComponentModel;

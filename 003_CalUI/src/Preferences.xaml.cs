@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 
 namespace CalUI
 {

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using CalMAN_Workflow;
 using System.ComponentModel;
-using CalMAN_Workflow.ControllerObjects;
 
 namespace CalUI
 {

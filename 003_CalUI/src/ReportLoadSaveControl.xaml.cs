@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using System.Windows.Input;
 
 namespace CalUI

@@ -1,6 +1,7 @@
 using Cal.CalDB;
 
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 
 using System;
 

@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Forms;
 using Cal.CalIO;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 
 namespace CalUI
 {

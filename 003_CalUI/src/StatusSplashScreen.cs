@@ -13,7 +13,7 @@ using System.Xml.Schema;
 using System.Reflection;
 using CalMAN_Workflow;
 using Cal.CalIO;
-using Cal.CalIO.PerformanceCounters;
+using static Cal.CalIO.PerformanceCounters;
 using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
 
 namespace CalUI

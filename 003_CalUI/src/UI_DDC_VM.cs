@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using System.ComponentModel;
 
 namespace CalUI

@@ -2,11 +2,11 @@ using System;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
-using MARSHALLED_OBJECTS.DEVICE_INFO;
 using Cal.CalIO;
 using Microsoft.Win32;
 using System.IO.Ports;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 
 namespace CalUI
 {

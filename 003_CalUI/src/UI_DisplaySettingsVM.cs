@@ -1,4 +1,5 @@
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using Cal.CalIO;
 using System.Collections.Generic;
 using System;
@@ -8,7 +9,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.IO.Ports;
 using System.Windows.Threading;
-using Cal.Managed.ObjectModel.DataModel;
 using System.Windows.Forms;
 
 namespace CalUI

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using Cal.CalIO;
 
 namespace CalUI

@@ -7,6 +7,7 @@ using System.Windows.Input;
 
 using Cal.CalIO;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using System.IO.Ports;
 
 using System.Windows;

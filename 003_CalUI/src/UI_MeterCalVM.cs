@@ -1,5 +1,6 @@
 using System;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using Cal.CalIO;
 using System.Windows.Media.Imaging;
 using System.IO;

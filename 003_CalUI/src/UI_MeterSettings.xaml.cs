@@ -5,6 +5,7 @@ using System.Windows.Media.Animation;
 using System.ComponentModel;
 using Cal.CalIO;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 
 namespace CalUI
 {

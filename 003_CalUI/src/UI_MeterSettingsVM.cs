@@ -1,13 +1,12 @@
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using Cal.CalIO;
-using Cal.Plugin;
 using System.Linq;
 using System;
 using System.ComponentModel;
 using System.Net;
 using System.IO;
 using System.Collections.Generic;
-using CalMAN_Workflow.Extensions;
 
 namespace CalUI
 {

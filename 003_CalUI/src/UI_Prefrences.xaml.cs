@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using Cal.CalIO;
 
 

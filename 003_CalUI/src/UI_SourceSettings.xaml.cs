@@ -1,12 +1,12 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using MARSHALLED_OBJECTS.DEVICE_INFO;
 using Cal.CalIO;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using System.IO.Ports;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 
 namespace CalUI
 {

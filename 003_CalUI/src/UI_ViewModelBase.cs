@@ -1,5 +1,6 @@
 using System;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using System.ComponentModel;
 using System.Windows;
 using Cal.CalIO;

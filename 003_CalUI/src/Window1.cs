@@ -8,7 +8,6 @@ using System.Windows.Media;
 using System.IO;
 using System.Reflection;
 using CalMAN_Workflow;
-using Univ_FileStruct;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media.Imaging;

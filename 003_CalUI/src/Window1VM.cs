@@ -1,7 +1,6 @@
 using Cal.CalIO;
 using CalMAN_Workflow;
-using DataVisualization_ReportModel;
-using SharpGL;
+using AppContext = CalMAN_Workflow.AppContext;
 using System;
 using System.Collections.Generic;
 using System.Linq;

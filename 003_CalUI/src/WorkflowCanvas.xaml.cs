@@ -1,4 +1,5 @@
 using CalBinding;
+using DependencyPropertyChangedEventArgs = System.Windows.DependencyPropertyChangedEventArgs;
 using CalMAN_Workflow;
 using System;
 using System.Collections;

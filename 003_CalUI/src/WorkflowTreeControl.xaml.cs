@@ -5,6 +5,7 @@ using System.Windows.Data;
 using Cal.CalIO;
 using CalUI.Helpers;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Effects;
