@@ -31,6 +31,23 @@ namespace CalUI
         #region Window1VM members
 
         /// <summary>
+        /// The chart and tool lists start empty; the child windows and the customer database
+        /// window are built once the base context is up.
+        /// </summary>
+        public Window1VM(Bootstrapper loader)
+            : base(loader, new CalIOPrompt())
+        {
+            Chartprops = new List<ChartPropertiesDefinition>();
+            ToolProps = new List<ChartPropertiesDefinition>();
+            ChildWindowFactory.InitFacotry(Chartprops, ToolProps);
+
+            InitUI_ChildWindows();
+            UI_ChildWindowInit(ref _UI_CustomerDB, ChildWindowTypes.CUSTOMERDATABASE);
+
+            CurrentAppSettings.UI_Preferences.PropertyChanged += UI_Preferences_PropertyChanged;
+        }
+
+        /// <summary>
         /// Backing field for AppDisplayModes.
         /// </summary>
         private WindowDisplayModes[] _AppDisplayModes = null;

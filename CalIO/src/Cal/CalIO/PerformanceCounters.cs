@@ -9,5 +9,18 @@ namespace Cal.CalIO
     public static class PerformanceCounters
     {
         public static readonly Dictionary<string, Stopwatch> AllTimers = new Dictionary<string, Stopwatch>();
+
+        public static readonly Stopwatch AppContextCreate = Add("AppContextCreate");
+        public static readonly Stopwatch WindowNew = Add("WindowNew");
+        public static readonly Stopwatch MeterConnect = Add("MeterConnect");
+        public static readonly Stopwatch SourceConnect = Add("SourceConnect");
+        public static readonly Stopwatch DisplayConnect = Add("DisplayConnect");
+
+        private static Stopwatch Add(string name)
+        {
+            Stopwatch watch = new Stopwatch();
+            AllTimers.Add(name, watch);
+            return watch;
+        }
     }
 }
