@@ -20,6 +20,19 @@ namespace Cal.CalIO
             CalUISync.Instance.UIContext = uiContext;
         }
 
+        public Bootstrapper(CalWinCOM.WinCOM_Bootstrapper platformLoader, SynchronizationContext uiContext)
+            : this(platformLoader.LoaderPath, uiContext)
+        {
+        }
+
+        /// <summary>
+        /// Version of the I/O libraries.
+        /// </summary>
+        public string Version
+        {
+            get { return typeof(Bootstrapper).Assembly.GetName().Version.ToString(); }
+        }
+
         public ConfigurationManager ConfigManager { get; private set; }
 
         public CalLogger Logger { get; private set; }
