@@ -17,6 +17,9 @@ namespace CalMAN_Workflow
         LINE_XYZ,
         LINE_FILL,
         AREA,
-        INTERACTIVE_LINE
+        INTERACTIVE_LINE,
+        LineChart_Hidden,
+        LineChart_LeftToRight,
+        LineChart_TopToBottom
     }
 }

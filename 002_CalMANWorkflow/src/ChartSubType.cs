@@ -64,6 +64,10 @@ namespace CalMAN_Workflow
         RedLog,
         GreenLog,
         BlueLog,
-        AllGammaOnly
+        AllGammaOnly,
+        Group_Gamut,
+        Gamut_3D,
+        Group_Gamma,
+        CIE_ChromEtc
     }
 }

@@ -47,6 +47,9 @@ namespace CalMAN_Workflow
         /// A new window kind belongs at the end so the ordinals of the existing members stay the
         /// same.
         /// </summary>
-        EDITOR
+        EDITOR,
+        TagView,
+        TagViewConfig,
+        Info
     }
 }

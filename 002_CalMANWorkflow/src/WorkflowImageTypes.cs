@@ -34,6 +34,14 @@ namespace CalMAN_Workflow
         /// one for no image.
         /// </summary>
         MISSING_IMAGE,
-        NO_IMAGE
+        NO_IMAGE,
+        Read_All_Highlight,
+        Read_All_Selected,
+        Read_All_Selected_Highlight,
+        Read_Patch_Highlight,
+        Read_Patch_Selected,
+        Read_Patch_Selected_Highlight,
+        Delete,
+        Editor
     }
 }

@@ -10,6 +10,9 @@ namespace CalMAN_Workflow
         WorkflowAndData,
         WorkflowCopyPate,
         CustomerDBNew,
-        UserMemory
+        UserMemory,
+        VALUES,
+        CalSessionZip,
+        SaveOptionsNone
     }
 }

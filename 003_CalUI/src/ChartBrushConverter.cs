@@ -47,11 +47,11 @@ namespace CalUI
                             {
                                 // A gradient series yields null, so the bound brush is cleared,
                                 // not gray.
-                                case BrushTypes.GradientBrush:
+                                case BrushTypes.Gradient:
                                     LinearGradientBrush linearGradientBrush = new LinearGradientBrush();
                                     brush = null;
                                     break;
-                                case BrushTypes.SolidBrush:
+                                case BrushTypes.Solid:
                                     SolidColorBrush solidColorBrush = new SolidColorBrush();
                                     solidColorBrush.Color = Util.GetWPF_Color( ( ( SolidBrushInfo )brushInfo ).Color );
                                     brush = solidColorBrush;

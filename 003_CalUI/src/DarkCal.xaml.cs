@@ -39,7 +39,7 @@ namespace CalUI
 		{
 			// Scope is reset to Normal on every load, so any scope set before the control appears
 			// is overwritten here.
-			this.contextscope = ContextScopes.Normal;
+			this.contextscope = ContextScopes.Local;
 			// The button binds to this control rather than the view model, so its bindings resolve
 			// against members such as contextscope declared here.
 			btnCalibrate.DataContext = this;

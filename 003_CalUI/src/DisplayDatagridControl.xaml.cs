@@ -26,7 +26,7 @@ namespace CalUI
         /// <summary>
         /// Defaults to the RGB list; a change rebuilds the shown panel through UpdateSubType.
         /// </summary>
-        public static readonly DependencyProperty SubTypeProperty = DependencyProperty.Register("SubType", typeof(ChartSubType), typeof(DisplayDatagridControl), new PropertyMetadata(ChartSubType.RGB_ControlsList, UpdateSubType));
+        public static readonly DependencyProperty SubTypeProperty = DependencyProperty.Register("SubType", typeof(ChartSubType), typeof(DisplayDatagridControl), new PropertyMetadata(ChartSubType.RGB_ADJUST, UpdateSubType));
 
         public DisplayDatagridControl()
         {
@@ -148,7 +148,7 @@ namespace CalUI
         {
             switch (chartToSwith)
             {
-                case ChartSubType.RGB_ControlsList:
+                case ChartSubType.RGB_ADJUST:
                     ControlsTitle.Text = Util.LOC("RGB_ADJUST");
                     if (Orientation == Orientation.Vertical)
                     {
@@ -166,7 +166,7 @@ namespace CalUI
                         }
                         return RGB_Horizontal;
                     }
-                case ChartSubType.CMSControlsList:
+                case ChartSubType.CMS:
                     ControlsTitle.Text = Util.LOC("CMS");
                     if (Orientation == Orientation.Vertical)
                     {
@@ -184,7 +184,7 @@ namespace CalUI
                         }
                         return CMS_Horizontal;
                     }
-                case ChartSubType.DisplayControlsList:
+                case ChartSubType.DISPLAYCONTROLS:
                     ControlsTitle.Text = Util.LOC("DISPLAYCONTROLS");
                     if (Orientation == Orientation.Vertical)
                     {
@@ -210,7 +210,7 @@ namespace CalUI
 
                         return DDC_Horizontal;
                     }
-                case ChartSubType.CubeLUTControlsList:
+                case ChartSubType.CUBE_LUT:
                     ControlsTitle.Text = Util.LOC("CUBE_LUT_CONTROLS");
                     // This panel has one layout only and is used for both orientations.
                     if (Cube_Vertical == null)
@@ -230,10 +230,10 @@ namespace CalUI
             Orientation = Orientation.Horizontal;
             // Only the horizontal panels and the single cube panel are built here; vertical panels
             // are still created on first use.
-            InitDisplayType(ChartSubType.RGB_ControlsList);
-            InitDisplayType(ChartSubType.CMSControlsList);
-            InitDisplayType(ChartSubType.DisplayControlsList);
-            InitDisplayType(ChartSubType.CubeLUTControlsList);
+            InitDisplayType(ChartSubType.RGB_ADJUST);
+            InitDisplayType(ChartSubType.CMS);
+            InitDisplayType(ChartSubType.DISPLAYCONTROLS);
+            InitDisplayType(ChartSubType.CUBE_LUT);
             //*-----------------------------------------------------------------------------------//*
         }
 

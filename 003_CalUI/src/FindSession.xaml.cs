@@ -253,7 +253,7 @@ namespace CalUI
 
         private void Button_Click_1(object sender, RoutedEventArgs e)
         {
-            LoadFromSelectedDB_Item(WindowDisplayModes.WorkFlow);
+            LoadFromSelectedDB_Item(WindowDisplayModes.Workflow);
         }
 
         /// <summary>

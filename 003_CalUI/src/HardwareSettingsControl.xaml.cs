@@ -87,7 +87,7 @@ namespace CalUI
                 // still names the last one.
                 switch (childWindow.SubTypeProps.SelectedSubType)
                 {
-                    case ChartSubType.UI_Source:
+                    case ChartSubType.METERSETTINGS:
                         {
                             if (this.meterSettingsObj == null)
                                 CreateMeterSettings(childWindow.childContextForVMS);
@@ -95,7 +95,7 @@ namespace CalUI
                             SetCurrentSettings(this.meterSettingsObj, true);
                         }
                         break;
-                    case ChartSubType.UI_Source_Settings:
+                    case ChartSubType.SOURCESETTINGS:
                         {
                             if (this.sourceSettingsObj == null)
                                 CreateSourceSettings(childWindow.childContextForVMS);
@@ -103,7 +103,7 @@ namespace CalUI
                             SetCurrentSettings(this.sourceSettingsObj, true);
                         }
                         break;
-                    case ChartSubType.UI_Display_Settings:
+                    case ChartSubType.DISPLAYSETTINGS:
                         {
                             if (this.displaySettingsObj == null)
                                 CreateDisplaySettings(childWindow.childContextForVMS);
@@ -111,7 +111,7 @@ namespace CalUI
                             SetCurrentSettings(this.displaySettingsObj, true);
                         }
                         break;
-                    case ChartSubType.UI_Meter:
+                    case ChartSubType.DARKCAL:
                         {
                             if (this.meterInitSettingObj == null)
                                 CreateMeterInitSettings(childWindow.childContextForVMS);
@@ -133,7 +133,7 @@ namespace CalUI
         private void CreateMeterInitSettings(ChildWindowBaseVM childContext)
         {
             this.meterInitSettingObj = new DarkCal(childContext);
-            this.meterInitSettingObj.contextscope = CalMAN_Workflow.ContextScopes.Temporary;
+            this.meterInitSettingObj.contextscope = CalMAN_Workflow.ContextScopes.Local;
             this.meterInitSettingObj.Visibility = Visibility.Hidden;
             this.meterInitSettingObj.Margin = new Thickness(5);
             this.LayoutRoot.Children.Add(meterInitSettingObj);
@@ -141,7 +141,7 @@ namespace CalUI
         private void CreateDisplaySettings(ChildWindowBaseVM childContext)
         {
             this.displaySettingsObj = new DisplaySettings(childContext);
-            this.displaySettingsObj.contextscope = CalMAN_Workflow.ContextScopes.Temporary;
+            this.displaySettingsObj.contextscope = CalMAN_Workflow.ContextScopes.Local;
             this.displaySettingsObj.Visibility = Visibility.Hidden;
             this.displaySettingsObj.Margin = new Thickness(5);
             this.LayoutRoot.Children.Add(displaySettingsObj);
@@ -149,7 +149,7 @@ namespace CalUI
         private void CreateSourceSettings(ChildWindowBaseVM childContext)
         {
             this.sourceSettingsObj = new SourceSettings(childContext);
-            this.sourceSettingsObj.contextscope = CalMAN_Workflow.ContextScopes.Temporary;
+            this.sourceSettingsObj.contextscope = CalMAN_Workflow.ContextScopes.Local;
             this.sourceSettingsObj.Visibility = Visibility.Hidden;
             this.sourceSettingsObj.Margin = new Thickness(5);
             this.LayoutRoot.Children.Add(sourceSettingsObj);
@@ -158,7 +158,7 @@ namespace CalUI
         {
             this.meterSettingsObj = new MeterSettings(childContext);
             this.meterSettingsObj.Margin = new Thickness(5);
-            this.meterSettingsObj.contextscope = CalMAN_Workflow.ContextScopes.Temporary;
+            this.meterSettingsObj.contextscope = CalMAN_Workflow.ContextScopes.Local;
             this.meterSettingsObj.Visibility = Visibility.Hidden;
             this.LayoutRoot.Children.Add(meterSettingsObj);
         }

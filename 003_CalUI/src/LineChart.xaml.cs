@@ -194,7 +194,7 @@ namespace CalUI
 
         static public DependencyProperty XAxisTypeProperty = DependencyProperty.Register(
 "XAxisType", typeof(AxisType),
-typeof(LineChart), new PropertyMetadata(AxisType.Integer, new PropertyChangedCallback(AxisTypeChagned)));
+typeof(LineChart), new PropertyMetadata(AxisType.Category, new PropertyChangedCallback(AxisTypeChagned)));
 
         public AxisType XAxisType
         {
@@ -211,7 +211,7 @@ typeof(LineChart), new PropertyMetadata(AxisType.Integer, new PropertyChangedCal
 
         static public DependencyProperty YAxisTypeProperty = DependencyProperty.Register(
  "YAxisType", typeof(AxisType),
- typeof(LineChart), new PropertyMetadata(AxisType.Linear, new PropertyChangedCallback(AxisTypeChagned)));
+ typeof(LineChart), new PropertyMetadata(AxisType.Range, new PropertyChangedCallback(AxisTypeChagned)));
 
 
         public AxisType YAxisType
@@ -525,7 +525,7 @@ typeof(LineChart), new PropertyMetadata(AxisType.Integer, new PropertyChangedCal
             clo1.Start();
             // Any X axis type other than Linear or Logarithmic falls through to the category axis,
             // including the default value Integer.
-            if (lineChart.XAxisType == AxisType.Linear)
+            if (lineChart.XAxisType == AxisType.Range)
             {
                 lineChart.xLinearAxis.SetBinding(NumericAxis.MinimumProperty, new Binding("ChartVM.LineChartWindow.AxisProp.X.Min") { Source = lineChart, Mode = BindingMode.OneWay });
                 lineChart.xLinearAxis.SetBinding(NumericAxis.MaximumProperty, new Binding("ChartVM.LineChartWindow.AxisProp.X.Max") { Source = lineChart, Mode = BindingMode.OneWay });
@@ -539,7 +539,7 @@ typeof(LineChart), new PropertyMetadata(AxisType.Integer, new PropertyChangedCal
 
                 xAxis = lineChart.xLinearAxis;
             }
-            else if (lineChart.XAxisType == AxisType.Logarithmic)
+            else if (lineChart.XAxisType == AxisType.Log)
             {
                 lineChart.xLogAxis.SetBinding(NumericAxis.MinimumProperty, new Binding("ChartVM.LineChartWindow.AxisProp.X.Min") { Source = lineChart, Mode = BindingMode.OneWay });
                 lineChart.xLogAxis.SetBinding(NumericAxis.MaximumProperty, new Binding("ChartVM.LineChartWindow.AxisProp.X.Max") { Source = lineChart, Mode = BindingMode.OneWay });
@@ -579,7 +579,7 @@ typeof(LineChart), new PropertyMetadata(AxisType.Integer, new PropertyChangedCal
             }
             clo1.Stop();
             clo2.Start();
-            if (lineChart.YAxisType == AxisType.Linear)
+            if (lineChart.YAxisType == AxisType.Range)
             {
                 lineChart.yLinearAxis.SetBinding(NumericAxis.MinimumProperty, new Binding("ChartVM.LineChartWindow.AxisProp.Y.Min") { Source = lineChart, Mode = BindingMode.OneWay });
                 lineChart.yLinearAxis.SetBinding(NumericAxis.MaximumProperty, new Binding("ChartVM.LineChartWindow.AxisProp.Y.Max") { Source = lineChart, Mode = BindingMode.OneWay });
@@ -596,7 +596,7 @@ typeof(LineChart), new PropertyMetadata(AxisType.Integer, new PropertyChangedCal
                 yAxis = lineChart.yLinearAxis;
 
             }
-            else if (lineChart.YAxisType == AxisType.Logarithmic)
+            else if (lineChart.YAxisType == AxisType.Log)
             {
                 lineChart.yLogAxis.SetBinding(NumericAxis.MinimumProperty, new Binding("ChartVM.LineChartWindow.AxisProp.Y.Min") { Source = lineChart, Mode = BindingMode.OneWay });
                 lineChart.yLogAxis.SetBinding(NumericAxis.MaximumProperty, new Binding("ChartVM.LineChartWindow.AxisProp.Y.Max") { Source = lineChart, Mode = BindingMode.OneWay });
@@ -733,7 +733,7 @@ typeof(LineChart), new PropertyMetadata(AxisType.Integer, new PropertyChangedCal
             ISeries series = null;
             switch (seriesInfo.SeriesDisplayType)
             {
-                case ChartStyle.Column:
+                case ChartStyle.COLUMN:
                     series = new ColumnSeries();
                     if (IsInteractive)
                     {
@@ -746,7 +746,7 @@ typeof(LineChart), new PropertyMetadata(AxisType.Integer, new PropertyChangedCal
                     (series as ColumnSeries).IndependentAxis = chart.Axes[0];
                     (series as ColumnSeries).DependentRangeAxis = (IRangeAxis)chart.Axes[1];
                     break;
-                case ChartStyle.Line:
+                case ChartStyle.LINE:
                     series = new LineSeries();
 
                     // New styles based on the shared resources are created for each series, so the
@@ -768,7 +768,7 @@ typeof(LineChart), new PropertyMetadata(AxisType.Integer, new PropertyChangedCal
                     (series as LineSeries).IndependentAxis = chart.Axes[0];
                     (series as LineSeries).DependentRangeAxis = (IRangeAxis)chart.Axes[1];
                     break;
-                case ChartStyle.LineInteractive:
+                case ChartStyle.INTERACTIVE_LINE:
 
                     series = new LineSeries();
                     (series as LineSeries).Style = (Style)(Style)this.Resources["InteractiveLineSeriesStyle"];
@@ -776,7 +776,7 @@ typeof(LineChart), new PropertyMetadata(AxisType.Integer, new PropertyChangedCal
                     (series as LineSeries).IndependentAxis = chart.Axes[0];
                     (series as LineSeries).DependentRangeAxis = (IRangeAxis)chart.Axes[1];
                     break;
-                case ChartStyle.Scatter:
+                case ChartStyle.SCATTER:
                     series = new ScatterSeries();
                     if (IsInteractive)
                     {
@@ -789,7 +789,7 @@ typeof(LineChart), new PropertyMetadata(AxisType.Integer, new PropertyChangedCal
                     (series as ScatterSeries).IndependentAxis = chart.Axes[0];
                     (series as ScatterSeries).DependentRangeAxis = (IRangeAxis)chart.Axes[1];
                     break;
-                case ChartStyle.Bar:
+                case ChartStyle.BAR:
                     series = new BarSeries();
                     (series as DataPointSeries).DataPointStyle = (Style)this.Resources["BarDataPointStyle1"];
                     (series as BarSeries).DependentRangeAxis = (IRangeAxis)chart.Axes[1];

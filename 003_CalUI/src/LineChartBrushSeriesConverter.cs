@@ -22,7 +22,7 @@ namespace CalUI
                 // A null brush info would throw here, as the next line reads it without a check.
                 IBrushInfo brushInfo = seriesColorInfo.GetBrush( null );
                 // Only solid brushes are converted; any other brush type keeps the gray default.
-                if( brushInfo.BrushType == BrushTypes.SolidBrush )
+                if( brushInfo.BrushType == BrushTypes.Solid )
                 {
                     brush = new SolidColorBrush( Util.GetWPF_Color( ( ( SolidBrushInfo )brushInfo ).Color ) );
                 }

@@ -235,13 +235,13 @@ namespace CalUI
         {
             get
             {
-                return (MainAppContext as Window1VM).CurrentWindowMode == WindowDisplayModes.WorkflowMode;
+                return (MainAppContext as Window1VM).CurrentWindowMode == WindowDisplayModes.Workflow;
             }
             set
             {
                 if (value)
                 {
-                    (MainAppContext as Window1VM).CurrentWindowMode = WindowDisplayModes.WorkflowMode;
+                    (MainAppContext as Window1VM).CurrentWindowMode = WindowDisplayModes.Workflow;
                 }
             }
         }
@@ -250,13 +250,13 @@ namespace CalUI
         {
             get
             {
-                return (MainAppContext as Window1VM).CurrentWindowMode == WindowDisplayModes.ReportMode;
+                return (MainAppContext as Window1VM).CurrentWindowMode == WindowDisplayModes.Report;
             }
             set
             {
                 if (value)
                 {
-                    (MainAppContext as Window1VM).CurrentWindowMode = WindowDisplayModes.ReportMode;
+                    (MainAppContext as Window1VM).CurrentWindowMode = WindowDisplayModes.Report;
                 }
             }
         }
@@ -265,13 +265,13 @@ namespace CalUI
         {
             get
             {
-                return (MainAppContext as Window1VM).CurrentWindowMode == WindowDisplayModes.DB_Mode;
+                return (MainAppContext as Window1VM).CurrentWindowMode == WindowDisplayModes.CustomerDB;
             }
             set
             {
                 if (value)
                 {
-                    (MainAppContext as Window1VM).CurrentWindowMode = WindowDisplayModes.DB_Mode;
+                    (MainAppContext as Window1VM).CurrentWindowMode = WindowDisplayModes.CustomerDB;
                 }
             }
         }

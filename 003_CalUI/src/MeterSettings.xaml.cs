@@ -29,7 +29,7 @@ namespace CalUI
 			this.DataContext = settingsVM;
 			
 			// Set after DataContext so the change reaches the view model created above.
-			this.contextscope = ContextScopes.Normal;
+			this.contextscope = ContextScopes.Local;
 		}
 
 		public string Title

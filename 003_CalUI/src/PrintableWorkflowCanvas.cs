@@ -17,8 +17,8 @@ namespace CalUI
         {
             switch (widowType)
             {
-                case ChildWindowTypes.Button:
-                case ChildWindowTypes.Slider:
+                case ChildWindowTypes.ACTIONBUTTON:
+                case ChildWindowTypes.SLIDER:
                     return false;
                 default:
                     return base.IsSupportedWindowType(widowType);

@@ -46,7 +46,7 @@ namespace CalUI
                     AppContext mainContext = DataContext as AppContext;
                     if (mainContext != null)
                     {
-                        mainContext.MakeReportRequest(ReportRequestType.PrintOrSave);
+                        mainContext.MakeReportRequest(ReportRequestType.Print);
                     }
                 }
 

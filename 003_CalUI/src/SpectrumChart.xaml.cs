@@ -177,7 +177,7 @@ namespace CalUI
 
             switch (seriesInfo.SeriesDisplayType)
             {
-                case ChartStyle.Line:
+                case ChartStyle.LINE:
                     // The line style hooks Polyline_Loaded to colour the stroke, and the empty
                     // point template draws no markers.
                     newSeries = new LineSeries();
@@ -187,7 +187,7 @@ namespace CalUI
                     (newSeries as LineSeries).IndependentAxis = this.AxisX;
                     (newSeries as LineSeries).DependentRangeAxis = axisForData;
                     break;
-                case ChartStyle.FilledNormal:
+                case ChartStyle.AREA:
                     // The path style draws fills at half opacity so overlapping areas stay
                     // visible, and the empty point template draws no markers.
                     newSeries = new System.Windows.Controls.DataVisualization.Charting.Compatible.AreaSeries();
@@ -258,7 +258,7 @@ namespace CalUI
                         if (info.SeriesColorInfo == null)
                             break;
                         
-                        IBrushInfo theInfo = info.SeriesColorInfo.GetBrush(null, ChartStyle.Line);
+                        IBrushInfo theInfo = info.SeriesColorInfo.GetBrush(null, ChartStyle.LINE);
                         theBrush = Util.GetBrush(theInfo);
                         bFound = true;
                         break;

@@ -43,7 +43,7 @@ namespace CalUI
 
         public UI_MeterSettingsVM(AppContext appContext) : base(appContext)
         {
-            ContextScope = ContextScopes.DefaultScope;
+            ContextScope = ContextScopes.Local;
 
             findEnhancedProfileWorker.DoWork += DoSearchForCalTables;
             findEnhancedProfileWorker.RunWorkerCompleted += FindeEnhancedCompleted;

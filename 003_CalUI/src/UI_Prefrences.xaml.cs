@@ -180,22 +180,22 @@ namespace CalUI
 
         private void WorkflowBasic_Click(object sender, MouseButtonEventArgs e)
         {
-            PanelMode = PreferencesPanelModes.Basic;
+            PanelMode = PreferencesPanelModes.WorkflowBasic;
         }
 
         private void WorkflowAdvanced_Click(object sender, MouseButtonEventArgs e)
         {
-            PanelMode = PreferencesPanelModes.Advanced;
+            PanelMode = PreferencesPanelModes.WorkflowAdvanced;
         }
 
         private void AppColor_Click(object sender, MouseButtonEventArgs e)
         {
-            PanelMode = PreferencesPanelModes.Color;
+            PanelMode = PreferencesPanelModes.AppColor;
         }
 
         private void AppPrefs_Click(object sender, MouseButtonEventArgs e)
         {
-            PanelMode = PreferencesPanelModes.App;
+            PanelMode = PreferencesPanelModes.AppPref;
         }
 
         private void OpenGamutEditor(object sender, RoutedEventArgs e)
@@ -252,16 +252,16 @@ namespace CalUI
             // Each panel mode opens its own help topic; a mode not listed opens nothing.
             switch (PanelMode)
             {
-                case PreferencesPanelModes.Basic:
+                case PreferencesPanelModes.WorkflowBasic:
                     AppContext.RoboHelp.OpenHelpTopic(22);
                     break;
-                case PreferencesPanelModes.Advanced:
+                case PreferencesPanelModes.WorkflowAdvanced:
                     AppContext.RoboHelp.OpenHelpTopic(20);
                     break;
-                case PreferencesPanelModes.Color:
+                case PreferencesPanelModes.AppColor:
                     AppContext.RoboHelp.OpenHelpTopic(40);
                     break;
-                case PreferencesPanelModes.App:
+                case PreferencesPanelModes.AppPref:
                     AppContext.RoboHelp.OpenHelpTopic(21);
                     break;
             }

@@ -142,16 +142,16 @@ namespace CalUI
 
 			switch (imageType)
 			{
-				case CalMAN_Workflow.WorkflowImageTypes.Button:
+				case CalMAN_Workflow.WorkflowImageTypes.BUTTON_DEFAULT:
 					imageFileName = "Button.png";
 					break;
-				case CalMAN_Workflow.WorkflowImageTypes.Empty_Left_Button:
+				case CalMAN_Workflow.WorkflowImageTypes.EMPTY_LEFT:
 					imageFileName = "Empty-Left-Button.png";
 					break;
-				case CalMAN_Workflow.WorkflowImageTypes.Empty_Right_Button:
+				case CalMAN_Workflow.WorkflowImageTypes.EMPTY_RIGHT:
 					imageFileName = "Empty-Right-Button.png";
 					break;
-				case CalMAN_Workflow.WorkflowImageTypes.Read_All:
+				case CalMAN_Workflow.WorkflowImageTypes.METER_READALL:
 					imageFileName = "Read_All.png";
 					break;
 				case CalMAN_Workflow.WorkflowImageTypes.Read_All_Selected:
@@ -164,10 +164,10 @@ namespace CalUI
 				case CalMAN_Workflow.WorkflowImageTypes.Read_All_Highlight:
 					imageFileName = "Read_All.png";
 					break;
-				case CalMAN_Workflow.WorkflowImageTypes.Read_Continuous:
+				case CalMAN_Workflow.WorkflowImageTypes.METER_READCONTINUOUS:
 					imageFileName = "Continuous.png";
 					break;
-				case CalMAN_Workflow.WorkflowImageTypes.Read_From_Patch:
+				case CalMAN_Workflow.WorkflowImageTypes.METER_READSINGLE:
 					imageFileName = "Read.png";
 					break;
 				case CalMAN_Workflow.WorkflowImageTypes.Read_Patch_Highlight:
@@ -179,25 +179,25 @@ namespace CalUI
 				case CalMAN_Workflow.WorkflowImageTypes.Read_Patch_Selected_Highlight:
 					imageFileName = "Read.png";
 					break;
-				case CalMAN_Workflow.WorkflowImageTypes.Stop:
+				case CalMAN_Workflow.WorkflowImageTypes.METER_STOP:
 					imageFileName = "Stop.png";
 					break;
-				case CalMAN_Workflow.WorkflowImageTypes.Helpbutton:
+				case CalMAN_Workflow.WorkflowImageTypes.HELP:
 					imageFileName = "HelpButton.png";
 					break;
-				case CalMAN_Workflow.WorkflowImageTypes.Commit:
+				case CalMAN_Workflow.WorkflowImageTypes.DISPLAY_COMMIT:
 					imageFileName = "Commit.png";
 					break;
-				case CalMAN_Workflow.WorkflowImageTypes.AutoCalibrate:
+				case CalMAN_Workflow.WorkflowImageTypes.DISPLAY_AUTOCAL:
 					imageFileName = "Autocal.png";
 					break;
-				case CalMAN_Workflow.WorkflowImageTypes.FWD:
+				case CalMAN_Workflow.WorkflowImageTypes.WORKFLOW_NEXT:
 					imageFileName = "FWD.png";
 					break;
-				case CalMAN_Workflow.WorkflowImageTypes.BCK:
+				case CalMAN_Workflow.WorkflowImageTypes.WORKFLOW_PREVIOUS:
 					imageFileName = "BCK.png";
 					break;
-				case CalMAN_Workflow.WorkflowImageTypes.Logo:
+				case CalMAN_Workflow.WorkflowImageTypes.COMPANY_LOGO:
 					imageFileName = "pelmeza.png";
 					break;
 				case CalMAN_Workflow.WorkflowImageTypes.Delete:

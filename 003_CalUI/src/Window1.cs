@@ -165,7 +165,7 @@ namespace CalUI
                 {
                     if (isDataFile)
                     {
-                        restoreType = WorkflowSaveRestoreTypes.WorkflowWithData;
+                        restoreType = WorkflowSaveRestoreTypes.WorkflowAndData;
                     }
                     return true;
                 }
@@ -329,14 +329,14 @@ namespace CalUI
                     // Visibility of these two tools is bound to the current license permissions,
                     // so it follows permission changes at run time instead of being fixed at build
                     // time.
-                    if (MainWindowVM.ToolProps[i].defaults.ItemType == ChildWindowTypes.CustomerEditor)
+                    if (MainWindowVM.ToolProps[i].defaults.ItemType == ChildWindowTypes.CUSTOMERDATABASE)
                     {
                         Binding visibilityBinding = new Binding("LicensedFeatures.CurrentPermissions.Editors.Customer");
                         visibilityBinding.Source = MainWindowVM;
                         visibilityBinding.Converter = (IValueConverter)Application.Current.Resources["BooleanToVisibilityConverter"];
                         toolButton.SetBinding(UIElement.VisibilityProperty, visibilityBinding);
                     }
-                    if (MainWindowVM.ToolProps[i].defaults.ItemType == ChildWindowTypes.EditorSelector)
+                    if (MainWindowVM.ToolProps[i].defaults.ItemType == ChildWindowTypes.EDITOR)
                     {
                         Binding visibilityBinding = new Binding("LicensedFeatures.CurrentPermissions.Editors.AnyEditorEnabled");
                         visibilityBinding.Source = MainWindowVM;
@@ -445,15 +445,15 @@ namespace CalUI
         {
             switch (e.Request)
             {
-                case ChildWindowRequestType.RequestHelp:
-                    RightPanelType = SidePanelType.Help;
+                case ChildWindowRequestType.HelpRequest:
+                    RightPanelType = SidePanelType.HELP;
                     ShowPropertiesPanel();
                     break;
-                case ChildWindowRequestType.RequestSettings:
-                    RightPanelType = SidePanelType.Properties;
+                case ChildWindowRequestType.PropertiesRequest:
+                    RightPanelType = SidePanelType.PROPERTIES;
                     ShowPropertiesPanel();
                     break;
-                case ChildWindowRequestType.BringToFront:
+                case ChildWindowRequestType.SendToFront:
                     BringToFront(sender);
                     break;
                 case ChildWindowRequestType.SendToBack:
@@ -469,7 +469,7 @@ namespace CalUI
                 case ReportRequestType.Print:
                     PrintReport();
                     break;
-                case ReportRequestType.SaveAsPDF:
+                case ReportRequestType.SaveToPDF:
                     SaveReportToPDF();
                     break;
             }
@@ -851,7 +851,7 @@ namespace CalUI
             MainWindowVM.CurrentAppSettings.UI_Preferences.RightPanelPinned = false;
             // The panel type goes back to Properties, so the next open shows properties unless a
             // caller sets another type.
-            RightPanelType = SidePanelType.Properties;
+            RightPanelType = SidePanelType.PROPERTIES;
 
             Storyboard storyboard = (Storyboard)this.Resources["HideRightPanel"];
             // The first key frame of the hide animation is overwritten with the view model's
@@ -957,19 +957,19 @@ namespace CalUI
 
         private void ShowHelp_Click(object sender, RoutedEventArgs e)
         {
-            RightPanelType = SidePanelType.Help;
+            RightPanelType = SidePanelType.HELP;
             ShowPropertiesPanel();
             
         }
         private void ShowSettings_Click(object sender, RoutedEventArgs e)
         {
-            RightPanelType = SidePanelType.Settings;
+            RightPanelType = SidePanelType.SETTINGS;
             ShowPropertiesPanel();
         }
 
         private void ShowProperties_Click(object sender, RoutedEventArgs e)
         {
-            RightPanelType = SidePanelType.Properties;
+            RightPanelType = SidePanelType.PROPERTIES;
             ShowPropertiesPanel();
         }
 
@@ -1106,7 +1106,7 @@ namespace CalUI
                     _RightPanelType = value;
 
                     // Switching to any type other than Settings hides the settings area.
-                    if (MainWindowVM.RightSettings_Visibility == Visibility.Visible && value != SidePanelType.Settings)
+                    if (MainWindowVM.RightSettings_Visibility == Visibility.Visible && value != SidePanelType.SETTINGS)
                         MainWindowVM.RightSettings_Visibility = Visibility.Collapsed;
 
                     NotifyPropertyChanged("RightPanelType");
@@ -1171,7 +1171,7 @@ namespace CalUI
                 }
             }
 
-            MainWindowVM.MakeChildWindowRequest(null, ChildWindowRequestType.RequestHelp);
+            MainWindowVM.MakeChildWindowRequest(null, ChildWindowRequestType.HelpRequest);
         }
 
         private void History_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -1196,7 +1196,7 @@ namespace CalUI
                 }
             }
 
-            MainWindowVM.MakeChildWindowRequest(null, ChildWindowRequestType.RequestSettings);
+            MainWindowVM.MakeChildWindowRequest(null, ChildWindowRequestType.PropertiesRequest);
         }
 
 
@@ -1321,7 +1321,7 @@ namespace CalUI
             //Paste new report page
             if (itemToRemove != null && MainWindowVM.WorkflowCopyItem is ReportPage)
             {
-                (itemToRemove.Parent as Report).AddNewReportPage(((MainWindowVM.WorkflowCopyItem as ReportPage).GetSaveData(WorkflowSaveRestoreTypes.DeepCopyData)));
+                (itemToRemove.Parent as Report).AddNewReportPage(((MainWindowVM.WorkflowCopyItem as ReportPage).GetSaveData(WorkflowSaveRestoreTypes.WorkflowCopyPate)));
 
 
             }
@@ -1351,12 +1351,12 @@ namespace CalUI
         #region Derived Code back from .NET 3.5
         private void PropertiesMenuClick(object sender, EventArgs e)
         {
-            this.MainWindowVM.MakeChildWindowRequest(null, ChildWindowRequestType.RequestSettings);
+            this.MainWindowVM.MakeChildWindowRequest(null, ChildWindowRequestType.PropertiesRequest);
         }
 
         private void HelpMenuClick(object sender, EventArgs e)
         {
-            this.MainWindowVM.MakeChildWindowRequest(null, ChildWindowRequestType.RequestHelp);
+            this.MainWindowVM.MakeChildWindowRequest(null, ChildWindowRequestType.HelpRequest);
         }
 
 
@@ -1375,7 +1375,7 @@ namespace CalUI
             if (senderDataContextIActivate != null)
             {
                 this.MainWindowVM.ActiveElement = senderDataContextIActivate;
-                this.MainWindowVM.MakeChildWindowRequest(null, ChildWindowRequestType.RequestHelp);
+                this.MainWindowVM.MakeChildWindowRequest(null, ChildWindowRequestType.HelpRequest);
             }
 
         }
@@ -1393,7 +1393,7 @@ namespace CalUI
             if (senderDataContextIActivate != null)
             {
                 this.MainWindowVM.ActiveElement = senderDataContextIActivate;
-                this.MainWindowVM.MakeChildWindowRequest(null, ChildWindowRequestType.RequestSettings);
+                this.MainWindowVM.MakeChildWindowRequest(null, ChildWindowRequestType.PropertiesRequest);
             }
 
 
@@ -1409,7 +1409,7 @@ namespace CalUI
         private void ResizeRightPanel(object sender, MouseEventArgs e)
         {
             // Dragging does nothing while the Settings panel is shown.
-            if (isResizingRightPanel && RightPanelType != SidePanelType.Settings)
+            if (isResizingRightPanel && RightPanelType != SidePanelType.SETTINGS)
             {
                 Point point = e.GetPosition(RightPanel);
                 // X is relative to the right panel's left edge, so dragging left gives a negative

@@ -366,14 +366,14 @@ namespace CalUI
 		{
 			if ( CurrentAppContext == null )
 				return;
-			CurrentAppContext.MakeChildWindowRequest( null, ChildWindowRequestType.Properties );
+			CurrentAppContext.MakeChildWindowRequest( null, ChildWindowRequestType.PropertiesRequest );
 		}
 
         private void HelpMenuClick( object sender, RoutedEventArgs e )
 		{
 			if ( CurrentAppContext == null )
 				return;
-			CurrentAppContext.MakeChildWindowRequest( null, ChildWindowRequestType.Help );
+			CurrentAppContext.MakeChildWindowRequest( null, ChildWindowRequestType.HelpRequest );
 		}
 
         /// <summary>
@@ -394,7 +394,7 @@ namespace CalUI
 				// A copied category is always appended to the current workflow, built from its
 				// save data rather than from the object itself.
 				CurrentAppContext.CurrentWorkflow.AddNewLayoutCategory(
-					(CurrentAppContext.WorkflowCopyItem as LayoutCategory).GetSaveData(WorkflowSaveRestoreTypes.NewCopyProjectToProject));
+					(CurrentAppContext.WorkflowCopyItem as LayoutCategory).GetSaveData(WorkflowSaveRestoreTypes.WorkflowCopyPate));
 			}
 			if (CurrentAppContext.WorkflowCopyItem is LayoutReportBase)
 			{
@@ -410,7 +410,7 @@ namespace CalUI
 					if (CurrentAppContext.WorkflowCopyItem is Layout)
 					{
 						selectedCategory.AddNewLayout(
-							(CurrentAppContext.WorkflowCopyItem as Layout).GetSaveData(WorkflowSaveRestoreTypes.NewCopyProjectToProject));
+							(CurrentAppContext.WorkflowCopyItem as Layout).GetSaveData(WorkflowSaveRestoreTypes.WorkflowCopyPate));
 					}
 			}
 			if (CurrentAppContext.WorkflowCopyItem is ReportPage)
@@ -419,7 +419,7 @@ namespace CalUI
 				if (selectedItem is Report)
 				{
 					(selectedItem as Report).AddNewReportPage(
-						(CurrentAppContext.WorkflowCopyItem as ReportPage).GetSaveData(WorkflowSaveRestoreTypes.NewCopyProjectToProject));
+						(CurrentAppContext.WorkflowCopyItem as ReportPage).GetSaveData(WorkflowSaveRestoreTypes.WorkflowCopyPate));
 				}
 			}
         }

@@ -25,94 +25,87 @@ namespace CalUI
         {
             switch (windowType)
             {
-                case ChildWindowTypes.Button:
+                case ChildWindowTypes.ACTIONBUTTON:
                     return typeof(ActionButtonVisuals);
 
-                case ChildWindowTypes.Slider:
+                case ChildWindowTypes.SLIDER:
                     return typeof(SuperSlider);
-                case ChildWindowTypes.Image:
+                case ChildWindowTypes.GRAPHIC:
                     return typeof(ImageWindowVisuals);
 
-                case ChildWindowTypes.Datafield:
+                case ChildWindowTypes.DATAFIELD:
                     return typeof(DataFieldVisuals);
 
-                case ChildWindowTypes.TextWindow:
+                case ChildWindowTypes.LABEL:
                     return typeof(LabelWindowVisuals);
 
                 // Every line-plot type shares one LineChart type, so all of them draw from one
                 // pool queue.
-                case ChildWindowTypes.XY_LineGraph:
-                case ChildWindowTypes.RGBY_LineGraph:
-                case ChildWindowTypes.LCD_LinePlot:
-                case ChildWindowTypes.YHC_LinePlot:
-                case ChildWindowTypes.LED_Lineplot:
-                case ChildWindowTypes.Gamma_LinePlot:
-                case ChildWindowTypes.Display3D_Output_Levels:
-                case ChildWindowTypes.Sensor_Illuminant_Response:
+                case ChildWindowTypes.DELTAE:
+                case ChildWindowTypes.GRAYSCALE:
+                case ChildWindowTypes.LUMINANCE:
+                case ChildWindowTypes.CCT:
+                case ChildWindowTypes.BRIGHTNESS:
+                case ChildWindowTypes.GAMMA:
+                case ChildWindowTypes.GAMUT_LUMINANCE:
+                case ChildWindowTypes.JND:
                     return typeof(LineChart);
 
-                case ChildWindowTypes.Spectrum:
+                case ChildWindowTypes.SPECTRUM:
                     return typeof(SpectrumChart);
 
-                case ChildWindowTypes.CIE1931:
+                case ChildWindowTypes.GAMUT_CIE:
                     return typeof(CIE_Chart);
 
-                case ChildWindowTypes.CIE1976:
+                case ChildWindowTypes.GAMUT_CIE_3D:
                     return typeof(CIE_3D_Chart);
 
-                // These types produce no visual; other members, CrossCheck1931 and ECIDS_Verify,
-                // map to their visuals.
-                case ChildWindowTypes.DeltaE_Comparison:
-                case ChildWindowTypes.DeltaE_CrossCheck:
-                case ChildWindowTypes.ECIDS_Check:
-                    return null;
-
-                case ChildWindowTypes.PatternWindow:
+                case ChildWindowTypes.PATTERN_WINDOW:
                     return typeof(PatternWindowControl);
 
-                case ChildWindowTypes.Datagrid:
+                case ChildWindowTypes.DATAGRID:
                     return typeof(DatagridControl);
-                case ChildWindowTypes.DisplayDatagrid:
+                case ChildWindowTypes.DISPLAY_DATAGRID:
                     return typeof(DisplayDatagridControl);
 
-                case ChildWindowTypes.PassFail:
+                case ChildWindowTypes.PASS_FAIL_LOGIC:
                     return typeof(PassFailWindowVisuals);
-                case ChildWindowTypes.Preferences:
+                case ChildWindowTypes.PREFERENCES:
                     return typeof(Prefrences);
-                case ChildWindowTypes.LoggingSettings:
+                case ChildWindowTypes.LOGGING:
                     return typeof(Logging);
-                case ChildWindowTypes.LicenseSettings:
+                case ChildWindowTypes.LICENSING:
                     return typeof(LicenseSettings);
 
-                case ChildWindowTypes.HardwareSettings:
+                case ChildWindowTypes.HARDWARE_SETTINGS:
                     return typeof(HardwareSettingsControl);
 
-                case ChildWindowTypes.DisplayMatching:
+                case ChildWindowTypes.DISPLAY_MATCHING_TOOL:
                     return typeof(DisplayMatchingEditor);
 
-                case ChildWindowTypes.GamutTargetEditor:
+                case ChildWindowTypes.GAMUT_EDITOR:
                     return typeof(GamutTargetEditor);
 
-                case ChildWindowTypes.MeterProfiler:
+                case ChildWindowTypes.METER_PROFILER:
                     return typeof(MeterProfiler);
 
-                case ChildWindowTypes.Spectro_IR_Editor:
+                case ChildWindowTypes.DISC_IR_EDITOR:
                     return typeof(Disc_IR_Editor);
 
-                case ChildWindowTypes.ICCprofileCreator:
+                case ChildWindowTypes.ICC_CREATOR:
                     return typeof(ICC_Creator);
 
-                case ChildWindowTypes.Canvas:
+                case ChildWindowTypes.TEXTAREA:
                     return typeof(TextWindowControl);
 
-                case ChildWindowTypes.ColorComparatorFullColor:
+                case ChildWindowTypes.COLOR_COMPARATOR:
                     return typeof(ColorComparatorControl);
 
-                case ChildWindowTypes.UniformityResponseFullColor:
+                case ChildWindowTypes.UNIFORMITY:
                     return typeof(UniformityChartControl);
-                case ChildWindowTypes.CrossCheck1931:
+                case ChildWindowTypes.dE_CrossCheck:
                     return typeof(DeltaE_CrossCheckVisuals);
-                case ChildWindowTypes.ECIDS_Verify:
+                case ChildWindowTypes.ECIDS_Check:
                     return typeof(ECIDS_CheckVisuals);
                 default:
                     return null;

@@ -75,13 +75,13 @@ namespace CalUI
                         // printable frames.
                         Dictionary<ChildWindowTypes, int> visualTypeCounts = new Dictionary<ChildWindowTypes, int>()
                     {
-                        {ChildWindowTypes.Button, 5},
-                        {ChildWindowTypes.Datafield, 10},
-                        {ChildWindowTypes.LCD_LinePlot, 2},
-                        {ChildWindowTypes.CIE1931, 2},
-                        {ChildWindowTypes.PatternWindow, 1},
-                        { ChildWindowTypes.Canvas, 2},
-                        {ChildWindowTypes.Image, 3}
+                        {ChildWindowTypes.ACTIONBUTTON, 5},
+                        {ChildWindowTypes.DATAFIELD, 10},
+                        {ChildWindowTypes.LUMINANCE, 2},
+                        {ChildWindowTypes.GAMUT_CIE, 2},
+                        {ChildWindowTypes.PATTERN_WINDOW, 1},
+                        { ChildWindowTypes.TEXTAREA, 2},
+                        {ChildWindowTypes.GRAPHIC, 3}
                     };
 
                         foreach (ChildWindowTypes windowType in Enum.GetValues(typeof(ChildWindowTypes)))
