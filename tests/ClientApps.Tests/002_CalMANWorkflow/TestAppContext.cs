@@ -36,6 +36,7 @@ namespace ClientApps.Tests.CalMAN_Workflow
         public List<string> Messages;
         public DialogResult Answer;
         public string Folder;
+        public TestSyncContext UIThread;
 
         private TestAppContext() : base(null, null)
         {
@@ -64,13 +65,15 @@ namespace ClientApps.Tests.CalMAN_Workflow
                 + Path.Combine(Folder, "topics.h") + "\"/></Loader>");
 
             UI_Provider.Provider = new TestUIProvider();
+            UIThread = new TestSyncContext();
             Localizer.LocalizerObj = new Localizer(null, new XPathDocument(new StringReader("<Brand CanvasWidth=\"1015\" CanvasHeight=\"684\"/>")).CreateNavigator(), null, null);
             UI_IUserInteraction.Prompt = this;
             _DesignMode = new CheckBoxProperty(CheckBoxTypes.DESIGN_MODE);
             _IsKeyboardShortcutsEnabled = true;
-            _Bootstrapped = new Bootstrapper(Path.Combine(Folder, "loader.xml"), null);
+            _Bootstrapped = new Bootstrapper(Path.Combine(Folder, "loader.xml"), UIThread);
             _TheContextManager = _Bootstrapped.GetNewContextManager(this);
             CurrentAppSettings = AppSettings.GetSettings(ConfigManager.UsersFileInfo.SettingsFilePath, ConfigManager, TheContextManager);
+            BaseOptions.UI_OptionsSource = CurrentAppSettings.UI_Preferences.UI_OptionsSource;
             _WFLoadSave = new WorkflowLoadSave(this);
             _LicensedFeatures = new ApplicationLicensing(TestLicensing.FeaturesXml, new TestLicensing());
             Set("AppHelp", new AppHelpContent());
