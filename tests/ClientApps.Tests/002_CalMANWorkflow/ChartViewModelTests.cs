@@ -1,0 +1,36 @@
+using System.Linq;
+using System.Threading;
+using Cal.CalIO;
+using CalMAN_Workflow;
+using Xunit;
+
+namespace ClientApps.Tests.CalMAN_Workflow
+{
+    [Collection("CalMAN_Workflow")]
+    public class ChartViewModelTests
+    {
+        [Fact]
+        public void ALuminanceChartTakesTheMeasuredAndTargetPointsOfItsRun()
+        {
+            TestAppContext app = TestAppContext.Shared;
+            DataHistoryReportPageBase history = app.CurrentWorkflow.SelectedCategory.SelectedLayout.SelectedHistory;
+            CalContext context = (CalContext)history.calContext;
+            using (ManualResetEvent done = new ManualResetEvent(false))
+            {
+                AppActionQueue.Instance.EnqueueSyncCommand(new DecodedAppAction("METER.READGRAYSCALE()", app, context, state => done.Set()));
+                Assert.True(done.WaitOne(30000));
+            }
+
+            LuminanceWindow window = (LuminanceWindow)history.AddNewChart(new ChildWindowSaved() { ItemType = ChildWindowTypes.LUMINANCE }, true);
+            double measuredMin, measuredMax, targetMin, targetMax, min, max;
+
+            Assert.Equal("ChildCalContext.Data.GrayScaleData.Measurements", window.LineChartVM.MeasuredBindings.Single().DataPath);
+            Assert.True(window.CurrentChartVM.GetMeasuredMinMax_(out measuredMin, out measuredMax, true));
+            Assert.True(window.CurrentChartVM.GetTargetMinMax_(out targetMin, out targetMax));
+            window.CurrentChartVM.GetDependentMinMax(out min, out max, true);
+            Assert.True(measuredMax > measuredMin);
+            Assert.Equal(System.Math.Min(measuredMin, targetMin), min);
+            Assert.Equal(System.Math.Max(measuredMax, targetMax), max);
+        }
+    }
+}
