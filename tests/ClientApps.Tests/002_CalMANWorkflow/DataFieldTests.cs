@@ -1,0 +1,36 @@
+using System.Linq;
+using System.Threading;
+using Cal.CalIO;
+using CalMAN_Workflow;
+using Xunit;
+
+namespace ClientApps.Tests.CalMAN_Workflow
+{
+    [Collection("CalMAN_Workflow")]
+    public class DataFieldTests
+    {
+        [Fact]
+        public void ADataFieldShowsTheChosenValueOfTheMeasurementAtTheCursorAndKeepsItsChoice()
+        {
+            TestAppContext app = TestAppContext.Shared;
+            DataHistoryReportPageBase history = app.CurrentWorkflow.SelectedCategory.SelectedLayout.SelectedHistory;
+            CalContext context = (CalContext)history.calContext;
+            using (ManualResetEvent done = new ManualResetEvent(false))
+            {
+                AppActionQueue.Instance.EnqueueSyncCommand(new DecodedAppAction("METER.READGRAYSCALE()", app, context, state => done.Set()));
+                Assert.True(done.WaitOne(30000));
+            }
+
+            ChildWindowSaved fieldDefaults = new ChildWindowSaved() { ItemType = ChildWindowTypes.DATAFIELD };
+            fieldDefaults.Properties.Add(new ChildWindowSavedProperty("DataProvider", DataProviderTypes.GS.ToString()));
+            DataFieldWindow window = (DataFieldWindow)history.AddNewChart(fieldDefaults, true);
+            BaseCalDataSource source = window.FieldChooserProp.MyDataSource;
+            source.CurrentPropertyName = source.PropertyNames.First(name => name.Key == "Y");
+
+            Assert.Equal(context.Data.GrayScaleData.GetCurrentSingleMeasure().Y, double.Parse(window.CurrentDataField.ValueAsString), 3);
+            Assert.Equal("Y: {0}", window.FieldChooserProp.DataFieldFormatString);
+            DataFieldWindow restored = (DataFieldWindow)ChildWindowFactory.RestoreChildWindowSaved(window.GetXMLData(), history, app);
+            Assert.Equal("Y", restored.FieldChooserProp.MyDataSource.CurrentPropertyName.Key);
+        }
+    }
+}
