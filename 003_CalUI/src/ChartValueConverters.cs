@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Data;
 using System.Windows;
 using CalMAN_Workflow;
-using CalMAN_Workflow.ControllerObjects.FL7;
 using System.Windows.Controls;
 using Cal.CalIO;
 

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.IO.Ports;
-using LogStatusLevel = CalMAN_Workflow.LogStatusLevel;
 using System.Windows.Threading;
 using Cal.CalIO;
 using UDP_Discovery;
