@@ -162,7 +162,7 @@ namespace CalUI
                 SourceHardwareResponse resp = findSourceVM.ContextManager.AddSource(sourceToConnect);
                 if (resp != null)
                 {
-                    if (resp.Status == HardwareConnectionStatus.CONNECTED)
+                    if (resp.Status == HardwareConnectionStatus.Connected)
                     {
                         findSourceVM.SelectedDeviceInfo.CurrentHardwareResponse = resp;
                     }
@@ -180,7 +180,7 @@ namespace CalUI
                 DisplayHardwareResponse resp = findDisplayVM.ContextManager.AddDisplay(displayInit);
                 if (resp != null)
                 {
-                    if (resp.Status == HardwareConnectionStatus.CONNECTED)
+                    if (resp.Status == HardwareConnectionStatus.Connected)
                     {
                         findDisplayVM.SelectedDeviceInfo.CurrentHardwareResponse = resp;
                     }

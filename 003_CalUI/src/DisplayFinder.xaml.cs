@@ -95,7 +95,7 @@ namespace CalUI
             SearchResult = displayVM.ContextManager.AddDisplay(displayInit);
             if (SearchResult != null)
             {
-                if (SearchResult.Status == HardwareConnectionStatus.OK)
+                if (SearchResult.Status == HardwareConnectionStatus.Connected)
                 {
                     displayVM.SelectedDeviceInfo.CurrentHardwareResponse = SearchResult;
                     displayVM.ContextManager.DisplayResponse = SearchResult;

@@ -64,7 +64,7 @@ namespace CalUI
                     return false;
                 }
                 // Any status other than error counts as connected, including unlicensed.
-                return !(_CurrentHardwareResponse.Status == HardwareConnectionStatus.HC_STATUS_ERROR);
+                return !(_CurrentHardwareResponse.Status == HardwareConnectionStatus.Error);
             }
         }
         public bool Unlicensed
@@ -75,7 +75,7 @@ namespace CalUI
                 {
                     return false;
                 }
-                return _CurrentHardwareResponse.Status == HardwareConnectionStatus.HC_STATUS_UNLICENSED; ;
+                return _CurrentHardwareResponse.Status == HardwareConnectionStatus.Unlicensed; ;
             }
         }
         public SourceInitObjectWrapper(SourceInitObject sio)
@@ -197,7 +197,7 @@ namespace CalUI
                 }
                 else
                 {
-                    if (_CurrentHardwareResponse.Status != HardwareConnectionStatus.HC_STATUS_ERROR)
+                    if (_CurrentHardwareResponse.Status != HardwareConnectionStatus.Error)
                     {
                         return _CurrentHardwareResponse.Delay;
                     }
@@ -217,7 +217,7 @@ namespace CalUI
                 {
                     // The live response is updated only while connected, but the configured delay
                     // is always stored so it applies on the next connection.
-                    if (_CurrentHardwareResponse.Status == HardwareConnectionStatus.HC_STATUS_CONNECTED)
+                    if (_CurrentHardwareResponse.Status == HardwareConnectionStatus.Connected)
                     {
                         _CurrentHardwareResponse.Delay = value;
                     }
@@ -316,7 +316,7 @@ namespace CalUI
             get
             {
                 // Sync is ready only while connected and resync capable.
-                return (_CurrentHardwareResponse != null && (_CurrentHardwareResponse.Status == HardwareConnectionStatus.HC_STATUS_CONNECTED && SyncCapable));
+                return (_CurrentHardwareResponse != null && (_CurrentHardwareResponse.Status == HardwareConnectionStatus.Connected && SyncCapable));
             }
         }
 

@@ -425,7 +425,7 @@ namespace CalUI
                             realMeterFound = true;
                         }
 
-                        if (response.Status == HardwareConnectionStatus.Success)
+                        if (response.Status == HardwareConnectionStatus.Connected)
                         {
                             gotGoodMeter = true;
                             MainWindowVM.TheContextManager.MeterResponse = response;
@@ -451,7 +451,7 @@ namespace CalUI
                         // Walks backwards and picks the last successful result from the search.
                         for (int i = responses.Length - 1; i >= 0; i--)
                         {
-                            if (responses[i].Status == HardwareConnectionStatus.Success)
+                            if (responses[i].Status == HardwareConnectionStatus.Connected)
                             {
                                 MainWindowVM.TheContextManager.MeterResponse = responses[i];
                                 break;
@@ -498,7 +498,7 @@ namespace CalUI
                 DisplayHardwareResponse displayResponse = MainWindowVM.TheContextManager.AddDisplay(DisplayIO);
                 if (displayResponse != null)
                 {
-                    if (displayResponse.Status == HardwareConnectionStatus.Success)
+                    if (displayResponse.Status == HardwareConnectionStatus.Connected)
                     {
                         MainWindowVM.TheContextManager.DisplayResponse = displayResponse;
                     }

@@ -17,7 +17,6 @@ using System.Windows.Controls;
 using CalBinding;
 
 using System.ServiceModel;
-using CalMAN_Workflow_Contracts;
 using System.IO;
 using UDP_Discovery;
 
@@ -718,7 +717,7 @@ namespace CalUI
 			SearchResult = sourceVM.ContextManager.AddSource(sourceInit);
 			if (SearchResult != null)
 			{
-				if (SearchResult.Status == HardwareConnectionStatus.OK)
+				if (SearchResult.Status == HardwareConnectionStatus.Connected)
 				{
 					sourceVM.SelectedDeviceInfo.CurrentHardwareResponse = SearchResult;
 					// Only an OK response is kept and made the active source. Any other status is

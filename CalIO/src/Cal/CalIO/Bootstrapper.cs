@@ -41,7 +41,9 @@ namespace Cal.CalIO
 
         public ContextManager GetNewContextManager(IUserInteraction prompt)
         {
-            return new ContextManager(LoadDriver(), prompt);
+            IHardwareDriver driver = LoadDriver();
+            ConfigManager.AddSupportedDevices(driver);
+            return new ContextManager(driver, prompt);
         }
 
         /// <summary>

@@ -23,6 +23,11 @@ namespace Cal.CalIO
         public string ClientSerialNumber { get; private set; }
 
         /// <summary>
+        /// How the display was connected.
+        /// </summary>
+        public DisplayInitObject InitedFrom { get; set; }
+
+        /// <summary>
         /// Asks the licence controller to license this display; false when it refuses.
         /// </summary>
         public bool SetLicense()

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -111,8 +112,28 @@ namespace Cal.CalIO
         /// </summary>
         public double[] Read()
         {
-            double[] xyz = device.ReadXYZ();
-            return currentProfile.IsPassive ? xyz : currentProfile.Matrix.Apply(xyz);
+            OnRead(ReadStarting);
+            try
+            {
+                double[] xyz = device.ReadXYZ();
+                return currentProfile.IsPassive ? xyz : currentProfile.Matrix.Apply(xyz);
+            }
+            finally
+            {
+                OnRead(ReadEnded);
+            }
+        }
+
+        public event EventHandler ReadStarting;
+
+        public event EventHandler ReadEnded;
+
+        private void OnRead(EventHandler handler)
+        {
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
+            }
         }
 
         protected void OnPropertyChanged(string propertyName)

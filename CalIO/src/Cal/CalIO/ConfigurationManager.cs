@@ -21,6 +21,9 @@ namespace Cal.CalIO
         public ConfigurationManager(string loaderPath)
         {
             LoaderFileInfo = new LoaderInfo(loaderPath);
+            SupportedMeters = new Dictionary<int, MeterDeviceInfo>();
+            SupportedSources = new Dictionary<int, SourceDeviceInfo>();
+            SupportedDisplays = new Dictionary<int, DisplayDeviceInfo>();
             UsersFileInfo = new UsersInfo(LoaderFileInfo.UsersXmlPath);
             string gamutsPath = LoaderFileInfo.GamutsXmlPath;
             if (gamutsPath != null && File.Exists(gamutsPath))
@@ -42,6 +45,40 @@ namespace Cal.CalIO
         }
 
         public LoaderInfo LoaderFileInfo { get; private set; }
+
+        /// <summary>
+        /// The kinds of meter, pattern source and display the hardware driver drives, by their
+        /// number.
+        /// </summary>
+        public Dictionary<int, MeterDeviceInfo> SupportedMeters { get; private set; }
+
+        public Dictionary<int, SourceDeviceInfo> SupportedSources { get; private set; }
+
+        public Dictionary<int, DisplayDeviceInfo> SupportedDisplays { get; private set; }
+
+        /// <summary>
+        /// Lists the driver's devices as the supported ones, each as number 1 of its kind; a
+        /// simulated meter takes the simulated meter's number.
+        /// </summary>
+        public void AddSupportedDevices(IHardwareDriver driver)
+        {
+            IMeterDevice meter = driver == null ? null : driver.FindMeter();
+            if (meter != null)
+            {
+                int id = meter.IsSimulated ? MeterDeviceInfo.SimulatedMeterID : 1;
+                SupportedMeters[id] = new MeterDeviceInfo(meter.Name, id, "", meter.Name);
+            }
+            IPatternSourceDevice source = driver == null ? null : driver.FindSource();
+            if (source != null)
+            {
+                SupportedSources[1] = new SourceDeviceInfo(source.Name, 1, "", source.Name);
+            }
+            IDisplayDevice display = driver == null ? null : driver.FindDisplay();
+            if (display != null)
+            {
+                SupportedDisplays[1] = new DisplayDeviceInfo(display.Name, 1, "", display.Name);
+            }
+        }
 
         public UsersInfo UsersFileInfo { get; private set; }
 

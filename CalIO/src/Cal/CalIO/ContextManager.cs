@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 
 namespace Cal.CalIO
 {
@@ -9,9 +10,11 @@ namespace Cal.CalIO
     /// first is the active one), the pattern source and the display, found through the hardware
     /// driver.
     /// </summary>
-    public class ContextManager : INotifyPropertyChanged
+    public class ContextManager : INotifyPropertyChanged, IDisposable
     {
         private readonly List<CalContext> contexts = new List<CalContext>();
+        private readonly List<DisplayHardwareResponse> displays = new List<DisplayHardwareResponse>();
+        private IHardwareDriver driver;
         private MeterHardwareResponse meterResponse;
         private SourceHardwareResponse sourceResponse;
         private DisplayHardwareResponse displayResponse;
@@ -30,6 +33,18 @@ namespace Cal.CalIO
         public event PropertyChangedEventHandler PropertyChanged;
 
         public event EventHandler<DisplayActivationRequestEventArgs> ActivateDisplayRequested;
+
+        public event EventHandler<MeterIOEventArgs> StartMeterIO;
+
+        public event EventHandler<MeterIOEventArgs> EndMeterIO;
+
+        public event EventHandler<SourceIOEventArgs> StartSourceIO;
+
+        public event EventHandler<SourceIOEventArgs> EndSourceIO;
+
+        public event EventHandler StartDisplayIO;
+
+        public event EventHandler EndDisplayIO;
 
         public MeterHardwareResponse[] ConnectedMeterResponses { get; private set; }
 
@@ -72,16 +87,182 @@ namespace Cal.CalIO
         /// </summary>
         public void Connect(IHardwareDriver driver)
         {
-            MeterHardwareResponse meter = new MeterHardwareResponse(driver == null ? null : driver.FindMeter());
+            this.driver = driver;
+            MeterHardwareResponse meter = Track(new MeterHardwareResponse(driver == null ? null : driver.FindMeter()));
             ConnectedMeterResponses = meter.Status == HardwareConnectionStatus.Connected ? new[] { meter } : new MeterHardwareResponse[0];
             MeterResponse = meter;
             OnPropertyChanged("ConnectedMeterResponses");
 
-            SourceHardwareResponse source = new SourceHardwareResponse(driver == null ? null : driver.FindSource());
+            SourceHardwareResponse source = Track(new SourceHardwareResponse(driver == null ? null : driver.FindSource()));
             ConnectedSourceResponses = source.Status == HardwareConnectionStatus.Connected ? new[] { source } : new SourceHardwareResponse[0];
             SourceResponse = source;
 
-            DisplayResponse = new DisplayHardwareResponse(driver == null ? null : driver.FindDisplay());
+            DisplayResponse = Track(new DisplayHardwareResponse(driver == null ? null : driver.FindDisplay()));
+            if (DisplayResponse.Status == HardwareConnectionStatus.Connected)
+            {
+                displays.Add(DisplayResponse);
+            }
+        }
+
+        /// <summary>
+        /// Connects the meter the init object names. A meter already connected answers with its
+        /// connection; one the driver does not have answers not connected.
+        /// </summary>
+        public MeterHardwareResponse AddMeter(MeterInitObject init)
+        {
+            MeterHardwareResponse response = ConnectedMeterResponses.FirstOrDefault(meter => meter.XMLInit.Name == init.MeterInfo.Key);
+            if (response == null)
+            {
+                IMeterDevice device = driver == null ? null : driver.FindMeter();
+                response = Track(new MeterHardwareResponse(device != null && device.Name == init.MeterInfo.Key ? device : null));
+                if (response.Status == HardwareConnectionStatus.Connected)
+                {
+                    response.XMLInit.MeterID = init.MeterID;
+                    ConnectedMeterResponses = ConnectedMeterResponses.Concat(new[] { response }).ToArray();
+                    OnPropertyChanged("ConnectedMeterResponses");
+                }
+            }
+            return response;
+        }
+
+        public void RemoveMeter(MeterHardwareResponse response)
+        {
+            ConnectedMeterResponses = ConnectedMeterResponses.Where(meter => meter != response).ToArray();
+            OnPropertyChanged("ConnectedMeterResponses");
+            if (MeterResponse == response)
+            {
+                MeterResponse = ConnectedMeterResponses.FirstOrDefault() ?? new MeterHardwareResponse(null);
+            }
+        }
+
+        /// <summary>
+        /// The meters found on the serial ports: the driver's meter, connected if it was not.
+        /// </summary>
+        public MeterHardwareResponse[] GetMetersSerial(int portMask, int baudRate)
+        {
+            return SearchMeters();
+        }
+
+        public MeterHardwareResponse[] GetMetersUSB()
+        {
+            return SearchMeters();
+        }
+
+        private MeterHardwareResponse[] SearchMeters()
+        {
+            IMeterDevice device = driver == null ? null : driver.FindMeter();
+            if (device != null)
+            {
+                AddMeter(new MeterInitObject(0, device.Serial, new MeterDeviceInfo(device.Name, 0, "", device.Name)));
+            }
+            return ConnectedMeterResponses;
+        }
+
+        public SourceHardwareResponse AddSource(SourceInitObject init)
+        {
+            SourceHardwareResponse response = FindSource(init);
+            if (response == null)
+            {
+                IPatternSourceDevice device = driver == null ? null : driver.FindSource();
+                response = Track(new SourceHardwareResponse(device != null && device.Name == init.SourceKey ? device : null));
+                if (response.Status == HardwareConnectionStatus.Connected)
+                {
+                    ConnectedSourceResponses = ConnectedSourceResponses.Concat(new[] { response }).ToArray();
+                    OnPropertyChanged("ConnectedSourceResponses");
+                }
+            }
+            response.DeviceInfo = init.SourceInfo;
+            return response;
+        }
+
+        /// <summary>
+        /// The connection of the source the init object names; null when it is not connected.
+        /// </summary>
+        public SourceHardwareResponse FindSource(SourceInitObject init)
+        {
+            return ConnectedSourceResponses.FirstOrDefault(source => source.XMLInit.SourceKey == init.SourceKey);
+        }
+
+        public void RemoveSource(SourceHardwareResponse response)
+        {
+            ConnectedSourceResponses = ConnectedSourceResponses.Where(source => source != response).ToArray();
+            OnPropertyChanged("ConnectedSourceResponses");
+            if (SourceResponse == response)
+            {
+                SourceResponse = ConnectedSourceResponses.FirstOrDefault() ?? new SourceHardwareResponse(null);
+            }
+        }
+
+        public DisplayHardwareResponse AddDisplay(DisplayInitObject init)
+        {
+            DisplayHardwareResponse response = FindDisplay(init);
+            if (response == null)
+            {
+                IDisplayDevice device = driver == null ? null : driver.FindDisplay();
+                response = Track(new DisplayHardwareResponse(device != null && device.Name == init.DisplayKey ? device : null));
+                if (response.Status == HardwareConnectionStatus.Connected)
+                {
+                    displays.Add(response);
+                }
+            }
+            return response;
+        }
+
+        /// <summary>
+        /// The connection of the display the init object names; null when it is not connected.
+        /// </summary>
+        public DisplayHardwareResponse FindDisplay(DisplayInitObject init)
+        {
+            return displays.FirstOrDefault(display => display.XMLInit.DisplayKey == init.DisplayKey);
+        }
+
+        public void RemoveDisplay(DisplayHardwareResponse response)
+        {
+            displays.Remove(response);
+            if (DisplayResponse == response)
+            {
+                DisplayResponse = displays.FirstOrDefault() ?? new DisplayHardwareResponse(null);
+            }
+        }
+
+        private MeterHardwareResponse Track(MeterHardwareResponse response)
+        {
+            if (response.Meter != null)
+            {
+                response.Meter.ReadStarting += delegate { Raise(StartMeterIO, new MeterIOEventArgs(response)); };
+                response.Meter.ReadEnded += delegate { Raise(EndMeterIO, new MeterIOEventArgs(response)); };
+            }
+            return response;
+        }
+
+        private SourceHardwareResponse Track(SourceHardwareResponse response)
+        {
+            response.PatternStarting += delegate { Raise(StartSourceIO, new SourceIOEventArgs(response)); };
+            response.PatternShown += delegate { Raise(EndSourceIO, new SourceIOEventArgs(response)); };
+            return response;
+        }
+
+        private DisplayHardwareResponse Track(DisplayHardwareResponse response)
+        {
+            response.ControlsSending += delegate { Raise(StartDisplayIO, EventArgs.Empty); };
+            response.ControlsSent += delegate { Raise(EndDisplayIO, EventArgs.Empty); };
+            return response;
+        }
+
+        private void Raise<T>(EventHandler<T> handler, T args)
+        {
+            if (handler != null)
+            {
+                handler(this, args);
+            }
+        }
+
+        private void Raise(EventHandler handler, EventArgs args)
+        {
+            if (handler != null)
+            {
+                handler(this, args);
+            }
         }
 
         public CalContext GetNewContext(IOptions options)
@@ -132,6 +313,22 @@ namespace Cal.CalIO
             if (handler != null)
             {
                 handler(this, new DisplayActivationRequestEventArgs(display));
+            }
+        }
+
+        /// <summary>
+        /// Cancels and lets go every context still out.
+        /// </summary>
+        public void Dispose()
+        {
+            CalContext[] open;
+            lock (contexts)
+            {
+                open = contexts.ToArray();
+            }
+            foreach (CalContext context in open)
+            {
+                RemoveContext(context);
             }
         }
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
@@ -34,11 +35,23 @@ namespace Cal.CalIO
             LuminanceKey = "Contrast";
             if (device != null)
             {
-                XMLInit = new XML_DisplayInit() { Name = device.Name };
+                XMLInit = new XML_DisplayInit() { Name = device.Name, DisplayKey = device.Name };
             }
         }
 
         public XML_DisplayInit XMLInit { get; private set; }
+
+        public event EventHandler ControlsSending;
+
+        public event EventHandler ControlsSent;
+
+        /// <summary>
+        /// Whether this connection is to the supported display the info describes.
+        /// </summary>
+        public bool BasedOnDeviceInfo(DisplayDeviceInfo info)
+        {
+            return XMLInit != null && info != null && XMLInit.DisplayKey == info.Key;
+        }
 
         public DynamicControl[] AvailableControls { get; private set; }
 
@@ -128,10 +141,18 @@ namespace Cal.CalIO
         /// </summary>
         public void SendControls()
         {
+            if (ControlsSending != null)
+            {
+                ControlsSending(this, EventArgs.Empty);
+            }
             foreach (DynamicControl control in AvailableControls.Where(control => (bool)control.IsDirty))
             {
                 device.SetControl(control.Key, control.Value);
                 control.IsDirty = false;
+            }
+            if (ControlsSent != null)
+            {
+                ControlsSent(this, EventArgs.Empty);
             }
         }
 

@@ -8,6 +8,9 @@ namespace Cal.CalIO
         NotConnected,
         Connected,
         Good,
-        Error
+        Error,
+        Unlicensed,
+        FailDueToAlreadyAdded,
+        OutOfContext
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 
 namespace Cal.CalIO
@@ -18,11 +19,20 @@ namespace Cal.CalIO
                 : device.SpecialtyPatterns.Select(key => new SpecialtyPattern(key, key)).ToArray();
             if (device != null)
             {
-                XMLInit = new XML_SourceInit() { Name = device.Name };
+                XMLInit = new XML_SourceInit() { Name = device.Name, SourceKey = device.Name };
             }
         }
 
         public XML_SourceInit XMLInit { get; private set; }
+
+        /// <summary>
+        /// The supported source this connection was made for.
+        /// </summary>
+        public SourceDeviceInfo DeviceInfo { get; set; }
+
+        public event EventHandler PatternStarting;
+
+        public event EventHandler PatternShown;
 
         public SpecialtyPattern[] SpecialtyPatterns { get; private set; }
 
@@ -46,7 +56,9 @@ namespace Cal.CalIO
             LastStimulus = new[] { red, green, blue };
             if (device != null && !SupressPatterns)
             {
+                OnPattern(PatternStarting);
                 device.ShowRGB(red, green, blue);
+                OnPattern(PatternShown);
             }
         }
 
@@ -54,7 +66,17 @@ namespace Cal.CalIO
         {
             if (device != null && !SupressPatterns)
             {
+                OnPattern(PatternStarting);
                 device.ShowSpecialtyPattern(command);
+                OnPattern(PatternShown);
+            }
+        }
+
+        private void OnPattern(EventHandler handler)
+        {
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
             }
         }
     }
