@@ -189,17 +189,17 @@ namespace CalUI
             {
                 switch (MainWindowVM.CurrentAppSettings.UI_Preferences.WorkflowLoadMode)
                 {
-                    case AppWorkflowLoadModes.LastUsed:
+                    case AppWorkflowLoadModes.LoadLast:
                         workflowPath = MainWindowVM.CurrentAppSettings.UI_Preferences.LastWorkflowPath;
                         break;
-                    case AppWorkflowLoadModes.Specific:
+                    case AppWorkflowLoadModes.LoadSpecific:
                         workflowPath = MainWindowVM.CurrentAppSettings.UI_Preferences.SpecificWorkflowPath;
                         // An empty specific path means there is nothing to load, and no error is
                         // shown.
                         if (string.IsNullOrWhiteSpace(workflowPath))
                             return;
                         break;
-                    case AppWorkflowLoadModes.None:
+                    case AppWorkflowLoadModes.NoWorkflow:
                         // In None mode the start page is shown and no workflow is loaded.
                         MainWindowVM.ShowStartCalibration();
                         return;
@@ -228,10 +228,10 @@ namespace CalUI
             string reportPath = null;
             switch (MainWindowVM.CurrentAppSettings.UI_Preferences.ReportLoadMode)
             {
-                case AppWorkflowLoadModes.LastUsed:
+                case AppWorkflowLoadModes.LoadLast:
                     reportPath = MainWindowVM.CurrentAppSettings.UI_Preferences.LastReportPath;
                     break;
-                case AppWorkflowLoadModes.Specific:
+                case AppWorkflowLoadModes.LoadSpecific:
                     reportPath = MainWindowVM.CurrentAppSettings.UI_Preferences.SpecificReportPath;
                     break;
             }
@@ -597,7 +597,7 @@ namespace CalUI
                 // the ending handler does nothing.
                 if (MainWindowVM.CurrentAppSettings.UI_Preferences.ShowIO_Status)
                 {
-                    IO_Splash = new BlockingIOSplash(e.BlockingDeviceName, this);
+                    IO_Splash = new BlockingIOSplash(e.StatusMessage, this);
                     // The sender must be a CalContext, otherwise this cast throws.
                     IO_Splash.CurrentContext = (CalContext)sender;
                     IOManager.Instance.BlockingIO_StatusUpdate += new BlockingIOEventHandler(IO_Splash.UpdateStatusText);

@@ -516,7 +516,7 @@ namespace CalUI
                     {
                         Cal.CalIO.FullColorspaceTargets_XML tgt = (Cal.CalIO.FullColorspaceTargets_XML)Cal.CalIO.CalXML_Writer.XML_StringToObject(typeof(Cal.CalIO.FullColorspaceTargets_XML), target);
                         Cal.CalIO.ConfigurationManager.ImportTarget(tgt, CurrentWorkflow.ColorspaceOptions);
-                        Cal.CalIO.UI_IUserInteraction.ShowUserMessage(Util.LOC("TARGET_IMPORT_COMPLETE").Replace("{0}", tgt.Gamut.DisplayString), "", System.Windows.Forms.MessageBoxIcon.Asterisk);
+                        Cal.CalIO.UI_IUserInteraction.ShowUserMessage(Util.LOC("TARGET_IMPORT_COMPLETE").Replace("{0}", tgt.GamutName), "", System.Windows.Forms.MessageBoxIcon.Asterisk);
                     }
                     catch
                     {

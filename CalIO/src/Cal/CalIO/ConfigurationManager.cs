@@ -128,6 +128,23 @@ namespace Cal.CalIO
             return new WorkstationAuxData() { Targets = targets }.TargetsData;
         }
 
+        /// <summary>
+        /// Sets the options to the targets of a targets file.
+        /// </summary>
+        public static void ImportTarget(FullColorspaceTargets_XML target, IOptions options)
+        {
+            FullColorspaceTargets targets = new WorkstationAuxData() { TargetsData = target }.Targets;
+            BaseOptions withRange = options as BaseOptions;
+            if (withRange != null)
+            {
+                withRange.SetFromTargets(targets);
+            }
+            else
+            {
+                options.GamutCoordinates = targets.Gamut;
+            }
+        }
+
         public void AddColorGamut(CalGamut gamut)
         {
             gamuts.Add(gamut);
