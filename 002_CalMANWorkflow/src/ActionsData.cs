@@ -28,7 +28,8 @@ namespace CalMAN_Workflow
         WORKFLOW,
         OPTIONS,
         APPLICATION_SHELL,
-        LINK
+        LINK,
+        Directory
     }
 
     /// <summary>

@@ -5,6 +5,7 @@ namespace CalMAN_Workflow
     /// </summary>
     public enum ConnectionTypes
     {
-        CalTables
+        CalTables,
+        InsideLive
     }
 }

@@ -11,6 +11,7 @@ namespace CalMAN_Workflow
         None,
         String,
         RTF,
-        FlowDoc
+        FlowDoc,
+        ELEMENT_NAME
     }
 }

@@ -102,13 +102,13 @@ namespace CalUI
 
             // Choosing NewReport opens the layout picker at once so GetCommand can read a category
             // and layout from it.
-            if (actionKey == WorkflowActions.NewReport.ToString())
+            if (actionKey == WorkflowActions.GENERATE_REPORT.ToString())
             {
                 ShowNamePrompt();
             }
-            if (SelectedActionableObject.Command == ActionAgents.AppContext.ToString())
+            if (SelectedActionableObject.Command == ActionAgents.WORKFLOW.ToString())
             {
-                if (actionKey == WorkflowActions.LoadWorkflow.ToString())
+                if (actionKey == WorkflowActions.LOAD.ToString())
                     FileNameBrowseBox.Visibility = Visibility.Visible;
                 else
                     FileNameBrowseBox.Visibility = Visibility.Collapsed;
@@ -198,13 +198,13 @@ namespace CalUI
             try
             {
                 ActionableObject selectedObj = (ActionableObject)ActionObjects.SelectedItem;
-                if (selectedObj.Command == ActionAgents.AppContext.ToString())
+                if (selectedObj.Command == ActionAgents.WORKFLOW.ToString())
                 {
                     string actionKey = "";
                     if (ObjectActions.Items.Count > 0 && ObjectActions.SelectedItem != null)
                         actionKey = ((aoAction)ObjectActions.SelectedItem).Command;
 
-                    if (actionKey == WorkflowActions.LoadWorkflow.ToString())
+                    if (actionKey == WorkflowActions.LOAD.ToString())
                         retValue = Util.LOC("FIND_WORKFLOW_FILTER");
                 }
             }
@@ -232,9 +232,9 @@ namespace CalUI
             s = left + "." + right;
             // NewReport takes "(category,layout)" from the picker; with nothing selected there the
             // cast gives null and this line throws.
-            if (WorkflowActions.NewReport.ToString() == right)
+            if (WorkflowActions.GENERATE_REPORT.ToString() == right)
                 s += "(" + (this.AvailableCategories.SelectedItem as LayoutCategory).TitleProp.Title + "," + (this.AvailableLayouts.SelectedItem as LayoutReportBase).TitleProp.Title + ")";
-            else if (WorkflowActions.LoadWorkflow.ToString() == right)
+            else if (WorkflowActions.LOAD.ToString() == right)
                 s += "(" + this.FileNameBox.Text + ")";
             else if (ActionAgents.Directory.ToString() == left)
                 s += "(" + this.FileNameBox.Text + ")";

@@ -72,7 +72,7 @@ namespace CalUI
         /// Tracks maximize state locally; Resize ignores input unless this is normal, so a
         /// maximized frame cannot be resized.
         /// </summary>
-        private CalMAN_Workflow.WindowState childWindowState = CalMAN_Workflow.WindowState.normal;
+        private CalMAN_Workflow.WindowState childWindowState = CalMAN_Workflow.WindowState.Normal;
         #endregion
 
 
@@ -180,7 +180,7 @@ namespace CalUI
                 if (parent == null || WindowLogic.BaseProps.IsLocked)
                     return;
 
-                if (childWindowState == CalMAN_Workflow.WindowState.normal)
+                if (childWindowState == CalMAN_Workflow.WindowState.Normal)
                 {
                     // The pre-maximize size and Canvas position are saved only from the normal
                     // state, so a second click restores them rather than overwriting them.
@@ -196,9 +196,9 @@ namespace CalUI
                     WindowLogic.BaseProps.Left = 0.0;
                     WindowLogic.BaseProps.Top = 0.0;
 
-                    childWindowState = CalMAN_Workflow.WindowState.maximized;
+                    childWindowState = CalMAN_Workflow.WindowState.Maximized;
                 }
-                else if (CalMAN_Workflow.WindowState.maximized == childWindowState)
+                else if (CalMAN_Workflow.WindowState.Maximized == childWindowState)
                 {
 
                     // Restores position before size, the reverse of the maximize order.
@@ -207,7 +207,7 @@ namespace CalUI
                     this.Width = restoreWidth;
                     this.Height = restoreHeight;
 
-                    childWindowState = CalMAN_Workflow.WindowState.normal;
+                    childWindowState = CalMAN_Workflow.WindowState.Normal;
 
                 }
             }
@@ -370,7 +370,7 @@ namespace CalUI
             if ((!isResizing))
                 return;
 
-            if (childWindowState != CalMAN_Workflow.WindowState.normal)
+            if (childWindowState != CalMAN_Workflow.WindowState.Normal)
                 return;
 
             //Get the mouse position

@@ -27,7 +27,7 @@ namespace CalUI
             this.SetBinding(CurrentPatternProperty, new Binding("GlobalHardware.SourceResponse.LastPattern") { Source = theAppContext });
         }
 
-        readonly CheckBoxProperty _ExpandLevelsProp = new CheckBoxProperty(CheckBoxTypes.ExpandLevels);
+        readonly CheckBoxProperty _ExpandLevelsProp = new CheckBoxProperty(CheckBoxTypes.EXPANDPATTERN);
         public CheckBoxProperty ExpandLevelsProp
         {
             get { return _ExpandLevelsProp; }
@@ -78,28 +78,28 @@ namespace CalUI
             {
                 case "CONTRAST":
                 case "BRIGHTNESS":
-                    PatternWindowType = PatternWindowTypes.GrayScale;
+                    PatternWindowType = PatternWindowTypes.Brightness;
                     break;
                 case "GRADIENT":
-                    PatternWindowType = PatternWindowTypes.Gradients;
+                    PatternWindowType = PatternWindowTypes.Gradient;
                     break;
                 case "TINT":
                 case "COLOR":
-                    PatternWindowType = PatternWindowTypes.RGBColors;
+                    PatternWindowType = PatternWindowTypes.Tint;
                     break;
                 case "BRIGHTNESS_RAMP":
-                    PatternWindowType = PatternWindowTypes.BandingPatterns;
+                    PatternWindowType = PatternWindowTypes.BrightnessRamp;
                     break;
                 default:
                     // The null check is needed here because Contains cannot be called on a null
                     // command.
                     if (temp.MetaCommand != null && temp.MetaCommand.Contains("X_USER"))
                     {
-                        PatternWindowType = PatternWindowTypes.CustomPatterns;
+                        PatternWindowType = PatternWindowTypes.Image;
                     }
                     else
                     {
-                        PatternWindowType = PatternWindowTypes.Specials;
+                        PatternWindowType = PatternWindowTypes.RGB;
                     }
                     break;
             }

@@ -69,7 +69,7 @@ namespace CalUI
 
         private void MeterCalibratePieTimer_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-                SetFlyOut(HardwareFlyoutType.MeterCalibrate);
+                SetFlyOut(HardwareFlyoutType.MeterCal);
         }
 
         private void Show_DDC(object sender, RoutedEventArgs e)

@@ -202,7 +202,7 @@ namespace CalUI
         // Using a DependencyProperty as the backing store for CurrentPatternType.  This enables animation, styling, binding, etc...
         public static DependencyProperty CurrentPatternTypeProperty =
             DependencyProperty.Register("CurrentPatternTypeProperty",
-            typeof(CalMAN_Workflow.PatternWindowTypes), typeof(PatternWindowControl), new PropertyMetadata(CalMAN_Workflow.PatternWindowTypes.Standard, UpdateSelectedItemCallback));
+            typeof(CalMAN_Workflow.PatternWindowTypes), typeof(PatternWindowControl), new PropertyMetadata(CalMAN_Workflow.PatternWindowTypes.RGB, UpdateSelectedItemCallback));
          
 
 
@@ -220,7 +220,7 @@ namespace CalUI
         /// </summary>
         private void UpdateSeletedItem(DependencyPropertyChangedEventArgs e, bool forceUpdate)
         {
-            CalMAN_Workflow.PatternWindowTypes newType = CalMAN_Workflow.PatternWindowTypes.Standard;
+            CalMAN_Workflow.PatternWindowTypes newType = CalMAN_Workflow.PatternWindowTypes.RGB;
             // A NewValue that is not a PatternWindowTypes leaves newType at Standard, which hosts
             // the field pattern control.
             try
@@ -234,7 +234,7 @@ namespace CalUI
             Binding b;
             switch (newType)
             {
-                case CalMAN_Workflow.PatternWindowTypes.BrightnessContrast:
+                case CalMAN_Workflow.PatternWindowTypes.Brightness:
                     CurrentPatternControl = brightPattern;
 
                     // Re-applies the CurrentPattern binding each time BrightnessContrast is
@@ -244,13 +244,13 @@ namespace CalUI
 
 
                     break;
-                case CalMAN_Workflow.PatternWindowTypes.GrayscaleRamps:
+                case CalMAN_Workflow.PatternWindowTypes.Gradient:
                     CurrentPatternControl = rampsPattern;
                     break;
-                case CalMAN_Workflow.PatternWindowTypes.ColorTint:
+                case CalMAN_Workflow.PatternWindowTypes.Tint:
                     CurrentPatternControl = tintPattern;
                     break;
-                case CalMAN_Workflow.PatternWindowTypes.ImagePattern:
+                case CalMAN_Workflow.PatternWindowTypes.Image:
                     CurrentPatternControl = imagePattern;
                     break;
                 case PatternWindowTypes.BrightnessRamp:

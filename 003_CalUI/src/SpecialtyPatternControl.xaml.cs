@@ -62,7 +62,7 @@ namespace CalUI
             SpecialtyPattern pattern = PatternSelector.SelectedItem as SpecialtyPattern;
             if (pattern != null)
             {
-                PatternSourceSpecialtyCommand patternSourceSpecialtyCommand = new PatternSourceSpecialtyCommand(pattern.Command, pattern.Key, PatternShowTypes.Full);
+                PatternSourceSpecialtyCommand patternSourceSpecialtyCommand = new PatternSourceSpecialtyCommand(pattern.Command, pattern.Key, PatternShowTypes.Show);
                 // DataContext is expected to be an AppContext; any other non-null value makes this
                 // cast throw.
                 IOManager.Instance.EnqueueSyncCommand(new ContextIOCommand(patternSourceSpecialtyCommand, ((CalMAN_Workflow.AppContext)DataContext).CurrentIOContext));

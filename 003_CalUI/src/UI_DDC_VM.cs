@@ -50,7 +50,7 @@ namespace CalUI
         {
             DDC_VM = new DisplayControlWrapper(context);
             ControlsList = new DDC_FilteredList(DDC_VM);
-            ShowTitle = new CheckBoxProperty(CheckBoxTypes.ShowTitles)
+            ShowTitle = new CheckBoxProperty(CheckBoxTypes.SHOWTITLE)
             {
                 IsRequested = true,
                 IsBoxEnabled = true

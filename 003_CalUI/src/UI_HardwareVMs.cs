@@ -935,7 +935,7 @@ namespace CalUI
 		{
 			NotCalibrating = false;
             //What should this really be?
-            MeterCommand calCommand = new MeterCommand(RunType.Manual, MeterCommandTypes.DarkCal);
+            MeterCommand calCommand = new MeterCommand(RunType.Manual, MeterCommandTypes.MeterCalibrate);
 
 			MeterHardwareResponse tempResponse = null;
 			// The global scope reads the shared context manager. Otherwise the meter comes only

@@ -69,7 +69,7 @@ namespace CalUI
         {
             this.NotCalibrating = false;
             
-            MeterCommand meterCal = new MeterCommand(RunType.ASYNCHRONOUS, MeterCommandTypes.Calibrate);
+            MeterCommand meterCal = new MeterCommand(RunType.ASYNCHRONOUS, MeterCommandTypes.MeterCalibrate);
             // This local hides the HardwareTarget property. It holds the meter response of the
             // current CalContext.
             MeterHardwareResponse HardwareTarget = null;

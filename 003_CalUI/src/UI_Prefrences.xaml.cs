@@ -221,7 +221,7 @@ namespace CalUI
         {
             if (MainAppContext != null)
             {
-                MeterCommandTypes offsetCommand = isY_Only ? MeterCommandTypes.ReadOffsetY : MeterCommandTypes.ReadOffsetXYZ;
+                MeterCommandTypes offsetCommand = isY_Only ? MeterCommandTypes.ReadAmbientYOnly : MeterCommandTypes.ReadAmbient;
                 // A child option set is taken from the workflow options, with the selected
                 // grayscale levels named in both lists, so this read can pick its own level.
                 IOptionParent parentOptions =
