@@ -42,7 +42,7 @@ namespace CalUI
                             // A matching series without color info ends the search and keeps gray.
                             if( seriesBindingInfo.SeriesColorInfo == null )
                                 break;
-                            IBrushInfo brushInfo = seriesBindingInfo.SeriesColorInfo.GetBrush( null );
+                            IBrushInfo brushInfo = seriesBindingInfo.SeriesColorInfo.GetBrush( null, seriesBindingInfo.SeriesDisplayType );
                             switch( brushInfo.BrushType )
                             {
                                 // A gradient series yields null, so the bound brush is cleared,

@@ -16,11 +16,11 @@ namespace CalUI
         public object Convert( object value, Type targetType, object parameter, System.Globalization.CultureInfo culture )
         {
             Brush brush = new SolidColorBrush( System.Windows.Media.Colors.Gray ); 
-            ISeriesColorBindInfo seriesColorInfo = value as ISeriesColorBindInfo;
+            CalMAN_Workflow.ISeriesColorBindInfo seriesColorInfo = value as CalMAN_Workflow.ISeriesColorBindInfo;
             if( seriesColorInfo != null )
             {
                 // A null brush info would throw here, as the next line reads it without a check.
-                IBrushInfo brushInfo = seriesColorInfo.GetBrush( null );
+                IBrushInfo brushInfo = seriesColorInfo.GetBrush( null, ChartStyle.LINE );
                 // Only solid brushes are converted; any other brush type keeps the gray default.
                 if( brushInfo.BrushType == BrushTypes.Solid )
                 {

@@ -6,6 +6,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.ComponentModel;
+using System.Collections.Specialized;
 
 using CalMAN_Workflow;
 using Cal;
@@ -43,14 +44,14 @@ namespace CalUI
                 if (oldLayout != null)
                 {
                     oldLayout.PropertyChanged -= workflowTabs.oldLayout_PropertyChanged;
-                    oldLayout.History.CollectionChanged -= workflowTabs.WorkflowTabs_CollectionChanged;
+                    ((INotifyCollectionChanged)oldLayout.History).CollectionChanged -= workflowTabs.WorkflowTabs_CollectionChanged;
                 }
 
                 Layout newLayout = e.NewValue as Layout;
                 if (newLayout != null)
                 {
                     newLayout.PropertyChanged += workflowTabs.oldLayout_PropertyChanged;
-                    newLayout.History.CollectionChanged += workflowTabs.WorkflowTabs_CollectionChanged;
+                    ((INotifyCollectionChanged)newLayout.History).CollectionChanged += workflowTabs.WorkflowTabs_CollectionChanged;
                     // The tabs are only rebuilt here and on History collection changes, so a
                     // freshly assigned layout must be rendered at once.
                     workflowTabs.ResetTabs();

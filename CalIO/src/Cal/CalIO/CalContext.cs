@@ -16,6 +16,7 @@ namespace Cal.CalIO
         private string name;
         private MeterHardwareResponse meterResponse;
         private SourceHardwareResponse sourceResponse;
+        private DisplayHardwareResponse displayResponse;
 
         internal CalContext(ContextManager manager, IOptions options)
         {
@@ -59,9 +60,17 @@ namespace Cal.CalIO
             }
         }
 
+        /// <summary>
+        /// The manager's display, unless one was set for this context.
+        /// </summary>
         public DisplayHardwareResponse DisplayResponse
         {
-            get { return manager.DisplayResponse; }
+            get { return displayResponse ?? manager.DisplayResponse; }
+            set
+            {
+                displayResponse = value;
+                OnPropertyChanged("DisplayResponse");
+            }
         }
 
         public bool HardwareInIO

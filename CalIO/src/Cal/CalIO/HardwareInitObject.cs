@@ -35,7 +35,7 @@ namespace Cal.CalIO
         /// <summary>
         /// Milliseconds to wait after each command.
         /// </summary>
-        public int Delay { get; set; }
+        public double Delay { get; set; }
 
         /// <summary>
         /// Takes the connection the settings kept.

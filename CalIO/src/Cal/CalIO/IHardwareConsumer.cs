@@ -7,11 +7,11 @@ namespace Cal.CalIO
     /// </summary>
     public interface IHardwareConsumer : INotifyPropertyChanged
     {
-        MeterHardwareResponse MeterResponse { get; }
+        MeterHardwareResponse MeterResponse { get; set; }
 
-        SourceHardwareResponse SourceResponse { get; }
+        SourceHardwareResponse SourceResponse { get; set; }
 
-        DisplayHardwareResponse DisplayResponse { get; }
+        DisplayHardwareResponse DisplayResponse { get; set; }
 
         IOptions Options { get; }
 

@@ -21,16 +21,19 @@ namespace Cal.CalIO
         public MeterHardwareResponse MeterResponse
         {
             get { return null; }
+            set { throw new NotSupportedException("A report has no devices."); }
         }
 
         public SourceHardwareResponse SourceResponse
         {
             get { return null; }
+            set { throw new NotSupportedException("A report has no devices."); }
         }
 
         public DisplayHardwareResponse DisplayResponse
         {
             get { return null; }
+            set { throw new NotSupportedException("A report has no devices."); }
         }
 
         public bool HardwareInIO
