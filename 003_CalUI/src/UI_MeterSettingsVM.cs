@@ -1,13 +1,12 @@
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using Cal.CalIO;
-using Cal.Plugin;
 using System.Linq;
 using System;
 using System.ComponentModel;
 using System.Net;
 using System.IO;
 using System.Collections.Generic;
-using CalMAN_Workflow.Extensions;
 
 namespace CalUI
 {
@@ -44,7 +43,7 @@ namespace CalUI
 
         public UI_MeterSettingsVM(AppContext appContext) : base(appContext)
         {
-            ContextScope = ContextScopes.DefaultScope;
+            ContextScope = ContextScopes.Local;
 
             findEnhancedProfileWorker.DoWork += DoSearchForCalTables;
             findEnhancedProfileWorker.RunWorkerCompleted += FindeEnhancedCompleted;

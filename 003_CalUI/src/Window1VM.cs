@@ -1,7 +1,6 @@
 using Cal.CalIO;
 using CalMAN_Workflow;
-using DataVisualization_ReportModel;
-using SharpGL;
+using AppContext = CalMAN_Workflow.AppContext;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,6 +29,23 @@ namespace CalUI
         #endregion
 
         #region Window1VM members
+
+        /// <summary>
+        /// The chart and tool lists start empty; the child windows and the customer database
+        /// window are built once the base context is up.
+        /// </summary>
+        public Window1VM(Bootstrapper loader)
+            : base(loader, new CalIOPrompt())
+        {
+            Chartprops = new List<ChartPropertiesDefinition>();
+            ToolProps = new List<ChartPropertiesDefinition>();
+            ChildWindowFactory.InitFacotry(Chartprops, ToolProps);
+
+            InitUI_ChildWindows();
+            UI_ChildWindowInit(ref _UI_CustomerDB, ChildWindowTypes.CUSTOMERDATABASE);
+
+            CurrentAppSettings.UI_Preferences.PropertyChanged += UI_Preferences_PropertyChanged;
+        }
 
         /// <summary>
         /// Backing field for AppDisplayModes.

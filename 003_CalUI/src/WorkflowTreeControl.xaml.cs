@@ -5,6 +5,7 @@ using System.Windows.Data;
 using Cal.CalIO;
 using CalUI.Helpers;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Effects;
@@ -365,14 +366,14 @@ namespace CalUI
 		{
 			if ( CurrentAppContext == null )
 				return;
-			CurrentAppContext.MakeChildWindowRequest( null, ChildWindowRequestType.Properties );
+			CurrentAppContext.MakeChildWindowRequest( null, ChildWindowRequestType.PropertiesRequest );
 		}
 
         private void HelpMenuClick( object sender, RoutedEventArgs e )
 		{
 			if ( CurrentAppContext == null )
 				return;
-			CurrentAppContext.MakeChildWindowRequest( null, ChildWindowRequestType.Help );
+			CurrentAppContext.MakeChildWindowRequest( null, ChildWindowRequestType.HelpRequest );
 		}
 
         /// <summary>
@@ -393,7 +394,7 @@ namespace CalUI
 				// A copied category is always appended to the current workflow, built from its
 				// save data rather than from the object itself.
 				CurrentAppContext.CurrentWorkflow.AddNewLayoutCategory(
-					(CurrentAppContext.WorkflowCopyItem as LayoutCategory).GetSaveData(WorkflowSaveRestoreTypes.NewCopyProjectToProject));
+					(CurrentAppContext.WorkflowCopyItem as LayoutCategory).GetSaveData(WorkflowSaveRestoreTypes.WorkflowCopyPate));
 			}
 			if (CurrentAppContext.WorkflowCopyItem is LayoutReportBase)
 			{
@@ -409,7 +410,7 @@ namespace CalUI
 					if (CurrentAppContext.WorkflowCopyItem is Layout)
 					{
 						selectedCategory.AddNewLayout(
-							(CurrentAppContext.WorkflowCopyItem as Layout).GetSaveData(WorkflowSaveRestoreTypes.NewCopyProjectToProject));
+							(CurrentAppContext.WorkflowCopyItem as Layout).GetSaveData(WorkflowSaveRestoreTypes.WorkflowCopyPate));
 					}
 			}
 			if (CurrentAppContext.WorkflowCopyItem is ReportPage)
@@ -418,7 +419,7 @@ namespace CalUI
 				if (selectedItem is Report)
 				{
 					(selectedItem as Report).AddNewReportPage(
-						(CurrentAppContext.WorkflowCopyItem as ReportPage).GetSaveData(WorkflowSaveRestoreTypes.NewCopyProjectToProject));
+						(CurrentAppContext.WorkflowCopyItem as ReportPage).GetSaveData(WorkflowSaveRestoreTypes.WorkflowCopyPate));
 				}
 			}
         }
