@@ -220,24 +220,18 @@ namespace CalMAN_Workflow
         /// </summary>
         protected List<SeriesBindingInfo> GetSeriesByRunType(ChildWindowBaseVM source, string independentPath, Expression<Func<MeasureDataPoint, double>> dependentFunc, bool singlePoint, ISeriesColorBindInfo colorInfo = null, ChartStyle style = ChartStyle.LINE)
         {
-            return new List<SeriesBindingInfo>()
-            {
-                new SeriesBindingInfo(source, GetRunTypeDataPath(singlePoint), independentPath, dependentFunc, colorInfo ?? new LegendBoundColor(source.ChildCalContext))
-                {
-                    SeriesDisplayType = style
-                }
-            };
+            return SeriesList(new SeriesBindingInfo(source, GetRunTypeDataPath(singlePoint), independentPath, dependentFunc, colorInfo ?? new LegendBoundColor(source.ChildCalContext)), style);
         }
 
         protected List<SeriesBindingInfo> GetSeriesByRunType(ChildWindowBaseVM source, string independentPath, Expression<Func<LuminanceMeasurementDataPoint, double>> dependentFunc, bool singlePoint, ISeriesColorBindInfo colorInfo = null, ChartStyle style = ChartStyle.LINE, bool omitPost = true)
         {
-            return new List<SeriesBindingInfo>()
-            {
-                new SeriesBindingInfo(source, GetRunTypeDataPath(singlePoint), independentPath, dependentFunc, colorInfo ?? new LegendBoundColor(source.ChildCalContext))
-                {
-                    SeriesDisplayType = style
-                }
-            };
+            return SeriesList(new SeriesBindingInfo(source, GetRunTypeDataPath(singlePoint), independentPath, dependentFunc, colorInfo ?? new LegendBoundColor(source.ChildCalContext)), style);
+        }
+
+        private static List<SeriesBindingInfo> SeriesList(SeriesBindingInfo series, ChartStyle style)
+        {
+            series.SeriesDisplayType = style;
+            return new List<SeriesBindingInfo>() { series };
         }
 
         /// <summary>

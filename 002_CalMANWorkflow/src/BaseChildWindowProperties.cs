@@ -1,14 +1,11 @@
 namespace CalMAN_Workflow
 {
     /// <summary>
-    /// Placement of a child window on its page: position, size, stacking order and lock. The
-    /// placement is saved in the ChildWindowSaved fields, the lock as a property.
+    /// Placement of a child window on its page: position, size and stacking order, saved in the
+    /// ChildWindowSaved fields, with the window's position lock.
     /// </summary>
-    public class BaseChildWindowProperties : PropertiesControlVM, ILockerProperty
+    public class BaseChildWindowProperties : LockPositionProperty
     {
-        private const string LOCKEDPROP = "IsLocked";
-
-        private bool _IsLocked;
         private double _Left;
         private double _Top;
         private double _ChildWidth;
@@ -16,6 +13,7 @@ namespace CalMAN_Workflow
         private int _ChildZIndex;
 
         public BaseChildWindowProperties(ChildWindowBaseVM childContext)
+            : base(childContext.ParentWorkflow)
         {
         }
 
@@ -28,32 +26,8 @@ namespace CalMAN_Workflow
                 ChildWidth = restoreData.Width;
                 ChildHeight = restoreData.Height;
                 ChildZIndex = restoreData.ZIndex;
-
-                ChildWindowSavedProperty lockProp = restoreData.Properties.FindNode(LOCKEDPROP);
-                bool newLockedValue;
-                if (lockProp != null && bool.TryParse(lockProp.Value, out newLockedValue))
-                {
-                    IsLocked = newLockedValue;
-                }
             }
-        }
-
-        public override void SaveData(ChildWindowSaved saveData)
-        {
-            saveData.Properties.Add(new ChildWindowSavedProperty(LOCKEDPROP, IsLocked.ToString()));
-        }
-
-        public bool IsLocked
-        {
-            get { return _IsLocked; }
-            set
-            {
-                if (_IsLocked != value)
-                {
-                    _IsLocked = value;
-                    OnPropertyChanged(LOCKEDPROP);
-                }
-            }
+            base.RestoreData(restoreData);
         }
 
         public double Left

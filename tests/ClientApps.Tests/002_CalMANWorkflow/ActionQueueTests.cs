@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Threading;
 using Cal.CalIO;
 using CalMAN_Workflow;
 using Xunit;
@@ -14,11 +13,7 @@ namespace ClientApps.Tests.CalMAN_Workflow
         {
             TestAppContext app = TestAppContext.Shared;
             CalContext context = (CalContext)app.CurrentWorkflow.SelectedCategory.SelectedLayout.SelectedHistory.calContext;
-            using (ManualResetEvent done = new ManualResetEvent(false))
-            {
-                AppActionQueue.Instance.EnqueueSyncCommand(new DecodedAppAction("METER.READGRAYSCALE()", app, context, state => done.Set()));
-                Assert.True(done.WaitOne(30000));
-            }
+            app.RunActions(context, "METER.READGRAYSCALE()");
 
             Assert.Empty(app.UIThread.Errors);
             MeasureDataPoint[] points = context.Data.GrayScaleData.Measurements.OrderBy(point => point.StimulusPercent).ToArray();

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Threading;
 using Cal.CalIO;
 using CalMAN_Workflow;
 using Xunit;
@@ -11,12 +10,7 @@ namespace ClientApps.Tests.CalMAN_Workflow
     {
         private static double GreyErrorAfter(TestAppContext app, CalContext context, string action)
         {
-            using (ManualResetEvent done = new ManualResetEvent(false))
-            {
-                AppActionQueue.Instance.EnqueueSyncCommand(new DecodedAppAction(action, app, context, null));
-                AppActionQueue.Instance.EnqueueSyncCommand(new DecodedAppAction("METER.READGRAYSCALE()", app, context, state => done.Set()));
-                Assert.True(done.WaitOne(60000));
-            }
+            app.RunActions(context, action, "METER.READGRAYSCALE()");
             return context.Data.GrayScaleData.Measurements.Average(point => point.dE2000);
         }
 

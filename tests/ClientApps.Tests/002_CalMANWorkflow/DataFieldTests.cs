@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Threading;
 using Cal.CalIO;
 using CalMAN_Workflow;
 using Xunit;
@@ -15,11 +14,7 @@ namespace ClientApps.Tests.CalMAN_Workflow
             TestAppContext app = TestAppContext.Shared;
             DataHistoryReportPageBase history = app.CurrentWorkflow.SelectedCategory.SelectedLayout.SelectedHistory;
             CalContext context = (CalContext)history.calContext;
-            using (ManualResetEvent done = new ManualResetEvent(false))
-            {
-                AppActionQueue.Instance.EnqueueSyncCommand(new DecodedAppAction("METER.READGRAYSCALE()", app, context, state => done.Set()));
-                Assert.True(done.WaitOne(30000));
-            }
+            app.RunActions(context, "METER.READGRAYSCALE()");
 
             ChildWindowSaved fieldDefaults = new ChildWindowSaved() { ItemType = ChildWindowTypes.DATAFIELD };
             fieldDefaults.Properties.Add(new ChildWindowSavedProperty("DataProvider", DataProviderTypes.GS.ToString()));

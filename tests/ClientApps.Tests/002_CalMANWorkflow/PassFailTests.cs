@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Threading;
 using Cal.CalIO;
 using CalMAN_Workflow;
 using Xunit;
@@ -15,11 +14,7 @@ namespace ClientApps.Tests.CalMAN_Workflow
             TestAppContext app = TestAppContext.Shared;
             Workflow workflow = app.CurrentWorkflow;
             DataHistoryReportPageBase history = workflow.SelectedCategory.SelectedLayout.SelectedHistory;
-            using (ManualResetEvent done = new ManualResetEvent(false))
-            {
-                AppActionQueue.Instance.EnqueueSyncCommand(new DecodedAppAction("METER.READGRAYSCALE()", app, (CalContext)history.calContext, state => done.Set()));
-                Assert.True(done.WaitOne(30000));
-            }
+            app.RunActions((CalContext)history.calContext, "METER.READGRAYSCALE()");
 
             PassFailDataFieldEvaluator statement = new PassFailDataFieldEvaluator(app, workflow, history, null);
             BaseCalDataSource field = statement.LeftDataProviderProp.MyDataSource;

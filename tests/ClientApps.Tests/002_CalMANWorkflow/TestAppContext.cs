@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml.XPath;
 using Cal.CalDB;
@@ -108,6 +109,30 @@ namespace ClientApps.Tests.CalMAN_Workflow
             bool loaded = WFLoadSave.LoadWorkFlowFromFile(path, WorkflowSaveRestoreTypes.WorkflowOnly);
             _CurrentIOContext = CurrentWorkflow.SelectedCategory.SelectedLayout.SelectedHistory.calContext as CalContext;
             return loaded;
+        }
+
+        /// <summary>
+        /// Runs the actions one after another through the app's action queue on the context, as
+        /// a button does, and waits for the last one.
+        /// </summary>
+        public void RunActions(CalContext context, params string[] actions)
+        {
+            using (ManualResetEvent done = new ManualResetEvent(false))
+            {
+                for (int i = 0; i < actions.Length; i++)
+                {
+                    SendOrPostCallback completed = null;
+                    if (i == actions.Length - 1)
+                    {
+                        completed = state => done.Set();
+                    }
+                    AppActionQueue.Instance.EnqueueSyncCommand(new DecodedAppAction(actions[i], this, context, completed));
+                }
+                if (!done.WaitOne(60000))
+                {
+                    throw new TimeoutException(string.Join(";", actions));
+                }
+            }
         }
 
         private static HelpContent_ElementBase_XML Help()
