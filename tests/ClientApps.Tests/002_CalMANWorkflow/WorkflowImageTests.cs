@@ -6,6 +6,7 @@ using Xunit;
 
 namespace ClientApps.Tests.CalMAN_Workflow
 {
+    [Collection("CalMAN_Workflow")]
     public class WorkflowImageTests
     {
         private static XML_WorkflowImage ThroughXml(XML_WorkflowImage saved)
