@@ -42,16 +42,16 @@ namespace CalUI
                             // A matching series without color info ends the search and keeps gray.
                             if( seriesBindingInfo.SeriesColorInfo == null )
                                 break;
-                            IBrushInfo brushInfo = seriesBindingInfo.SeriesColorInfo.GetBrush( null );
+                            IBrushInfo brushInfo = seriesBindingInfo.SeriesColorInfo.GetBrush( null, seriesBindingInfo.SeriesDisplayType );
                             switch( brushInfo.BrushType )
                             {
                                 // A gradient series yields null, so the bound brush is cleared,
                                 // not gray.
-                                case BrushTypes.GradientBrush:
+                                case BrushTypes.Gradient:
                                     LinearGradientBrush linearGradientBrush = new LinearGradientBrush();
                                     brush = null;
                                     break;
-                                case BrushTypes.SolidBrush:
+                                case BrushTypes.Solid:
                                     SolidColorBrush solidColorBrush = new SolidColorBrush();
                                     solidColorBrush.Color = Util.GetWPF_Color( ( ( SolidBrushInfo )brushInfo ).Color );
                                     brush = solidColorBrush;

@@ -5,8 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.IO.Ports;
-using LogStatusLevel = CalMAN_Workflow.LogStatusLevel;
-using CalPortListHelper;
 using System.Windows.Threading;
 using Cal.CalIO;
 using UDP_Discovery;
@@ -164,7 +162,7 @@ namespace CalUI
                 SourceHardwareResponse resp = findSourceVM.ContextManager.AddSource(sourceToConnect);
                 if (resp != null)
                 {
-                    if (resp.Status == HardwareConnectionStatus.CONNECTED)
+                    if (resp.Status == HardwareConnectionStatus.Connected)
                     {
                         findSourceVM.SelectedDeviceInfo.CurrentHardwareResponse = resp;
                     }
@@ -182,7 +180,7 @@ namespace CalUI
                 DisplayHardwareResponse resp = findDisplayVM.ContextManager.AddDisplay(displayInit);
                 if (resp != null)
                 {
-                    if (resp.Status == HardwareConnectionStatus.CONNECTED)
+                    if (resp.Status == HardwareConnectionStatus.Connected)
                     {
                         findDisplayVM.SelectedDeviceInfo.CurrentHardwareResponse = resp;
                     }

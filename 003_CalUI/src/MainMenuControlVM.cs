@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using CalBinding;
 using Cal.CalIO;
 using System.Windows;
@@ -234,13 +235,13 @@ namespace CalUI
         {
             get
             {
-                return (MainAppContext as Window1VM).CurrentWindowMode == WindowDisplayModes.WorkflowMode;
+                return (MainAppContext as Window1VM).CurrentWindowMode == WindowDisplayModes.Workflow;
             }
             set
             {
                 if (value)
                 {
-                    (MainAppContext as Window1VM).CurrentWindowMode = WindowDisplayModes.WorkflowMode;
+                    (MainAppContext as Window1VM).CurrentWindowMode = WindowDisplayModes.Workflow;
                 }
             }
         }
@@ -249,13 +250,13 @@ namespace CalUI
         {
             get
             {
-                return (MainAppContext as Window1VM).CurrentWindowMode == WindowDisplayModes.ReportMode;
+                return (MainAppContext as Window1VM).CurrentWindowMode == WindowDisplayModes.Report;
             }
             set
             {
                 if (value)
                 {
-                    (MainAppContext as Window1VM).CurrentWindowMode = WindowDisplayModes.ReportMode;
+                    (MainAppContext as Window1VM).CurrentWindowMode = WindowDisplayModes.Report;
                 }
             }
         }
@@ -264,13 +265,13 @@ namespace CalUI
         {
             get
             {
-                return (MainAppContext as Window1VM).CurrentWindowMode == WindowDisplayModes.DB_Mode;
+                return (MainAppContext as Window1VM).CurrentWindowMode == WindowDisplayModes.CustomerDB;
             }
             set
             {
                 if (value)
                 {
-                    (MainAppContext as Window1VM).CurrentWindowMode = WindowDisplayModes.DB_Mode;
+                    (MainAppContext as Window1VM).CurrentWindowMode = WindowDisplayModes.CustomerDB;
                 }
             }
         }

@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Cal.CalIO;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using System.ComponentModel;
 
 namespace CalUI
@@ -28,7 +29,7 @@ namespace CalUI
 			this.DataContext = settingsVM;
 			
 			// Set after DataContext so the change reaches the view model created above.
-			this.contextscope = ContextScopes.Normal;
+			this.contextscope = ContextScopes.Local;
 		}
 
 		public string Title

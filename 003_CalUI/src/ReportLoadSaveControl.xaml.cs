@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using System.Windows.Input;
 
 namespace CalUI
@@ -45,7 +46,7 @@ namespace CalUI
                     AppContext mainContext = DataContext as AppContext;
                     if (mainContext != null)
                     {
-                        mainContext.MakeReportRequest(ReportRequestType.PrintOrSave);
+                        mainContext.MakeReportRequest(ReportRequestType.Print);
                     }
                 }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using System.ComponentModel;
 
 namespace CalUI
@@ -49,7 +50,7 @@ namespace CalUI
         {
             DDC_VM = new DisplayControlWrapper(context);
             ControlsList = new DDC_FilteredList(DDC_VM);
-            ShowTitle = new CheckBoxProperty(CheckBoxTypes.ShowTitles)
+            ShowTitle = new CheckBoxProperty(CheckBoxTypes.SHOWTITLE)
             {
                 IsRequested = true,
                 IsBoxEnabled = true

@@ -7,6 +7,7 @@ using System.Windows.Input;
 
 using Cal.CalIO;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using System.IO.Ports;
 
 using System.Windows;
@@ -16,7 +17,6 @@ using System.Windows.Controls;
 using CalBinding;
 
 using System.ServiceModel;
-using CalMAN_Workflow_Contracts;
 using System.IO;
 using UDP_Discovery;
 
@@ -717,7 +717,7 @@ namespace CalUI
 			SearchResult = sourceVM.ContextManager.AddSource(sourceInit);
 			if (SearchResult != null)
 			{
-				if (SearchResult.Status == HardwareConnectionStatus.OK)
+				if (SearchResult.Status == HardwareConnectionStatus.Connected)
 				{
 					sourceVM.SelectedDeviceInfo.CurrentHardwareResponse = SearchResult;
 					// Only an OK response is kept and made the active source. Any other status is
@@ -935,7 +935,7 @@ namespace CalUI
 		{
 			NotCalibrating = false;
             //What should this really be?
-            MeterCommand calCommand = new MeterCommand(RunType.Manual, MeterCommandTypes.DarkCal);
+            MeterCommand calCommand = new MeterCommand(RunType.Manual, MeterCommandTypes.MeterCalibrate);
 
 			MeterHardwareResponse tempResponse = null;
 			// The global scope reads the shared context manager. Otherwise the meter comes only

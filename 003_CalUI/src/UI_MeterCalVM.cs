@@ -1,5 +1,6 @@
 using System;
 using CalMAN_Workflow;
+using AppContext = CalMAN_Workflow.AppContext;
 using Cal.CalIO;
 using System.Windows.Media.Imaging;
 using System.IO;
@@ -68,7 +69,7 @@ namespace CalUI
         {
             this.NotCalibrating = false;
             
-            MeterCommand meterCal = new MeterCommand(RunType.ASYNCHRONOUS, MeterCommandTypes.Calibrate);
+            MeterCommand meterCal = new MeterCommand(RunType.ASYNCHRONOUS, MeterCommandTypes.MeterCalibrate);
             // This local hides the HardwareTarget property. It holds the meter response of the
             // current CalContext.
             MeterHardwareResponse HardwareTarget = null;

@@ -1,7 +1,6 @@
 using Cal.CalIO;
 using CalMAN_Workflow;
-using DataVisualization_ReportModel;
-using SharpGL;
+using AppContext = CalMAN_Workflow.AppContext;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,6 +29,23 @@ namespace CalUI
         #endregion
 
         #region Window1VM members
+
+        /// <summary>
+        /// The chart and tool lists start empty; the child windows and the customer database
+        /// window are built once the base context is up.
+        /// </summary>
+        public Window1VM(Bootstrapper loader)
+            : base(loader, new CalIOPrompt())
+        {
+            Chartprops = new List<ChartPropertiesDefinition>();
+            ToolProps = new List<ChartPropertiesDefinition>();
+            ChildWindowFactory.InitFacotry(Chartprops, ToolProps);
+
+            InitUI_ChildWindows();
+            UI_ChildWindowInit(ref _UI_CustomerDB, ChildWindowTypes.CUSTOMERDATABASE);
+
+            CurrentAppSettings.UI_Preferences.PropertyChanged += UI_Preferences_PropertyChanged;
+        }
 
         /// <summary>
         /// Backing field for AppDisplayModes.
@@ -500,7 +516,7 @@ namespace CalUI
                     {
                         Cal.CalIO.FullColorspaceTargets_XML tgt = (Cal.CalIO.FullColorspaceTargets_XML)Cal.CalIO.CalXML_Writer.XML_StringToObject(typeof(Cal.CalIO.FullColorspaceTargets_XML), target);
                         Cal.CalIO.ConfigurationManager.ImportTarget(tgt, CurrentWorkflow.ColorspaceOptions);
-                        Cal.CalIO.UI_IUserInteraction.ShowUserMessage(Util.LOC("TARGET_IMPORT_COMPLETE").Replace("{0}", tgt.Gamut.DisplayString), "", System.Windows.Forms.MessageBoxIcon.Asterisk);
+                        Cal.CalIO.UI_IUserInteraction.ShowUserMessage(Util.LOC("TARGET_IMPORT_COMPLETE").Replace("{0}", tgt.GamutName), "", System.Windows.Forms.MessageBoxIcon.Asterisk);
                     }
                     catch
                     {
