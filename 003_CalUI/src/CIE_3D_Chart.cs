@@ -62,7 +62,8 @@ namespace CalUI
 
         private void Chart_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == "MeasuredBindings" || e.PropertyName == "TargetBindings" || e.PropertyName.EndsWith("_Prop") || e.PropertyName == "CurrentCIEInfo")
+            string name = e.PropertyName ?? "";
+            if (name == "MeasuredBindings" || name == "TargetBindings" || name.EndsWith("_Prop") || name == "CurrentCIEInfo")
                 ResetSeries();
             else
                 InvalidateVisual();
@@ -131,7 +132,7 @@ namespace CalUI
                 for (int i = 0; i + step <= primitive.Vertices.Count; i += step)
                 {
                     GLVertex first = primitive.Vertices[i];
-                    Brush brush = new SolidColorBrush(Color.FromScRgb(1, first.Red, first.Green, first.Blue));
+                    Brush brush = new SolidColorBrush(Color.FromRgb((byte)(first.Red * 255), (byte)(first.Green * 255), (byte)(first.Blue * 255)));
                     if (primitive.Mode == OpenGL.GL_QUADS)
                     {
                         StreamGeometry quad = new StreamGeometry();
