@@ -80,7 +80,7 @@ namespace CalUI
                 byte[] shown = measured.Select((v, i) => ToByte(target[i] + stretch * (v - target[i]))).ToArray();
 
                 StackPanel swatch = new StackPanel { Margin = new Thickness(4) };
-                StackPanel pair = new StackPanel { Orientation = Orientation.Horizontal };
+                StackPanel pair = new StackPanel { Orientation = System.Windows.Controls.Orientation.Horizontal };
                 pair.Children.Add(new Border { Width = 40, Height = 40, Background = new SolidColorBrush(Color.FromRgb(shown[0], shown[1], shown[2])) });
                 pair.Children.Add(new Border { Width = 40, Height = 40, Background = new SolidColorBrush(Color.FromRgb(target[0], target[1], target[2])) });
                 swatch.Children.Add(pair);
