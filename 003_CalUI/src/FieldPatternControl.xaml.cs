@@ -203,9 +203,9 @@ namespace CalUI
         /// </summary>
         static SolidColorBrush GetAPL_Color(RGB_SourcePattern pattern, double aplLevel, double aplPercent, double patternPercent, bool expand)
         {
-            double rP = Cal.CalIO.Utility.GetPercentActualFromBit(pattern.RedLevel, pattern.Is8Bit, pattern.IsVideoLevel);
-            double gP = Cal.CalIO.Utility.GetPercentActualFromBit(pattern.GreenLevel, pattern.Is8Bit, pattern.IsVideoLevel);
-            double bP = Cal.CalIO.Utility.GetPercentActualFromBit(pattern.BlueLevel, pattern.Is8Bit, pattern.IsVideoLevel);
+            double rP = Cal.CalIO.Utility.GetPercentActualFromBit(pattern.Red, pattern.Is8Bit, pattern.IsVideoLevel);
+            double gP = Cal.CalIO.Utility.GetPercentActualFromBit(pattern.Green, pattern.Is8Bit, pattern.IsVideoLevel);
+            double bP = Cal.CalIO.Utility.GetPercentActualFromBit(pattern.Blue, pattern.Is8Bit, pattern.IsVideoLevel);
             double r2 = BalanceColor(rP, patternPercent, aplPercent, aplLevel);
             double g2 = BalanceColor(gP, patternPercent, aplPercent, aplLevel);
             double b2 = BalanceColor(bP, patternPercent, aplPercent, aplLevel);
@@ -235,9 +235,9 @@ namespace CalUI
                 var videoLevel = pattern.IsVideoLevel;
                 var is8Bit = rgbPattern.Is8Bit;
                 brushColor =
-                System.Windows.Media.Color.FromRgb(Cal.CalIO.Utility.PercentToPCLevelByte(rgbPattern.RedLevel, is8Bit, videoLevel, expand),
-                    Cal.CalIO.Utility.PercentToPCLevelByte(rgbPattern.GreenLevel, is8Bit, videoLevel, expand),
-                    Cal.CalIO.Utility.PercentToPCLevelByte(rgbPattern.BlueLevel, is8Bit, videoLevel, expand));
+                System.Windows.Media.Color.FromRgb(Cal.CalIO.Utility.PercentToPCLevelByte(rgbPattern.Red, is8Bit, videoLevel, expand),
+                    Cal.CalIO.Utility.PercentToPCLevelByte(rgbPattern.Green, is8Bit, videoLevel, expand),
+                    Cal.CalIO.Utility.PercentToPCLevelByte(rgbPattern.Blue, is8Bit, videoLevel, expand));
             }
             return new SolidColorBrush(brushColor);
         }
@@ -250,9 +250,9 @@ namespace CalUI
             if (pattern is RGB_SourcePattern)
             {
                 RGB_SourcePattern rgbPattern = pattern as RGB_SourcePattern;
-                var g1 = Cal.CalIO.Utility.GetPercentActualFromBit(rgbPattern.RedLevel, rgbPattern.Is8Bit, rgbPattern.IsVideoLevel) / 100;
-                var g2 = Cal.CalIO.Utility.GetPercentActualFromBit(rgbPattern.GreenLevel, rgbPattern.Is8Bit, rgbPattern.IsVideoLevel) / 100;
-                var g3 = Cal.CalIO.Utility.GetPercentActualFromBit(rgbPattern.BlueLevel, rgbPattern.Is8Bit, rgbPattern.IsVideoLevel) / 100;
+                var g1 = Cal.CalIO.Utility.GetPercentActualFromBit(rgbPattern.Red, rgbPattern.Is8Bit, rgbPattern.IsVideoLevel) / 100;
+                var g2 = Cal.CalIO.Utility.GetPercentActualFromBit(rgbPattern.Green, rgbPattern.Is8Bit, rgbPattern.IsVideoLevel) / 100;
+                var g3 = Cal.CalIO.Utility.GetPercentActualFromBit(rgbPattern.Blue, rgbPattern.Is8Bit, rgbPattern.IsVideoLevel) / 100;
                 double redPart = Math.Pow(g1, 2.2) * 0.22;
                 double greenPart = Math.Pow(g2, 2.2) * 0.7;
                 double bluePart = Math.Pow(g3, 2.2) * 0.08;

@@ -11,6 +11,27 @@ namespace Cal.CalIO
         private const double Epsilon = 216.0 / 24389.0;
         private const double Kappa = 24389.0 / 27.0;
 
+        /// <summary>
+        /// Candelas per square metre in one foot-lambert.
+        /// </summary>
+        private const double NitsPerFootLambert = 3.4262591;
+
+        /// <summary>
+        /// A luminance in cd/m² as foot-lamberts.
+        /// </summary>
+        public static double ftL(double nits)
+        {
+            return nits / NitsPerFootLambert;
+        }
+
+        /// <summary>
+        /// A luminance in foot-lamberts as cd/m².
+        /// </summary>
+        public static double Nits(double footLamberts)
+        {
+            return footLamberts * NitsPerFootLambert;
+        }
+
         public static IColorMatchingFunction GetColorMatchingFunction(ColorMatchingFunction function)
         {
             return AnalyticObserver.CIE1931;

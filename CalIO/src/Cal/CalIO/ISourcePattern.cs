@@ -6,5 +6,12 @@ namespace Cal.CalIO
     public interface ISourcePattern
     {
         string MetaCommand { get; }
+
+        bool IsVideoLevel { get; }
+
+        /// <summary>
+        /// The window size the pattern was asked for, in percent of the screen.
+        /// </summary>
+        double CommandWindowSize { get; }
     }
 }

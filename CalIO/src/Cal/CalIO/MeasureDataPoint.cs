@@ -119,6 +119,29 @@ namespace Cal.CalIO
             get { return Color.FromArgb(ToByte(Red_StimulusPercent), ToByte(Green_StimulusPercent), ToByte(Blue_StimulusPercent)); }
         }
 
+        public byte PC_Red
+        {
+            get { return (byte)ToByte(Red_StimulusPercent); }
+        }
+
+        public byte PC_Green
+        {
+            get { return (byte)ToByte(Green_StimulusPercent); }
+        }
+
+        public byte PC_Blue
+        {
+            get { return (byte)ToByte(Blue_StimulusPercent); }
+        }
+
+        /// <summary>
+        /// Whether red, green and blue are driven alike.
+        /// </summary>
+        public bool IsGray
+        {
+            get { return Red_StimulusPercent == Green_StimulusPercent && Green_StimulusPercent == Blue_StimulusPercent; }
+        }
+
         public SpectrumReadData SpectralData { get; private set; }
 
         public CalGamut TargetGamut

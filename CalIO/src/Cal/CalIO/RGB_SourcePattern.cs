@@ -17,5 +17,26 @@ namespace Cal.CalIO
         public int Green { get; set; }
 
         public int Blue { get; set; }
+
+        public bool IsVideoLevel { get; set; }
+
+        public double CommandWindowSize
+        {
+            get { return ActualWindowSize; }
+        }
+
+        /// <summary>
+        /// The window the source shows, in percent of the screen; 100 is a full field.
+        /// </summary>
+        public double ActualWindowSize { get; set; } = 100;
+
+        /// <summary>
+        /// The average picture level the background keeps, in percent; 0 leaves it black.
+        /// </summary>
+        public double Apl { get; set; }
+
+        public int Rows { get; set; } = 1;
+
+        public int Cols { get; set; } = 1;
     }
 }

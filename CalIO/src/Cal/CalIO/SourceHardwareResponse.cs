@@ -9,6 +9,7 @@ namespace Cal.CalIO
     public class SourceHardwareResponse : HardwareResponse
     {
         private readonly IPatternSourceDevice device;
+        private ISourcePattern lastPattern;
 
         public SourceHardwareResponse(IPatternSourceDevice device)
             : base(device == null ? null : device.Name, device == null || device.IsSimulated)
@@ -51,9 +52,29 @@ namespace Cal.CalIO
         /// </summary>
         public double[] LastStimulus { get; private set; }
 
+        /// <summary>
+        /// The pattern last shown, as 8-bit code values.
+        /// </summary>
+        public ISourcePattern LastPattern
+        {
+            get { return lastPattern; }
+            private set
+            {
+                lastPattern = value;
+                OnPropertyChanged("LastPattern");
+            }
+        }
+
         public void ShowStimulus(double red, double green, double blue)
         {
             LastStimulus = new[] { red, green, blue };
+            LastPattern = new RGB_SourcePattern()
+            {
+                Is8Bit = true,
+                Red = Utility.GetBitFromPercent(red * 100, true, false),
+                Green = Utility.GetBitFromPercent(green * 100, true, false),
+                Blue = Utility.GetBitFromPercent(blue * 100, true, false)
+            };
             if (device != null && !SupressPatterns)
             {
                 OnPattern(PatternStarting);

@@ -34,9 +34,55 @@ namespace Cal.CalIO
 
         public static double GetPercentRoundedFromBit(int bit, bool is8Bit, bool isVideoLevels)
         {
+            return Math.Round(GetPercentActualFromBit(bit, is8Bit, isVideoLevels), 1);
+        }
+
+        public static double GetPercentActualFromBit(int bit, bool is8Bit, bool isVideoLevels)
+        {
             double black, white;
             GetRange(is8Bit, isVideoLevels, out black, out white);
-            return Math.Round((bit - black) / (white - black) * 100.0, 1);
+            return (bit - black) / (white - black) * 100.0;
+        }
+
+        /// <summary>
+        /// The 8-bit screen level that shows a code value: expanded, video levels stretch to the
+        /// full range; otherwise the code value itself, in 8 bits.
+        /// </summary>
+        public static byte PercentToPCLevelByte(int bit, bool is8Bit, bool isVideoLevels, bool expand)
+        {
+            int level = expand
+                ? GetBitFromPercent(GetPercentActualFromBit(bit, is8Bit, isVideoLevels), true, false)
+                : (is8Bit ? bit : bit / 4);
+            return (byte)Math.Max(0, Math.Min(255, level));
+        }
+
+        public static bool IsNumericType(Type type)
+        {
+            switch (Type.GetTypeCode(type))
+            {
+                case TypeCode.Byte:
+                case TypeCode.SByte:
+                case TypeCode.Int16:
+                case TypeCode.UInt16:
+                case TypeCode.Int32:
+                case TypeCode.UInt32:
+                case TypeCode.Int64:
+                case TypeCode.UInt64:
+                case TypeCode.Single:
+                case TypeCode.Double:
+                case TypeCode.Decimal:
+                    return true;
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>
+        /// Runs the work on a pool thread and returns at once.
+        /// </summary>
+        public static void BackgroundVoid(Action work)
+        {
+            System.Threading.ThreadPool.QueueUserWorkItem(state => work());
         }
 
         private static void GetRange(bool is8Bit, bool isVideoLevels, out double black, out double white)
