@@ -12,8 +12,11 @@ namespace Cal.CalIO
     /// </summary>
     public class Bootstrapper
     {
+        private static Bootstrapper current;
+
         public Bootstrapper(string loaderPath, SynchronizationContext uiContext)
         {
+            current = this;
             ConfigManager = new ConfigurationManager(loaderPath);
             Logger = new CalLogger();
             LicenseControler = new LicenseController();
@@ -38,6 +41,23 @@ namespace Cal.CalIO
         public CalLogger Logger { get; private set; }
 
         public LicenseController LicenseControler { get; private set; }
+
+        /// <summary>
+        /// A folder of the user's file, for the last started I/O side.
+        /// </summary>
+        public static string GetSpecialPath(CalMAN_Directories directory)
+        {
+            UsersInfo users = current.ConfigManager.UsersFileInfo;
+            switch (directory)
+            {
+                case CalMAN_Directories.TARGET_SETTINGS:
+                    return users.TargetsDirPath;
+                case CalMAN_Directories.CustomLUTs:
+                    return users.LUTsDirPath;
+                default:
+                    return users.CDFX_DirPath;
+            }
+        }
 
         public ContextManager GetNewContextManager(IUserInteraction prompt)
         {

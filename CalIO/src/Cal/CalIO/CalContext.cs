@@ -73,6 +73,18 @@ namespace Cal.CalIO
             }
         }
 
+        /// <summary>
+        /// Shows the last pattern again, for a source that lost it.
+        /// </summary>
+        public void SyncSource()
+        {
+            SourceHardwareResponse source = SourceResponse;
+            if (source != null && source.LastStimulus != null)
+            {
+                source.ShowStimulus(source.LastStimulus[0], source.LastStimulus[1], source.LastStimulus[2]);
+            }
+        }
+
         public bool HardwareInIO
         {
             get { return manager.HardwareInIO; }

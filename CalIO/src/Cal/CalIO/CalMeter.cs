@@ -105,7 +105,26 @@ namespace Cal.CalIO
         /// </summary>
         public void DoDarkCalibration(bool prompt, bool wait)
         {
+            if (DarkReadingTaken != null)
+            {
+                DarkReadingTaken(this, EventArgs.Empty);
+            }
         }
+
+        /// <summary>
+        /// Starts the meter again: its dark reading.
+        /// </summary>
+        public void Initialize(bool prompt, bool wait)
+        {
+            DoDarkCalibration(prompt, wait);
+        }
+
+        public event EventHandler DarkReadingTaken;
+
+        /// <summary>
+        /// Minutes between dark readings; 0 takes none on a timer.
+        /// </summary>
+        public double ReCalibration { get; set; }
 
         /// <summary>
         /// One reading, X, Y and Z, through the current profile.

@@ -172,7 +172,17 @@ namespace Cal.CalIO
                 }
             }
             response.DeviceInfo = init.SourceInfo;
+            response.IsIR = init.IR;
+            response.Delay = init.Delay;
             return response;
+        }
+
+        /// <summary>
+        /// Stops a source connection still being made. The driver's sources connect at once, so
+        /// none is ever pending.
+        /// </summary>
+        public void CancelSourceConnect()
+        {
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using CalAppPlatform;
@@ -54,6 +55,22 @@ namespace Cal.CalIO
         }
 
         public DynamicControl[] AvailableControls { get; private set; }
+
+        /// <summary>
+        /// The display's memories (picture presets); the driver's displays keep none.
+        /// </summary>
+        public List<MemorySetting> MemoriesAvailable
+        {
+            get { return new List<MemorySetting>(); }
+        }
+
+        /// <summary>
+        /// Asks the display for its memories again.
+        /// </summary>
+        public void ForceMemoriesAvailableGet()
+        {
+            OnPropertyChanged("MemoriesAvailable");
+        }
 
         /// <summary>
         /// The key of the control that sets the white luminance.
@@ -179,15 +196,7 @@ namespace Cal.CalIO
         public void Reset(string group)
         {
             device.Reset(group);
-            foreach (DynamicControl read in device.GetControls())
-            {
-                DynamicControl control = AvailableControls.FirstOrDefault(c => c.Key == read.Key);
-                if (control != null)
-                {
-                    control.Value = read.Value;
-                    control.IsDirty = false;
-                }
-            }
+            InitDisplay();
             if (group == null || group == "CMS")
             {
                 foreach (CMS_ControlNode node in CMS.AllControls)
@@ -198,6 +207,22 @@ namespace Cal.CalIO
             if (group == null || group == "ICC")
             {
                 HasICC = false;
+            }
+        }
+
+        /// <summary>
+        /// Reads the display's control values back.
+        /// </summary>
+        public void InitDisplay()
+        {
+            foreach (DynamicControl read in device.GetControls())
+            {
+                DynamicControl control = AvailableControls.FirstOrDefault(c => c.Key == read.Key);
+                if (control != null)
+                {
+                    control.Value = read.Value;
+                    control.IsDirty = false;
+                }
             }
         }
     }

@@ -40,6 +40,26 @@ namespace Cal.CalIO
         public bool SupressPatterns { get; set; }
 
         /// <summary>
+        /// Milliseconds to wait after each pattern, for the display to settle.
+        /// </summary>
+        public double Delay { get; set; }
+
+        /// <summary>
+        /// Whether the source is a disc player driven by infrared.
+        /// </summary>
+        public bool IsIR { get; set; }
+
+        /// <summary>
+        /// The disc player the infrared commands are for.
+        /// </summary>
+        public int PlayerID { get; set; }
+
+        /// <summary>
+        /// Whether the source takes the ICC profile's patterns.
+        /// </summary>
+        public bool ICC_PatternsEnabled { get; set; }
+
+        /// <summary>
         /// Whether the application drives the source (a manual source shows what the user picks).
         /// </summary>
         public bool IsAutomated
@@ -79,6 +99,10 @@ namespace Cal.CalIO
             {
                 OnPattern(PatternStarting);
                 device.ShowRGB(red, green, blue);
+                if (Delay > 0)
+                {
+                    System.Threading.Thread.Sleep(TimeSpan.FromMilliseconds(Delay));
+                }
                 OnPattern(PatternShown);
             }
         }

@@ -23,6 +23,10 @@ namespace Cal.CalIO
 
         public string ProfilesDirPath { get { return GetDirectory("PROFILES"); } }
 
+        public string TargetsDirPath { get { return GetDirectory("TARGETS"); } }
+
+        public string LUTsDirPath { get { return GetDirectory("LUTS"); } }
+
         public DirectoryInfo LoggingDir { get { return new DirectoryInfo(GetDirectory("LOGGING")); } }
 
         private string GetDirectory(string key)
