@@ -51,5 +51,19 @@ namespace ClientApps.Tests.CalMAN_Workflow
             Assert.True(app.WFLoadSave.LoadWorkFlowFromFile(path, WorkflowSaveRestoreTypes.WorkflowOnly));
             Assert.Equal("Colour 2", app.CurrentWorkflow.LayoutCategories[0].Layouts[1].TitleProp.Title);
         }
+
+        [Fact]
+        public void AWorkflowWhoseGuidTheLicenceDoesNotHoldIsRefusedAndTheCurrentOneKept()
+        {
+            TestAppContext app = TestAppContext.Shared;
+            Workflow current = app.CurrentWorkflow;
+            XML_Workflow foreign = Workflow.GetEmptyWorkflow_XML(app);
+            foreign.GUID = "6F0C2B8E-5D1A-4C3B-9E27-0A1B2C3D4E5F";
+            app.Messages.Clear();
+
+            Assert.False(app.LoadWorkflow(foreign, "Foreign.cwfx"));
+            Assert.Same(current, app.CurrentWorkflow);
+            Assert.Equal(new[] { "LICENSE_WORKFLOW_UNLICENSED" }, app.Messages);
+        }
     }
 }
