@@ -252,8 +252,8 @@ namespace CalMAN_Workflow
         }
 
         /// <summary>
-        /// Range of the measured and target series and the trend lines. With no value at all, min
-        /// stays double.MaxValue and max double.MinValue.
+        /// Range of the measured and target series. With no value at all, min stays
+        /// double.MaxValue and max double.MinValue.
         /// </summary>
         public void GetDependentMinMax(out double min, out double max, bool useOnlyMeasured)
         {
@@ -263,14 +263,6 @@ namespace CalMAN_Workflow
             {
                 min = Math.Min(min, targetMin);
                 max = Math.Max(max, targetMax);
-            }
-            if (TrendLines != null)
-            {
-                foreach (TrendLineInfo trendLine in TrendLines)
-                {
-                    min = Math.Min(min, trendLine.TrendValue);
-                    max = Math.Max(max, trendLine.TrendValue);
-                }
             }
         }
 
