@@ -9,6 +9,7 @@ namespace Cal.CalIO
     public class SourceHardwareResponse : HardwareResponse
     {
         private readonly IPatternSourceDevice device;
+        private ISourcePattern lastPattern;
 
         public SourceHardwareResponse(IPatternSourceDevice device)
             : base(device == null ? null : device.Name, device == null || device.IsSimulated)
@@ -39,6 +40,26 @@ namespace Cal.CalIO
         public bool SupressPatterns { get; set; }
 
         /// <summary>
+        /// Milliseconds to wait after each pattern, for the display to settle.
+        /// </summary>
+        public double Delay { get; set; }
+
+        /// <summary>
+        /// Whether the source is a disc player driven by infrared.
+        /// </summary>
+        public bool IsIR { get; set; }
+
+        /// <summary>
+        /// The disc player the infrared commands are for.
+        /// </summary>
+        public int PlayerID { get; set; }
+
+        /// <summary>
+        /// Whether the source takes the ICC profile's patterns.
+        /// </summary>
+        public bool ICC_PatternsEnabled { get; set; }
+
+        /// <summary>
         /// Whether the application drives the source (a manual source shows what the user picks).
         /// </summary>
         public bool IsAutomated
@@ -51,13 +72,37 @@ namespace Cal.CalIO
         /// </summary>
         public double[] LastStimulus { get; private set; }
 
+        /// <summary>
+        /// The pattern last shown, as 8-bit code values.
+        /// </summary>
+        public ISourcePattern LastPattern
+        {
+            get { return lastPattern; }
+            private set
+            {
+                lastPattern = value;
+                OnPropertyChanged("LastPattern");
+            }
+        }
+
         public void ShowStimulus(double red, double green, double blue)
         {
             LastStimulus = new[] { red, green, blue };
+            LastPattern = new RGB_SourcePattern()
+            {
+                Is8Bit = true,
+                Red = Utility.GetBitFromPercent(red * 100, true, false),
+                Green = Utility.GetBitFromPercent(green * 100, true, false),
+                Blue = Utility.GetBitFromPercent(blue * 100, true, false)
+            };
             if (device != null && !SupressPatterns)
             {
                 OnPattern(PatternStarting);
                 device.ShowRGB(red, green, blue);
+                if (Delay > 0)
+                {
+                    System.Threading.Thread.Sleep(TimeSpan.FromMilliseconds(Delay));
+                }
                 OnPattern(PatternShown);
             }
         }
