@@ -1,4 +1,3 @@
-using System.ComponentModel;
 using Cal.CalDB;
 
 namespace CalUI
@@ -7,27 +6,12 @@ namespace CalUI
     /// Allows editing of Clients through the gui controls and defers the actual save to the user. Specfically
     /// it wraps an IClient object.
     /// </summary>
-    public class EditableClient : INotifyPropertyChanged
+    public class EditableClient : EditableContact
     {
         /// <summary>
         /// The original object that the edits are pairing off of.
         /// </summary>
         public IClient Original { get; private set; }
-
-        /// <summary>
-        /// Name of the client.
-        /// </summary>
-        public string Name { get; set; }
-
-        /// <summary>
-        /// Additional information about the client.
-        /// </summary>
-        public string Notes { get; set; }
-
-        /// <summary>
-        /// E-mail address of the client.
-        /// </summary>
-        public string Email { get; set; }
 
         /// <summary>
         /// Physical address of the client.
@@ -39,10 +23,6 @@ namespace CalUI
         /// </summary>
         public EditableClient()
         {
-            this.Original = null;
-            Name = "";
-            Notes = "";
-            Email = "";
             this.Address = new TemporaryAddress();
         }
 
@@ -51,16 +31,10 @@ namespace CalUI
         /// </summary>
         /// <param name="client">The object to be edited.</param>
         public EditableClient(IClient client)
-            : this()
+            : base(client == null ? "" : client.Name, client == null ? "" : client.Notes, client == null ? "" : client.Email)
         {
-            if (client != null)
-            {
-                this.Original = client;
-                Name = client.Name;
-                Notes = client.Notes;
-                Email = client.Email;
-                this.Address = client.Address.ToTemporaryAddress();
-            }
+            this.Original = client;
+            this.Address = client == null ? new TemporaryAddress() : client.Address.ToTemporaryAddress();
         }
 
         /// <summary>
@@ -75,23 +49,6 @@ namespace CalUI
                 this.Original.Email = this.Email;
                 this.Original.Address.UpdateFromTemporraryAddress(Address);
                 this.Original.SaveChanges();
-            }
-        }
-
-        /// <summary>
-        /// Standard WPF notify property changed event handler.
-        /// </summary>
-        public event PropertyChangedEventHandler PropertyChanged;
-        /// <summary>
-        /// Invokes the PropertyChanged event handler. Lookup the WPF notify pattern for more information.
-        /// </summary>
-        /// <param name="propertyName">The property name that changed.</param>
-        protected void OnPropertyChanged(string propertyName)
-        {
-            PropertyChangedEventHandler handler = PropertyChanged;
-            if (handler != null)
-            {
-                handler(this, new PropertyChangedEventArgs(propertyName));
             }
         }
     }

@@ -1,33 +1,18 @@
-using System.ComponentModel;
+using System.Drawing;
 using Cal.CalDB;
 
 namespace CalUI
 {
     /// <summary>
-    /// Allows editing of Identities through the gui controls and defers the actual save to the user. Specfically
-    /// it wraps an IIdentity object.
+    /// Allows editing of Identities (the calibrating company) through the gui controls and defers the actual
+    /// save to the user. Specfically it wraps an IIdentity object.
     /// </summary>
-    public class EditableIdentity : INotifyPropertyChanged
+    public class EditableIdentity : EditableContact
     {
         /// <summary>
         /// The original object that the edits are pairing off of.
         /// </summary>
         public IIdentity Original { get; private set; }
-
-        /// <summary>
-        /// Name of the identity (the calibrating company).
-        /// </summary>
-        public string Name { get; set; }
-
-        /// <summary>
-        /// Additional information about the identity.
-        /// </summary>
-        public string Notes { get; set; }
-
-        /// <summary>
-        /// E-mail address of the identity.
-        /// </summary>
-        public string Email { get; set; }
 
         /// <summary>
         /// Web address of the identity.
@@ -37,7 +22,7 @@ namespace CalUI
         /// <summary>
         /// Logo of the identity.
         /// </summary>
-        public System.Drawing.Image Logo { get; set; }
+        public Image Logo { get; set; }
 
         /// <summary>
         /// Physical address of the identity.
@@ -49,13 +34,8 @@ namespace CalUI
         /// </summary>
         public EditableIdentity()
         {
-            this.Original = null;
-            Name = "";
-            Notes = "";
-            Email = "";
             URL = "";
-            Logo = null;
-            this.Address = new TemporaryAddress();
+            Address = new TemporaryAddress();
         }
 
         /// <summary>
@@ -63,18 +43,12 @@ namespace CalUI
         /// </summary>
         /// <param name="identity">The object to be edited.</param>
         public EditableIdentity(IIdentity identity)
-            : this()
+            : base(identity == null ? "" : identity.Name, identity == null ? "" : identity.Notes, identity == null ? "" : identity.Email)
         {
-            if (identity != null)
-            {
-                this.Original = identity;
-                Name = identity.Name;
-                Notes = identity.Notes;
-                Email = identity.Email;
-                URL = identity.URL;
-                Logo = identity.Logo;
-                this.Address = identity.Address.ToTemporaryAddress();
-            }
+            Original = identity;
+            URL = identity == null ? "" : identity.URL;
+            Logo = identity == null ? null : identity.Logo;
+            Address = identity == null ? new TemporaryAddress() : identity.Address.ToTemporaryAddress();
         }
 
         /// <summary>
@@ -82,32 +56,15 @@ namespace CalUI
         /// </summary>
         public void Save()
         {
-            if (this.Original != null)
+            if (Original != null)
             {
-                this.Original.Name = this.Name;
-                this.Original.Notes = this.Notes;
-                this.Original.Email = this.Email;
-                this.Original.URL = this.URL;
-                this.Original.Logo = this.Logo;
-                this.Original.Address.UpdateFromTemporraryAddress(Address);
-                this.Original.SaveChanges();
-            }
-        }
-
-        /// <summary>
-        /// Standard WPF notify property changed event handler.
-        /// </summary>
-        public event PropertyChangedEventHandler PropertyChanged;
-        /// <summary>
-        /// Invokes the PropertyChanged event handler. Lookup the WPF notify pattern for more information.
-        /// </summary>
-        /// <param name="propertyName">The property name that changed.</param>
-        protected void OnPropertyChanged(string propertyName)
-        {
-            PropertyChangedEventHandler handler = PropertyChanged;
-            if (handler != null)
-            {
-                handler(this, new PropertyChangedEventArgs(propertyName));
+                Original.Name = Name;
+                Original.Notes = Notes;
+                Original.Email = Email;
+                Original.URL = URL;
+                Original.Logo = Logo;
+                Original.Address.UpdateFromTemporraryAddress(Address);
+                Original.SaveChanges();
             }
         }
     }

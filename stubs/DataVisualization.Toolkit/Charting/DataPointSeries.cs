@@ -6,10 +6,10 @@ namespace System.Windows.Controls.DataVisualization.Charting
 {
     public abstract class DataPointSeries : Series
     {
-        public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(IEnumerable), typeof(DataPointSeries),
+        public static readonly DependencyProperty ItemsSourceProperty = SeriesDefinition.ItemsSourceProperty.AddOwner(typeof(DataPointSeries),
             new PropertyMetadata(null, PlotChanged));
 
-        public static readonly DependencyProperty DataPointStyleProperty = DependencyProperty.Register("DataPointStyle", typeof(Style), typeof(DataPointSeries),
+        public static readonly DependencyProperty DataPointStyleProperty = SeriesDefinition.DataPointStyleProperty.AddOwner(typeof(DataPointSeries),
             new PropertyMetadata(null, PlotChanged));
 
         private string mIndependentValuePath;

@@ -5,7 +5,7 @@ namespace System.Windows.Controls.DataVisualization.Charting.Compatible
 {
     public class LineSeries : DefinitionSeries
     {
-        public static readonly DependencyProperty PolylineStyleProperty = DependencyProperty.Register("PolylineStyle", typeof(Style), typeof(LineSeries),
+        public static readonly DependencyProperty PolylineStyleProperty = Charting.LineSeries.PolylineStyleProperty.AddOwner(typeof(LineSeries),
             new PropertyMetadata(null, (d, e) => ((LineSeries)d).DefinitionChanged()));
 
         public LineSeries()
