@@ -11,7 +11,7 @@ namespace Cal.CalDB
     /// </summary>
     internal class CalDB_XML_Source : ICalDB_Source
     {
-        private const string DefaultName = "Default";
+        internal const string DefaultName = "Default";
 
         private static readonly XmlSerializer Serializer = new XmlSerializer(typeof(CalDB_Data));
 
@@ -132,7 +132,7 @@ namespace Cal.CalDB
         /// </summary>
         public bool AddCalibration(TemporaryCalibration session, string filePath)
         {
-            Calibration_XML stored = new Calibration_XML(session) { FilePath = filePath };
+            Calibration_XML stored = new Calibration_XML(session) { FilePath = filePath, Date = DateTime.Now };
             if (data.Clients.Contains(session.Client as Client_XML))
             {
                 SelectedClient = session.Client;
@@ -155,6 +155,49 @@ namespace Cal.CalDB
             }
             Save();
             return true;
+        }
+
+        public CalibrationSummary[] SearchCalibrations(int identityID, int calibratorID, int clientID, int locationID, int workstationID, int displayID, string text)
+        {
+            if (new[] { identityID, calibratorID, clientID, locationID, workstationID, displayID }.Any(id => id != -1))
+            {
+                return new CalibrationSummary[0];
+            }
+            lock (fileLock)
+            {
+                return data.Calibrations
+                    .Where(stored => string.IsNullOrEmpty(text) || SearchedTexts(stored).Any(field => field != null && field.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0))
+                    .Select(stored => new CalibrationSummary(stored))
+                    .ToArray();
+            }
+        }
+
+        private static string[] SearchedTexts(Calibration_XML stored)
+        {
+            return new[]
+            {
+                stored.Name, stored.Description, stored.PreNotes, stored.PostNotes,
+                stored.Identity == null ? null : stored.Identity.Name,
+                stored.Calibrator == null ? null : stored.Calibrator.Name,
+                stored.Client == null ? null : stored.Client.Name,
+                stored.ClientLocation == null ? null : stored.ClientLocation.Name,
+                stored.Workstation == null ? null : stored.Workstation.Name,
+                stored.Display == null ? null : stored.Display.Manufacturer,
+                stored.Display == null ? null : stored.Display.Model,
+                stored.Display == null ? null : stored.Display.Serial
+            };
+        }
+
+        /// <summary>
+        /// Whether a stored session was made at this site's workstation of this name.
+        /// </summary>
+        internal bool IsInSession(string locationName, string workstationName)
+        {
+            lock (fileLock)
+            {
+                return data.Calibrations.Any(stored => stored.ClientLocation != null && stored.ClientLocation.Name == locationName
+                    && stored.Workstation != null && stored.Workstation.Name == workstationName);
+            }
         }
 
         /// <summary>

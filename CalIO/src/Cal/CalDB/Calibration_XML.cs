@@ -42,5 +42,7 @@ namespace Cal.CalDB
         /// The workflow file saved with the session; set by the store.
         /// </summary>
         public string FilePath;
+
+        public System.DateTime Date;
     }
 }

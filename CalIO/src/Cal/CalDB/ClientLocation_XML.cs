@@ -67,6 +67,22 @@ namespace Cal.CalDB
             return AddChild(WorkstationList, new Workstation_XML() { Name = name, Description = description }, "Workstations");
         }
 
+        public IWorkstation AddWorkstation(string name, string description, string manufacturer, string model, string serial, string notes)
+        {
+            IWorkstation workstation = AddWorkstation(name, description);
+            workstation.AddDisplay(manufacturer, model, serial, notes, 1, 1);
+            return workstation;
+        }
+
+        public void TrimUnusedDefaultWorkstations()
+        {
+            IWorkstation selected = SelectedWorkstation;
+            WorkstationList.RemoveAll(workstation => workstation != selected && workstation.Name == CalDB_XML_Source.DefaultName
+                && (Owner == null || !Owner.IsInSession(Name, workstation.Name)));
+            SelectedWorkstation = selected;
+            SaveChanges();
+        }
+
         internal override void Attach(CalDB_XML_Source owner)
         {
             base.Attach(owner);

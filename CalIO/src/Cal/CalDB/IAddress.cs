@@ -20,5 +20,7 @@ namespace Cal.CalDB
         /// A detached copy of the nine fields.
         /// </summary>
         TemporaryAddress ToTemporaryAddress();
+
+        void UpdateFromTemporraryAddress(TemporaryAddress source);
     }
 }

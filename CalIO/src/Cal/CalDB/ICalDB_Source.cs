@@ -26,5 +26,11 @@ namespace Cal.CalDB
         /// Stores a copy of the session with the path of its workflow file and selects its records.
         /// </summary>
         bool AddCalibration(TemporaryCalibration session, string filePath);
+
+        /// <summary>
+        /// The stored sessions that hold the text in a name, note or record name. The records
+        /// carry no numbers, so a numeric filter other than -1 (any) matches none.
+        /// </summary>
+        CalibrationSummary[] SearchCalibrations(int identityID, int calibratorID, int clientID, int locationID, int workstationID, int displayID, string text);
     }
 }

@@ -14,6 +14,14 @@ namespace Cal.CalDB
 
         public TemporaryAddress(TemporaryAddress source)
         {
+            UpdateFromTemporraryAddress(source);
+        }
+
+        /// <summary>
+        /// Takes every field of the other address.
+        /// </summary>
+        public void UpdateFromTemporraryAddress(TemporaryAddress source)
+        {
             ContactName = source.ContactName;
             Company = source.Company;
             AddressLine1 = source.AddressLine1;

@@ -21,6 +21,29 @@ namespace Cal.CalDB
         private string _PreNotes;
         private string _PostNotes;
 
+        public TemporaryCalibration()
+        {
+        }
+
+        /// <summary>
+        /// A copy of another session.
+        /// </summary>
+        public TemporaryCalibration(TemporaryCalibration source)
+        {
+            _Identity = source.Identity;
+            _Calibrator = source.Calibrator;
+            _Client = source.Client;
+            _Location = source.Location;
+            _Workstation = source.Workstation;
+            _Display = source.Display;
+            _Name = source.Name;
+            _Description = source.Description;
+            _PreNotes = source.PreNotes;
+            _PostNotes = source.PostNotes;
+            PreData = source.PreData;
+            PostData = source.PostData;
+        }
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         public IIdentity Identity { get { return _Identity; } set { SetField(ref _Identity, value); } }
