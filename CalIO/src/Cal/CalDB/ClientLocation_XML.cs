@@ -74,13 +74,13 @@ namespace Cal.CalDB
             return workstation;
         }
 
-        public void TrimUnusedDefaultWorkstations()
+        public bool TrimUnusedDefaultWorkstations()
         {
             IWorkstation selected = SelectedWorkstation;
             WorkstationList.RemoveAll(workstation => workstation != selected && workstation.Name == CalDB_XML_Source.DefaultName
                 && (Owner == null || !Owner.IsInSession(Name, workstation.Name)));
             SelectedWorkstation = selected;
-            SaveChanges();
+            return SaveChanges();
         }
 
         internal override void Attach(CalDB_XML_Source owner)

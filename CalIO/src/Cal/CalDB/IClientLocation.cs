@@ -23,7 +23,7 @@ namespace Cal.CalDB
         /// Removes the workstations made by default that no stored session used, but the
         /// selected one.
         /// </summary>
-        void TrimUnusedDefaultWorkstations();
+        bool TrimUnusedDefaultWorkstations();
         bool SaveChanges();
     }
 }
