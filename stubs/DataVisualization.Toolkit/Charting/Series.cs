@@ -88,12 +88,13 @@ namespace System.Windows.Controls.DataVisualization.Charting
             foreach (object item in items)
             {
                 DataPoint point = createPoint();
-                point.ParentSeries = this;
                 point.DataContext = item;
                 if (pointStyle != null)
                     point.Style = pointStyle;
                 point.SetBinding(DataPoint.IndependentValueProperty, ValueBinding(item, independentPath));
                 point.SetBinding(DataPoint.DependentValueProperty, ValueBinding(item, dependentPath));
+                // Set after the values, so only later changes (a point dragged, an item changed) replot.
+                point.ParentSeries = this;
                 points.Add(point);
                 Children.Add(point);
             }
