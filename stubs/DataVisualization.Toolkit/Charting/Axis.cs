@@ -1,4 +1,4 @@
-// Stand-in for the WPF Toolkit charting library: an axis; it draws its line, ticks and labels on the side of the plot it sits on.
+// Stand-in for the WPF Toolkit charting library: an axis; it draws its line, ticks and labels on the side of the plot it sits on, and its grid lines across the plot.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Windows.Controls.DataVisualization.Charting.Primitives;
@@ -119,6 +119,24 @@ namespace System.Windows.Controls.DataVisualization.Charting
                 drawingContext.DrawLine(pen, new Point(lineAt, 0), new Point(lineAt, height));
             else
                 drawingContext.DrawLine(pen, new Point(0, lineAt), new Point(width, lineAt));
+
+            // Grid lines run from the axis line across the plot, on the side the plot is.
+            EdgePanel panel = VisualTreeHelper.GetParent(this) as EdgePanel;
+            Size plot = panel == null ? new Size() : panel.CenterSize;
+            Pen gridPen = new Pen(Brushes.LightGray, 1);
+            foreach (KeyValuePair<double, string> tick in ShowGridLines ? GetTicks(Length) : new KeyValuePair<double, string>[0])
+            {
+                if (IsVertical)
+                {
+                    double toward = edge == Edge.Left ? plot.Width : -plot.Width;
+                    drawingContext.DrawLine(gridPen, new Point(lineAt, height - tick.Key), new Point(lineAt + toward, height - tick.Key));
+                }
+                else
+                {
+                    double toward = edge == Edge.Top ? plot.Height : -plot.Height;
+                    drawingContext.DrawLine(gridPen, new Point(tick.Key, lineAt), new Point(tick.Key, lineAt + toward));
+                }
+            }
 
             foreach (KeyValuePair<double, string> tick in GetTicks(Length))
             {

@@ -16,6 +16,9 @@ namespace System.Windows.Controls.DataVisualization.Charting.Primitives
             element.SetValue(EdgeProperty, edge);
         }
 
+        /// <summary>The size given to the centre children at the last layout.</summary>
+        internal Size CenterSize { get; private set; }
+
         protected override Size MeasureOverride(Size availableSize)
         {
             double width = 0, height = 0;
@@ -48,6 +51,16 @@ namespace System.Windows.Controls.DataVisualization.Charting.Primitives
                     bottom += child.DesiredSize.Height;
             }
             Rect center = new Rect(left, top, Math.Max(0, finalSize.Width - left - right), Math.Max(0, finalSize.Height - top - bottom));
+            if (CenterSize != center.Size)
+            {
+                // The axes draw their grid lines across the centre, so they are drawn again.
+                CenterSize = center.Size;
+                foreach (UIElement child in InternalChildren)
+                {
+                    if (child is Axis)
+                        child.InvalidateVisual();
+                }
+            }
 
             double atLeft = center.Left, atRight = center.Right, atTop = center.Top, atBottom = center.Bottom;
             foreach (UIElement child in InternalChildren)
