@@ -4,6 +4,7 @@ using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Controls.DataVisualization.Charting;
 using System.Windows.Shapes;
+using System.Windows.Controls;
 using System.Windows;
 using Cal.CalIO;
 

@@ -55,7 +55,7 @@ namespace CalUI
         {
             // Enter moves focus to the next element. The box then loses focus, which commits the
             // typed text through the binding.
-            if (e.Key == Key.Return)
+            if (e.Key == System.Windows.Input.Key.Return)
             {
                 TraversalRequest tReq = new TraversalRequest(FocusNavigationDirection.Next);
                 UIElement keyboardFocus = Keyboard.FocusedElement as UIElement;

@@ -122,6 +122,14 @@ namespace Cal.CalIO
         public event EventHandler DarkReadingTaken;
 
         /// <summary>
+        /// The meter's picture, in the images folder the loader names.
+        /// </summary>
+        public string ImagePath
+        {
+            get { return "Meter.png"; }
+        }
+
+        /// <summary>
         /// Minutes between dark readings; 0 takes none on a timer.
         /// </summary>
         public double ReCalibration { get; set; }

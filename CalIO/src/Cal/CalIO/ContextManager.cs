@@ -178,6 +178,14 @@ namespace Cal.CalIO
         }
 
         /// <summary>
+        /// Stops a meter search still running. The driver's meters connect at once, so none is
+        /// ever running.
+        /// </summary>
+        public void CancelMeterConnect()
+        {
+        }
+
+        /// <summary>
         /// Stops a source connection still being made. The driver's sources connect at once, so
         /// none is ever pending.
         /// </summary>

@@ -13,7 +13,7 @@ namespace Cal.CalIO
     /// "LuminanceCompensated" values compare against the target scaled to the measured luminance,
     /// so only the colour error remains.
     /// </summary>
-    public class MeasureDataPoint : INotifyPropertyChanged
+    public class MeasureDataPoint : INotifyPropertyChanged, IMeasureDataPointInfo
     {
         public static readonly PropertyInfo x_Prop = Property("x");
         public static readonly PropertyInfo y_Prop = Property("y");

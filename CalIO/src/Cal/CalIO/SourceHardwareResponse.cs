@@ -113,6 +113,7 @@ namespace Cal.CalIO
             {
                 OnPattern(PatternStarting);
                 device.ShowSpecialtyPattern(command);
+                LastPattern = new SourcePattern(command);
                 OnPattern(PatternShown);
             }
         }
@@ -122,6 +123,10 @@ namespace Cal.CalIO
             if (handler != null)
             {
                 handler(this, EventArgs.Empty);
+            }
+            if (handler == PatternShown)
+            {
+                CalPatternSource.OnPatternRedrawRequest(this);
             }
         }
     }
