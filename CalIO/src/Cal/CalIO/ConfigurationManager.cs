@@ -17,6 +17,7 @@ namespace Cal.CalIO
     {
         private readonly ObservableCollection<CalGamut> gamuts = new ObservableCollection<CalGamut>();
         private readonly List<DVDPlayer> players = new List<DVDPlayer>();
+        private readonly List<CalLevelsFamily> levelFamilies = new List<CalLevelsFamily>();
 
         public ConfigurationManager(string loaderPath)
         {
@@ -42,9 +43,19 @@ namespace Cal.CalIO
             {
                 players.AddRange((DVDPlayer[])CalXML_Writer.GetSerializedData(typeof(DVDPlayer[]), playersPath));
             }
+            string levelsPath = LoaderFileInfo.LevelsXmlPath;
+            if (levelsPath != null && File.Exists(levelsPath))
+            {
+                levelFamilies.AddRange(((CalLevelsFamily_XML[])CalXML_Writer.GetSerializedData(typeof(CalLevelsFamily_XML[]), levelsPath)).Select(saved => saved.ToFamily()));
+            }
         }
 
         public LoaderInfo LoaderFileInfo { get; private set; }
+
+        /// <summary>
+        /// The 3D LUT files the displays load: cube tables.
+        /// </summary>
+        public static readonly CubeFormat[] InputCubeFormats = { new CubeFormat("Cube LUT", "cube") };
 
         /// <summary>
         /// The kinds of meter, pattern source and display the hardware driver drives, by their
@@ -157,6 +168,38 @@ namespace Cal.CalIO
             {
                 gamuts.Remove(gamut);
                 SaveGamuts();
+            }
+        }
+
+        /// <summary>
+        /// The grey-level families the user made, kept in the file the loader names (LEVELS).
+        /// </summary>
+        public List<CalLevelsFamily> SupportedLevelOptions
+        {
+            get { return levelFamilies; }
+        }
+
+        public void AddLevelFamily(CalLevelsFamily family)
+        {
+            levelFamilies.Add(family);
+            SaveLevelsToDisk();
+        }
+
+        public void RemoveLevelFamily(CalLevelsFamily family)
+        {
+            if (family.Edit)
+            {
+                levelFamilies.Remove(family);
+                SaveLevelsToDisk();
+            }
+        }
+
+        public void SaveLevelsToDisk()
+        {
+            string levelsPath = LoaderFileInfo.LevelsXmlPath;
+            if (levelsPath != null)
+            {
+                CalXML_Writer.WriteXMLString(levelsPath, levelFamilies.Select(family => new CalLevelsFamily_XML(family)).ToArray(), false);
             }
         }
 

@@ -17,6 +17,14 @@ namespace Cal.CalIO
         {
         }
 
+        /// <summary>
+        /// Calls back with the state once the action ran.
+        /// </summary>
+        public DirectHardwareCommand(IIOHardwareAction action, Action<object> completed, object state)
+            : this((IOCommand)action, completed == null ? (VoidDelegate)null : () => completed(state))
+        {
+        }
+
         public DirectHardwareCommand(IOCommand command, VoidDelegate completed)
         {
             if (command == null)

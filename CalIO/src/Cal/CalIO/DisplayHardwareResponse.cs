@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using CalAppPlatform;
@@ -41,6 +42,53 @@ namespace Cal.CalIO
         }
 
         public XML_DisplayInit XMLInit { get; private set; }
+
+        /// <summary>
+        /// The format the display's 3D LUT is written in at OutputPath.
+        /// </summary>
+        public CubeFormat SelectedCubeFormat { get; set; } = ConfigurationManager.InputCubeFormats[0];
+
+        /// <summary>
+        /// Sets the 3D LUT's points from a cube table ("LUT_3D_SIZE n", then n³ lines of red,
+        /// green and blue from 0 to 1, red changing fastest) of the LUT's own size.
+        /// </summary>
+        public void LoadLUT_FromFile(string path)
+        {
+            string[] rows = File.ReadAllLines(path).Select(line => line.Trim()).Where(line => line.Length > 0 && !line.StartsWith("#")).ToArray();
+            string sizeRow = rows.FirstOrDefault(row => row.StartsWith("LUT_3D_SIZE"));
+            ushort[] axis = Cube_LUT.AvailableIndexes;
+            if (sizeRow == null || int.Parse(sizeRow.Substring("LUT_3D_SIZE".Length).Trim(), CultureInfo.InvariantCulture) != axis.Length)
+            {
+                throw new InvalidDataException(path + " is not a cube table of " + axis.Length + " points an axis.");
+            }
+            double top = axis.Length == 0 ? 0 : axis.Max();
+            double[][] values = rows.Where(row => row.Length > 0 && (char.IsDigit(row[0]) || row[0] == '-' || row[0] == '.'))
+                .Select(row => row.Split((char[])null, StringSplitOptions.RemoveEmptyEntries).Select(value => double.Parse(value, CultureInfo.InvariantCulture)).ToArray())
+                .ToArray();
+            int position = 0;
+            foreach (ushort blue in axis)
+            {
+                foreach (ushort green in axis)
+                {
+                    foreach (ushort red in axis)
+                    {
+                        CubeLUT_Point point = Cube_LUT.LUT[ColorspacePublic.EncodeRGB_Index(red, green, blue)];
+                        point.Red = values[position][0] * top;
+                        point.Green = values[position][1] * top;
+                        point.Blue = values[position][2] * top;
+                        position++;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Sets the 3D LUT from the cube table an automatic calibration left in its log.
+        /// </summary>
+        public void LoadLUT_FromLog(string path)
+        {
+            LoadLUT_FromFile(path);
+        }
 
         public event EventHandler ControlsSending;
 

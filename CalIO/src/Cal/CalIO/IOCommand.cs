@@ -3,7 +3,7 @@ namespace Cal.CalIO
     /// <summary>
     /// Device work that a context or hardware command carries to the I/O thread.
     /// </summary>
-    public abstract class IOCommand
+    public abstract class IOCommand : IIOHardwareAction
     {
         /// <summary>
         /// Set when the command is cancelled; long work stops at its next step.

@@ -22,6 +22,8 @@ namespace Cal.CalIO
 
         public string GamutsXmlPath { get { return GetPath("GAMUTS"); } }
 
+        public string LevelsXmlPath { get { return GetPath("LEVELS"); } }
+
         public string DVDPlayersXmlPath { get { return GetPath("DVD_PLAYERS"); } }
 
         public string DB_ConnString { get { return GetValue("DB_CONNECTION"); } }

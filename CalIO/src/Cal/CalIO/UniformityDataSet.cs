@@ -14,5 +14,24 @@ namespace Cal.CalIO
         {
             get { return PatternCursor; }
         }
+
+        public int TotalRows { get; set; } = 3;
+
+        public int TotalCols { get; set; } = 3;
+
+        /// <summary>
+        /// The grid row of the current position (runs go row by row).
+        /// </summary>
+        public int CurrentRow
+        {
+            get { return PatternCursor / TotalCols; }
+            set { PatternCursor = value * TotalCols + CurrentCol; }
+        }
+
+        public int CurrentCol
+        {
+            get { return PatternCursor % TotalCols; }
+            set { PatternCursor = CurrentRow * TotalCols + value; }
+        }
     }
 }
