@@ -31,8 +31,8 @@ namespace CalUI
         #region Window1VM members
 
         /// <summary>
-        /// The chart and tool lists start empty; the child windows and the customer database
-        /// window are built once the base context is up.
+        /// The chart and tool lists start empty; the child windows, the pattern window and the
+        /// customer database window are built once the base context is up.
         /// </summary>
         public Window1VM(Bootstrapper loader)
             : base(loader, new CalIOPrompt())
@@ -42,6 +42,7 @@ namespace CalUI
             ChildWindowFactory.InitFacotry(Chartprops, ToolProps);
 
             InitUI_ChildWindows();
+            App.Current.Dispatcher.Invoke((Action)(() => AppPatternWindow = new FloatingPatternWindow(this)));
             UI_ChildWindowInit(ref _UI_CustomerDB, ChildWindowTypes.CUSTOMERDATABASE);
 
             CurrentAppSettings.UI_Preferences.PropertyChanged += UI_Preferences_PropertyChanged;
