@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using CalUI.Properties;
 using Microsoft.Win32;
 using CalMAN_Workflow;
 using System.IO;

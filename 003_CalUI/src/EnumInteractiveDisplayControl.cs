@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows.Controls;
 using Cal.CalIO;
-using Cal;
 using System.ComponentModel;
 
 namespace CalUI

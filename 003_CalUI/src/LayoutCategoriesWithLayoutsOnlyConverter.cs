@@ -7,7 +7,6 @@ using System.Windows.Data;
 using System.Windows;
 using System.Globalization;
 using CalMAN_Workflow;
-using Cal;
 using Cal.CalIO;
 namespace CalUI
 {

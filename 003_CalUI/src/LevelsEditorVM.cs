@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Cal.CalIO;
-using Cal;
 using System.Windows;
 
 namespace CalUI

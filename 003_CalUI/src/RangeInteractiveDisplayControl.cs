@@ -1,4 +1,3 @@
-using Cal;
 using Cal.CalIO;
 using System;
 using System.Windows;

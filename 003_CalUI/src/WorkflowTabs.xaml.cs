@@ -9,7 +9,6 @@ using System.ComponentModel;
 using System.Collections.Specialized;
 
 using CalMAN_Workflow;
-using Cal;
 
 
 namespace CalUI
