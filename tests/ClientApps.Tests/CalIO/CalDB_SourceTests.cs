@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Xml.Serialization;
 using Cal.CalDB;
 using Xunit;
@@ -82,6 +83,25 @@ namespace ClientApps.Tests.CalIO
             TemporaryCalibration again = ReadBack();
             Assert.Single(again.Client.Locations);
             Assert.Single(again.Workstation.Displays);
+        }
+
+        [Fact]
+        public void SessionSearchFindsTextInRecordNamesAndTrimsUnusedDefaultWorkstations()
+        {
+            ICalDB_Source db = CalDB_SourceFactory.GetDB_Source_FromFile(file, null);
+            TemporaryCalibration session = db.GetDefaultTempCalibration();
+            IWorkstation bench = session.Location.AddWorkstation("Bench 2", null, "Maker", "X9", "7", null);
+            session.Workstation = bench;
+            session.Display = bench.Displays[0];
+            db.AddCalibration(session, Path.Combine(Path.GetDirectoryName(file), "s1.zip"));
+
+            Assert.Equal("s1.zip", db.SearchCalibrations(-1, -1, -1, -1, -1, -1, "x9").Single().Path.Name);
+            Assert.Empty(db.SearchCalibrations(-1, -1, -1, -1, -1, -1, "X10"));
+            Assert.Empty(db.SearchCalibrations(1, -1, -1, -1, -1, -1, ""));
+
+            session.Location.SelectedWorkstation = bench;
+            Assert.True(session.Location.TrimUnusedDefaultWorkstations());
+            Assert.Equal(new[] { "Bench 2" }, ReadBack().Location.Workstations.Select(workstation => workstation.Name).ToArray());
         }
 
         [Fact]
