@@ -38,8 +38,11 @@ namespace CalUI
         /// </summary>
         public static string GetBrandKey(string key)
         {
-            string value = EvaluateBrand("Config", key);
-            return string.IsNullOrEmpty(value) ? key : value;
+            if (navBrandInfo == null || !(bool)navBrandInfo.Evaluate("boolean(//Config/@" + key + ")"))
+            {
+                return key;
+            }
+            return EvaluateBrand("Config", key);
         }
 
         /// <summary>

@@ -25,9 +25,10 @@ namespace ClientApps.Tests.CalUI
                 File.WriteAllText(dataNames, "<DataNames><Data Key=\"Y\" Name=\"Luminance\"/></DataNames>");
                 Util.navLocalization = Navigator("<Strings INIT_UI=\"Building\"/>");
                 Localizer.LocalizerObj = Util.GetLocalizerObj();
-                Util.navBrandInfo = Navigator("<Brand><Config ApplicationName=\"Cal\"/><Images Icon=\"Images\\Icon.png\"/></Brand>");
+                Util.navBrandInfo = Navigator("<Brand><Config ApplicationName=\"Cal\" VersionURL=\"\"/><Images Icon=\"Images\\Icon.png\"/></Brand>");
                 Assert.Equal("CanvasWidth", Localizer.GetBrandKey("CanvasWidth"));
                 Assert.Equal("Cal", Util.GetBrandKey("ApplicationName"));
+                Assert.Equal("", Util.GetBrandKey("VersionURL"));
                 Assert.Equal("Images\\Icon.png", Util.GetIconPath());
 
                 Util.navError = Navigator("<Errors><Error Code=\"17\" Description=\"Dark reading failed\"/></Errors>");

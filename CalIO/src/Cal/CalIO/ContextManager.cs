@@ -153,7 +153,8 @@ namespace Cal.CalIO
             IMeterDevice device = driver == null ? null : driver.FindMeter();
             if (device != null)
             {
-                AddMeter(new MeterInitObject(0, device.Serial, new MeterDeviceInfo(device.Name, 0, "", device.Name)));
+                int id = device.IsSimulated ? MeterDeviceInfo.SimulatedMeterID : 1;
+                AddMeter(new MeterInitObject(id, device.Serial, new MeterDeviceInfo(device.Name, id, "", device.Name)));
             }
             return ConnectedMeterResponses;
         }
