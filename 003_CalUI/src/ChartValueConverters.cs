@@ -185,7 +185,7 @@ namespace CalUI
                     {
                         // Other gamuts need an enabled license matched by Key, so a missing
                         // license hides them, unlike gamma and run types.
-                        GamutLicense gamutLicense = licenseInfo.LicensedGamuts.Values.FirstOrDefault( GamutLicense => GamutLicense.Key == tempGamut.GamutName );
+                        GamutLicense gamutLicense = licenseInfo.LicensedGamuts.Values.FirstOrDefault( GamutLicense => GamutLicense.Key == tempGamut.Key );
                         if( gamutLicense != null && gamutLicense.Enabled )
                         {
                             gammaList.Add( tempGamut );

@@ -10,21 +10,14 @@ namespace RoboHelpAPI
     /// </summary>
     public class CSH_API
     {
-        /// <summary>
-        /// Address opened by the last call, or null before the first one.
-        /// </summary>
-        public string LastShownAddress { get; private set; }
-
-        public string RH_ShowWinHelp(object parentWindow, string helpURL, int command, int contextId)
+        public void RH_ShowWinHelp(object parentWindow, string helpURL, int command, int contextId)
         {
             if (string.IsNullOrEmpty(helpURL))
             {
                 throw new ArgumentNullException("helpURL");
             }
 
-            LastShownAddress = command == 1 ? helpURL + "#context-id=" + contextId : helpURL;
-            Process.Start(LastShownAddress);
-            return LastShownAddress;
+            Process.Start(command == 1 ? helpURL + "#context-id=" + contextId : helpURL);
         }
     }
 }

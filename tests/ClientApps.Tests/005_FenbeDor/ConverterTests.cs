@@ -11,7 +11,7 @@ namespace ClientApps.Tests.FenbeDorTests
         {
             string lFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xps");
             XpsPackageTests.BuildPackage(lFile);
-            DravoTia.Converter.Initialize("YOUR-NIXPS-LICENSE-KEY");
+            DravoTia.Converter.Initialize("PLACEHOLDER-LICENSE-KEY");
             var lPdf = new MemoryStream();
             using (var lXps = File.OpenRead(lFile))
             {

@@ -29,6 +29,14 @@ namespace Cal.CalIO
 
         public string GamutName { get; set; }
 
+        /// <summary>
+        /// The key that a gamut licence names: a gamut is licensed by its name.
+        /// </summary>
+        public string Key
+        {
+            get { return GamutName; }
+        }
+
         public bool Editable { get; private set; }
 
         public bool Temporary { get; private set; }
