@@ -8,16 +8,12 @@ namespace ClientApps.Tests.CalMAN_Workflow
     [Collection("CalMAN_Workflow")]
     public class ChildWindowRestoreTests
     {
-        /// <summary>
-        /// The data grid is left out: its pivot table (CalIO's CollectionPivotTable) keys the
-        /// colour-space properties without case, so "Y" and "y" clash.
-        /// </summary>
         [Fact]
         public void EveryWindowTheFactoryBuildsComesBackFromItsSavedFormAsTheSameWindow()
         {
             TestAppContext app = TestAppContext.Shared;
             DataHistoryReportPageBase history = app.CurrentWorkflow.SelectedCategory.SelectedLayout.SelectedHistory;
-            foreach (ChildWindowTypes type in Enum.GetValues(typeof(ChildWindowTypes)).Cast<ChildWindowTypes>().Where(type => type != ChildWindowTypes.DATAGRID))
+            foreach (ChildWindowTypes type in Enum.GetValues(typeof(ChildWindowTypes)).Cast<ChildWindowTypes>())
             {
                 ChildWindowSaved defaults = new ChildWindowSaved() { ItemType = type };
                 defaults.Properties.Add(new ChildWindowSavedProperty("DataProvider", "GS"));

@@ -12,7 +12,7 @@ namespace ClientApps.Tests.CalMAN_Workflow
         {
             TestAppContext app = TestAppContext.Shared;
             app.Messages.Clear();
-            LicenseController controller = new Bootstrapper(app.ConfigManager.LoaderFileInfo.FilePath, null).LicenseControler;
+            LicenseController controller = new LicenseController();
 
             Assert.Throws<InvalidLicenseException>(() => controller.ReadCatFileXML(app.ConfigManager.LoaderFileInfo.FeaturesXmlPath));
             Assert.Throws<InvalidLicenseException>(() => new ApplicationLicensing(TestLicensing.FeaturesXml, controller));

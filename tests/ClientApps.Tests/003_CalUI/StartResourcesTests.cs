@@ -19,6 +19,7 @@ namespace ClientApps.Tests.CalUI
         {
             string folder = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
+            Localizer saved = Localizer.LocalizerObj;
             try
             {
                 string dataNames = Path.Combine(folder, "DataNames.ccfx");
@@ -41,7 +42,7 @@ namespace ClientApps.Tests.CalUI
             }
             finally
             {
-                Localizer.LocalizerObj = null;
+                Localizer.LocalizerObj = saved;
                 Directory.Delete(folder, true);
             }
         }

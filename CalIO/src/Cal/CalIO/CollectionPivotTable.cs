@@ -98,6 +98,7 @@ namespace Cal.CalIO
                     dataRow[i + 2] = ((double)row.GetValue(points[i], null)).ToString(format, CultureInfo.CurrentCulture);
                 table.Rows.Add(dataRow);
             }
+            table.CaseSensitive = true;
             table.PrimaryKey = new[] { table.Columns[0] };
             table.AcceptChanges();
 
