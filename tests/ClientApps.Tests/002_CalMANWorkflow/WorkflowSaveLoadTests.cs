@@ -10,13 +10,14 @@ namespace ClientApps.Tests.CalMAN_Workflow
     public class WorkflowSaveLoadTests
     {
         /// <summary>
-        /// Opens each layout, as the user does, so its windows are built, and lists them.
+        /// Opens each layout's history, as the user does, so its windows are built (waiting for a
+        /// background restore of the page), and lists them.
         /// </summary>
         private static string[] Describe(Workflow workflow)
         {
             return workflow.LayoutCategories[0].Layouts.Select(layout =>
             {
-                layout._Select();
+                layout.SelectedHistory._Select();
                 return layout.TitleProp.Title + ": " + string.Join(", ", layout.SelectedHistory.ChildWindows.Select(window => window.ItemType + "/" + window.SubTypeProps.SelectedSubType));
             }).ToArray();
         }
