@@ -95,8 +95,8 @@ class NAXFontFile
     }
 
     /// <summary>
-    /// Result maps glyph index back to Unicode; when several characters share one glyph, the last
-    /// one processed wins.
+    /// Result maps each Unicode character to its glyph index in the Windows cmap; characters
+    /// without a glyph are left out.
     /// </summary>
     public NMap<uint, uint> getCharactersToGlyphs()
     {
