@@ -37,11 +37,6 @@ namespace FenbeDor
             mInsertedDocNumber = ((NAFixedDocumentSequencePart)mMergeIntoPackage.getPart(lDocSequenceID)).getNumberOfDocuments();
         }
 
-        ~NADocumentMergeVisitor()
-        {
-            // The caller re-initializes the target package when visiting ends.
-        }
-
         // visiting:
         public override bool visit(NAPart pObject)
         {

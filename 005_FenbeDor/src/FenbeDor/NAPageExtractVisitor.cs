@@ -49,15 +49,6 @@ namespace FenbeDor
         }
 
 
-        /// <summary>
-        /// The caller reinitializes the destination package when the copy ends (a finalizer runs
-        /// at a time the collector chooses, maybe after the package's own).
-        /// </summary>
-        ~NAPageExtractVisitor()
-        {
-        }
-
-
         public override bool visit(NAPart pObject)
         {
             string lTargetPartName = pObject.getName();
