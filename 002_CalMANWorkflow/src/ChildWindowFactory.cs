@@ -246,6 +246,9 @@ namespace CalMAN_Workflow
 				case ChildWindowTypes.ECIDS_Check:
 					returnValue = new ECIDS_CheckWindow(vm, dh, saveData);
 					break;
+				case ChildWindowTypes.CUSTOMERDATABASE:
+					returnValue = new CustomerDatabaseWindow(vm, dh, saveData);
+					break;
 			}
 			return returnValue;
 		}

@@ -55,7 +55,7 @@ namespace CalUI
             FoundMeters = MainAppContext.TheContextManager.GetMetersSerial(searchFlags, SelectedComPort);
             foreach (MeterHardwareResponse found in FoundMeters)
             {
-                if (found.Status == HardwareConnectionStatus.Good)
+                if (found.Status == HardwareConnectionStatus.Connected)
                 {
                     MainAppContext.CurrentAppSettings.UI_Preferences.LastMeterSearchMask = searchFlags;
                     break;

@@ -31,14 +31,14 @@ namespace CalUI
         #region Window1VM members
 
         /// <summary>
-        /// The chart and tool lists start empty; the child windows, the pattern window and the
-        /// customer database window are built once the base context is up.
+        /// The chart and tool lists are read from the files the loader names; the child windows,
+        /// the pattern window and the customer database window are built once the base context is up.
         /// </summary>
         public Window1VM(Bootstrapper loader)
             : base(loader, new CalIOPrompt())
         {
-            Chartprops = new List<ChartPropertiesDefinition>();
-            ToolProps = new List<ChartPropertiesDefinition>();
+            Chartprops = ChartPropertiesDefinition.ReadInXML(ConfigManager.LoaderFileInfo.ChartsXmlPath);
+            ToolProps = ChartPropertiesDefinition.ReadInXML(ConfigManager.LoaderFileInfo.ToolsXmlPath);
             ChildWindowFactory.InitFacotry(Chartprops, ToolProps);
 
             InitUI_ChildWindows();

@@ -107,6 +107,8 @@ namespace CalUI
                     return typeof(DeltaE_CrossCheckVisuals);
                 case ChildWindowTypes.ECIDS_Check:
                     return typeof(ECIDS_CheckVisuals);
+                case ChildWindowTypes.CUSTOMERDATABASE:
+                    return typeof(CustomerDatabaseVisuals);
                 default:
                     return null;
             }

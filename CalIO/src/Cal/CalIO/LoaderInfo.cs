@@ -2,7 +2,7 @@ namespace Cal.CalIO
 {
     /// <summary>
     /// The loader file beside the program: where the features, resources, images, help, database
-    /// definitions, connections, users, gamut and disc-player files are, and the database
+    /// definitions, connections, users, gamut, disc-player, chart and tool files are, and the database
     /// connection string.
     /// </summary>
     public class LoaderInfo : CalXMLFile
@@ -25,6 +25,10 @@ namespace Cal.CalIO
         public string LevelsXmlPath { get { return GetPath("LEVELS"); } }
 
         public string DVDPlayersXmlPath { get { return GetPath("DVD_PLAYERS"); } }
+
+        public string ChartsXmlPath { get { return GetPath("CHARTS"); } }
+
+        public string ToolsXmlPath { get { return GetPath("TOOLS"); } }
 
         public string DB_ConnString { get { return GetValue("DB_CONNECTION"); } }
     }
