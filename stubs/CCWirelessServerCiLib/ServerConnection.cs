@@ -16,6 +16,7 @@ namespace CCWirelessServerCiLib
     public class ServerConnection
     {
         private static readonly Regex ComPortName = new Regex("^COM[1-9][0-9]*$", RegexOptions.IgnoreCase);
+        private static readonly string[] ServerKeywords = { "Data Source", "Server", "Address", "Addr", "Network Address" };
 
         private string _Configuration;
         private bool _CommunicationRunning;
@@ -48,11 +49,11 @@ namespace CCWirelessServerCiLib
         }
 
         /// <summary>
-        /// Null when the connection string parses, otherwise the error text.
+        /// Null when the connection string parses and names a server, otherwise the error text.
         /// </summary>
         public Task<string> TestDBConnectionString(string connectionString)
         {
-            return Task.Run(() => ParseError(connectionString));
+            return Task.Run(() => ConnectionStringError(connectionString));
         }
 
         public Task<ServerVersion> GetServerVersion()
@@ -76,31 +77,25 @@ namespace CCWirelessServerCiLib
         }
 
         /// <summary>
-        /// An institution whose mobility-monitoring connection string does not parse has no database to report from.
+        /// An institution whose mobility-monitoring connection string is refused has no database to report from.
         /// </summary>
         public Task<IReadOnlyCollection<AvailableInterface>> GetAvailableInterfaces(int index)
         {
-            return Task.Run(() =>
-            {
-                XElement institution = Institutions()[index];
-                string error = ParseError((string)institution.Element("Database")?.Attribute("MobilityMonitoringDataConnection"));
-                if (error != null)
-                {
-                    throw new InvalidOperationException(error);
-                }
-                return (IReadOnlyCollection<AvailableInterface>)Interfaces(institution).Select(i => new AvailableInterface((string)i.Attribute("Name"), Status(i))).ToList();
-            });
+            return Task.Run(() => (IReadOnlyCollection<AvailableInterface>)ReportedInterfaces(Institutions()[index]).Select(i => new AvailableInterface((string)i.Attribute("Name"), Status(i))).ToList());
         }
 
         /// <summary>
-        /// The online devices are the interfaces that are online, of one institution or, for index -1, of all.
+        /// The online devices are the interfaces that are online, of one institution (refused as GetAvailableInterfaces refuses it)
+        /// or, for index -1, of all institutions that have a database to report from.
         /// </summary>
         public Task<IReadOnlyCollection<string>> GetOnlineDevices(int index)
         {
             return Task.Run(() =>
             {
                 List<XElement> institutions = Institutions();
-                IEnumerable<XElement> interfaces = (index == -1 ? institutions : new List<XElement> { institutions[index] }).SelectMany(Interfaces);
+                IEnumerable<XElement> interfaces = index == -1
+                    ? institutions.Where(i => DatabaseError(i) == null).SelectMany(Interfaces)
+                    : ReportedInterfaces(institutions[index]);
                 return (IReadOnlyCollection<string>)interfaces.Where(i => Status(i) == AvailableInterface.InterfaceStatus.Online).Select(i => (string)i.Attribute("Name")).ToList();
             });
         }
@@ -114,6 +109,21 @@ namespace CCWirelessServerCiLib
         private static IEnumerable<XElement> Interfaces(XElement institution)
         {
             return institution.Descendants().Where(e => e.Name == "EthernetInterface" || e.Name == "ComPortInterface");
+        }
+
+        private static IEnumerable<XElement> ReportedInterfaces(XElement institution)
+        {
+            string error = DatabaseError(institution);
+            if (error != null)
+            {
+                throw new InvalidOperationException(error);
+            }
+            return Interfaces(institution);
+        }
+
+        private static string DatabaseError(XElement institution)
+        {
+            return ConnectionStringError((string)institution.Element("Database")?.Attribute("MobilityMonitoringDataConnection"));
         }
 
         /// <summary>
@@ -131,17 +141,25 @@ namespace CCWirelessServerCiLib
             return valid ? AvailableInterface.InterfaceStatus.Online : AvailableInterface.InterfaceStatus.Error;
         }
 
-        private static string ParseError(string connectionString)
+        /// <summary>
+        /// The parser's error text, or a refusal when no server is named (an empty string included); null otherwise.
+        /// </summary>
+        private static string ConnectionStringError(string connectionString)
         {
+            DbConnectionStringBuilder builder = new DbConnectionStringBuilder();
             try
             {
-                new DbConnectionStringBuilder().ConnectionString = connectionString;
-                return null;
+                builder.ConnectionString = connectionString;
             }
             catch (ArgumentException ex)
             {
                 return ex.Message;
             }
+            if (!ServerKeywords.Any(k => builder.TryGetValue(k, out object server) && !string.IsNullOrWhiteSpace(server as string)))
+            {
+                return "The connection string names no server (Data Source or Server).";
+            }
+            return null;
         }
     }
 }
