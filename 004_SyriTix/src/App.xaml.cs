@@ -10,16 +10,12 @@ namespace SyriTix
     {
         /// <summary>
         /// An exception that reaches the dispatcher, such as a command's refusal of a mistyped
-        /// address, is shown with its message; the program keeps running, unless the main window
-        /// was never shown (a failed start), which leaves nothing to run.
+        /// address, is shown with its message; the program keeps running.
         /// </summary>
         private void Application_DispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
         {
             MessageBox.Show(e.Exception.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Warning);
             e.Handled = true;
-
-            if (MainWindow == null || !MainWindow.IsVisible)
-                Shutdown();
         }
     }
 }
