@@ -27,6 +27,28 @@ namespace CalUI
       }
     }
     /// <summary>
+    /// Asks the ButtonProperty for the action run before the button's own action.
+    /// </summary>
+    private void EditPreAction_Click(object sender, RoutedEventArgs e)
+    {
+      ButtonProperty buttonProperty = this.DataContext as ButtonProperty;
+      if (buttonProperty != null)
+      {
+        buttonProperty.PromptEditPreAction();
+      }
+    }
+    /// <summary>
+    /// Asks the ButtonProperty for the action run after the button's own action.
+    /// </summary>
+    private void EditPostAction_Click(object sender, RoutedEventArgs e)
+    {
+      ButtonProperty buttonProperty = this.DataContext as ButtonProperty;
+      if (buttonProperty != null)
+      {
+        buttonProperty.PromptEditPostAction();
+      }
+    }
+    /// <summary>
     /// Ties this panel to ButtonProperty.
     /// </summary>
     public Type ViewModelType

@@ -28,7 +28,7 @@ namespace CalUI
     /// </summary>
     public static DependencyProperty TitleProperty =
       DependencyProperty.Register("Title", typeof(string),
-      typeof(ChartStyleProperty));
+      typeof(ChartStylePropControl));
 
     public string Title
     {

@@ -32,7 +32,9 @@ namespace CalUI {
             ColorspaceOptionsProperty colorSpaceOptions = DataContext as ColorspaceOptionsProperty;
             if (colorSpaceOptions != null) {
                 Window1VM w1vm = colorSpaceOptions.MainAppContext as Window1VM;
-                w1vm.ShowGamutTargetEditor();
+                if (w1vm != null) {
+                    w1vm.ShowGamutTargetEditor();
+                }
             }
         }
     }

@@ -16,8 +16,8 @@ namespace CalUI
     }
 
     /// <summary>
-    /// Reports the same view model type as DataProviderPropControl, so both panels edit a
-    /// DataProviderProperty.
+    /// Edits the format string of a DataProviderProperty; the properties panel shows it below
+    /// DataProviderPropControl, which edits the same property's source and field.
     /// </summary>
     public Type ViewModelType
     {

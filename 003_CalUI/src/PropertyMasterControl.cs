@@ -11,15 +11,17 @@ namespace CalUI
 {
     /// <summary>
     /// The properties panel: for each property view model of the active element (the AppContext's
-    /// ActiveElement unless bound otherwise) it shows the property control whose ViewModelType is that view
-    /// model's type, or its nearest base type, with the view model as its DataContext.
+    /// ActiveElement unless bound otherwise) it shows the property controls whose ViewModelType is that view
+    /// model's type, or its nearest base type that has any, with the view model as their DataContext. Where
+    /// several controls edit one type (a data field's source and its format string), each is shown, in the
+    /// order of their names.
     /// </summary>
     public class PropertyMasterControl : UserControl
     {
         public static readonly DependencyProperty ActiveElementProperty = DependencyProperty.Register("ActiveElement", typeof(IActivate),
             typeof(PropertyMasterControl), new PropertyMetadata(null, ActiveElementChanged));
 
-        private static Dictionary<Type, Type> ControlTypes;
+        private static Dictionary<Type, List<Type>> ControlTypes;
 
         private readonly StackPanel PropertyStack = new StackPanel();
 
@@ -60,8 +62,7 @@ namespace CalUI
 
             foreach (PropertiesControlVM property in ActiveElement.Properties)
             {
-                Type controlType = FindControlType(property.GetType());
-                if (controlType != null)
+                foreach (Type controlType in FindControlTypes(property.GetType()))
                 {
                     FrameworkElement control = (FrameworkElement)Activator.CreateInstance(controlType);
                     control.DataContext = property;
@@ -70,28 +71,37 @@ namespace CalUI
             }
         }
 
-        private static Type FindControlType(Type viewModelType)
+        private static List<Type> FindControlTypes(Type viewModelType)
         {
             if (ControlTypes == null)
             {
                 // Each property control names its view model type on an instance, so each is made once.
-                ControlTypes = new Dictionary<Type, Type>();
+                ControlTypes = new Dictionary<Type, List<Type>>();
                 foreach (Type type in typeof(PropertyMasterControl).Assembly.GetTypes()
-                    .Where(t => typeof(IPropertyControl).IsAssignableFrom(t) && typeof(FrameworkElement).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null))
+                    .Where(t => typeof(IPropertyControl).IsAssignableFrom(t) && typeof(FrameworkElement).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
+                    .OrderBy(t => t.Name, StringComparer.Ordinal))
                 {
                     IPropertyControl sample = (IPropertyControl)Activator.CreateInstance(type);
-                    if (sample.ViewModelType != null && !ControlTypes.ContainsKey(sample.ViewModelType))
-                        ControlTypes[sample.ViewModelType] = type;
+                    if (sample.ViewModelType != null)
+                    {
+                        List<Type> controlTypes;
+                        if (!ControlTypes.TryGetValue(sample.ViewModelType, out controlTypes))
+                        {
+                            controlTypes = new List<Type>();
+                            ControlTypes[sample.ViewModelType] = controlTypes;
+                        }
+                        controlTypes.Add(type);
+                    }
                 }
             }
 
             for (Type type = viewModelType; type != null; type = type.BaseType)
             {
-                Type controlType;
-                if (ControlTypes.TryGetValue(type, out controlType))
-                    return controlType;
+                List<Type> controlTypes;
+                if (ControlTypes.TryGetValue(type, out controlTypes))
+                    return controlTypes;
             }
-            return null;
+            return new List<Type>();
         }
     }
 }
