@@ -51,6 +51,8 @@ namespace CalBinding
             EventHandler<DependencyPropertyChangedEventArgs> handler = DependencyPropertyChanged;
             if (handler != null)
                 handler(this, args);
+            // Owners' handlers and WPF bindings listen for the property's name.
+            OnPropertyChanged(property.Name);
         }
 
         /// <summary>

@@ -32,5 +32,19 @@ namespace ClientApps.Tests.CalIO
             root.Child.Value = 4;
             Assert.Equal(3, target.Value);
         }
+
+        [Fact]
+        public void SettingADependencyPropertyRaisesPropertyChangedWithItsNameOnlyWhenTheValueChanges()
+        {
+            var node = new Node();
+            var raised = new System.Collections.Generic.List<string>();
+            node.PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
+
+            node.Value = 5;
+            node.Value = 5;
+            node.Child = new Node();
+
+            Assert.Equal(new[] { "Value", "Child" }, raised);
+        }
     }
 }
