@@ -29,10 +29,11 @@ namespace CalUI
         private void Delete_Click(object sender, RoutedEventArgs e)
         {
             IUserFields toDelete = (sender as System.Windows.Controls.Button).DataContext as IUserFields;
-            Workflow workflow = DataContext as Workflow;
-            if (toDelete != null && workflow != null)
+            // A workflow and a report's sources manager both hold the fields, so either is taken.
+            IUserFieldSource fieldSource = DataContext;
+            if (toDelete != null && fieldSource != null)
             {
-                workflow.UserFieldSource.UserFields.Remove(toDelete);
+                fieldSource.UserFieldSource.UserFields.Remove(toDelete);
             }
         }
 
@@ -40,12 +41,12 @@ namespace CalUI
         {
             if (!string.IsNullOrWhiteSpace(NewUserFieldKey.Text))
             {
-                Workflow workflow = DataContext as Workflow;
-                if (workflow != null)
+                IUserFieldSource fieldSource = DataContext;
+                if (fieldSource != null)
                 {
                     // A new key must not clash with any existing property name. A duplicate leaves
                     // the text in place.
-                    if (!workflow.UserFieldSource.PropertyNames.Contains(NewUserFieldKey.Text))
+                    if (!fieldSource.UserFieldSource.PropertyNames.Contains(NewUserFieldKey.Text))
                     {
                         // Create and add to workflow..
                         IUserFields newField;
@@ -58,7 +59,7 @@ namespace CalUI
                             // Any other type, including String, becomes a string field.
                             default: newField = new StringUserField(NewUserFieldKey.Text); break;
                         }
-                        workflow.UserFieldSource.UserFields.Add(newField);
+                        fieldSource.UserFieldSource.UserFields.Add(newField);
                         NewUserFieldKey.Text = "";
                     }
                 }
