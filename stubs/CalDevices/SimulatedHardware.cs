@@ -1,4 +1,4 @@
-// Stand-in for the hardware driver: one simulated display, with a meter and a source bound to it.
+// Stand-in for the hardware driver: one simulated display, with a meter and a source bound to it, and an IR transceiver.
 using Cal.CalIO;
 
 namespace CalDevices
@@ -6,6 +6,7 @@ namespace CalDevices
     public class SimulatedHardware : IHardwareDriver
     {
         private readonly SimulatedDisplay display = new SimulatedDisplay();
+        private readonly SimulatedUIRT uirt = new SimulatedUIRT();
 
         public IMeterDevice FindMeter()
         {
@@ -20,6 +21,11 @@ namespace CalDevices
         public IDisplayDevice FindDisplay()
         {
             return display;
+        }
+
+        public IUIRT_Device FindUIRT()
+        {
+            return uirt;
         }
     }
 }

@@ -18,6 +18,7 @@ namespace Cal.CalIO
         private readonly ObservableCollection<CalGamut> gamuts = new ObservableCollection<CalGamut>();
         private readonly List<DVDPlayer> players = new List<DVDPlayer>();
         private readonly List<CalLevelsFamily> levelFamilies = new List<CalLevelsFamily>();
+        private IHardwareDriver hardwareDriver;
 
         public ConfigurationManager(string loaderPath)
         {
@@ -69,10 +70,12 @@ namespace Cal.CalIO
 
         /// <summary>
         /// Lists the driver's devices as the supported ones, each as number 1 of its kind; a
-        /// simulated meter takes the simulated meter's number.
+        /// simulated meter takes the simulated meter's number. The driver is kept for its IR
+        /// transceiver (GetUIRT).
         /// </summary>
         public void AddSupportedDevices(IHardwareDriver driver)
         {
+            hardwareDriver = driver;
             IMeterDevice meter = driver == null ? null : driver.FindMeter();
             if (meter != null)
             {
@@ -216,11 +219,11 @@ namespace Cal.CalIO
         }
 
         /// <summary>
-        /// The IR transceiver; none is attached to this application.
+        /// The IR transceiver the hardware driver finds; without a driver or transceiver, none.
         /// </summary>
         public UIRT_Response GetUIRT()
         {
-            return new UIRT_Response(null);
+            return new UIRT_Response(hardwareDriver == null ? null : hardwareDriver.FindUIRT());
         }
 
         /// <summary>

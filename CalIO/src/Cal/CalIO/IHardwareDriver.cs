@@ -11,5 +11,7 @@ namespace Cal.CalIO
         IPatternSourceDevice FindSource();
 
         IDisplayDevice FindDisplay();
+
+        IUIRT_Device FindUIRT();
     }
 }
