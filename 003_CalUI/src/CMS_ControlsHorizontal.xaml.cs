@@ -1,4 +1,6 @@
+using System.Windows;
 using System.Windows.Controls;
+using CalMAN_Workflow;
 
 namespace CalUI
 {
@@ -10,6 +12,24 @@ namespace CalUI
         public CMS_ControlsHorizontal()
         {
             InitializeComponent();
+        }
+
+        private void Reset_CMS(object sender, RoutedEventArgs e)
+        {
+            I_DDC_Provider provider = DataContext as I_DDC_Provider;
+            if (provider != null)
+            {
+                provider.DDC_VM.Reset_CMS_ToDefault();
+            }
+        }
+
+        private void CommitValues(object sender, RoutedEventArgs e)
+        {
+            I_DDC_Provider provider = DataContext as I_DDC_Provider;
+            if (provider != null)
+            {
+                provider.DDC_VM.CommitValues();
+            }
         }
     }
 }

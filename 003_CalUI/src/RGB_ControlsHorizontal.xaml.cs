@@ -1,4 +1,6 @@
+using System.Windows;
 using System.Windows.Controls;
+using CalMAN_Workflow;
 
 namespace CalUI
 {
@@ -10,6 +12,24 @@ namespace CalUI
         public RGB_ControlsHorizontal()
         {
             InitializeComponent();
+        }
+
+        private void Reset_1D(object sender, RoutedEventArgs e)
+        {
+            I_DDC_Provider provider = DataContext as I_DDC_Provider;
+            if (provider != null)
+            {
+                provider.DDC_VM.Reset_1D_ToDefault();
+            }
+        }
+
+        private void CommitValues(object sender, RoutedEventArgs e)
+        {
+            I_DDC_Provider provider = DataContext as I_DDC_Provider;
+            if (provider != null)
+            {
+                provider.DDC_VM.CommitValues();
+            }
         }
     }
 }

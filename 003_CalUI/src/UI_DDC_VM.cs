@@ -19,10 +19,14 @@ namespace CalUI
         public CheckBoxProperty ShowTitle { get; private set; }
 
 
+        /// <summary>
+        /// The display-control panels the DDC window shows: the 1D (RGB) LUT, the CMS, the display
+        /// controls and the cube LUT.
+        /// </summary>
         public ChartSubType[] DDC_Modes { get { return _DDC_Modes; } }
-        private ChartSubType[] _DDC_Modes = { ChartSubType.Group_Gamut,ChartSubType.Gamut_3D, ChartSubType.Group_Gamma, ChartSubType.CIE_ChromEtc };
+        private ChartSubType[] _DDC_Modes = { ChartSubType.RGB_ADJUST, ChartSubType.CMS, ChartSubType.DISPLAYCONTROLS, ChartSubType.CUBE_LUT };
 
-        public ChartSubType _DDC_Mode = ChartSubType.Group_Gamut;
+        public ChartSubType _DDC_Mode = ChartSubType.RGB_ADJUST;
         /// <summary>
         /// A value outside DDC_Modes is not stored, but the change is still announced. That lets a
         /// bound selector snap back to the current mode.
