@@ -19,6 +19,7 @@ namespace CalUI
         private DDC_ControlsVertical DDC_Vertical;
         private DDC_ControlsHorizontal DDC_Horizontal;
         private CubeLUT_ControlsVertical Cube_Vertical;
+        private CubeLUT_ControlsHorizontal Cube_Horizontal;
 
         public DDC_FilteredList ControlsList { get; set; }
 
@@ -212,12 +213,22 @@ namespace CalUI
                     }
                 case ChartSubType.CUBE_LUT:
                     ControlsTitle.Text = Util.LOC("CUBE_LUT_CONTROLS");
-                    // This panel has one layout only and is used for both orientations.
-                    if (Cube_Vertical == null)
+                    if (Orientation == Orientation.Vertical)
                     {
-                        Cube_Vertical = new CubeLUT_ControlsVertical();
+                        if (Cube_Vertical == null)
+                        {
+                            Cube_Vertical = new CubeLUT_ControlsVertical();
+                        }
+                        return Cube_Vertical;
                     }
-                    return Cube_Vertical;
+                    else
+                    {
+                        if (Cube_Horizontal == null)
+                        {
+                            Cube_Horizontal = new CubeLUT_ControlsHorizontal();
+                        }
+                        return Cube_Horizontal;
+                    }
 
                 default:
                     return null;
@@ -228,8 +239,8 @@ namespace CalUI
         {
             //*-For initializing the UI types manully so the UI can be smoothly switch at run time-*//
             Orientation = Orientation.Horizontal;
-            // Only the horizontal panels and the single cube panel are built here; vertical panels
-            // are still created on first use.
+            // Only the horizontal panels are built here; vertical panels are still created on
+            // first use.
             InitDisplayType(ChartSubType.RGB_ADJUST);
             InitDisplayType(ChartSubType.CMS);
             InitDisplayType(ChartSubType.DISPLAYCONTROLS);
