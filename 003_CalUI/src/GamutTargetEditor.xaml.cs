@@ -43,8 +43,10 @@ namespace CalUI
 		{
 			get
 			{
-				if (DataContext is SimpleGamutEditorContext)
-					return (DataContext as SimpleGamutEditorContext).GamutVM;
+				// The canvas frame gives its GamutTargetEditorWindow, the app window a SimpleGamutEditorContext.
+				IGamutTargetDataContext context = DataContext as IGamutTargetDataContext;
+				if (context != null)
+					return context.GamutVM;
 				return null;
 			}
 		}
@@ -97,6 +99,27 @@ namespace CalUI
             // The row's Tag must be the text of a GamutColor name, or Enum.Parse throws.
             Cal.CalIO.GamutColor itemColor = (GamutColor)Enum.Parse(typeof(Cal.CalIO.GamutColor), (sender as Button).Tag.ToString());
             gamutVM.ReadSingle(itemColor);
+        }
+
+        private void WhitePointSelected(object sender, SelectionChangedEventArgs e)
+        {
+            WhitePoints whitePoint = (sender as ComboBox).SelectedItem as WhitePoints;
+            if (gamutVM != null && gamutVM.CurrentGamut != null && gamutVM.CurrentGamut.Editable && whitePoint != null)
+            {
+                gamutVM.CurrentGamut.White.WhitePointType = WhitePointTargets.Standard;
+                gamutVM.CurrentGamut.White.SetAll(whitePoint.x, whitePoint.y);
+            }
+        }
+
+        private void PrimariesSelected(object sender, SelectionChangedEventArgs e)
+        {
+            GamutPrimarySet primaries = (sender as ComboBox).SelectedItem as GamutPrimarySet;
+            if (gamutVM != null && gamutVM.CurrentGamut != null && gamutVM.CurrentGamut.Editable && primaries != null)
+            {
+                gamutVM.CurrentGamut.Red.SetAll(primaries.Red.X, primaries.Red.Y);
+                gamutVM.CurrentGamut.Green.SetAll(primaries.Green.X, primaries.Green.Y);
+                gamutVM.CurrentGamut.Blue.SetAll(primaries.Blue.X, primaries.Blue.Y);
+            }
         }
 
         private void ReadInGamma(object sender, RoutedEventArgs e)

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using Cal.CalIO;
 using CalMAN_Workflow;
 
@@ -76,6 +77,24 @@ namespace CalUI
         {
             if (ProfilerVM != null)
                 ProfilerVM.ValidateProfile();
+        }
+
+        // A mode chosen here is set on the current profile (the view model may ask first); when it is
+        // refused, the selector shows the profile's mode again.
+        private void MeterMode_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            MeterMode mode = MeterModeSelector.SelectedItem as MeterMode;
+            if (ProfilerVM == null || mode == null || ProfilerVM.CurrentProfile == null)
+                return;
+            MeterMode used = ProfilerVM.CurrentProfile.ModeUsed;
+            if (used != null && used.Key == mode.Key)
+                return;
+            if (!ProfilerVM.SetProfileMode(mode))
+            {
+                BindingExpression modeBinding = MeterModeSelector.GetBindingExpression(ComboBox.SelectedValueProperty);
+                if (modeBinding != null)
+                    modeBinding.UpdateTarget();
+            }
         }
 
         private class SimpleProfilerContext : IMeterProfilerDataContext

@@ -61,6 +61,15 @@ namespace Cal.CalIO
 
         public SingleColorTarget Yellow { get; private set; }
 
+        /// <summary>
+        /// The gamut's colours in the order an editor lists them: white, the primaries, the
+        /// secondaries.
+        /// </summary>
+        public SingleColorTarget[] Colors
+        {
+            get { return new[] { White, Red, Green, Blue, Cyan, Magenta, Yellow }; }
+        }
+
         public GammaFormulas? GammaFormula { get; set; }
 
         public double GammaExp { get; set; }
