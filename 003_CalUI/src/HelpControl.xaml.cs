@@ -26,6 +26,11 @@ namespace CalUI
     /// the load raises are not written back as user edits.
     /// </summary>
     private bool inLoad = false;
+    /// <summary>
+    /// True while an edit is written back into ActiveHelp, so the change that the write raises
+    /// does not reload the document being edited.
+    /// </summary>
+    private bool inSave = false;
 
     public HelpControl()
     {
@@ -38,7 +43,25 @@ namespace CalUI
 
     public static readonly DependencyProperty ActiveElementProperty =
             DependencyProperty.Register("ActiveElement", typeof(IActivate),
-                typeof(HelpControl));
+                typeof(HelpControl), new PropertyMetadata(ActiveElementSet));
+
+    /// <summary>
+    /// Shows the help of the new active element (a child window's or a workflow component's); an
+    /// element without help shows an empty page.
+    /// </summary>
+    protected static void ActiveElementSet(DependencyObject d, DependencyPropertyChangedEventArgs e)
+    {
+      HelpControl control = d as HelpControl;
+      if (control != null)
+      {
+        IHelpContent help = null;
+        if (e.NewValue is ChildWindow)
+          help = (e.NewValue as ChildWindow).Help;
+        else if (e.NewValue is WorkflowComponent)
+          help = (e.NewValue as WorkflowComponent).Help;
+        control.ActiveHelp = help ?? new BasicHelpContent(new HelpContent_ElementBase_XML() { ContentType = HelpContentType.ELEMENT_NAME });
+      }
+    }
 
     public IActivate ActiveElement
     {
@@ -94,9 +117,9 @@ namespace CalUI
 
     protected void UpdateFlowDoc(object sender, PropertyChangedEventArgs e)
     {
-      if (e.PropertyName == "RTF_File")
+      if (e.PropertyName == "RTF_File" && !inSave)
       {
-        RichTextBox_DataContextChanged_1(this.ActiveElement as IHelpContent);
+        RichTextBox_DataContextChanged_1(this.ActiveHelp);
       }
     }
 
@@ -179,7 +202,15 @@ namespace CalUI
               {
                 TextRange range = new TextRange(flowDocHelp.Document.ContentStart, flowDocHelp.Document.ContentEnd);
                 range.Save(ms, DataFormats.Rtf);
-                data.RTF_File = ms.ToArray();
+                inSave = true;
+                try
+                {
+                  data.RTF_File = ms.ToArray();
+                }
+                finally
+                {
+                  inSave = false;
+                }
               }
             }
           }

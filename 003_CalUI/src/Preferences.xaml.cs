@@ -64,6 +64,7 @@ namespace CalUI
             // formulas, in this order.
             LumaUnitsSelector.ItemsSource = Enum.GetValues(typeof(Cal.CalIO.LumaUnits));
             StimulusUnitsSelector.ItemsSource = Enum.GetValues(typeof(Cal.CalIO.StimulusUnits));
+            ObserverSelector.ItemsSource = Enum.GetValues(typeof(Cal.CalIO.ColorMatchingFunction));
             DeltaESelector.ItemsSource = new Cal.CalIO.DeltaEFormulas[] { Cal.CalIO.DeltaEFormulas.DeltaE76,
                 Cal.CalIO.DeltaEFormulas.DeltaE94, Cal.CalIO.DeltaEFormulas.DeltaEuv, Cal.CalIO.DeltaEFormulas.DeltaEu_v_2000 };
 		}

@@ -29,9 +29,13 @@ namespace CalUI
             //Initialize members with dependency properties
             LumaUnitsSelector.ItemsSource = Enum.GetValues(typeof( LumaUnits ));
             StimulusUnitsSelector.ItemsSource = Enum.GetValues(typeof(StimulusUnits));
+            ObserverSelector.ItemsSource = Enum.GetValues(typeof(ColorMatchingFunction));
+            GammaFormulasSelector.ItemsSource = Enum.GetValues(typeof(GammaFormulas));
 
             //Bind navigation controls to respective properties on each page.
-            this.DataContext = this;
+            // The panel, not the control, takes this control as its DataContext: the host's
+            // bindings on the control (MainAppContext, Visibility) keep resolving against the host.
+            theDockPanel.DataContext = this;
 
             // The binding source is this control, so the path starts at MainAppContext; if any
             // step on the path is null, Options stays unset instead of throwing.
