@@ -29,8 +29,6 @@ namespace CalUI
             propNamePanel.PrecisionPanel.Visibility = Visibility.Collapsed;
             propNamePanel.GridItemScroller.Height = 185;
             this.DataContext = exportVM;
-            // The row list edits the tool's own grid property, not the tool's view model.
-            propNamePanel.DataContext = exportVM.DataGridProp;
         }
 
         #region window events
