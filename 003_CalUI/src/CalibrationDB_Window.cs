@@ -6,11 +6,11 @@ using System.Windows.Controls;
 namespace CalUI
 {
     /// <summary>
-    /// The session database window: it shows the control of the mode asked for (session, save, find, client,
-    /// location, workstation, display) with the application as its DataContext, and follows the mode changes
-    /// the controls ask for. LastMode goes back to the mode before, handing it the object the control gives;
-    /// CloseMainWindow, or going back from the first mode, closes the window. It is made once and shown again,
-    /// so closing only hides it.
+    /// The session database window: it shows the control of the mode asked for (session, save, find, identity,
+    /// calibrator, client, location, workstation, display) with the application as its DataContext, and
+    /// follows the mode changes the controls ask for. LastMode goes back to the mode before, handing it the
+    /// object the control gives; CloseMainWindow, or going back from the first mode, closes the window. It is
+    /// made once and shown again, so closing only hides it.
     /// </summary>
     public class CalibrationDB_Window : Window
     {
@@ -131,6 +131,10 @@ namespace CalUI
                     return new SaveSession();
                 case CalibrationDB_Window_Mode.FindSession:
                     return new FindSession();
+                case CalibrationDB_Window_Mode.IdentityMode:
+                    return new NewEditIdentity();
+                case CalibrationDB_Window_Mode.CalibratorMode:
+                    return new NewEditCalibrator();
                 case CalibrationDB_Window_Mode.ClientMode:
                     return new NewEditClient();
                 case CalibrationDB_Window_Mode.LocationMode:

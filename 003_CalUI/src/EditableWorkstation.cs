@@ -57,7 +57,7 @@ namespace CalUI
         }
 
         /// <summary>
-        /// Saves any changes to the IWorkstation object thats being edited.
+        /// Saves any changes to the IWorkstation object thats being edited, and to its selected display.
         /// </summary>
         public void Save()
         {
@@ -65,6 +65,7 @@ namespace CalUI
             {
                 this.Original.Name = this.Name;
                 this.Original.Description = this.Description;
+                this.SelectedDisplay.Save();
 
                 this.Original.SaveChanges();
             }

@@ -175,7 +175,8 @@ namespace CalUI
         }
 
         /// <summary>
-        /// Gets objects to set the target for this control. This control accepts an EditableClient to populate Current identity with
+        /// Gets objects to set the target for this control. This control accepts an EditableClient to populate Current identity with;
+        /// anything else (a New request) gives a blank client, so a second New does not start from the last one.
         /// </summary>
         /// <param name="state">The EditableClient to edit.</param>
         public void SetTargetToState(object state)
@@ -183,6 +184,10 @@ namespace CalUI
             if (state is EditableClient)
             {
                 this.CurrentIdentity = state as EditableClient;
+            }
+            else
+            {
+                this.CurrentIdentity = new EditableClient();
             }
         }
     }

@@ -141,13 +141,84 @@ namespace CalUI
         {
           this._CurrentCalibration = value;
           this.OnPropertyChanged(nameof(this.CurrentCalibration));
+          this.OnSelectionChanged();
         }
       }
     }
 
     /// <summary>
+    /// The session's location, picked from its client's locations. A picked location brings its
+    /// selected (or first) workstation; null, as a list without the current item gives, and the
+    /// current location are ignored.
+    /// </summary>
+    public IClientLocation SelectedLocation
+    {
+      get { return this.CurrentCalibration == null ? null : this.CurrentCalibration.Location; }
+      set
+      {
+        if (value != null && this.CurrentCalibration != null && value != this.CurrentCalibration.Location)
+        {
+          this.CurrentCalibration.Location = value;
+          IWorkstation workstation = value.SelectedWorkstation ?? value.Workstations.FirstOrDefault();
+          if (workstation != null)
+          {
+            this.SelectedWorkstation = workstation;
+          }
+          this.OnPropertyChanged(nameof(this.SelectedLocation));
+        }
+      }
+    }
+
+    /// <summary>
+    /// The session's workstation, picked from its location's workstations; it brings its selected
+    /// (or first) display.
+    /// </summary>
+    public IWorkstation SelectedWorkstation
+    {
+      get { return this.CurrentCalibration == null ? null : this.CurrentCalibration.Workstation; }
+      set
+      {
+        if (value != null && this.CurrentCalibration != null && value != this.CurrentCalibration.Workstation)
+        {
+          this.CurrentCalibration.Workstation = value;
+          IDisplays display = value.SelectedDisplay ?? value.Displays.FirstOrDefault();
+          if (display != null)
+          {
+            this.SelectedDisplay = display;
+          }
+          this.OnPropertyChanged(nameof(this.SelectedWorkstation));
+        }
+      }
+    }
+
+    /// <summary>
+    /// The session's display, picked from its workstation's displays.
+    /// </summary>
+    public IDisplays SelectedDisplay
+    {
+      get { return this.CurrentCalibration == null ? null : this.CurrentCalibration.Display; }
+      set
+      {
+        if (value != null && this.CurrentCalibration != null && value != this.CurrentCalibration.Display)
+        {
+          this.CurrentCalibration.Display = value;
+          this.OnPropertyChanged(nameof(this.SelectedDisplay));
+        }
+      }
+    }
+
+    private void OnSelectionChanged()
+    {
+      this.OnPropertyChanged(nameof(this.SelectedLocation));
+      this.OnPropertyChanged(nameof(this.SelectedWorkstation));
+      this.OnPropertyChanged(nameof(this.SelectedDisplay));
+    }
+
+    /// <summary>
     /// Applies the object handed back by a database sub-screen. One object may match several
-    /// interfaces, and each match sets its slot. A null state re-resolves the calibration instead.
+    /// interfaces, and each match sets its slot. A client brings its selected (or first) location,
+    /// a location its workstation and a workstation its display, where they have one. A null state
+    /// re-resolves the calibration instead.
     /// </summary>
     public void SetTargetToState(object state)
     {
@@ -175,22 +246,24 @@ namespace CalUI
           if (state is IClient client )
           {
             this.CurrentCalibration.Client = client;
+            this.SelectedLocation = client.SelectedLocation ?? client.Locations.FirstOrDefault();
           }
 
           if (state is IClientLocation location )
           {
-            this.CurrentCalibration.Location = location;
+            this.SelectedLocation = location;
           }
 
           if (state is IWorkstation workstation)
           {
-            this.CurrentCalibration.Workstation = workstation;
+            this.SelectedWorkstation = workstation;
           }
 
           if (state is IDisplays display )
           {
-            this.CurrentCalibration.Display = display;
+            this.SelectedDisplay = display;
           }
+          this.OnSelectionChanged();
         }
       }
       else

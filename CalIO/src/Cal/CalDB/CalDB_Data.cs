@@ -11,13 +11,19 @@ namespace Cal.CalDB
     {
         public CalDB_Data()
         {
+            Identities = new List<Identity_XML>();
+            SelectedIdentityIndex = -1;
+            Calibrators = new List<Calibrator_XML>();
+            SelectedCalibratorIndex = -1;
             Clients = new List<Client_XML>();
             SelectedClientIndex = -1;
             Calibrations = new List<Calibration_XML>();
         }
 
-        public Identity_XML Identity { get; set; }
-        public Calibrator_XML Calibrator { get; set; }
+        public List<Identity_XML> Identities { get; set; }
+        public int SelectedIdentityIndex { get; set; }
+        public List<Calibrator_XML> Calibrators { get; set; }
+        public int SelectedCalibratorIndex { get; set; }
         public List<Client_XML> Clients { get; set; }
         public int SelectedClientIndex { get; set; }
         public List<Calibration_XML> Calibrations { get; set; }

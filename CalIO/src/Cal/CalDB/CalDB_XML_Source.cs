@@ -34,14 +34,8 @@ namespace Cal.CalDB
             {
                 data = new CalDB_Data();
             }
-            if (data.Identity != null)
-            {
-                data.Identity.Attach(this);
-            }
-            if (data.Calibrator != null)
-            {
-                data.Calibrator.Attach(this);
-            }
+            data.Identities.ForEach(identity => identity.Attach(this));
+            data.Calibrators.ForEach(calibrator => calibrator.Attach(this));
             data.Clients.ForEach(client => client.Attach(this));
         }
 
@@ -54,6 +48,54 @@ namespace Cal.CalDB
         {
             get { return CalDB_Record.ItemAt(data.Clients, data.SelectedClientIndex); }
             set { data.SelectedClientIndex = data.Clients.IndexOf(value as Client_XML); }
+        }
+
+        /// <summary>
+        /// The identity that new sessions take; only an identity of this database can be selected.
+        /// </summary>
+        private IIdentity SelectedIdentity
+        {
+            get { return CalDB_Record.ItemAt(data.Identities, data.SelectedIdentityIndex); }
+            set { data.SelectedIdentityIndex = data.Identities.IndexOf(value as Identity_XML); }
+        }
+
+        /// <summary>
+        /// The technician that new sessions take; only a technician of this database can be selected.
+        /// </summary>
+        private ICalibrator SelectedCalibrator
+        {
+            get { return CalDB_Record.ItemAt(data.Calibrators, data.SelectedCalibratorIndex); }
+            set { data.SelectedCalibratorIndex = data.Calibrators.IndexOf(value as Calibrator_XML); }
+        }
+
+        public IIdentity AddIdentity(string name, string notes, string email, string url, TemporaryAddress address)
+        {
+            Identity_XML identity = new Identity_XML() { Name = name, Notes = notes, Email = email, URL = url };
+            if (address != null)
+            {
+                identity.Address = new Address_XML(address);
+            }
+            identity.Attach(this);
+            lock (fileLock)
+            {
+                data.Identities.Add(identity);
+                SelectedIdentity = identity;
+            }
+            Save();
+            return identity;
+        }
+
+        public ICalibrator AddCalibrator(string name, string notes, string email, string phone)
+        {
+            Calibrator_XML calibrator = new Calibrator_XML() { Name = name, Notes = notes, Email = email, Phone = phone };
+            calibrator.Attach(this);
+            lock (fileLock)
+            {
+                data.Calibrators.Add(calibrator);
+                SelectedCalibrator = calibrator;
+            }
+            Save();
+            return calibrator;
         }
 
         public IClient AddClient(string name, string notes, string email, TemporaryAddress address)
@@ -75,16 +117,14 @@ namespace Cal.CalDB
         public TemporaryCalibration GetDefaultTempCalibration()
         {
             bool created = false;
-            if (data.Identity == null)
+            if (SelectedIdentity == null)
             {
-                data.Identity = new Identity_XML() { Name = DefaultName };
-                data.Identity.Attach(this);
+                SelectedIdentity = data.Identities.FirstOrDefault() ?? AddIdentity(DefaultName, null, null, null, null);
                 created = true;
             }
-            if (data.Calibrator == null)
+            if (SelectedCalibrator == null)
             {
-                data.Calibrator = new Calibrator_XML() { Name = DefaultName };
-                data.Calibrator.Attach(this);
+                SelectedCalibrator = data.Calibrators.FirstOrDefault() ?? AddCalibrator(DefaultName, null, null, null);
                 created = true;
             }
             if (SelectedClient == null)
@@ -116,8 +156,8 @@ namespace Cal.CalDB
             }
             return new TemporaryCalibration()
             {
-                Identity = data.Identity,
-                Calibrator = data.Calibrator,
+                Identity = SelectedIdentity,
+                Calibrator = SelectedCalibrator,
                 Client = client,
                 Location = location,
                 Workstation = workstation,
@@ -127,12 +167,20 @@ namespace Cal.CalDB
         }
 
         /// <summary>
-        /// The session's client, site, workstation and display become the selected ones where they
-        /// are records of this database.
+        /// The session's identity, technician, client, site, workstation and display become the
+        /// selected ones where they are records of this database.
         /// </summary>
         public bool AddCalibration(TemporaryCalibration session, string filePath)
         {
             Calibration_XML stored = new Calibration_XML(session) { FilePath = filePath, Date = DateTime.Now };
+            if (data.Identities.Contains(session.Identity as Identity_XML))
+            {
+                SelectedIdentity = session.Identity;
+            }
+            if (data.Calibrators.Contains(session.Calibrator as Calibrator_XML))
+            {
+                SelectedCalibrator = session.Calibrator;
+            }
             if (data.Clients.Contains(session.Client as Client_XML))
             {
                 SelectedClient = session.Client;

@@ -13,11 +13,21 @@ namespace Cal.CalDB
         /// </summary>
         IClient SelectedClient { get; set; }
 
+        /// <summary>
+        /// A new identity, selected for the sessions that follow.
+        /// </summary>
+        IIdentity AddIdentity(string name, string notes, string email, string url, TemporaryAddress address);
+
+        /// <summary>
+        /// A new technician, selected for the sessions that follow.
+        /// </summary>
+        ICalibrator AddCalibrator(string name, string notes, string email, string phone);
+
         IClient AddClient(string name, string notes, string email, TemporaryAddress address);
 
         /// <summary>
-        /// A new session with the identity, the technician and the selected client, site,
-        /// workstation and display. Where nothing is selected the first record is taken, and where
+        /// A new session with the selected identity, technician, client, site, workstation and
+        /// display. Where nothing is selected the first record is taken, and where
         /// there is none a record named "Default" is made.
         /// </summary>
         TemporaryCalibration GetDefaultTempCalibration();

@@ -9,11 +9,19 @@ namespace Cal.CalIO
     public static class FieldValueReflectorProperty
     {
         /// <summary>
-        /// An empty text value when the object has no such property.
+        /// A dotted name (Address.City) follows the path: the value is the last property of the
+        /// object the names before it lead to. An empty text value when the object has no such
+        /// property or the path passes through null.
         /// </summary>
         public static IFieldValue GetPropertyValue(object source, string propertyName)
         {
-            PropertyInfo property = source == null || propertyName == null ? null : source.GetType().GetProperty(propertyName);
+            string[] names = propertyName == null ? new string[0] : propertyName.Split('.');
+            for (int i = 0; i < names.Length - 1 && source != null; i++)
+            {
+                PropertyInfo step = source.GetType().GetProperty(names[i]);
+                source = step == null ? null : step.GetValue(source, null);
+            }
+            PropertyInfo property = source == null || propertyName == null ? null : source.GetType().GetProperty(names[names.Length - 1]);
             if (property == null)
             {
                 return new StringFieldValue(string.Empty);
