@@ -1,3 +1,5 @@
+using Cal.CalDB;
+using Cal.CalIO;
 using CalMAN_Workflow;
 using Xunit;
 
@@ -23,6 +25,33 @@ namespace ClientApps.Tests.CalMAN_Workflow
             Assert.Equal("Acme", restored.ReportSessionData.Client.Name);
             Assert.Equal("white at 100", restored.ReportSessionData.PostNotes);
             Assert.Equal(workflow.ReportsManager.AvailableReportSources.Count, restored.AvailableReportSources.Count);
+        }
+
+        [Fact]
+        public void AClientsAddressFieldsReadThroughItsReportSource()
+        {
+            TestAppContext app = TestAppContext.Shared;
+            IAddress address = app.ActiveCalibrationSession.Client.Address;
+            string city = address.City;
+            string zip = address.Zip;
+            try
+            {
+                address.City = "Oslo";
+                address.Zip = "0150";
+                app.CurrentWorkflow.ReportsManager.ImportData();
+
+                ICalDataSourceProvider client = (ICalDataSourceProvider)app.CurrentWorkflow.ReportsManager.ReportSessionData.Client;
+                Assert.Contains("Address.City", client.PropertyNames);
+                Assert.Equal("Oslo", client.GetPropertyValue("Address.City").ValueAsString);
+                Assert.Equal("Oslo, 0150", client.GetPropertyValue("Address.CityStateZip").ValueAsString);
+                Assert.Equal("", client.GetPropertyValue("Address.Nowhere").ValueAsString);
+            }
+            finally
+            {
+                address.City = city;
+                address.Zip = zip;
+                app.CurrentWorkflow.ReportsManager.ImportData();
+            }
         }
     }
 }
