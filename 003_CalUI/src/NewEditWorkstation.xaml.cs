@@ -168,11 +168,8 @@ namespace CalUI
                         }
                         else
                         {
-                            // Displays are added through ParentLocation.SelectedWorkstation, not
-                            // newWorkstation, so this relies on AddWorkstation leaving the new
-                            // workstation selected. Grid positions are 1-based, with x as the
-                            // column and y as the row.
-                            ParentLocation.SelectedWorkstation.AddDisplay(CurrentCalibrator.SelectedDisplay.Manufacturer, CurrentCalibrator.SelectedDisplay.Model, mfg, "", x, y);
+                            // Grid positions are 1-based, with x as the column and y as the row.
+                            newWorkstation.AddDisplay(CurrentCalibrator.SelectedDisplay.Manufacturer, CurrentCalibrator.SelectedDisplay.Model, mfg, "", x, y);
                         }
                     }
                 }
