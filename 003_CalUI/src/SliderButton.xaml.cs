@@ -1,6 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
+using System.Windows.Media;
+using Cal.CalIO;
 
 namespace CalUI {
     /// <summary>
@@ -25,6 +27,15 @@ namespace CalUI {
         public bool IsSelected {
             get { return (bool)GetValue(IsSelectedProperty); }
             set { SetValue(IsSelectedProperty, value); }
+        }
+
+        /// <summary>
+        /// Paints the patch in the colour its measured point was shown with; the point's colour is
+        /// a drawing colour, which a XAML brush can't take.
+        /// </summary>
+        private void SliderButton_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e) {
+            MeasureDataPoint point = DataContext as MeasureDataPoint;
+            PatchRectangle.Fill = (point != null) ? new SolidColorBrush(Util.GetWPF_Color(point.PC_Color)) : null;
         }
 
         protected void OnPropertyChanged(string propertyName) {
