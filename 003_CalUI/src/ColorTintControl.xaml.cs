@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Windows.Media;
 using Cal.CalIO;
 
 namespace CalUI
@@ -48,7 +49,25 @@ namespace CalUI
             set
             {
                 _CurrentPattern = value;
+                DrawPattern();
             }
+        }
+
+        /// <summary>
+        /// Fills the field with the pattern's colour; a pattern without levels (a command the
+        /// source draws itself) leaves the field black.
+        /// </summary>
+        private void DrawPattern()
+        {
+            Color tint = Colors.Black;
+            RGB_SourcePattern rgbPattern = _CurrentPattern as RGB_SourcePattern;
+            if (rgbPattern != null)
+            {
+                tint = Color.FromRgb(Utility.PercentToPCLevelByte(rgbPattern.Red, rgbPattern.Is8Bit, rgbPattern.IsVideoLevel, false),
+                    Utility.PercentToPCLevelByte(rgbPattern.Green, rgbPattern.Is8Bit, rgbPattern.IsVideoLevel, false),
+                    Utility.PercentToPCLevelByte(rgbPattern.Blue, rgbPattern.Is8Bit, rgbPattern.IsVideoLevel, false));
+            }
+            TintGrid.Background = new SolidColorBrush(tint);
         }
         #endregion
     }

@@ -34,11 +34,49 @@ namespace CalUI
             // Binds through this control's own DataContext, so the sub-type follows the view
             // model's selected sub-type whenever the data context changes.
             this.SetBinding(SubTypeProperty, new System.Windows.Data.Binding("DataContext.SubTypeProps.SelectedSubType") { Source = this });
+            // On the canvas the list is edited in design mode only; a host without that flag keeps
+            // the default.
+            this.SetBinding(AllowListEditProperty, new System.Windows.Data.Binding("DataContext.IsInDesignMode") { Source = this, FallbackValue = true });
         }
 
+        /// <summary>
+        /// On the canvas the window's show-title box and orientation property drive ShowTitle and
+        /// Orientation; other hosts set them themselves.
+        /// </summary>
         private void UpdateDataContext(object sender, DependencyPropertyChangedEventArgs e)
         {
+            if (lastWindow != null)
+            {
+                lastWindow.ShowTitle.PropertyChanged -= WindowSettings_PropertyChanged;
+                lastWindow.OrientationProp.PropertyChanged -= WindowSettings_PropertyChanged;
+            }
+            lastWindow = DataContext as DisplayDatagridWindow;
+            if (lastWindow != null)
+            {
+                lastWindow.ShowTitle.PropertyChanged += WindowSettings_PropertyChanged;
+                lastWindow.OrientationProp.PropertyChanged += WindowSettings_PropertyChanged;
+                ApplyWindowSettings();
+            }
             UpdateContent();
+        }
+
+        private DisplayDatagridWindow lastWindow;
+
+        private void WindowSettings_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "EffectiveCheck" || e.PropertyName == "SelectedOrientation")
+            {
+                ApplyWindowSettings();
+            }
+        }
+
+        private void ApplyWindowSettings()
+        {
+            ShowTitle = lastWindow.ShowTitle.EffectiveCheck;
+            if (Orientation != lastWindow.OrientationProp.SelectedOrientation)
+            {
+                Orientation = lastWindow.OrientationProp.SelectedOrientation;
+            }
         }
 
         public Orientation Orientation
