@@ -51,6 +51,8 @@ namespace CalBinding
             EventHandler<DependencyPropertyChangedEventArgs> handler = DependencyPropertyChanged;
             if (handler != null)
                 handler(this, args);
+            // Views bind these properties through INotifyPropertyChanged.
+            OnPropertyChanged(property.Name);
         }
 
         /// <summary>

@@ -32,5 +32,19 @@ namespace ClientApps.Tests.CalIO
             root.Child.Value = 4;
             Assert.Equal(3, target.Value);
         }
+
+        [Fact]
+        public void AChangedPropertyIsAnnouncedByNameAndAnEqualValueIsNot()
+        {
+            var node = new Node();
+            var names = new System.Collections.Generic.List<string>();
+            node.PropertyChanged += (sender, e) => names.Add(e.PropertyName);
+
+            node.Value = 5;
+            node.Value = 5;
+            node.Child = new Node();
+
+            Assert.Equal(new[] { "Value", "Child" }, names);
+        }
     }
 }
