@@ -132,12 +132,11 @@ namespace CalUI
         #region Right Click Menu bindings 
         private void MasterMouseClick(object sender, MouseButtonEventArgs e)
         {
+            // The click selects the window and then goes on to the element under it (title bar,
+            // resize edge, close button, the content's own controls).
             if (WindowLogic != null)
             {
                 WindowLogic.SelectThisWindow();
-                // Marked handled only when there is logic to select, so a frame without
-                // WindowLogic lets the click continue.
-                e.Handled = true;
             }
         }
 
