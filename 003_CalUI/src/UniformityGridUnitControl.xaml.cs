@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media;
 using CalMAN_Workflow;
 using Cal.CalIO;
 
@@ -52,7 +53,38 @@ namespace CalUI
             if (owner != null)
             {
                 owner.Update_ZIndex();
+
+                UniformityDataSet oldSet = e.OldValue as UniformityDataSet;
+                if (oldSet != null)
+                {
+                    oldSet.PropertyChanged -= owner.ParentDataSet_PropertyChanged;
+                }
+                UniformityDataSet newSet = e.NewValue as UniformityDataSet;
+                if (newSet != null)
+                {
+                    newSet.PropertyChanged += owner.ParentDataSet_PropertyChanged;
+                }
+                owner.UpdateCurrentCell();
             }
+        }
+
+        private void ParentDataSet_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "PatternCursor")
+            {
+                Dispatcher.BeginInvoke(new System.Action(UpdateCurrentCell));
+            }
+        }
+
+        /// <summary>
+        /// Outlines the cell while it is the data set's current position.
+        /// </summary>
+        private void UpdateCurrentCell()
+        {
+            UniformityCollection collection = DataContext as UniformityCollection;
+            bool isCurrent = collection != null && ParentDataSet != null
+                && ParentDataSet.CurrentRow == collection.Row && ParentDataSet.CurrentCol == collection.Col;
+            CellBorder.BorderBrush = isCurrent ? Brushes.Orange : Brushes.Gray;
         }
 
         /// <summary>
@@ -109,6 +141,7 @@ namespace CalUI
         private void UniformityCollectionChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             Update_ZIndex();
+            UpdateCurrentCell();
         }
     }
 }
