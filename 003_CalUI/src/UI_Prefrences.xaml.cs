@@ -39,7 +39,7 @@ namespace CalUI
 
             // The binding source is this control, so the path starts at MainAppContext; if any
             // step on the path is null, Options stays unset instead of throwing.
-            this.SetBinding(OptionsProperty, new Binding("MainAppContext.CurrentWorkflow.SelectedCategory.SelectedLayout.ColorspaceOptionsProp.Options") { Source = this });
+            this.SetBinding(OptionsProperty, new Binding("MainAppContext.CurrentWorkflow.SelectedCategory.SelectedLayout.ColorspaceOptionsProp.ColorspaceOptions") { Source = this });
         }
 
         #region UI Props
