@@ -66,6 +66,9 @@ namespace CalMAN_Workflow
 
             if (_AllEditors.Keys.Contains("WhitePoint"))
                 _WhitePoint = _AllEditors["WhitePoint"].Enabled;
+
+            if (_AllEditors.Keys.Contains("Customer"))
+                _Customer = _AllEditors["Customer"].Enabled;
         }
         #region public Properties
         private bool _IR;
@@ -90,6 +93,12 @@ namespace CalMAN_Workflow
         public bool WhitePoint
         {
             get { return _WhitePoint; }
+        }
+
+        private bool _Customer;
+        public bool Customer
+        {
+            get { return _Customer; }
         }
 
         /// <summary>

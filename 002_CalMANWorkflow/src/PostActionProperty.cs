@@ -33,9 +33,8 @@ namespace CalMAN_Workflow
             if (restoreData.Properties.TryFindNode(EXIT_LOGIC_ACTION_KEY, out prop1))
             {
                 ChildWindowSaved childData = new ChildWindowSaved();
-                // Passes the whole property, not its nested children, which differs from
-                // PreActionProperty.
-                childData.Properties.Add(prop1);
+                // The base reads the nested children, because SaveData wrote them there.
+                childData.Properties.AddRange(prop1.NestedProperties);
                 base.RestoreData(childData);
             }
             else if (restoreData.Properties.TryFindNode(EXIT_ACTION_KEY, out prop2))

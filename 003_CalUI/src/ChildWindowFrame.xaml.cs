@@ -140,6 +140,13 @@ namespace CalUI
             }
         }
 
+        private void Frame_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            // The click has reached the frame after its children had it; it stops here so the
+            // canvas under the frame does not clear the selection or close the side panels.
+            e.Handled = true;
+        }
+
         private void CloseBtn_Click(object sender, RoutedEventArgs e)
         {
             if (WindowLogic != null)
@@ -157,10 +164,11 @@ namespace CalUI
             // Unlike the other menu handlers this one does not test WindowLogic for null.
             WindowLogic.SelectThisWindow();
 
+            // The window follows the mouse from where it is now, as a title-bar drag does; the
+            // title bar holds the capture, so its move and release handlers get the events.
+            mouseLeftDownPoint = Mouse.GetPosition(this);
             IsMoving = true;
-            // Captures on the whole frame, while a title-bar drag captures TitleBar; the
-            // left-button-up handler releases only TitleBar's capture.
-            this.CaptureMouse();
+            TitleBar.CaptureMouse();
             Mouse.SetCursor(Cursors.SizeAll);
 
             return;

@@ -26,6 +26,8 @@ namespace CalUI
         public DataGridPropertyControl()
         {
             InitializeComponent();
+            // The rows are listed in their RowIndex order, which Up and Down change.
+            RowsList.Items.SortDescriptions.Add(new System.ComponentModel.SortDescription("RowIndex", System.ComponentModel.ListSortDirection.Ascending));
         }
 
 
@@ -43,14 +45,14 @@ namespace CalUI
 
             DataTableRowState rowState = (e.Source as Button).DataContext as DataTableRowState;
             int currIndex = rowState.RowIndex;
-            // Only the upper bound is checked here. ReOrder receives currIndex + 1 even when the
-            // row is already last.
-            if (currIndex < itsProp.CurrentRowsAndPositions.Count)
+            // The last row stays where it is.
+            if (currIndex < itsProp.CurrentRowsAndPositions.Count - 1)
             {
                 itsProp.ReOrder(currIndex, currIndex + 1);
                 // The filter and order are reapplied after the reorder, so the displayed rows
                 // follow the new positions.
                 itsProp.SetFilterAndOrder();
+                RowsList.Items.Refresh();
 
                 double currPos = GridItemScroller.VerticalOffset;
 
@@ -77,6 +79,7 @@ namespace CalUI
             {
                 itsProp.ReOrder(currIndex, currIndex - 1);
                 itsProp.SetFilterAndOrder();
+                RowsList.Items.Refresh();
 
                 double currPos = GridItemScroller.VerticalOffset;
                 // When the view is already at the top there is nothing to scroll. The mouse cursor

@@ -477,12 +477,18 @@ namespace CalUI
 
         protected void BringToFront(ChildWindow cw)
         {
-            TheWorkflowCanvas.BringToFront(cw);
+            CurrentCanvas.BringToFront(cw);
         }
 
         protected void SendToBack(ChildWindow cw)
         {
-            TheWorkflowCanvas.SendToBack(cw);
+            CurrentCanvas.SendToBack(cw);
+        }
+
+        /// <summary>The canvas of the current mode: the selected report page's in Report mode, else the selected history's.</summary>
+        private WorkflowCanvas CurrentCanvas
+        {
+            get { return MainWindowVM.CurrentWindowMode == WindowDisplayModes.Report ? TheReportCanvas : TheWorkflowCanvas; }
         }
 
         #endregion
@@ -781,6 +787,10 @@ namespace CalUI
         /// </summary>
         public void ShowPropertiesPanel(bool pin)
         {
+            // Asking for the settings shows the settings area, also after a click on the layout hid it.
+            if (RightPanelType == SidePanelType.SETTINGS)
+                MainWindowVM.RightSettings_Visibility = Visibility.Visible;
+
             Storyboard storyboard = (Storyboard)this.Resources["ShowRightPanel"];
             // Removing the handler before adding it keeps it attached once, however many times a
             // pinned open is requested.

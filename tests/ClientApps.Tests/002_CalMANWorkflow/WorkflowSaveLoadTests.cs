@@ -29,6 +29,7 @@ namespace ClientApps.Tests.CalMAN_Workflow
             Workflow workflow = app.CurrentWorkflow;
             Layout first = workflow.LayoutCategories[0].Layouts[0];
             first.TitleProp.Title = "Grey";
+            first.PostActionProp.PreLogicAction = "METER.NOACTION";
             ChildWindowSaved gamma = new ChildWindowSaved() { ItemType = ChildWindowTypes.GAMMA };
             gamma.Properties.Add(new ChildWindowSavedProperty(SubTypeChartProperty.SUBTYPE_KEY, ChartSubType.ABSOLUTE_POINT.ToString()));
             first.SelectedHistory.AddNewChart(gamma, false);
@@ -44,6 +45,7 @@ namespace ClientApps.Tests.CalMAN_Workflow
             Assert.NotSame(workflow, app.CurrentWorkflow);
             Assert.Equal(built, Describe(app.CurrentWorkflow));
             Assert.Equal(new[] { "Grey: GAMMA/ABSOLUTE_POINT, LABEL/NOSUBTYPE", "Colour: GAMUT_CIE/XY" }, built);
+            Assert.Equal("METER.NOACTION", app.CurrentWorkflow.LayoutCategories[0].Layouts[0].PostActionProp.PreLogicAction);
 
             app.DesignMode.IsRequested = true;
             app.CurrentWorkflow.LayoutCategories[0].Layouts[1].TitleProp.Title = "Colour 2";
