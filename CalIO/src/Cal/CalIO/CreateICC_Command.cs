@@ -7,8 +7,8 @@ namespace Cal.CalIO
 {
     /// <summary>
     /// Reads the gamut and the grey ramp and writes the display's ICC profile to ProfilePath
-    /// (by default the display's output path with ".icc"). Profiles are written in the version 2
-    /// layout.
+    /// (by default the display's output path with ".icc"). The profile is of version 4 for a Version
+    /// of 4 or ICC_Versions.V4 (after OptionsUpdater, the options' ICC_Version), else of version 2.
     /// </summary>
     public class CreateICC_Command : IOCommand
     {
@@ -28,6 +28,7 @@ namespace Cal.CalIO
             if (OptionsUpdater != null)
             {
                 OptionsUpdater(context.Options);
+                Version = (int)context.Options.UI_Options.ICC_Version;
             }
             new MeterCommand(RunType.Gamut, MeterCommandTypes.Read).Execute(context);
             new MeterCommand(RunType.Grayscale, MeterCommandTypes.Read).Execute(context);
@@ -45,10 +46,10 @@ namespace Cal.CalIO
                 AppLogger.WriteDebugMessage(UI_IO_DebugDevice.AutoCal, "No output path for the ICC profile.");
                 return;
             }
-            File.WriteAllBytes(path, Build(context.Data));
+            File.WriteAllBytes(path, Build(context.Data, Version == 4 || Version == (int)ICC_Versions.V4 ? 4 : 2));
         }
 
-        private static byte[] Build(CalData data)
+        private static byte[] Build(CalData data, int version)
         {
             double[] white = Absolute(data.GamutData.GetSingleMeasure(GamutColor.White));
             double[][] primaries = new[] { GamutColor.Red, GamutColor.Green, GamutColor.Blue }.Select(color => Absolute(data.GamutData.GetSingleMeasure(color))).ToArray();
@@ -58,7 +59,7 @@ namespace Cal.CalIO
             double[] curve = greys.Length < 2
                 ? new[] { 0.0, 1.0 }
                 : Enumerable.Range(0, 256).Select(step => Interpolate(greys, step / 255.0, black, top)).ToArray();
-            return ICC_ProfileWriter.Write("Display profile", white, primaries, curve);
+            return ICC_ProfileWriter.Write("Display profile", white, primaries, curve, version);
         }
 
         private static double Interpolate(MeasureDataPoint[] greys, double drive, double black, double top)

@@ -7,8 +7,9 @@ using System.Text;
 namespace Cal.CalIO
 {
     /// <summary>
-    /// Writes a version 2 display (matrix/TRC) ICC profile: white point, the primaries adapted
-    /// to D50 (Bradford), one tone curve shared by the channels, description and copyright.
+    /// Writes a version 2 or 4 display (matrix/TRC) ICC profile: white point, the primaries adapted
+    /// to D50 (Bradford), one tone curve shared by the channels, description and copyright (version 4
+    /// writes these two as multi-localized Unicode).
     /// </summary>
     public static class ICC_ProfileWriter
     {
@@ -23,14 +24,14 @@ namespace Cal.CalIO
 
         /// <summary>
         /// The primaries and white are XYZ in cd/m²; the curve holds the grey's luminance
-        /// relative to white at evenly spaced drives from black to white.
+        /// relative to white at evenly spaced drives from black to white. The version is 2 or 4.
         /// </summary>
-        public static byte[] Write(string description, double[] white, double[][] primaries, double[] curve)
+        public static byte[] Write(string description, double[] white, double[][] primaries, double[] curve, int version = 2)
         {
             double[,] adapt = Adaptation(white);
             List<KeyValuePair<string, byte[]>> tags = new List<KeyValuePair<string, byte[]>>
             {
-                Tag("desc", Description(description)),
+                Tag("desc", version == 4 ? Localized(description) : Description(description)),
                 Tag("wtpt", XYZ(new[] { white[0] / white[1], 1.0, white[2] / white[1] })),
                 Tag("rXYZ", XYZ(Matrix3.Multiply(adapt, Scale(primaries[0], white[1])))),
                 Tag("gXYZ", XYZ(Matrix3.Multiply(adapt, Scale(primaries[1], white[1])))),
@@ -38,7 +39,7 @@ namespace Cal.CalIO
                 Tag("rTRC", Curve(curve)),
                 Tag("gTRC", Curve(curve)),
                 Tag("bTRC", Curve(curve)),
-                Tag("cprt", Text("No copyright, use freely"))
+                Tag("cprt", version == 4 ? Localized("No copyright, use freely") : Text("No copyright, use freely"))
             };
             MemoryStream body = new MemoryStream();
             int offset = 128 + 4 + 12 * tags.Count;
@@ -57,7 +58,7 @@ namespace Cal.CalIO
             BinaryWriter writer = new BinaryWriter(profile);
             Big(writer, size);
             Big(writer, 0);
-            Big(writer, 0x02100000);
+            Big(writer, version == 4 ? 0x04200000 : 0x02100000);
             writer.Write(Encoding.ASCII.GetBytes("mntrRGB XYZ "));
             DateTime now = DateTime.UtcNow;
             foreach (int part in new[] { now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second })
@@ -132,6 +133,13 @@ namespace Cal.CalIO
             byte[] ascii = Encoding.ASCII.GetBytes(text).Concat(new byte[1]).ToArray();
             return Encoding.ASCII.GetBytes("desc").Concat(new byte[4]).Concat(BigBytes(ascii.Length)).Concat(ascii)
                 .Concat(new byte[8]).Concat(new byte[3]).Concat(new byte[67]).ToArray();
+        }
+
+        private static byte[] Localized(string text)
+        {
+            byte[] unicode = Encoding.BigEndianUnicode.GetBytes(text);
+            return Encoding.ASCII.GetBytes("mluc").Concat(new byte[4]).Concat(BigBytes(1)).Concat(BigBytes(12))
+                .Concat(Encoding.ASCII.GetBytes("enUS")).Concat(BigBytes(unicode.Length)).Concat(BigBytes(28)).Concat(unicode).ToArray();
         }
 
         private static byte[] BigBytes(int value)
