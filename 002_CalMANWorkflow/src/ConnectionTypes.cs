@@ -1,7 +1,7 @@
 namespace CalMAN_Workflow
 {
     /// <summary>
-    /// Kinds of external connection; CalTables is the only member.
+    /// Kinds of external connection.
     /// </summary>
     public enum ConnectionTypes
     {
