@@ -13,7 +13,8 @@ namespace Cal.CalIO
     /// Turns a list of measurements into a table with one row per colour space property (column 0
     /// the property name as key, column 1 its shown name) and one column per measurement, headed
     /// by the measurement's value of the pivot property (its label when it has no such property).
-    /// Rebuilt whenever the bound measurements or the number of decimals change.
+    /// Rebuilt whenever the bound measurements, a value of one of them (a reading stored into it)
+    /// or the number of decimals change.
     /// </summary>
     public class CollectionPivotTable : SimpleDependencyObject
     {
@@ -23,6 +24,7 @@ namespace Cal.CalIO
         private readonly string pivotColumnName;
         private uint _Decimals = 2;
         private DataTable _PivotTable;
+        private List<MeasureDataPoint> points = new List<MeasureDataPoint>();
 
         public CollectionPivotTable(string pivotColumnName)
         {
@@ -72,9 +74,20 @@ namespace Cal.CalIO
             Rebuild();
         }
 
+        /// <summary>
+        /// Readings are stored on the I/O thread; the table is rebuilt on the UI thread, where the
+        /// grid reads it.
+        /// </summary>
+        private void Point_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            CalUISync.Instance.DoSendSync_(state => Rebuild());
+        }
+
         private void Rebuild()
         {
-            List<MeasureDataPoint> points = (Measurements ?? Enumerable.Empty<MeasureDataPoint>()).ToList();
+            points.ForEach(point => point.PropertyChanged -= Point_PropertyChanged);
+            points = (Measurements ?? Enumerable.Empty<MeasureDataPoint>()).ToList();
+            points.ForEach(point => point.PropertyChanged += Point_PropertyChanged);
             PropertyInfo[] rows = points.OfType<UniformityDataPoint>().Any() ? UniformityDataPoint.ColorspaceProperties : MeasureDataPoint.ColorspaceProperties;
             string format = "F" + _Decimals.ToString(CultureInfo.InvariantCulture);
 
