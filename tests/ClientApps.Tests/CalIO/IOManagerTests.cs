@@ -71,6 +71,26 @@ namespace ClientApps.Tests.CalIO
         }
 
         [Fact]
+        public void AUniformityCellOfTheOptionsGridAndTheSlidersRunArePickedAndShown()
+        {
+            ContextManager manager = new ContextManager(new SimulatedHardware(), null);
+            CalContext context = NewContext(manager);
+            context.Options.UniformityRows = 4;
+            context.Options.UniformityColumns = 5;
+            UniformityDataSet grid = context.Data.UniformityData;
+
+            grid.CurrentRow = 3;
+            grid.CurrentCol = 4;
+            Assert.Equal(19, grid.PatternCursor);
+            ContextIOCommand show = new ContextIOCommand(new PatternSourceDirectCommand(RunType.Uniformity, 12, 2, PatternShowTypes.Show), context);
+            IOManager.Instance.EnqueueSyncCommand(show);
+            Assert.True(show.WaitHandle.WaitOne(5000));
+            Assert.Equal(2, grid.CurrentRunIndex);
+            Assert.Equal(new[] { 2, 2 }, new[] { grid.CurrentRow, grid.CurrentCol });
+            Assert.Equal(new[] { 0.0, 1.0, 0.0 }, manager.SourceResponse.LastStimulus);
+        }
+
+        [Fact]
         public void CommandsRunInOrderAndCancelStopsTheRest()
         {
             ContextManager manager = new ContextManager(new SimulatedHardware(), null);

@@ -24,6 +24,9 @@ namespace Cal.CalIO
             Options = options;
             Data = new CalData();
             manager.PropertyChanged += Manager_PropertyChanged;
+            // The uniformity grid holds its positions from the start, so that a cell click can pick one.
+            options.PropertyChanged += Options_PropertyChanged;
+            CalDataPatterns.GetPoints(Data, RunType.Uniformity, options);
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -131,6 +134,7 @@ namespace Cal.CalIO
         public void ClearData()
         {
             CalDataPatterns.Clear(Data);
+            CalDataPatterns.GetPoints(Data, RunType.Uniformity, Options);
         }
 
         public XML_ContextData GetSerializedData()
@@ -154,6 +158,18 @@ namespace Cal.CalIO
         public void Dispose()
         {
             manager.PropertyChanged -= Manager_PropertyChanged;
+            Options.PropertyChanged -= Options_PropertyChanged;
+        }
+
+        /// <summary>
+        /// The uniformity grid follows the options' rows and columns.
+        /// </summary>
+        private void Options_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "UniformityRows" || e.PropertyName == "UniformityColumns")
+            {
+                CalDataPatterns.GetPoints(Data, RunType.Uniformity, Options);
+            }
         }
 
         private void Manager_PropertyChanged(object sender, PropertyChangedEventArgs e)

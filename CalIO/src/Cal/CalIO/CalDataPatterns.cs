@@ -7,7 +7,8 @@ namespace Cal.CalIO
     /// <summary>
     /// Makes the points of a run from the options and keeps the readings of a context's data: a
     /// grey run steps through the selected grey levels, a gamut run shows white and the primaries
-    /// and secondaries at the gamut level. Each point gets its target from the gamut targets
+    /// and secondaries at the gamut level, a uniformity run shows its colour at the gamut level on
+    /// each cell of the options' grid. Each point gets its target from the gamut targets
     /// (gamma 2.2 for the luminance) and, once white is read, that white as its reference.
     /// </summary>
     public static class CalDataPatterns
@@ -17,11 +18,16 @@ namespace Cal.CalIO
         private static readonly GamutColor[] GamutColors = { GamutColor.White, GamutColor.Red, GamutColor.Green, GamutColor.Blue, GamutColor.Cyan, GamutColor.Magenta, GamutColor.Yellow };
 
         /// <summary>
-        /// The run's data set, filled with its points when it has none.
+        /// The run's data set, filled with its points when it has none; the uniformity grid's are
+        /// made anew when they are not one per cell of the options' grid.
         /// </summary>
         public static CalDataSet GetPoints(CalData data, RunType runType, IOptions options)
         {
             CalDataSet set = CalData.GetDataSets(data, runType);
+            if (set is UniformityDataSet && set.Measurements.Count != options.UniformityRows * options.UniformityColumns)
+            {
+                CalUISync.Instance.DoSendSync_(state => set.ClearData());
+            }
             if (set != null && set.Measurements.Count == 0)
             {
                 // Added on the UI thread, where views of the collection listen.
@@ -146,6 +152,30 @@ namespace Cal.CalIO
                     point.TargetGamut = gamut;
                     point.SetTarget(target.x, target.y, target.Yn * Math.Pow(level, TargetGamma));
                     points.Add(point);
+                }
+                return points;
+            }
+            UniformityDataSet grid = set as UniformityDataSet;
+            if (grid != null)
+            {
+                grid.TotalRows = options.UniformityRows;
+                grid.TotalCols = options.UniformityColumns;
+                GamutColor color = (GamutColor)grid.CurrentRunIndex;
+                double level = options.GamutLevel / 100.0;
+                ushort on = (ushort)Utility.GetBitFromPercent(options.GamutLevel, options.Is8Bit, options.IsVideoLevels);
+                bool red = color == GamutColor.White || color == GamutColor.Red || color == GamutColor.Magenta || color == GamutColor.Yellow;
+                bool green = color == GamutColor.White || color == GamutColor.Green || color == GamutColor.Cyan || color == GamutColor.Yellow;
+                bool blue = color == GamutColor.White || color == GamutColor.Blue || color == GamutColor.Cyan || color == GamutColor.Magenta;
+                SingleColorTarget target = gamut.GetColorInfo(color);
+                for (int row = 0; row < grid.TotalRows; row++)
+                {
+                    for (int col = 0; col < grid.TotalCols; col++)
+                    {
+                        UniformityDataPoint point = new UniformityDataPoint(row, col, PublicFormulas.EncodeRGB_Index(red ? on : (ushort)0, green ? on : (ushort)0, blue ? on : (ushort)0), points.Count, row + ", " + col, red ? level : 0, green ? level : 0, blue ? level : 0);
+                        point.TargetGamut = gamut;
+                        point.SetTarget(target.x, target.y, target.Yn * Math.Pow(level, TargetGamma));
+                        points.Add(point);
+                    }
                 }
                 return points;
             }

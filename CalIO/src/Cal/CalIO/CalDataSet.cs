@@ -63,9 +63,7 @@ namespace Cal.CalIO
                 _PatternCursor = position;
                 OnPropertyChanged("PatternCursor");
                 OnPropertyChanged("CurrentSingleMeasure");
-                PatternCursorEventHandler handler = CursorMoved;
-                if (handler != null)
-                    handler(this, new PatternCursorEventArgs(position));
+                OnCursorMoved();
             }
         }
 
@@ -131,6 +129,16 @@ namespace Cal.CalIO
             EventHandler handler = DataPointsUpdated;
             if (handler != null)
                 handler(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Tells where the cursor is (also when the run under it changes).
+        /// </summary>
+        protected void OnCursorMoved()
+        {
+            PatternCursorEventHandler handler = CursorMoved;
+            if (handler != null)
+                handler(this, new PatternCursorEventArgs(_PatternCursor));
         }
 
         protected void OnDataChanged()

@@ -1,10 +1,10 @@
 namespace Cal.CalIO
 {
     /// <summary>
-    /// A data set that holds several runs of its patterns.
+    /// A data set whose patterns come in several runs, one of them current.
     /// </summary>
     public interface IMultiRunDataSet
     {
-        int CurrentRunIndex { get; }
+        int CurrentRunIndex { get; set; }
     }
 }

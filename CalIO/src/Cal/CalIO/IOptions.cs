@@ -62,6 +62,10 @@ namespace Cal.CalIO
 
         SourceSaturationDescription SaturationLevels { get; set; }
 
+        int UniformityRows { get; set; }
+
+        int UniformityColumns { get; set; }
+
         CubeDescription_XML SelectedCubeDescription { get; set; }
 
         ICubeDescription SelectedCubeController { get; set; }
