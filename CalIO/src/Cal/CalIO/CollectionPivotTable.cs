@@ -25,6 +25,7 @@ namespace Cal.CalIO
         private uint _Decimals = 2;
         private DataTable _PivotTable;
         private List<MeasureDataPoint> points = new List<MeasureDataPoint>();
+        private volatile bool rebuildPending;
 
         public CollectionPivotTable(string pivotColumnName)
         {
@@ -76,11 +77,19 @@ namespace Cal.CalIO
 
         /// <summary>
         /// Readings are stored on the I/O thread; the table is rebuilt on the UI thread, where the
-        /// grid reads it.
+        /// grid reads it, once for the changes that come before the rebuild runs.
         /// </summary>
         private void Point_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            CalUISync.Instance.DoSendSync_(state => Rebuild());
+            if (!rebuildPending)
+            {
+                rebuildPending = true;
+                CalUISync.Instance.DoPostAsync_(state =>
+                {
+                    rebuildPending = false;
+                    Rebuild();
+                });
+            }
         }
 
         private void Rebuild()
