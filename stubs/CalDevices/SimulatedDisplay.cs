@@ -22,14 +22,14 @@ namespace CalDevices
 
         private static readonly double[] NativeGain = { 1.04, 1.0, 0.95 };
 
-        private readonly DynamicControl[] controls =
+        private readonly RangedDisplayControl[] controls =
         {
-            new DynamicControl("Brightness", "Brightness", "Picture", 50, 0, 100),
-            new DynamicControl("Contrast", "Contrast", "Picture", 50, 0, 100),
-            new DynamicControl(CalDisplay.RedGainKey, "Red gain", "1D", 100, 0, 200),
-            new DynamicControl(CalDisplay.GreenGainKey, "Green gain", "1D", 100, 0, 200),
-            new DynamicControl(CalDisplay.BlueGainKey, "Blue gain", "1D", 100, 0, 200),
-            new DynamicControl("Gamma", "Gamma", "1D", 2.2, 1.8, 2.6)
+            new RangedDisplayControl("Brightness", "Brightness", "Picture", 50, 0, 100, 1),
+            new RangedDisplayControl("Contrast", "Contrast", "Picture", 50, 0, 100, 1),
+            new RangedDisplayControl(CalDisplay.RedGainKey, "Red gain", "1D", 100, 0, 200, 1),
+            new RangedDisplayControl(CalDisplay.GreenGainKey, "Green gain", "1D", 100, 0, 200, 1),
+            new RangedDisplayControl(CalDisplay.BlueGainKey, "Blue gain", "1D", 100, 0, 200, 1),
+            new RangedDisplayControl("Gamma", "Gamma", "1D", 2.2, 1.8, 2.6, 0.01)
         };
 
         private double[] shown = { 0, 0, 0 };
@@ -46,7 +46,7 @@ namespace CalDevices
 
         public DynamicControl[] GetControls()
         {
-            return controls.Select(c => new DynamicControl(c.Key, c.DisplayName, c.Group, (double)c.DefaultValue, c.Minimum, c.Maximum) { Value = c.Value, IsDirty = false }).ToArray();
+            return controls.Select(c => (DynamicControl)new RangedDisplayControl(c.Key, c.DisplayName, c.Group, (double)c.DefaultValue, c.Minimum, c.Maximum, c.Increment) { Value = c.Value, IsDirty = false }).ToArray();
         }
 
         public void SetControl(string key, double value)

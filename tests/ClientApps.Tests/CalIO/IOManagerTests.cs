@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using Cal.CalIO;
 using CalDevices;
+using CalUI;
 using Xunit;
 
 namespace ClientApps.Tests.CalIO
@@ -59,8 +60,9 @@ namespace ClientApps.Tests.CalIO
             Assert.InRange(grays[5].Y / white, 0.215, 0.225);
             Assert.InRange(grays[10].x, 0.3127 - 0.01, 0.3127 + 0.01);
 
-            // Doubling the display's contrast doubles what the meter reads on white.
-            manager.DisplayResponse.AvailableControls[1].Value = 100;
+            // Doubling the display's contrast on its slider (the display-controls panel's) and
+            // committing doubles what the meter reads on white.
+            new RangeInteractiveDisplayControl((RangedDisplayControl)manager.DisplayResponse.AvailableControls[1]).ControlValue = 100;
             DirectHardwareCommand update = new DirectHardwareCommand(new DoDisplayUpdate(manager.DisplayResponse));
             IOManager.Instance.EnqueueSyncCommand(update);
             update.WaitHandle.WaitOne(5000);
