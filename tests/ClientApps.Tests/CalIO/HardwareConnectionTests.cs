@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Cal.CalIO;
 using CalDevices;
 using CalWinCOM;
@@ -11,7 +12,8 @@ namespace ClientApps.Tests.CalIO
     {
         /// <summary>
         /// The start's device steps: the platform loader, the simulated meter by its number, the
-        /// saved source found again, a meter the driver lacks, and the meter I/O events.
+        /// saved source found again (disconnected, it leaves the no-device response last and
+        /// connects again), a meter the driver lacks, and the meter I/O events.
         /// </summary>
         [Fact]
         public void StartConnectsTheSimulatedMeterAndTheSavedSource()
@@ -34,6 +36,9 @@ namespace ClientApps.Tests.CalIO
 
                 XML_SourceInit saved = manager.SourceResponse.XMLInit;
                 Assert.Same(manager.SourceResponse, manager.AddSource(saved.GetSourceInitObject()));
+                manager.RemoveSource(manager.SourceResponse);
+                Assert.Same(manager.SourceResponse, manager.ConnectedSourceResponses.Last());
+                Assert.Equal(HardwareConnectionStatus.Connected, manager.AddSource(saved.GetSourceInitObject()).Status);
 
                 int started = 0, ended = 0;
                 manager.StartMeterIO += (sender, e) => started++;

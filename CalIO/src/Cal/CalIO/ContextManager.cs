@@ -199,17 +199,25 @@ namespace Cal.CalIO
         /// </summary>
         public SourceHardwareResponse FindSource(SourceInitObject init)
         {
-            return ConnectedSourceResponses.FirstOrDefault(source => source.XMLInit.SourceKey == init.SourceKey);
+            return ConnectedSourceResponses.FirstOrDefault(source => source.XMLInit != null && source.XMLInit.SourceKey == init.SourceKey);
         }
 
+        /// <summary>
+        /// When the last source goes, the no-device response the manager falls back to takes its
+        /// place in the list, so a removal never leaves the list empty.
+        /// </summary>
         public void RemoveSource(SourceHardwareResponse response)
         {
             ConnectedSourceResponses = ConnectedSourceResponses.Where(source => source != response).ToArray();
-            OnPropertyChanged("ConnectedSourceResponses");
             if (SourceResponse == response)
             {
                 SourceResponse = ConnectedSourceResponses.FirstOrDefault() ?? new SourceHardwareResponse(null);
             }
+            if (ConnectedSourceResponses.Length == 0)
+            {
+                ConnectedSourceResponses = new[] { SourceResponse };
+            }
+            OnPropertyChanged("ConnectedSourceResponses");
         }
 
         public DisplayHardwareResponse AddDisplay(DisplayInitObject init)
