@@ -30,6 +30,14 @@ namespace CalDevices
             get { return new[] { "BLACK", "WHITE" }; }
         }
 
+        /// <summary>
+        /// Offers resync: the application's resync sends it the last pattern again.
+        /// </summary>
+        public string Resync
+        {
+            get { return "Shows the last pattern again."; }
+        }
+
         public void ShowRGB(double red, double green, double blue)
         {
             display.Show(red, green, blue);

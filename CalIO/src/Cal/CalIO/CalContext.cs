@@ -79,7 +79,12 @@ namespace Cal.CalIO
         public void SyncSource()
         {
             SourceHardwareResponse source = SourceResponse;
-            if (source != null && source.LastStimulus != null)
+            SourcePattern specialty = source == null ? null : source.LastPattern as SourcePattern;
+            if (specialty != null)
+            {
+                source.ShowSpecialtyPattern(specialty.Command);
+            }
+            else if (source != null && source.LastStimulus != null)
             {
                 source.ShowStimulus(source.LastStimulus[0], source.LastStimulus[1], source.LastStimulus[2]);
             }

@@ -86,6 +86,7 @@ namespace Cal.CalIO
             if (source != null)
             {
                 SupportedSources[1] = new SourceDeviceInfo(source.Name, 1, "", source.Name);
+                SupportedSources[1].Setup.Resync = source.Resync;
             }
             IDisplayDevice display = driver == null ? null : driver.FindDisplay();
             if (display != null)

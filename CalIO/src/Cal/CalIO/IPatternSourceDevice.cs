@@ -20,5 +20,11 @@ namespace Cal.CalIO
         string[] SpecialtyPatterns { get; }
 
         void ShowSpecialtyPattern(string key);
+
+        /// <summary>
+        /// How the source is resynchronised, as the source settings show it beside the Resync
+        /// button; empty when it has no resync.
+        /// </summary>
+        string Resync { get; }
     }
 }
