@@ -27,8 +27,9 @@ namespace CalDevices
 
         /// <summary>
         /// Learns on a worker thread: when the key is pressed the command takes the remote's code
-        /// for it; a cancelled learn leaves the command's code as it was. The callback runs either
-        /// way, with the command.
+        /// for it; a cancelled learn leaves the command's code as it was, and a learn with no
+        /// command (no key chosen) ends without a code. The callback runs either way, with the
+        /// command.
         /// </summary>
         public void BeginLearnDVDCommand(DVDCommand command, SendOrPostCallback done)
         {
@@ -39,7 +40,7 @@ namespace CalDevices
             }
             ThreadPool.QueueUserWorkItem(state =>
             {
-                if (!cancel.WaitOne(KeyPressDelay))
+                if (!cancel.WaitOne(KeyPressDelay) && command != null)
                 {
                     command.Code = RemoteCode(command.Command);
                 }

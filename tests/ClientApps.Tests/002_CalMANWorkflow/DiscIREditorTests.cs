@@ -12,8 +12,9 @@ namespace ClientApps.Tests.CalMAN_Workflow
     {
         /// <summary>
         /// The editor takes the transceiver the configuration hands out (the driver's), so Learn
-        /// is offered; learning a key of a new player gives that key a code of its own, and the
-        /// editor leaves its learning state when the transceiver calls back.
+        /// is offered; learning a key of a new player gives that key a code of its own, shown at
+        /// once and kept in the players file, and the editor leaves its learning state when the
+        /// transceiver calls back.
         /// </summary>
         [Fact]
         public void TheEditorLearnsACodeForADiscCommandThroughTheConfiguredTransceiver()
@@ -32,6 +33,8 @@ namespace ClientApps.Tests.CalMAN_Workflow
                 Assert.False(string.IsNullOrEmpty(stop.Code));
                 Assert.NotEqual(play.Code, stop.Code);
                 Assert.Equal(string.Empty, editor.CurrentPlayer.Commands.Single(command => command.Command == DVDCommands.Menu).Code);
+                DVDPlayer kept = new ConfigurationManager(app.ConfigManager.LoaderFileInfo.FilePath).SupportedDVDPlayers.Last();
+                Assert.Equal(play.Code, kept.Commands.Single(command => command.Command == DVDCommands.Play).Code);
             }
             finally
             {
@@ -42,6 +45,8 @@ namespace ClientApps.Tests.CalMAN_Workflow
         private static DVDCommand Learn(Disc_IR_EditorVM editor, DVDCommands key)
         {
             editor.CurrentCommand = editor.CurrentPlayer.Commands.Single(command => command.Command == key);
+            bool shown = false;
+            editor.CurrentCommand.PropertyChanged += (sender, e) => shown |= e.PropertyName == "Code";
             using (ManualResetEvent learnt = new ManualResetEvent(false))
             {
                 PropertyChangedEventHandler finished = (sender, e) =>
@@ -58,6 +63,7 @@ namespace ClientApps.Tests.CalMAN_Workflow
                 editor.PropertyChanged -= finished;
                 Assert.True(done);
             }
+            Assert.True(shown);
             return editor.CurrentCommand;
         }
     }

@@ -60,7 +60,7 @@ namespace ClientApps.Tests.CalMAN_Workflow
             Directory.CreateDirectory(Folder);
             File.WriteAllText(Path.Combine(Folder, "topics.h"), "#define HELP_MAIN\t1\n");
             File.WriteAllText(Path.Combine(Folder, "users.xml"), "<Users><Xml Key=\"SETTINGS\" Value=\"settings.xml\"/><Xml Key=\"WORKFLOWS\" Value=\"Workflows\"/><Xml Key=\"REPORTS\" Value=\"Reports\"/><Xml Key=\"CDFXS\" Value=\"Sessions\"/><Xml Key=\"LOGGING\" Value=\"Logs\"/></Users>");
-            File.WriteAllText(Path.Combine(Folder, "loader.xml"), "<Loader><Xml Key=\"USERS\" Value=\"users.xml\"/><Xml Key=\"DEVICES\" Value=\""
+            File.WriteAllText(Path.Combine(Folder, "loader.xml"), "<Loader><Xml Key=\"USERS\" Value=\"users.xml\"/><Xml Key=\"DVD_PLAYERS\" Value=\"players.xml\"/><Xml Key=\"DEVICES\" Value=\""
                 + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CalDevices.dll") + "\"/><Xml Key=\"DB_CONNECTION\" Value=\""
                 + Path.Combine(Folder, "CalDB.xml") + "\"/><Xml Key=\"HelpURL\" Value=\"help/index.htm\"/><Xml Key=\"HelpTopicFile\" Value=\""
                 + Path.Combine(Folder, "topics.h") + "\"/></Loader>");

@@ -42,7 +42,10 @@ namespace Cal.CalIO
             string playersPath = LoaderFileInfo.DVDPlayersXmlPath;
             if (playersPath != null && File.Exists(playersPath))
             {
-                players.AddRange((DVDPlayer[])CalXML_Writer.GetSerializedData(typeof(DVDPlayer[]), playersPath));
+                foreach (DVDPlayer player in (DVDPlayer[])CalXML_Writer.GetSerializedData(typeof(DVDPlayer[]), playersPath))
+                {
+                    KeepPlayer(player);
+                }
             }
             string levelsPath = LoaderFileInfo.LevelsXmlPath;
             if (levelsPath != null && File.Exists(levelsPath))
@@ -209,8 +212,21 @@ namespace Cal.CalIO
 
         public void AddDVDPlayer(DVDPlayer player)
         {
-            players.Add(player);
+            KeepPlayer(player);
             SavePlayers();
+        }
+
+        /// <summary>
+        /// Lists the player; a code learnt for one of its keys is written to the players file at
+        /// once.
+        /// </summary>
+        private void KeepPlayer(DVDPlayer player)
+        {
+            players.Add(player);
+            foreach (DVDCommand command in player.Commands)
+            {
+                command.PropertyChanged += delegate { SavePlayers(); };
+            }
         }
 
         public void RemoveDVDPlayer(DVDPlayer player)

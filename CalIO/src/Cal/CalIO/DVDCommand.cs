@@ -1,10 +1,14 @@
+using System.ComponentModel;
+
 namespace Cal.CalIO
 {
     /// <summary>
     /// A disc-player key and the IR code learned for it (empty until learned).
     /// </summary>
-    public class DVDCommand
+    public class DVDCommand : INotifyPropertyChanged
     {
+        private string code;
+
         public DVDCommand()
         {
         }
@@ -15,8 +19,25 @@ namespace Cal.CalIO
             Code = string.Empty;
         }
 
+        public event PropertyChangedEventHandler PropertyChanged;
+
         public DVDCommands Command { get; set; }
 
-        public string Code { get; set; }
+        public string Code
+        {
+            get { return code; }
+            set
+            {
+                if (code != value)
+                {
+                    code = value;
+                    PropertyChangedEventHandler handler = PropertyChanged;
+                    if (handler != null)
+                    {
+                        handler(this, new PropertyChangedEventArgs("Code"));
+                    }
+                }
+            }
+        }
     }
 }
