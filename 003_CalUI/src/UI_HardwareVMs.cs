@@ -595,8 +595,7 @@ namespace CalUI
         {
             SourceHardwareResponse tempResponse = MainAppContext.TheContextManager.SourceResponse;
 
-            // First throws if no supported source matches the active response's key. Last below
-            // throws if no connected source remains after the removal.
+            // First throws if no supported source matches the active response's key.
             SourceInitObjectWrapper customSourceInfo = SupportedSources.First(dev => dev.SourceInit.SourceKey == tempResponse.XMLInit.SourceKey);
             customSourceInfo.CurrentHardwareResponse = null;
 

@@ -13,9 +13,9 @@ namespace ClientApps.Tests.CalIO
     {
         /// <summary>
         /// The start's device steps: the platform loader, the simulated meter by its number, the
-        /// saved source found again (its settings offer Resync; disconnected, it leaves the
-        /// no-device response last and connects again), a meter the driver lacks, and the meter
-        /// I/O events.
+        /// source settings of the source connected at the start (they offer Resync), the saved
+        /// source found again (disconnected, it leaves the no-device response last and connects
+        /// again), a meter the driver lacks, and the meter I/O events.
         /// </summary>
         [Fact]
         public void StartConnectsTheSimulatedMeterAndTheSavedSource()
@@ -36,12 +36,10 @@ namespace ClientApps.Tests.CalIO
                 Assert.Equal(HardwareConnectionStatus.NotConnected, manager.AddMeter(unknown.GetMeterInitObj()).Status);
                 Assert.Single(manager.ConnectedMeterResponses);
 
+                SourceInitObjectWrapper.InitSupportedSources(loader.ConfigManager, manager);
+                Assert.True(SourceInitObjectWrapper.SupportedSources[0].SyncReady);
                 XML_SourceInit saved = manager.SourceResponse.XMLInit;
                 Assert.Same(manager.SourceResponse, manager.AddSource(saved.GetSourceInitObject()));
-                SourceDeviceInfo simulated = loader.ConfigManager.SupportedSources[1];
-                SourceInitObjectWrapper settings = new SourceInitObjectWrapper(new SourceInitObject(simulated.Key, hardwareApp.HARDWARE_APPLICATION_UI, simulated));
-                settings.CurrentHardwareResponse = manager.AddSource(settings.SourceInit);
-                Assert.True(settings.SyncReady);
                 manager.RemoveSource(manager.SourceResponse);
                 Assert.Same(manager.SourceResponse, manager.ConnectedSourceResponses.Last());
                 Assert.Equal(HardwareConnectionStatus.Connected, manager.AddSource(saved.GetSourceInitObject()).Status);

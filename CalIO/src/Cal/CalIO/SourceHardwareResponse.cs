@@ -21,6 +21,8 @@ namespace Cal.CalIO
             if (device != null)
             {
                 XMLInit = new XML_SourceInit() { Name = device.Name, SourceKey = device.Name };
+                // The driver's source is the supported source number 1, until AddSource names it.
+                DeviceInfo = new SourceDeviceInfo(device.Name, 1, "", device.Name);
             }
         }
 

@@ -9,7 +9,7 @@ namespace Cal.CalIO
 
         public SourceInitObject GetSourceInitObject()
         {
-            SourceInitObject init = new SourceInitObject(SourceKey, hardwareApp.HARDWARE_APPLICATION_UI, new SourceDeviceInfo(SourceKey, 0, "", Name));
+            SourceInitObject init = new SourceInitObject(SourceKey, hardwareApp.HARDWARE_APPLICATION_UI, new SourceDeviceInfo(SourceKey, 1, "", Name));
             init.Restore(this);
             return init;
         }
