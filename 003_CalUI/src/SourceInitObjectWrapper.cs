@@ -40,12 +40,13 @@ namespace CalUI
                         }
                     }
                     _CurrentHardwareResponse = value;
-                    // IsHardwareConnected, Unlicensed and IsIR all depend on the response, so each
-                    // one is notified here as well.
+                    // IsHardwareConnected, Unlicensed, IsIR and SyncReady all depend on the response,
+                    // so each one is notified here as well.
                     NotifyPropertyChanged("IsHardwareConnected");
                     NotifyPropertyChanged("CurrentHardwareResponse");
                     NotifyPropertyChanged("Unlicensed");
                     NotifyPropertyChanged("IsIR");
+                    NotifyPropertyChanged("SyncReady");
                 }
             }
         }
