@@ -133,6 +133,16 @@ namespace Cal.CalIO
             return point.Red_StimulusPercent == point.Green_StimulusPercent && point.Green_StimulusPercent == point.Blue_StimulusPercent;
         }
 
+        /// <summary>
+        /// The channels a gamut colour is made of.
+        /// </summary>
+        private static void Channels(GamutColor color, out bool red, out bool green, out bool blue)
+        {
+            red = color == GamutColor.White || color == GamutColor.Red || color == GamutColor.Magenta || color == GamutColor.Yellow;
+            green = color == GamutColor.White || color == GamutColor.Green || color == GamutColor.Cyan || color == GamutColor.Yellow;
+            blue = color == GamutColor.White || color == GamutColor.Blue || color == GamutColor.Cyan || color == GamutColor.Magenta;
+        }
+
         private static IEnumerable<MeasureDataPoint> MakePoints(CalDataSet set, IOptions options)
         {
             CalGamut gamut = options.GamutCoordinates ?? CalGamut.GetD65();
@@ -143,9 +153,8 @@ namespace Cal.CalIO
                 int code = Utility.GetBitFromPercent(options.GamutLevel, options.Is8Bit, options.IsVideoLevels);
                 foreach (GamutColor color in GamutColors)
                 {
-                    bool red = color == GamutColor.White || color == GamutColor.Red || color == GamutColor.Magenta || color == GamutColor.Yellow;
-                    bool green = color == GamutColor.White || color == GamutColor.Green || color == GamutColor.Cyan || color == GamutColor.Yellow;
-                    bool blue = color == GamutColor.White || color == GamutColor.Blue || color == GamutColor.Cyan || color == GamutColor.Magenta;
+                    bool red, green, blue;
+                    Channels(color, out red, out green, out blue);
                     ushort on = (ushort)code;
                     GamutMeasureDataPoint point = new GamutMeasureDataPoint(color, PublicFormulas.EncodeRGB_Index(red ? on : (ushort)0, green ? on : (ushort)0, blue ? on : (ushort)0), points.Count, color.ToString(), red ? level : 0, green ? level : 0, blue ? level : 0);
                     SingleColorTarget target = gamut.GetColorInfo(color);
@@ -163,9 +172,8 @@ namespace Cal.CalIO
                 GamutColor color = (GamutColor)grid.CurrentRunIndex;
                 double level = options.GamutLevel / 100.0;
                 ushort on = (ushort)Utility.GetBitFromPercent(options.GamutLevel, options.Is8Bit, options.IsVideoLevels);
-                bool red = color == GamutColor.White || color == GamutColor.Red || color == GamutColor.Magenta || color == GamutColor.Yellow;
-                bool green = color == GamutColor.White || color == GamutColor.Green || color == GamutColor.Cyan || color == GamutColor.Yellow;
-                bool blue = color == GamutColor.White || color == GamutColor.Blue || color == GamutColor.Cyan || color == GamutColor.Magenta;
+                bool red, green, blue;
+                Channels(color, out red, out green, out blue);
                 SingleColorTarget target = gamut.GetColorInfo(color);
                 for (int row = 0; row < grid.TotalRows; row++)
                 {
