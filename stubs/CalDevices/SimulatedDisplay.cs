@@ -1,4 +1,4 @@
-// Stand-in for a display: a fixed colour model (sRGB primaries, D65-ish white) that its controls change.
+// Stand-in for a display: a fixed colour model (sRGB primaries, D65-ish white) that its controls change; it takes an ICC profile.
 using System;
 using System.Linq;
 using Cal.CalIO;
@@ -40,6 +40,11 @@ namespace CalDevices
         }
 
         public bool IsSimulated
+        {
+            get { return true; }
+        }
+
+        public bool HasICC
         {
             get { return true; }
         }

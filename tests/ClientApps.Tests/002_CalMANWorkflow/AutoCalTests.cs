@@ -30,12 +30,15 @@ namespace ClientApps.Tests.CalMAN_Workflow
             Assert.True(after < before, before + " -> " + after);
         }
 
-        private static string VersionAndDescriptionType(string path)
+        private static int TagOffset(byte[] profile, string signature)
         {
-            byte[] profile = File.ReadAllBytes(path);
-            int entry = Enumerable.Range(0, profile[131]).Select(i => 132 + 12 * i).First(at => Encoding.ASCII.GetString(profile, at, 4) == "desc");
-            int offset = (profile[entry + 4] << 24) | (profile[entry + 5] << 16) | (profile[entry + 6] << 8) | profile[entry + 7];
-            return profile[8] + " " + Encoding.ASCII.GetString(profile, offset, 4);
+            int entry = Enumerable.Range(0, profile[131]).Select(i => 132 + 12 * i).First(at => Encoding.ASCII.GetString(profile, at, 4) == signature);
+            return (profile[entry + 4] << 24) | (profile[entry + 5] << 16) | (profile[entry + 6] << 8) | profile[entry + 7];
+        }
+
+        private static string VersionAndDescriptionType(byte[] profile)
+        {
+            return profile[8] + " " + Encoding.ASCII.GetString(profile, TagOffset(profile, "desc"), 4);
         }
 
         [Fact]
@@ -49,13 +52,15 @@ namespace ClientApps.Tests.CalMAN_Workflow
             creator.StartICC_Measurements();
             Assert.True(SpinWait.SpinUntil(() => !creator.IsReadingICC, 60000));
             creator.Dispose();
-            Assert.Equal("2 desc", VersionAndDescriptionType(app.Folder + "/display.icc"));
+            Assert.Equal("2 desc", VersionAndDescriptionType(File.ReadAllBytes(app.Folder + "/display.icc")));
 
-            CreateICC_Settings step = new CreateICC_Settings(context.DisplayResponse, context.Options) { ICC_Ver = ICC_Versions.V4 };
-            ContextIOCommand command = (ContextIOCommand)step.GetCommand(app, context);
-            IOManager.Instance.EnqueueSyncCommand(command);
-            Assert.True(command.WaitHandle.WaitOne(60000));
-            Assert.Equal("4 mluc", VersionAndDescriptionType(app.Folder + "/display.icc"));
+            context.Options.UI_Options.ICC_Version = ICC_Versions.V4;
+            app.RunActions(context, "DISPLAYACTION.CREATE_ICC(true, true)");
+            byte[] profile = File.ReadAllBytes(app.Folder + "/display.icc");
+            Assert.Equal("4 mluc", VersionAndDescriptionType(profile));
+            int whitePoint = TagOffset(profile, "wtpt") + 8;
+            Assert.Equal(new byte[] { 0, 0, 0xF6, 0xD6, 0, 1, 0, 0, 0, 0, 0xD3, 0x2D }, profile.Skip(whitePoint).Take(12));
+            Assert.Equal("sf32", Encoding.ASCII.GetString(profile, TagOffset(profile, "chad"), 4));
         }
     }
 }

@@ -147,7 +147,10 @@ namespace Cal.CalIO
 
         public double CMS_NativeStepSize { get; private set; }
 
-        public bool HasICC { get; private set; }
+        public bool HasICC
+        {
+            get { return device != null && device.HasICC; }
+        }
 
         public bool SupportsVirutalLut
         {
@@ -238,7 +241,7 @@ namespace Cal.CalIO
         }
 
         /// <summary>
-        /// Resets a group of the display's controls ("1D", "CMS", "3D", "Picture"; null for all)
+        /// Resets a group of the display's controls ("1D", "CMS", "3D", "Picture", "ICC"; null for all)
         /// and reads the values back.
         /// </summary>
         public void Reset(string group)
@@ -251,10 +254,6 @@ namespace Cal.CalIO
                 {
                     node.Reset();
                 }
-            }
-            if (group == null || group == "ICC")
-            {
-                HasICC = false;
             }
         }
 

@@ -8,8 +8,8 @@ namespace Cal.CalIO
 {
     /// <summary>
     /// Writes a version 2 or 4 display (matrix/TRC) ICC profile: white point, the primaries adapted
-    /// to D50 (Bradford), one tone curve shared by the channels, description and copyright (version 4
-    /// writes these two as multi-localized Unicode).
+    /// to D50 (Bradford), one tone curve shared by the channels, description and copyright. Version 4
+    /// writes these two as multi-localized Unicode, D50 as the white point and the adaptation in chad.
     /// </summary>
     public static class ICC_ProfileWriter
     {
@@ -32,7 +32,7 @@ namespace Cal.CalIO
             List<KeyValuePair<string, byte[]>> tags = new List<KeyValuePair<string, byte[]>>
             {
                 Tag("desc", version == 4 ? Localized(description) : Description(description)),
-                Tag("wtpt", XYZ(new[] { white[0] / white[1], 1.0, white[2] / white[1] })),
+                Tag("wtpt", XYZ(version == 4 ? D50 : new[] { white[0] / white[1], 1.0, white[2] / white[1] })),
                 Tag("rXYZ", XYZ(Matrix3.Multiply(adapt, Scale(primaries[0], white[1])))),
                 Tag("gXYZ", XYZ(Matrix3.Multiply(adapt, Scale(primaries[1], white[1])))),
                 Tag("bXYZ", XYZ(Matrix3.Multiply(adapt, Scale(primaries[2], white[1])))),
@@ -41,6 +41,10 @@ namespace Cal.CalIO
                 Tag("bTRC", Curve(curve)),
                 Tag("cprt", version == 4 ? Localized("No copyright, use freely") : Text("No copyright, use freely"))
             };
+            if (version == 4)
+            {
+                tags.Add(Tag("chad", Encoding.ASCII.GetBytes("sf32").Concat(new byte[4]).Concat(XYZNumbers(adapt.Cast<double>().ToArray())).ToArray()));
+            }
             MemoryStream body = new MemoryStream();
             int offset = 128 + 4 + 12 * tags.Count;
             List<int> offsets = new List<int>();

@@ -10,6 +10,11 @@ namespace Cal.CalIO
         bool IsSimulated { get; }
 
         /// <summary>
+        /// Whether the display takes an ICC profile.
+        /// </summary>
+        bool HasICC { get; }
+
+        /// <summary>
         /// The controls with their current values.
         /// </summary>
         DynamicControl[] GetControls();
@@ -17,7 +22,7 @@ namespace Cal.CalIO
         void SetControl(string key, double value);
 
         /// <summary>
-        /// Sets the controls of a group ("1D", "CMS", "3D", "Picture", or null for all) back to
+        /// Sets the controls of a group ("1D", "CMS", "3D", "Picture", "ICC", or null for all) back to
         /// their defaults.
         /// </summary>
         void Reset(string group);
