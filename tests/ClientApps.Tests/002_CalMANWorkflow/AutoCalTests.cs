@@ -55,7 +55,7 @@ namespace ClientApps.Tests.CalMAN_Workflow
             Assert.Equal("2 desc", VersionAndDescriptionType(File.ReadAllBytes(app.Folder + "/display.icc")));
 
             context.Options.UI_Options.ICC_Version = ICC_Versions.V4;
-            app.RunActions(context, "DISPLAYACTION.CREATE_ICC(true, true)");
+            app.RunActions(context, "DISPLAYACTION.RESET_ICC", "DISPLAYACTION.CREATE_ICC(true, true)");
             byte[] profile = File.ReadAllBytes(app.Folder + "/display.icc");
             Assert.Equal("4 mluc", VersionAndDescriptionType(profile));
             int whitePoint = TagOffset(profile, "wtpt") + 8;
