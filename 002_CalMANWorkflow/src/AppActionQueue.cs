@@ -253,11 +253,22 @@ namespace CalMAN_Workflow
             }
             catch (Exception ex)
             {
-                // Any exception drops every queued action, of all contexts, without running their
+                // Any exception drops every queued action, of all contexts, still running their
                 // completion callbacks.
-                if (syncCommandQueue != null)
+                lock (locker)
                 {
-                    syncCommandQueue.Clear();
+                    if (syncCommandQueue != null)
+                    {
+                        while (syncCommandQueue.Count > 0)
+                        {
+                            IAppAction dropped = syncCommandQueue.Dequeue();
+
+                            if (dropped != null && dropped.CompletedCallback != null)
+                            {
+                                dropped.CompletedCallback(null);
+                            }
+                        }
+                    }
                 }
 
                 if (nextCommand != null && nextCommand.Container != null)
