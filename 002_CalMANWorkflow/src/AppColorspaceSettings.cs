@@ -91,7 +91,7 @@ namespace CalMAN_Workflow {
             get { return _PatternAutoSense; }
             set {
                 if (value != _PatternAutoSense) {
-                    _PatternAutoSense = false;
+                    _PatternAutoSense = value;
                     this.OnPropertyChanged("PatternAutoSense");
                 }
             }
