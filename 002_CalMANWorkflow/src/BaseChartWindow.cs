@@ -441,6 +441,10 @@ namespace CalMAN_Workflow
                 CurrentDataset.CursorMoved -= new PatternCursorEventHandler(DataCursorMoved);
                 CurrentDataset.DataChanged -= new EventHandler(DataChanged);
                 CurrentDataset.DataPointsUpdated -= new EventHandler(DataPointsUpdated);
+                if (CurrentDataset is GamutDataSet)
+                {
+                    (CurrentDataset as GamutDataSet).TargetGamutChanged -= new EventHandler(GamutUpdated);
+                }
             }
             if (this.AxisProp != null)
             {
