@@ -926,7 +926,8 @@ namespace CalMAN_Workflow
                 if (disposing)
                 {
                     this.DataSourceProp.Dispose();
-                    ((INotifyPropertyChanged)ReportData.Options).PropertyChanged -= OptionsVM_PropertyChanged;
+                    if (ReportData != null)
+                        ((INotifyPropertyChanged)ReportData.Options).PropertyChanged -= OptionsVM_PropertyChanged;
                     foreach (var brdOptions in ReadWriteSelectedReportData)
                     {
                         (brdOptions as ReportContext).Dispose();
