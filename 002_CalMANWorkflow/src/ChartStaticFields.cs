@@ -576,12 +576,12 @@ namespace CalMAN_Workflow
                 {
                     currValue = double.NaN;
                     // Luminance points use their own function only if this binding was built with
-                    // one; otherwise the MeasureDataPoint function is used.
+                    // one; otherwise the MeasureDataPoint function is used if set, else the point is skipped.
                     if ((dataObj is LuminanceMeasurementDataPoint) && (this.EvalutateLuminanceDataPointFunc != null))
                     {
                         currValue = this.EvalutateLuminanceDataPointFunc((dataObj as LuminanceMeasurementDataPoint));
                     }
-                    else
+                    else if (this.EvaluateDataPointFuncMeasure != null)
                     {
                         currValue = this.EvaluateDataPointFuncMeasure(dataObj);
                     }
