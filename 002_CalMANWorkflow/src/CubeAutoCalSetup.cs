@@ -68,15 +68,18 @@ namespace CalMAN_Workflow
 
                 _8Bit_RangeScopedNativeLevels = Utility.Get_8Bit_Array(RangeScopedNativeLevels);
 
-                // With exactly one cube description, IsValidHardware is only ever left at its
-                // default false; a single non display-chain description does not enable the cube
-                // stage either.
+                // With exactly one cube description, only a display-chain description leaves the
+                // cube stage disabled.
                 if (Options.AvailableCubeDescriptions.Count == 1)
                 {
                     if (Options.AvailableCubeDescriptions[0].CubeType == CubeDescriptionTypes.DisplayChain)
                     {
                         // DisplayChainCube are not valid when simulated
                         IsValidHardware = false;
+                    }
+                    else
+                    {
+                        IsValidHardware = true;
                     }
                 }
                 else
@@ -252,8 +255,8 @@ namespace CalMAN_Workflow
             // just get the range for the reference white
             if (limitToReferenceWhite && currentOptions.IsVideoLevels)
             {
-                // Clears from WhiteLevel upward; with WhiteLevel 235 that is levels 235 to 255.
-                for (int i = currentOptions.WhiteLevel; i < refWhiteRange.Length; i++)
+                // Clears above WhiteLevel; with WhiteLevel 235 that is levels 236 to 255.
+                for (int i = currentOptions.WhiteLevel + 1; i < refWhiteRange.Length; i++)
                 {
                     refWhiteRange[i] = false;
                 }
@@ -337,6 +340,8 @@ namespace CalMAN_Workflow
                 {
                     _LimitToReferenceWhite = value;
                     OnPropertyChanged("LimitToReferenceWhite");
+                    RangeScopedNativeLevels = GetScopedOptions(Display.Cube_LUT.NativeLUTPoints, Options, _LimitToReferenceWhite);
+                    _8Bit_RangeScopedNativeLevels = Utility.Get_8Bit_Array(RangeScopedNativeLevels);
                     SetupAvailableOptions();
                 }
             }
