@@ -95,8 +95,7 @@ namespace CalMAN_Workflow
             }
 
             // A supported run type gets a state list only if the saved data has a node for it. Its
-            // rows are taken from the pivot table bound at this moment, which belongs to the
-            // current run type.
+            // data is bound for the moment so its rows are taken from its own pivot table.
             foreach (RunType tempRun in RunTypeProvider.RunTypeProp.SupportedRunTypes)
             {
                 if (!allRunTypeStates.Keys.Contains(tempRun))
@@ -104,7 +103,7 @@ namespace CalMAN_Workflow
                     ChildWindowSavedProperty tempRunTypeProperty = restoreData.Properties.FindNode(tempRun.ToString());
                     if (tempRunTypeProperty != null)
                     {
-                        InitRunType(tempRun);
+                        SetDataSet(tempRun);
                     }
                 }
             }
@@ -381,10 +380,10 @@ namespace CalMAN_Workflow
 
                 if (rowIndex != -1)
                 {
-                    if (rowIndex != tempRow.RowIndex)
+                    if (rowIndex != tempRow.RowIndex && tempRow.RowIndex < TableManager.PivotTable.Rows.Count)
                     {
-                        // The stored index is used directly as a row position, so it must be below
-                        // the pivot row count.
+                        // The stored index is used directly as a row position, so it is applied only
+                        // when below the pivot row count.
                         SwapRows(TableManager.PivotTable.Rows[rowIndex], TableManager.PivotTable.Rows[tempRow.RowIndex]);
                     }
                     if (tempRow.Filtered)
@@ -408,7 +407,7 @@ namespace CalMAN_Workflow
         /// </summary>
         public void MoveRow(DataRowView rowToFilter, bool raiseRow)
         {
-            string rowKey = FindKeyByLabel(rowToFilter[0].ToString());
+            string rowKey = rowToFilter[0].ToString();
             DataTableRowState orignalRow = CurrentRowsAndPositions.FirstOrDefault(tempRow => tempRow.RowKey == rowKey);
             if (orignalRow != null)
             {
@@ -458,7 +457,7 @@ namespace CalMAN_Workflow
 
         public void DeleteRow(DataRowView rowToFilter, bool ImmediateUpdate)
         {
-            string rowKey = FindKeyByLabel(rowToFilter[0].ToString());
+            string rowKey = rowToFilter[0].ToString();
             DataTableRowState orignalRow = CurrentRowsAndPositions.FirstOrDefault(tempRow => tempRow.RowKey == rowKey);
             if (orignalRow != null)
             {
