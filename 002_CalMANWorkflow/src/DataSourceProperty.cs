@@ -143,6 +143,7 @@ namespace CalMAN_Workflow
             if (ParentWorkflow.TryFindIndex(CurrentContext,out curentIndex))
             {
                 this.PathString = curentIndex.ToString();
+                UpdateMultiPathString();
             }
             else if (this.ContainingComponent is DataHistory)
                 this.CurrentContext = (this.ContainingComponent as DataHistory).calContext as CalContext;
@@ -155,7 +156,8 @@ namespace CalMAN_Workflow
                 {
                     this.CurrentContext = selection;
                 }
-                this.CurrentContext = selection;
+                else
+                    this.CurrentContext = ParentWorkflow.FindFirstContext();
             }
         }
 
