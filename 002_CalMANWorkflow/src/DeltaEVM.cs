@@ -148,8 +148,8 @@ namespace CalMAN_Workflow
             bool singlePoint = WindowData.SinglePoint.EffectiveCheck;
             string depHolderPath = GetRunTypeDataPath(singlePoint);
             ISeriesColorBindInfo colorInfo;
-            // The colour binding returned through colorInfo is not passed on below, so the chart
-            // receives null for colour regardless of the signed setting.
+            // The colour binding returned through colorInfo is passed on below, so the chart
+            // colours points according to the signed setting.
             Expression<Func<MeasureDataPoint, double>> depPath = SubTypeToDataFieldKey(WindowData.SubTypeProps.SelectedSubType, WindowData.IncludeLuminanceError.EffectiveCheck, out  colorInfo);
 
 
@@ -157,7 +157,7 @@ namespace CalMAN_Workflow
             depTypePath = depPath;
 
             MeasuredBindings = GetSeriesByRunType(ChildWindowContext, targHolderPath, depTypePath,
-                singlePoint, null, LineChartWindow.ChartStyleProp.SelectedChartStyle);
+                singlePoint, colorInfo, LineChartWindow.ChartStyleProp.SelectedChartStyle);
         }
         public void SetInteractive()
         {
