@@ -91,12 +91,12 @@ namespace CalMAN_Workflow
             set
             {
                 // Changing the player always selects its first command, so every player must have
-                // at least one command, and null is not allowed once a player was set.
+                // at least one command; a null player clears the command.
                 if (currentPlayer != value)
                 {
                     currentPlayer = value;
                     OnPropertyChanged("CurrentPlayer");
-                    CurrentCommand = currentPlayer.Commands[0];
+                    CurrentCommand = currentPlayer != null ? currentPlayer.Commands[0] : null;
                 }
             }
         }
