@@ -227,9 +227,9 @@ namespace CalMAN_Workflow
                     // First throws InvalidOperationException when no measurement of that colour
                     // exists.
                     MeasureDataPoint lum = this.MatchingContext.Data.GamutData.Measurements.First<MeasureDataPoint>(point => (point as GamutMeasureDataPoint).Color == GamutColor.W);
-                    MeasureDataPoint red = this.MatchingContext.Data.GamutData.Measurements.First<MeasureDataPoint>(point => (point as GamutMeasureDataPoint).Color == GamutColor.R);
-                    MeasureDataPoint green = this.MatchingContext.Data.GamutData.Measurements.First<MeasureDataPoint>(point => (point as GamutMeasureDataPoint).Color == GamutColor.G);
-                    MeasureDataPoint blue = this.MatchingContext.Data.GamutData.Measurements.First<MeasureDataPoint>(point => (point as GamutMeasureDataPoint).Color == GamutColor.B);
+                    MeasureDataPoint red = this.MatchingContext.Data.GamutData.Measurements.FirstOrDefault<MeasureDataPoint>(point => (point as GamutMeasureDataPoint).Color == GamutColor.R);
+                    MeasureDataPoint green = this.MatchingContext.Data.GamutData.Measurements.FirstOrDefault<MeasureDataPoint>(point => (point as GamutMeasureDataPoint).Color == GamutColor.G);
+                    MeasureDataPoint blue = this.MatchingContext.Data.GamutData.Measurements.FirstOrDefault<MeasureDataPoint>(point => (point as GamutMeasureDataPoint).Color == GamutColor.B);
                     display.MaxY = lum.Y;
 
                     if (IncludeGamut)
