@@ -74,9 +74,9 @@ namespace CalMAN_Workflow
                         }
                     }
 
-                    // Compares point i against earlier points from index 1, and reports at most
+                    // Compares point i against all earlier points, and reports at most
                     // one pair per point.
-                    for (int prev = 1; prev < i; prev++)
+                    for (int prev = 0; prev < i; prev++)
                     {
                         if (ComparisionArray[prev, i].Point2.IsSet)
                         {
