@@ -577,16 +577,22 @@ namespace CalMAN_Workflow
             string[] expectedColors = new string[] { "Blue", "Cyan", "Green", "Yellow", "Red", "Magenta" };
 
             int currentIndex;
+            int nextPosition = 0;
             // Rows are ordered Blue, Cyan, Green, Yellow, Red, Magenta so that consecutive rows
             // are adjacent corners of the target polygon, which is the order SplitPolygonLeftRight
             // expects.
             for (int i = 0; i < expectedColors.Length; i++)
             {
                 currentIndex = FindColorIndex(targetData, expectedColors[i]);
-                if (currentIndex != i)
+                if (currentIndex < 0)
                 {
-                    SwapRows(targetData, i, currentIndex);
+                    continue;
                 }
+                if (currentIndex != nextPosition)
+                {
+                    SwapRows(targetData, nextPosition, currentIndex);
+                }
+                nextPosition++;
             }
 
             return targetData;
@@ -674,24 +680,21 @@ namespace CalMAN_Workflow
             // The key holds the coordinate type, size, chart range and every target coordinate.
             // Any change to a target gives a new image, and old ones are kept.
             string backgroundName = BackgroundName(cieType, size, xStart, xEnd, yStart, yEnd, targetsTable);
-            // Backgrounds are built under CIELock and checked again inside the lock, so only one
+            // Backgrounds are looked up and built under CIELock, so only one
             // thread creates an image for a given key.
-            if (!previousBackgrounds.ContainsKey(backgroundName))
+            lock (CIELock)
             {
-                lock (CIELock)
+                if (!previousBackgrounds.ContainsKey(backgroundName))
                 {
-                    if (!previousBackgrounds.ContainsKey(backgroundName))
-                    {
-                        Image toReturn = CreateBackground(cieType, size, xStart, xEnd, yStart, yEnd, targetsTable, backgroundName);
+                    Image toReturn = CreateBackground(cieType, size, xStart, xEnd, yStart, yEnd, targetsTable, backgroundName);
 
-                        previousBackgrounds.Add(backgroundName, toReturn);
-                    }
+                    previousBackgrounds.Add(backgroundName, toReturn);
                 }
-            }
 
-            // The cache owns the returned Image and returns the same instance for the same key.
-            // Callers must not dispose it.
-            return previousBackgrounds[backgroundName];
+                // The cache owns the returned Image and returns the same instance for the same key.
+                // Callers must not dispose it.
+                return previousBackgrounds[backgroundName];
+            }
         }
 
         private static Image CreateBackground(CIEtypes_3D cieType, int size, decimal xStart, decimal xEnd, decimal yStart, decimal yEnd, DataTable targetsTable, string backgroundName)
