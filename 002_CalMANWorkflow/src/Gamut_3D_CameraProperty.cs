@@ -87,6 +87,7 @@ namespace CalMAN_Workflow
             // bindings are rebuilt.
             this.ChartForBindings.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(ChartForBindings_PropertyChanged);
             this.Orientation = new CameraOrientation();
+            this.SetCameraMode();
         }
 
         void ChartForBindings_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
