@@ -29,10 +29,9 @@ namespace CalMAN_Workflow
             switch (xmlData.ContentType)
             {
                 case HelpContentType.String:
-                    // String content is stored as UTF-16 bytes, as Encoding.Unicode produces, and
-                    // is not converted to RTF markup.
+                    // String content is wrapped in minimal RTF markup so it matches the RTF label.
                     if (!String.IsNullOrEmpty(xmlData.StringContent))
-                        this.RTF_File = Encoding.Unicode.GetBytes(xmlData.StringContent);
+                        this.RTF_File = HelpContentBase.LoadFromString(xmlData.StringContent);
                     break;
                 case HelpContentType.FlowDoc:
                     RTF_File = HelpContentBase.LoadFromFlowDoc(xmlData);
@@ -81,6 +80,26 @@ namespace CalMAN_Workflow
             }
 
             return returnBytes;
+        }
+
+        private static Byte[] LoadFromString(String text)
+        {
+            StringBuilder rtf = new StringBuilder(@"{\rtf1\ansi ");
+            foreach (Char c in text)
+            {
+                if (c == '\\' || c == '{' || c == '}')
+                    rtf.Append('\\').Append(c);
+                else if (c == '\n')
+                    rtf.Append(@"\par ");
+                else if (c == '\r')
+                    continue;
+                else if (c > 127)
+                    rtf.Append(@"\u").Append(unchecked((Int16)c)).Append('?');
+                else
+                    rtf.Append(c);
+            }
+            rtf.Append('}');
+            return Encoding.ASCII.GetBytes(rtf.ToString());
         }
 
         private static Byte[] LoadFromFlowDoc(HelpContent_ElementBase_XML data)
@@ -142,9 +161,9 @@ namespace CalMAN_Workflow
             {
                 case HelpContentType.RTF:
                     returnData.ContentType = HelpContentType.RTF;
-                    // RTF_File may be null for a type not handled by the constructor, and
-                    // Convert.ToBase64String throws on null.
-                    returnData.RTF_Data = Convert.ToBase64String(this.RTF_File);
+                    // RTF_File may be null for a type not handled by the constructor; it is then
+                    // saved as empty data.
+                    returnData.RTF_Data = Convert.ToBase64String(this.RTF_File ?? new Byte[0]);
                     break;
                 default:
                     throw new ArgumentOutOfRangeException("ContentType", "Only RTF data is supported for saving");
