@@ -69,6 +69,7 @@ namespace CalMAN_Workflow
                 action.PropertyChanged -= this.Statement_PropertyChanged;
                 action.Dispose();
                 this.ElseIfClauses.Remove(action);
+                CheckLogic();
             }
         }
 
