@@ -71,7 +71,11 @@ namespace CalMAN_Workflow
                 }
             }
 
-            // Points from the previous set are not disposed here and keep their own subscriptions.
+            // Points from the previous set are disposed so they release their own subscriptions.
+            foreach (var oldPoint in currentLut.Values)
+            {
+                oldPoint.Dispose();
+            }
             currentLut = newLUT;
 
             // The luma flags are notified too, since a LUT change can alter them.
