@@ -105,7 +105,7 @@ namespace CalMAN_Workflow
                     this.LayoutColorspaceOptions.RestoreSerializedData(savedData.LayoutColorspaceOptions);
 
                 }
-                else if (savedData.History[0].saveData != null && savedData.History[0].saveData.ContextOptions != null)
+                else if (savedData.History != null && savedData.History.Count > 0 && savedData.History[0].saveData != null && savedData.History[0].saveData.ContextOptions != null)
                 {
                     this.LayoutColorspaceOptions.RestoreSerializedData(savedData.History[0].saveData.ContextOptions);
                     
