@@ -37,16 +37,15 @@ namespace CalMAN_Workflow
         }
 
         /// <summary>
-        /// Writes the fields directly, skipping the property setters, so constructor-supplied
-        /// children are not subscribed to and IsTrue is not computed here. Only a later LeftObj or
-        /// RightObj assignment, or ReEval, links the children and evaluates.
+        /// Writes the operator field directly, then assigns the children through the property
+        /// setters, so constructor-supplied children are subscribed to and IsTrue is computed here.
         /// </summary>
         private void setupObject(ChildWindowBaseVM dataContext, ILogicComponent LeftObj, ILogicComponent RightObj, LogicalOperators comparer)
         {
             this.dataContext = dataContext;
-            this._LeftObj = LeftObj;
-            this._RightObj = RightObj;
             this._CompareType = comparer;
+            this.LeftObj = LeftObj;
+            this.RightObj = RightObj;
         }
 
         /// <summary>
