@@ -130,9 +130,9 @@ namespace CalMAN_Workflow
             {
                 depPath = point => point.Yn;
 
-                Expression<Func<MeasureDataPoint, double>> redPath = point => point.Red_StimulusPercent;
-                Expression<Func<MeasureDataPoint, double>> greenPath = point => point.Green_StimulusPercent;
-                Expression<Func<MeasureDataPoint, double>> bluePath = point => point.Blue_StimulusPercent;
+                Expression<Func<MeasureDataPoint, double>> redPath = point => point.Linear_Red;
+                Expression<Func<MeasureDataPoint, double>> greenPath = point => point.Linear_Green;
+                Expression<Func<MeasureDataPoint, double>> bluePath = point => point.Linear_Blue;
 
                 this.InteractiveBindings = new List<SeriesBindingInfo>()
                 {
