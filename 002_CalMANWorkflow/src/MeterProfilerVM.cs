@@ -86,10 +86,10 @@ namespace CalMAN_Workflow
 
             {
                 // Setup data binding
-                Binding binding = new Binding("MeterResponse.Meter.CurrentProfile.ModeUsed");
-                // Bound to the current TargetContext object, so TargetMeterMode follows the
+                Binding binding = new Binding("TargetContext.MeterResponse.Meter.CurrentProfile.ModeUsed");
+                // The path starts at this VM's TargetContext, so TargetMeterMode follows the
                 // profile's ModeUsed and refreshes IsTargetFacingScreen.
-                binding.Source = TargetContext;
+                binding.Source = this;
                 SetBinding(TargetMeterModeProperty, binding);
             }
         }
@@ -125,6 +125,8 @@ namespace CalMAN_Workflow
             SetupContexts();
             // Remove the wiring for the previous contexts after the new ones are setup
             UnwireContexts(targetTmpCon, referenceTmpCon);
+            // Moves the bindings on TargetContext to the new context
+            OnPropertyChanged("TargetContext");
         }
 
         /// <summary>
@@ -894,6 +896,8 @@ namespace CalMAN_Workflow
             this.TargetContext.PropertyChanged -= TargetContextChanged;
             this.ReferenceContext.PropertyChanged -= ReferenceContextChanged;
             this.MasterOptions.PropertyChanged -= GlobalOptionChanged;
+            this.contextManager.PropertyChanged -= contextManager_PropertyChanged;
+            this.MasterOptionsChanged -= MeterProfilerVM_MasterOptionsChanged;
 
             // Cancelling and waiting run on a pool thread so disposal does not block the caller.
             // The contexts are removed only after the pending commands finish.
