@@ -37,17 +37,24 @@ namespace CalMAN_Workflow
         public ObservableCollection<string> ValueOptions { get; private set; }
 
         private string _Value;
+        private string _RequestedValue;
         [XmlAttribute]
         public string Value
         {
             get { return _Value; }
             set
             {
-                if (_Value != value)
-                {
-                    _Value = value;
-                    OnPropertyChanged("Value");
-                }
+                _RequestedValue = value;
+                SetValue(value);
+            }
+        }
+
+        private void SetValue(string value)
+        {
+            if (_Value != value)
+            {
+                _Value = value;
+                OnPropertyChanged("Value");
             }
         }
         [XmlIgnore]
@@ -81,21 +88,26 @@ namespace CalMAN_Workflow
         #region Ctor Event Handlers
 
         /// <summary>
-        /// Any change to the options list snaps Value to the first option if it is not in the list,
+        /// Any change to the options list restores the last assigned Value once it is in the list,
+        /// otherwise snaps Value to the first option if it is not in the list,
         /// or to "" when the list is empty. Setting Value directly is not checked.
         /// </summary>
         void ValueOptions_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
             if (ValueOptions.Count > 0)
             {
-                if (!ValueOptions.Contains(Value))
+                if (ValueOptions.Contains(_RequestedValue))
                 {
-                    Value = ValueOptions[0];
+                    SetValue(_RequestedValue);
+                }
+                else if (!ValueOptions.Contains(Value))
+                {
+                    SetValue(ValueOptions[0]);
                 }
             }
             else
             {
-                Value = "";
+                SetValue("");
             }
         }
         #endregion
