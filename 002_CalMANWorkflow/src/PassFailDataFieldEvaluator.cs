@@ -83,9 +83,9 @@ namespace CalMAN_Workflow
             }
 
             parentSavePlaceholder.Properties.Add(new ChildWindowSavedProperty(PassFail_IsUserDefined_Key, UserDefinedTarget.ToString()));
-            // The margin is written in the current culture; on restore it is also parsed in the
-            // current culture.
-            parentSavePlaceholder.Properties.Add(new ChildWindowSavedProperty(PassFail_Margin_Key, Margin.ToString()));
+            // The margin is written in invariant form; on restore it is parsed as invariant first,
+            // then in the current culture for older saves.
+            parentSavePlaceholder.Properties.Add(new ChildWindowSavedProperty(PassFail_Margin_Key, Margin.ToString(CultureInfo.InvariantCulture)));
 
             //Return Root
             return new ChildWindowSavedProperty(PassFailKey, "") { NestedProperties = parentSavePlaceholder.Properties };
@@ -160,7 +160,7 @@ namespace CalMAN_Workflow
                 double passDouble;
                 if(ExtensionMethods.TryFindNode(savedData.Properties, PassFail_Margin_Key, out node))
                 {
-                    if(double.TryParse(node.Value, out passDouble))
+                    if(double.TryParse(node.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out passDouble) || double.TryParse(node.Value, out passDouble))
                     {
                         Margin = passDouble;
                     }
