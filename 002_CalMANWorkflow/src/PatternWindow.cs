@@ -96,7 +96,7 @@ namespace CalMAN_Workflow
             var patWin = d as PatternWindow;
             patWin.UpdateSeletedItem(e);
         }
-        PatternWindowTypes _PatternWindowType;
+        PatternWindowTypes _PatternWindowType = PatternWindowTypes.RGB;
         public PatternWindowTypes PatternWindowType
         {
             get
