@@ -46,7 +46,7 @@ namespace CalMAN_Workflow
 		}
 
 		/// <summary>
-		/// Clamps the value to [0,1], then divides by the largest component. Example: R=0.5,
+		/// Clamps negative values to 0, then divides by the largest component. Example: R=0.5,
 		/// G=0.25, B=0 gives 255, 128 and 0.
 		/// </summary>
 		private int Scale(double value)
@@ -57,8 +57,8 @@ namespace CalMAN_Workflow
 			  double normal;  // rescale to [0,1]
 			  if (value < 0.0)
 				 normal = 0.0;
-			  else if (value > 1.0)
-				 normal = 1.0;
+			  else if (value > maxRGB)
+				 normal = maxRGB;
 			  else
 				 normal = value;
 			  return (int)(Math.Round(255.0 * normal / maxRGB));
@@ -130,7 +130,7 @@ namespace CalMAN_Workflow
 		internal RGB XYtoRGB(double xc, double yc, CIEtypes_3D xyCIEType)
 		{
 			// convert u'v' coordinates to xy
-			if (xyCIEType == CIEtypes_3D.xy)
+			if (xyCIEType != CIEtypes_3D.xy)
 			{
 				double tmp_x = xc;
 				double tmp_y = yc;
