@@ -54,6 +54,10 @@ namespace CalMAN_Workflow
                       command = SetPattern(theAppContext, IO_Context, command, currentRunType, firstArg);
                   }
               }
+              else
+              {
+                  command = SetPattern(theAppContext, IO_Context, command, currentRunType, firstArg);
+              }
           }
           break;
         case SourceActions.PREVIOUS:
