@@ -62,11 +62,10 @@ namespace CalMAN_Workflow
 				}
 			}
 
-			// Readings.Max throws on an empty spectrum.
 			if (maxFillLine != null)
-				maxSPD = maxFillLine.SpectralData.Readings.Max(waveData => waveData.Intensity);
+				maxSPD = maxFillLine.SpectralData.Readings.Select(waveData => waveData.Intensity).DefaultIfEmpty(0).Max();
 			else
-				maxSPD = CurrentDataset.CurrentSingleMeasure.SpectralData.Readings.Max(waveData => waveData.Intensity);
+				maxSPD = CurrentDataset.CurrentSingleMeasure.SpectralData.Readings.Select(waveData => waveData.Intensity).DefaultIfEmpty(0).Max();
 
 			(AxisProp.YAxisLogic as ZeroRootedAxis).SetMeasuredMinMax(0, maxSPD);
 		}
