@@ -139,14 +139,17 @@ namespace CalMAN_Workflow
 
 
         /// <summary>
-        /// Always writes the RTF key, so a restored older format is saved in the newer format next
-        /// time.
+        /// Writes the RTF key whenever a document exists, so a restored older format is saved in the
+        /// newer format next time.
         /// </summary>
         public override ChildWindowSaved GetXMLData()
         {
             ChildWindowSaved csaSaveData = base.GetXMLData();
-            var ds = Convert.ToBase64String(RTF_File);
-            csaSaveData.Properties.AddNode(RTF_DOCUMENT_BASE64_KEY, ds);
+            if (RTF_File != null)
+            {
+                var ds = Convert.ToBase64String(RTF_File);
+                csaSaveData.Properties.AddNode(RTF_DOCUMENT_BASE64_KEY, ds);
+            }
                 
             
             return csaSaveData;
