@@ -128,9 +128,9 @@ namespace CalMAN_Workflow
                     if (this.hardwareTarget == null)
                         throw new ArgumentNullException("IHardwareConsumer object was null");
 
-                    // The raised name is "ContextScopes", not the property name, so bindings on
-                    // contextscope are not refreshed by it.
-                    this.OnPropertyChange("ContextScopes");
+                    // The raised name is the property name, so bindings on
+                    // contextscope are refreshed by it.
+                    this.OnPropertyChange("contextscope");
                 }
             }
         }

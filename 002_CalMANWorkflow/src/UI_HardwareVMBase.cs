@@ -127,9 +127,9 @@ namespace CalMAN_Workflow
                     if (this.hardwareTarget == null)
                         throw new ArgumentNullException("IHardwareConsumer object was null");
 
-                    // The raised name is "ContextScopes", not "ContextScope", so bindings on
-                    // ContextScope are not refreshed by it.
-                    this.OnPropertyChanged("ContextScopes");
+                    // The raised name is "ContextScope", so bindings on
+                    // ContextScope are refreshed by it.
+                    this.OnPropertyChanged("ContextScope");
                 }
             }
         }
