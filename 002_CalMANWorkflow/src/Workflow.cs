@@ -192,7 +192,7 @@ namespace CalMAN_Workflow {
 
             // LayoutCategories must hold at least one category after this call, because the
             // selection below reads index 0 and throws on an empty collection.
-            ParrellelCreate(saveData, restoreType, splash);
+            StandardCreate(saveData, restoreType, splash);
 
             // saveData is read here without a null check, so both constructors must pass a real
             // XML_Workflow. The empty-workflow constructor builds one with a single empty category
@@ -510,6 +510,8 @@ namespace CalMAN_Workflow {
                         }
                     }
                     lc.Dispose();
+
+                    UpdateHistoryCount();
 
                     // Notify
                     OnWorkflowReordred();
