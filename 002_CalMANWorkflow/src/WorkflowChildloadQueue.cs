@@ -66,7 +66,7 @@ namespace CalMAN_Workflow
 
         /// <summary>
         /// Worker loop. Nothing is processed until StartQueue or Dispose sets startHandle. A null
-        /// item in the queue ends the thread at once, without setting disposeHandle.
+        /// item in the queue ends the loop at once.
         /// </summary>
         private void SyncWork()
         {
@@ -78,12 +78,12 @@ namespace CalMAN_Workflow
                 DataHistoryReportPageBase newCommand = null;
                 lock (this.SyncRoot)
                 {
-                    if (this.syncCommandQueue.Count > 0)
+                    if (this.syncCommandQueue != null && this.syncCommandQueue.Count > 0)
                     {
                         newCommand = this.syncCommandQueue.Dequeue();
                         if (newCommand == null)
                         {
-                            return;
+                            break;
                         }
                     }
                 }
@@ -126,10 +126,16 @@ namespace CalMAN_Workflow
                 }
 
                 this.syncCommandQueue = tmpQueue;
-                // Runs while SyncRoot is held, so QueueLoadItem calls from other threads block
-                // until this page has finished restoring.
-                RestoreItem(pageToLoad);
-                cancelHandle.Set();
+            }
+            // Runs after SyncRoot is released, so the lock order restoreStateLocker then SyncRoot
+            // is kept.
+            RestoreItem(pageToLoad);
+            lock (this.SyncRoot)
+            {
+                if (!this.disposedValue)
+                {
+                    cancelHandle.Set();
+                }
             }
         }
         
@@ -171,6 +177,14 @@ namespace CalMAN_Workflow
                             // Charts are added outside restoreStateLocker, so freezing the restore
                             // state does not wait for the windows to be built.
                             page.AddChartsRange(tmpArray);
+                            lock (restoreStateLocker)
+                            {
+                                if (_PageInRestore == page)
+                                {
+                                    _ItemRestoreInProgress = false;
+                                    _PageInRestore = null;
+                                }
+                            }
                         }
                     }
                 }
@@ -218,6 +232,7 @@ namespace CalMAN_Workflow
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
+            bool waitForWorker = false;
             lock (this.restoreStateLocker)
             {
                 lock (this.SyncRoot)
@@ -237,16 +252,20 @@ namespace CalMAN_Workflow
                             syncQueueWaitHandle.Set();
                             startHandle.Set();
                             cancelHandle.Set();
-                            // Waits for the worker to leave its loop. The handles are only freed
-                            // after this, because the thread still uses them up to that point.
-                            disposeHandle.WaitOne();
-                            cancelHandle.Dispose();
-                            startHandle.Dispose();
-                            syncQueueWaitHandle.Dispose();
-                            disposeHandle.Dispose();
+                            waitForWorker = true;
                         }
                     }
                 }
+            }
+            if (waitForWorker)
+            {
+                // Waits for the worker to leave its loop. The handles are only freed
+                // after this, because the thread still uses them up to that point.
+                disposeHandle.WaitOne();
+                cancelHandle.Dispose();
+                startHandle.Dispose();
+                syncQueueWaitHandle.Dispose();
+                disposeHandle.Dispose();
             }
         }
 
