@@ -295,10 +295,13 @@ namespace CalMAN_Workflow
                 save.WorkflowImages = originWorkflow.WorkflowImages;
                 save.userfields = originWorkflow.userfields;
 
-                // The report file name comes from its title, so it lands in ReportPath as
-                // "<title>.crfx". An existing file of that name is loaded from memory but never
-                // overwritten.
-                FileInfo file = new FileInfo(Path.Combine(MainAppContext.WFLoadSave.ReportPath, save.Title + ".crfx"));
+                // The report file name comes from its title, with characters invalid in file names
+                // removed, so it lands in ReportPath as "<title>.crfx". An existing file of that
+                // name is loaded from memory but never overwritten.
+                string reportFileName = save.Title ?? "";
+                foreach (char c in Path.GetInvalidFileNameChars())
+                    reportFileName = reportFileName.Replace(c.ToString(), "");
+                FileInfo file = new FileInfo(Path.Combine(MainAppContext.WFLoadSave.ReportPath, reportFileName + ".crfx"));
                 MainAppContext.CurrentReport = new ReportWorkflow(MainAppContext, file, save, WorkflowSaveRestoreTypes.WorkflowOnly, null);
                 if (!file.Exists)
                 {
