@@ -40,7 +40,7 @@ namespace CalMAN_Workflow
                     using (MemoryStream stream = new MemoryStream())
                     {
                         var range = new TextRange(doc.ContentStart, doc.ContentEnd);
-                        range.Save(stream, System.Windows.DataFormats.Rtf);
+                        range.Save(stream, System.Windows.DataFormats.XamlPackage);
                         byteArray = new byte[stream.Length];
 
                         byteArray = stream.ToArray();
