@@ -60,10 +60,10 @@ namespace CalUI
                 {
                     _SelectedActionableObject = value;
                     OnPropertyChanged("SelectedActionableObject");
+                    DoSelectedActionObjectUpdates();
                     // ObjectActions[0] assumes every actionable object has at least one action; an
                     // empty array throws here.
                     SelectedAction = SelectedActionableObject.ObjectActions[0];
-                    DoSelectedActionObjectUpdates();
                 }
             }
         }
@@ -269,8 +269,9 @@ namespace CalUI
 
         private void AvailableCategories_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Changing the category swaps the layout list; the layout index is not reset here.
+            // Changing the category swaps the layout list and selects its first layout.
             this.AvailableLayouts.ItemsSource = this._mainappcontext.CurrentWorkflow.LayoutCategories[this.AvailableCategories.SelectedIndex].Layouts;
+            this.AvailableLayouts.SelectedIndex = 0;
 
         }
 
