@@ -70,12 +70,13 @@ namespace CalUI
 
         private void ClosingTimerTick(object sender, EventArgs e)
         {
-            // Once IO has ended, the saved closing arguments are passed to the base handler so the
-            // close can finish.
+            // Once IO has ended, the timer stops and the window is closed again so the close can
+            // finish.
             if (!CurrentContext.HardwareInIO)
             {
+                closingTimer.Stop();
                 IOComplete = true;
-                base.OnClosing(closeEventArgs);
+                Close();
             }
         }
 
@@ -92,12 +93,13 @@ namespace CalUI
 
 
         /// <summary>
-        /// With a context set, the close is handed to the timer instead of finishing here. IO still
+        /// With a context set, the close is handed to the timer instead of finishing here, unless
+        /// IOComplete is set and no hardware IO is running. IO still
         /// running is cancelled first unless IOComplete was already set.
         /// </summary>
         protected override void OnClosing(CancelEventArgs e)
         {
-            if (CurrentContext != null)
+            if (CurrentContext != null && !(IOComplete && !CurrentContext.HardwareInIO))
             {
                 //Cancel the operation if the window was closed early.
                 if (!IOComplete)
@@ -105,6 +107,7 @@ namespace CalUI
                     IOManager.Instance.Cancel(CurrentContext);
                 }
                 closeEventArgs = e;
+                e.Cancel = true;
                 closingTimer.Start();
             }
             else
