@@ -182,6 +182,11 @@ namespace CalUI
         }
         private void SetBackground()
         {
+            if (!this.Dispatcher.CheckAccess())
+            {
+                this.Dispatcher.BeginInvoke((System.Action)SetBackground);
+                return;
+            }
             //Create a template from what is defined in the XAML
             ControlTemplate myControlTemplate = (ControlTemplate)Resources["ChartControlTemplate1"];
 
