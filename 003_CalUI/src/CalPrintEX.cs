@@ -114,7 +114,11 @@ namespace CalUI
                         UpdateDocForMargin(mainAppContext.FixedDoc, new Size(dlgPageWidth, dlgPageHeight), true, capabilities);
                         myDialog.PrintDocument(mainAppContext.FixedDoc.DocumentPaginator, title);
                     }
-                    catch { }
+                    catch (Exception ex)
+                    {
+                        AppLogger.WriteExceptionMessage(ex);
+                        UI_IUserInteraction.ShowUserMessage(Util.LOC("PRINT_ERROR").Replace("{0}", ex.Message), "", System.Windows.Forms.MessageBoxIcon.Error);
+                    }
                     finally { Mouse.SetCursor(Cursors.Arrow); }
                 }
             }
