@@ -27,7 +27,7 @@ namespace CalUI
             Polyline legendPolyline = values[ 0 ] as Polyline;
             LineChart lineChart = values[ 1 ] as LineChart;
             // Not used below.
-            DependencyObject parent = LogicalTreeHelper.GetParent( legendPolyline );
+            DependencyObject parent = legendPolyline != null ? LogicalTreeHelper.GetParent( legendPolyline ) : null;
             if( lineChart != null && legendPolyline != null )
             {
                 Chart lineMainChart = lineChart.MainChart;
