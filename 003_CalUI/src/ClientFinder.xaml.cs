@@ -120,7 +120,11 @@ namespace CalUI
         /// </summary>
         void HostSelectionListBox_SelectionChanged(object sender, RoutedEventArgs e)
         {
-            // SelectedValue is null when the selection is cleared, and ToString would then throw.
+            // SelectedValue is null when the selection is cleared; the IPs are then left as they are.
+            if (udpDisplay.HostSelectionListBox.SelectedValue == null)
+            {
+                return;
+            }
             findDisplayVM.SelectedDeviceInfo.IP = udpDisplay.HostSelectionListBox.SelectedValue.ToString();
             findSourceVM.SelectedDeviceInfo.IP = udpDisplay.HostSelectionListBox.SelectedValue.ToString();
             
