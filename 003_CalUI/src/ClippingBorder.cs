@@ -66,8 +66,8 @@ namespace CalUI
 
                 // The clip area is the render size minus the border on each side. For example,
                 // 200x100 with thickness 2 gives 196x96.
-                clipRect.Height -= (BorderThickness.Top + BorderThickness.Bottom);
-                clipRect.Width -= (BorderThickness.Left + BorderThickness.Right);
+                clipRect.Height = Math.Max(0, clipRect.Height - (BorderThickness.Top + BorderThickness.Bottom));
+                clipRect.Width = Math.Max(0, clipRect.Width - (BorderThickness.Left + BorderThickness.Right));
 
                 _clipRect.Height = clipRect.Height;
                 _clipRect.Width = clipRect.Width;
