@@ -80,6 +80,7 @@ namespace CalUI
         /// </summary>
         void findMetersWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            displayVM.Searching = false;
             this.Close();
             this.findDisplayWorker.Dispose();
         }
