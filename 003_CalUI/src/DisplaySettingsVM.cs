@@ -139,9 +139,14 @@ namespace CalUI
 
         void resetCalWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            this.SelectedDeviceInfo.CurrentHardwareResponse.InitDisplay();
-            
-            IsCalibrationResetting = false;
+            try
+            {
+                this.SelectedDeviceInfo.CurrentHardwareResponse.InitDisplay();
+            }
+            finally
+            {
+                IsCalibrationResetting = false;
+            }
         }
         /// <summary>
         /// The handler moves from the old target to the new one so only the current target can
