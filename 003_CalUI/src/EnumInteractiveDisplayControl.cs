@@ -25,7 +25,7 @@ namespace CalUI
         }
         #region overriden methods
         /// <summary>
-        /// theBox is set only in GetVisuals, so both branches need GetVisuals to have run first.
+        /// theBox is set only in GetVisuals, so both branches touch it only once GetVisuals has run.
         /// </summary>
         protected override void ControlPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
@@ -38,6 +38,7 @@ namespace CalUI
                 // The change is queued to the box's dispatcher so the box is touched only on its
                 // own thread. updatingList stops the SelectionChanged round trip from storing the
                 // value again.
+                if (theBox != null)
                 theBox.Dispatcher.BeginInvoke((Action)(() =>
                     {
                         updatingList = true;
@@ -49,6 +50,7 @@ namespace CalUI
             {
                 double currentVal = this.ControlValue;
                 this.SelectedDisplayValue = enumControl.AvailableValues.FirstOrDefault(pair => pair.Value == currentVal);
+                if (theBox != null)
                 theBox.Dispatcher.BeginInvoke((Action)(() =>
                 {
                     updatingList = true;
