@@ -94,11 +94,15 @@ namespace CalUI
                 {
                     // The -1 arguments are passed for every numeric filter alongside the text
                     // term.
-                    SummariesFound = CalDB.SearchCalibrations(-1, -1, -1, -1, -1, -1, search);
+                    CalibrationSummary[] results = CalDB.SearchCalibrations(-1, -1, -1, -1, -1, -1, search);
+                    // Results are published on the UI thread, and the change is raised after they
+                    // are assigned.
+                    Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        SummariesFound = results;
+                        OnPropertyChanged("SummariesFound");
+                    }));
                 });
-                // Raised right after queuing the background work, so the grid only shows the new
-                // array if the search has already assigned SummariesFound by this point.
-                OnPropertyChanged("SummariesFound");
             }
         }
 
