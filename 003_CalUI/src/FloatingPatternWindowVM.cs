@@ -72,8 +72,10 @@ namespace CalUI
         private void UpdateSeletedItem(DependencyPropertyChangedEventArgs e)
         {
             // The new value is expected to be an ISourcePattern; if it is not one, temp is null
-            // and reading MetaCommand throws.
+            // and the current page is kept.
             var temp = e.NewValue as ISourcePattern;
+            if (temp == null)
+                return;
             switch (temp.MetaCommand)
             {
                 case "CONTRAST":
