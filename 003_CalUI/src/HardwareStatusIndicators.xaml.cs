@@ -105,7 +105,7 @@ namespace CalUI
 
             // Used as is when the sender is not a FrameworkElement, and passing the open flyout
             // again closes it.
-            HardwareFlyoutType destflyoutType = indicatorVM.CurrentFlyOut;
+            HardwareFlyoutType destflyoutType = indicatorVM != null ? indicatorVM.CurrentFlyOut : default(HardwareFlyoutType);
 
            
             if (fe != null) {
