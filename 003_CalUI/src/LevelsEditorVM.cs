@@ -481,23 +481,23 @@ namespace CalUI
                 _currentLevels.Add(videoLevels_10);
             }
 
-            // The levels are replaced even when both ranges failed. Then the family holds an empty
-            // array, which is not written to disk but can break later reads of currentLevels[0].
-            CurrentLevelFamily.currentLevels = _currentLevels.ToArray();
-
+            // The levels are replaced only when at least one range passed, so the family never
+            // holds an empty array.
             if (pcAcceptable || videoAcceptable)
             {
+                CurrentLevelFamily.currentLevels = _currentLevels.ToArray();
                 ConfigManager.SaveLevelsToDisk();
                 MessageBox.Show("Levels Saved");
             }
         }
         /// <summary>
-        /// Afterwards the first remaining family is selected; this throws if the list is now empty.
+        /// Afterwards the first remaining family is selected; if the list is now empty the selection is left as it is.
         /// </summary>
         public void RemoveCurrentLevel()
         {
             this.ConfigManager.RemoveLevelFamily(CurrentLevelFamily);
-            CurrentLevelFamily = this.ConfigManager.SupportedLevelOptions[0];
+            if (this.ConfigManager.SupportedLevelOptions.Count > 0)
+                CurrentLevelFamily = this.ConfigManager.SupportedLevelOptions[0];
         }
         #endregion
         #region INotifyPropertyChanged Members
