@@ -79,6 +79,9 @@ namespace CalUI
             bind = new Binding("ChartVM.TargetBindings") { Source = this };
             this.SetBinding(TargetSeriesDataProperty, bind);
 
+            bind = new Binding("ChartVM.InteractiveBindings") { Source = this };
+            this.SetBinding(InteractiveSeriesDataProperty, bind);
+
             bind = new Binding("ChartVM.XAxisType") { Source = this };
             this.SetBinding(XAxisTypeProperty, bind);
 
@@ -324,6 +327,8 @@ typeof(LineChart), new PropertyMetadata(AxisType.Category, new PropertyChangedCa
                 DestroyChart(SecondChart);
 
                 MainChart = null;
+                if (SecondChart != null && LayoutRoot.Children.Contains(SecondChart))
+                    LayoutRoot.Children.Remove(SecondChart);
                 SecondChart = null;
                 clo.Stop();
                 // With no view model, both charts stay null. The series and axis helpers, which
@@ -348,6 +353,13 @@ typeof(LineChart), new PropertyMetadata(AxisType.Category, new PropertyChangedCa
 
                     SetSeries(StaticChartInfo.TargetSeriesPrefix, MainChart, TargetSeriesData, false);
 
+                    // The second chart gets its own axis instances, so no axis sits on two charts.
+                    RenewAxes();
+                    SecondChart = CreateChart(false);
+                    SetAxes(this, SecondChart, false);
+                    if (InteractiveSeriesData != null)
+                        SetSeries(StaticChartInfo.InteractiveSeriesPrefix, SecondChart, InteractiveSeriesData, true);
+                    LayoutRoot.Children.Add(SecondChart);
 
                     clo3.Stop();
                 }
@@ -438,6 +450,22 @@ typeof(LineChart), new PropertyMetadata(AxisType.Category, new PropertyChangedCa
                 }
             }
 
+        }
+
+        private void RenewAxes()
+        {
+            xLinearAxis = new LinearAxis();
+            xLinearAxis.AxisLabelStyle = (Style)FindResource("LinearAxisStyle");
+            yLinearAxis = new LinearAxis();
+            yLinearAxis.AxisLabelStyle = (Style)FindResource("LinearAxisStyle");
+            xCatAxis = new CategoryAxis();
+            xCatAxis.AxisLabelStyle = (Style)FindResource("CategoryAxisStyle");
+            yCatAxis = new CategoryAxis();
+            yCatAxis.AxisLabelStyle = (Style)FindResource("CategoryAxisStyle");
+            xLogAxis = new LogarithmicAxis();
+            xLogAxis.AxisLabelStyle = (Style)FindResource("LogAxisStyle");
+            yLogAxis = new LogarithmicAxis();
+            yLogAxis.AxisLabelStyle = (Style)FindResource("LogAxisStyle");
         }
 
         Chart CreateChart(bool isMain)
