@@ -145,9 +145,10 @@ namespace CalUI
 
             this.SearchingText.Text = Util.LOC("DISPLAY_SEARCHING") + " " + displayInit.DisplayInfo.Manufacture + " " + displayInit.DisplayInfo.Model;
 
-            // RunWorkerAsync throws if a search is already running, so a second Connect during a
-            // search fails.
-            this.findDisplayWorker.RunWorkerAsync();
+            // A second Connect while a search is running is ignored, since RunWorkerAsync throws
+            // on a busy worker.
+            if (!this.findDisplayWorker.IsBusy)
+                this.findDisplayWorker.RunWorkerAsync();
         }
 
         private void ComportSelector_DropDownOpened(object sender, EventArgs e)

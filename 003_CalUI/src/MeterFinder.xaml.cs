@@ -37,6 +37,7 @@ namespace CalUI
 
 		void findMetersWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
+			FinderVM.Searching = false;
 			this.Close();
 			// The worker is single-use here; the window closes and the worker is disposed once the
 			// search ends.
@@ -80,7 +81,8 @@ namespace CalUI
 
 		private void OK_Click(object sender, RoutedEventArgs e)
 		{
-			this.findMetersWorker.RunWorkerAsync();
+			if (!this.findMetersWorker.IsBusy)
+				this.findMetersWorker.RunWorkerAsync();
 		}
 
 		private void ComportSelector_DropDownOpened(object sender, EventArgs e)
