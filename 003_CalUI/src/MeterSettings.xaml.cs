@@ -71,7 +71,12 @@ namespace CalUI
 		private void Calibrate_Click(object sender, RoutedEventArgs e)
 		{
 			// Re-init to reset meter state after any patch reading failures
-			(this.MeterListCB.SelectedItem as MeterHardwareResponse).Meter.Initialize(true, true);
+			MeterHardwareResponse selectedMeter = this.MeterListCB.SelectedItem as MeterHardwareResponse;
+			if (selectedMeter == null)
+			{
+				return;
+			}
+			selectedMeter.Meter.Initialize(true, true);
 		}
 
 		protected void OnPropertyChange(string propertyName)
