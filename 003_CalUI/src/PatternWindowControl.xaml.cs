@@ -282,7 +282,7 @@ namespace CalUI
 
             // The first draw pass lets the newly added control lay out, giving it a real
             // ActualWidth and ActualHeight before it is rendered.
-            if (forceUpdate)
+            if (forceUpdate || lastControl != CurrentPatternControl)
             {
                 CalUI.Util.DoAllDrawEvents(((UserControl)CurrentPatternControl).Dispatcher);
             }
@@ -309,7 +309,7 @@ namespace CalUI
             if (parentWindow != null && parentWindow.IsVisible)
             {
                 // UseICC off, or a control that is not a UserControl, also clears the overlay.
-                if (patternContainer.UseICC && CurrentPatternControl is UserControl)
+                if (patternContainer != null && patternContainer.UseICC && CurrentPatternControl is UserControl)
                 {
 
                     Uri deviceICC;
