@@ -102,6 +102,7 @@ namespace CalUI
             {
                 foreach (XmlAttribute attr in appNode.Attributes)
                 {
+                    if (defNodes[0].Attributes[attr.Name] != null)
                     defNodes[0].Attributes[attr.Name].Value = appNode.Attributes[attr.Name].Value;
                 }
             }
@@ -381,6 +382,11 @@ namespace CalUI
             if (MainWindowVM == null)
             {
                 throw new Exception("Failed to create MainWindowVM.");
+            }
+            if (e.Error != null)
+            {
+                this.Close();
+                return;
             }
             WindowNew.Start();
             mainWindow = new Window1(MainWindowVM);
