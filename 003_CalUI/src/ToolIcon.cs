@@ -40,12 +40,11 @@ namespace CalUI
             , new FrameworkPropertyMetadata(Stretch.Uniform)
         );
         /// <summary>
-        /// The property holds a ChildWindowTypes value, so the cast to string in this getter throws
-        /// once a value is read.
+        /// The property holds a ChildWindowTypes value, which this getter returns as its name.
         /// </summary>
         public static string GetAction(DependencyObject obj)
         {
-            return (string)obj.GetValue(ActionProperty);
+            return Convert.ToString(obj.GetValue(ActionProperty));
         }
 
         public static void SetAction(DependencyObject obj, ChildWindowTypes value)
