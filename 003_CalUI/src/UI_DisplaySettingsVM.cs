@@ -198,13 +198,19 @@ namespace CalUI
                 using (System.ComponentModel.BackgroundWorker resetCalWorker = new System.ComponentModel.BackgroundWorker())
                 {
                     resetCalWorker.DoWork += new DoWorkEventHandler(resetCalWorker_DoWork);
+                    resetCalWorker.RunWorkerCompleted += (s, args) =>
+                    {
+                        IsCalibrationResetting = false;
+                        if (args.Error != null)
+                            new CalIOPrompt().GetUserResponse(args.Error.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    };
                     resetCalWorker.RunWorkerAsync();
                 }
             }
         }
 
         /// <summary>
-        /// If InitDisplay throws, the flag is never cleared.
+        /// If InitDisplay throws, the completion handler clears the flag and reports the error.
         /// </summary>
         void resetCalWorker_DoWork(object sender, DoWorkEventArgs e)
         {
