@@ -83,9 +83,8 @@ namespace CalUI
                     {
                         throw new System.ArgumentNullException("IHardwareConsumer object was null");
                     }
-                    // The notification name "ContextScopes" is not the property name
-                    // "contextscope".
-                    this.OnPropertyChange("ContextScopes");
+                    // The notification name matches the property name "contextscope".
+                    this.OnPropertyChange("contextscope");
                 }
             }
         }

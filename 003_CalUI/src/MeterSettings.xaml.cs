@@ -51,9 +51,9 @@ namespace CalUI
 				if (settingsVM.contextscope != value)
 				{
 					settingsVM.contextscope = value;
-					// The name raised is "ContextScopes", not the property name contextscope, so
-					// bindings to contextscope are not notified.
-					OnPropertyChange("ContextScopes");
+					// The name raised is the property name contextscope, so bindings to it are
+					// notified.
+					OnPropertyChange("contextscope");
 				}
 			}
 		}

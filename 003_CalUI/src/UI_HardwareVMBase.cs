@@ -92,8 +92,8 @@ namespace CalUI
                     {
                         throw new System.ArgumentNullException("IHardwareConsumer object was null");
                     }
-                    // The announced name is "ContextScopes", not "ContextScope".
-                    OnPropertyChanged("ContextScopes");
+                    // The announced name is "ContextScope", matching the property.
+                    OnPropertyChanged("ContextScope");
                 }
             }
         }
