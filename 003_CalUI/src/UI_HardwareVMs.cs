@@ -601,7 +601,7 @@ namespace CalUI
 
             MainAppContext.TheContextManager.RemoveSource(tempResponse);
 
-            MainAppContext.GlobalHardware.SourceResponse = MainAppContext.TheContextManager.ConnectedSourceResponses.Last();
+            MainAppContext.GlobalHardware.SourceResponse = MainAppContext.TheContextManager.ConnectedSourceResponses.LastOrDefault();
         }
 
 
@@ -710,6 +710,8 @@ namespace CalUI
             // This runs on the worker thread, so the Searching change is raised off the UI thread.
             // DoAllDrawEvents lets the UI redraw before the blocking AddSource call.
             sourceVM.Searching = true;
+            try
+            {
             Util.DoAllDrawEvents(this.Dispatcher);
 			// sourceInit was captured by DoConnect before the worker started, so a selection
 			// change during the search does not change which source is connected.
@@ -726,7 +728,11 @@ namespace CalUI
 				else
 					sourceVM.ContextManager.RemoveSource(SearchResult);
 			}
-            sourceVM.Searching = false;
+            }
+            finally
+            {
+                sourceVM.Searching = false;
+            }
         }
 
         private void ComportSelector_DropDownOpened(object sender, EventArgs e)
