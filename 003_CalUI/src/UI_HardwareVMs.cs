@@ -949,8 +949,7 @@ namespace CalUI
 				tempResponse = childWindowContext.TheContextManager.MeterResponse;
 			else if (CurrentIOContext is CalContext)
 				tempResponse = ((CalContext)CurrentIOContext).MeterResponse;
-			// With no meter response no command is sent and NotCalibrating stays false, so the UI
-			// remains in its calibrating state.
+			// With no meter response no command is sent and NotCalibrating is set back at once.
 			if(tempResponse != null)
             {
                 IIOHardwareAction darkCal = new DoDarkCalCommand(tempResponse);
@@ -961,6 +960,10 @@ namespace CalUI
                 }, null);
                 //These Still Shouldn't be happening out-of-order.
                 IOManager.Instance.ExecuteAsyncCommand(drkCalCom);
+            }
+            else
+            {
+                NotCalibrating = true;
             }
 		}
 

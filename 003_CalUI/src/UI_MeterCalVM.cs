@@ -62,8 +62,8 @@ namespace CalUI
 
         #region UI Methods
         /// <summary>
-        /// Clears NotCalibrating before the command is sent. CalibrationComplete sets it back, but
-        /// only if a command was actually sent.
+        /// Clears NotCalibrating before the command is sent. CalibrationComplete sets it back, or
+        /// it is set back at once when no command is sent.
         /// </summary>
         public void Calibrate()
         {
@@ -85,6 +85,10 @@ namespace CalUI
                 // calibration as done.
                 ContextIOCommand calComm = new ContextIOCommand(meterCal, calFlow, (new System.Threading.SendOrPostCallback(param0 => { CalibrationComplete(); })), null);
                 IOManager.Instance.ExecuteAsyncCommand(calComm);
+            }
+            else
+            {
+                this.NotCalibrating = true;
             }
         }
         #endregion UI Methods
