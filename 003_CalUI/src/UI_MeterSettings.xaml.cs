@@ -39,7 +39,11 @@ namespace CalUI
 
         private void Calibrate_Click(object sender, RoutedEventArgs e)
         {
-            (this.MeterListCB.SelectedItem as MeterHardwareResponse).Meter.Initialize(true, true);
+            MeterHardwareResponse selected = this.MeterListCB.SelectedItem as MeterHardwareResponse;
+            if (selected != null)
+            {
+                selected.Meter.Initialize(true, true);
+            }
         }
 
         protected void OnPropertyChange(String propertyName)
