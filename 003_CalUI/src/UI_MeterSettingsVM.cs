@@ -144,7 +144,7 @@ namespace CalUI
             // The busy flag is cleared on every outcome, including a failed or empty search.
             IsCheckingForProfiles = false;
             string meterSerial = "";
-            if (e.Result != null)
+            if (e.Error == null && e.Result != null)
             {
                 meterSerial = e.Result.ToString();
                 if (!string.IsNullOrEmpty(meterSerial))
