@@ -272,9 +272,9 @@ namespace CalUI
                     // cell empty. For example, i = 5 gives row 1, column 1.
                     int row = i / 4;
                     int column = i % 4;
-                    // A new grid row is added only when an entry lands in column 0. The first
-                    // entry of each group of four creates the row.
-                    if (column == 0)
+                    // A new grid row is added when an entry lands in a row that has none yet.
+                    // The first placed entry of each group of four creates the row.
+                    while (ChartIcons.RowDefinitions.Count <= row)
                     {
                         ChartIcons.RowDefinitions.Add(new RowDefinition());
                     }
