@@ -67,9 +67,10 @@ namespace CalUI
             {
                 lock (canvas.NextListLocker)
                 {
-                    // A source that does not implement IList<ChildWindow> becomes null here, and
-                    // the rebuild then does nothing because it treats null as no pending change.
-                    canvas.NextList = e.NewValue as IList<ChildWindow>;
+                    // A source that does not implement IList<ChildWindow> is copied into a list
+                    // here; a null source is kept as a pending change that empties the canvas.
+                    canvas.NextList = e.NewValue as IList<ChildWindow> ?? (e.NewValue == null ? null : ((IEnumerable<ChildWindow>)e.NewValue).ToList());
+                    canvas.NextListPending = true;
                 }
                 canvas.Dispatcher.BeginInvoke(new Action(() =>
                 {
@@ -83,6 +84,8 @@ namespace CalUI
         private readonly object AddRemoveLocker = new object();
 
         private IList<ChildWindow> _NextList;
+
+        private bool NextListPending;
 
         private IList<ChildWindow> NextList
         {
@@ -120,12 +123,13 @@ namespace CalUI
                     IList<ChildWindow> newWindows;
                     lock (NextListLocker)
                     {
-                        // Null means a queued rebuild already consumed the pending list, so the
-                        // extra dispatcher call returns without swapping buffers.
-                        if (NextList == null)
+                        // A cleared flag means a queued rebuild already consumed the pending list,
+                        // so the extra dispatcher call returns without swapping buffers.
+                        if (!NextListPending)
                             return;
                         newWindows = NextList;
                         NextList = null;
+                        NextListPending = false;
                     }
 
 
@@ -195,10 +199,13 @@ namespace CalUI
                         RemoveCanvasItems(e.OldItems, CurrentBuffer);
                         AddCanvasItems(e.NewItems, CurrentBuffer);
                         break;
-                    // Move and Reset leave the canvas as it is; after a Reset the shown frames no
-                    // longer track the list until a new source is set.
+                    // Move leaves the canvas as it is; a Reset rebuilds the current buffer from
+                    // the list that raised it.
                     case NotifyCollectionChangedAction.Move:
+                        break;
                     case NotifyCollectionChangedAction.Reset:
+                        ClearCanvas(CurrentBuffer);
+                        AddCanvasItems(obj as IList, CurrentBuffer);
                         break;
                     default:
                         break;
@@ -308,9 +315,15 @@ namespace CalUI
                         }
 
 
-                        // An unsupported type or a window already shown is skipped, so each
-                        // ChildWindow has at most one frame.
-                        if (IsSupportedWindowType(cw.ItemType) && !WindowsInUse.ContainsKey(cw))
+                        // A window already shown on another canvas keeps its frame, which moves
+                        // to this buffer; an unsupported type or a window already shown here is
+                        // skipped, so each ChildWindow has at most one frame.
+                        if (IsSupportedWindowType(cw.ItemType) && WindowsInUse.ContainsKey(cw) && WindowsInUse[cw].Parent is Panel && WindowsInUse[cw].Parent != buffer)
+                        {
+                            ((Panel)WindowsInUse[cw].Parent).Children.Remove(WindowsInUse[cw]);
+                            buffer.Children.Add(WindowsInUse[cw]);
+                        }
+                        else if (IsSupportedWindowType(cw.ItemType) && !WindowsInUse.ContainsKey(cw))
                         {
                             GetFinalVisualTimer.Start();
                             ChildWindowFrame frame = WorkflowVisualsManager.GetFinalVisual(cw,isPrintable);
