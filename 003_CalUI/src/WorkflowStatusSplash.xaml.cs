@@ -52,7 +52,7 @@ namespace CalUI
 
         void workCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            this.completedSuccessfully = (bool?)e.Result;
+            this.completedSuccessfully = (e.Error == null && !e.Cancelled) ? e.Result as bool? : false;
 
             this.NotifyPropertyChanged("CompletedSuccessfully");
 
