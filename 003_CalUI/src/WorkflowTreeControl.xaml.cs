@@ -145,13 +145,13 @@ namespace CalUI
             ExpandAll();
             // After rebuilding the tree, this reselects the workflow's current layout so the tree
             // and the model show the same selection.
-            if (wf != null)
+            if (wf != null && wf.SelectedCategory != null && wf.SelectedCategory.SelectedLayout != null)
                 wf.SelectedCategory.SelectedLayout._Select();
         }
 		
         private void ExpandAll()
         {
-			if (CurrentAppContext == null)
+			if (CurrentAppContext == null || CurrentAppContext.CurrentWorkflow == null)
 				return;
 			// Invoke runs synchronously on the UI thread. It expands every category, then selects
 			// the first top-level item.
@@ -161,7 +161,8 @@ namespace CalUI
 					{
 						TreeViewHelper.ExpandItem(WorkflowTree, CurrentAppContext.CurrentWorkflow.LayoutCategories[i]);
 					}
-					TreeViewHelper.SetSelectedItem(WorkflowTree, WorkflowTree.Items[0]);
+					if (WorkflowTree.Items.Count > 0)
+						TreeViewHelper.SetSelectedItem(WorkflowTree, WorkflowTree.Items[0]);
 				}
 				));
 		}
@@ -268,6 +269,8 @@ namespace CalUI
 		{
 			if (CurrentAppContext == null)
 				return;
+			if (CurrentAppContext.CurrentWorkflow == null)
+				return;
 			if (CurrentAppContext.CurrentWorkflow.SelectedCategory == null)
 				return;
 			CurrentAppContext.CurrentWorkflow.SelectedCategory.AddNewLayout();
@@ -319,6 +322,8 @@ namespace CalUI
 		private void RenameLayout_Click(object sender, RoutedEventArgs e)
 		{
 			if (CurrentAppContext == null)
+				return;
+			if (CurrentAppContext.CurrentWorkflow == null || CurrentAppContext.CurrentWorkflow.SelectedCategory == null)
 				return;
 			if (CurrentAppContext.CurrentWorkflow.SelectedCategory.SelectedLayout == null)
 				return;
