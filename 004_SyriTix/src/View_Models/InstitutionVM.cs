@@ -268,14 +268,13 @@ namespace SyriTix.View_Models
 
         /// <summary>
         /// async void: callers cannot await this method. Exceptions thrown after the first await
-        /// are caught below, but the busy check throws before the try, so it escapes to the
-        /// command.
+        /// are caught below, and a call made while a test is already running returns at once.
         /// </summary>
         async void TestConnectionString(string connectionString)
         {
             // Only one test runs at a time per institution; IsBusy is cleared in finally even when
             // the test throws.
-            if (IsBusy) throw new Exception("TestConnectionString: already busy!");
+            if (IsBusy) return;
 
             try
             {

@@ -237,11 +237,10 @@ namespace SyriTix.View_Models
         }
         private async void ReadServerConfiguration()
         {
-            // Commands have no CanExecute, so a second command while one is running ends up here.
-            // Because the method is async void, this exception is raised on the UI synchronization
-            // context rather than returned to a caller.
+            // Commands have no CanExecute, so a second command while one is running ends up here
+            // and returns at once.
             if (IsBusy)
-                throw new Exception("ReadServerConfiguration: already busy!");
+                return;
 
             try
             {
@@ -276,7 +275,7 @@ namespace SyriTix.View_Models
         private async void WriteServerConfiguration()
         {
             if (IsBusy)
-                throw new Exception("WriteServerConfiguration: already busy!");
+                return;
 
             try
             {
@@ -340,7 +339,7 @@ namespace SyriTix.View_Models
         private async void StartMobilityMonitoringCommunication()
         {
             if (IsBusy)
-                throw new Exception("StartMobilityMonitoringCommunication: already busy!");
+                return;
 
             try
             {
@@ -373,7 +372,7 @@ namespace SyriTix.View_Models
         private async void StopMobilityMonitoringCommunication()
         {
             if (IsBusy)
-                throw new Exception("StopMobilityMonitoringCommunication: already busy!");
+                return;
 
             try
             {
