@@ -379,13 +379,14 @@ namespace FenbeDor
                     ushort lRelID;
                     // The relationship part is renamed along with the page so the two names stay
                     // paired.
-                    lInnerPage.getRelationshipID(out lRelID);
+                    bool lHasRel = lInnerPage.getRelationshipID(out lRelID);
 
-                    NARelationship lRelationship = (NARelationship)mPackage.getPart(lRelID);
+                    NARelationship lRelationship = lHasRel ? (NARelationship)mPackage.getPart(lRelID) : null;
 
 
                     lInnerPage.rename(lNormalizedPartName);
-                    lRelationship.rename(lNewRelName);
+                    if (lRelationship != null)
+                        lRelationship.rename(lNewRelName);
                     // The Source attribute is updated last, after the parts it points to have been
                     // renamed.
                     lPageNavigator.setAttributeValueString("Source", lNormalizedPartName, false);                
