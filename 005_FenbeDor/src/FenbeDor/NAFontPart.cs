@@ -260,6 +260,7 @@ namespace FenbeDor
             copyDataToFile();
             bool lObfuscated = isObfuscated();
             mFace = null;
+            mFontFile = null;
             setCairoFont(null);
             NFile.copyFile(pFile, getExternalFile());
             if (lObfuscated)
