@@ -231,7 +231,7 @@ internal class NAPackage
 		mNewPartID = addPart(mNewPart);
 		mParts.atIndex(mNewPartID).rename(mRelName);
 
-		mNewPart.copyBufferInMemory(System.Text.Encoding.UTF8.GetBytes(pContent), (uint)pContent.Length);
+		mNewPart.copyBufferInMemory(System.Text.Encoding.UTF8.GetBytes(pContent), (uint)System.Text.Encoding.UTF8.GetByteCount(pContent));
 
 		// @CONTENT-TYPE
 		// get this package's content types part
