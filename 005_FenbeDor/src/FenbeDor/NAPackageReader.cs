@@ -283,7 +283,7 @@ internal class NAPackageReader : NAPackageSource
         while ( lRemainingData != 0 )
           {
           err = szip.unzReadCurrentFile ( pBuffer, iPos, lRemainingData );
-          if ( err < 0 )
+          if ( err <= 0 )
             {
             szip.unzClose();
             throw new Exception ( "ERR_ZIP_CANNOT_READ" );
@@ -381,7 +381,7 @@ internal class NAPackageReader : NAPackageSource
           // file data is read into chuncks
 
           err = szip.unzReadCurrentFile ( pBuffer, lDataBufferIndex, lRemainingBytes );
-          if ( err < 0 )
+          if ( err <= 0 )
             {
             szip.unzClose();
             throw new Exception ( "ERR_ZIP_CANNOT_READ" );
@@ -432,7 +432,7 @@ internal class NAPackageReader : NAPackageSource
         // file data is read into chuncks
 
         err = szip.unzReadCurrentFile ( pBuffer, lDataBufferIndex, lRemainingBytes );
-        if ( err < 0 )
+        if ( err <= 0 )
           {
           szip.unzClose();
           throw new Exception ( "ERR_ZIP_CANNOT_READ" );
@@ -539,7 +539,7 @@ internal class NAPackageReader : NAPackageSource
         while ( lRemainingBytes != 0 )
           {
           err = szip.unzReadCurrentFile ( lDataBuffer, 0, 65536 );
-          if ( err < 0 )
+          if ( err <= 0 )
             {
             szip.unzClose();
             pZipFile.zipCloseFileInZip();
@@ -664,7 +664,7 @@ internal class NAPackageReader : NAPackageSource
         while ( lRemainingBytes != 0 )
           {
           err = szip.unzReadCurrentFile ( lDataBuffer, 0, 65536 );
-          if ( err < 0 )
+          if ( err <= 0 )
             {
             szip.unzClose();
             throw new Exception ( "ERR_ZIP_CANNOT_READ" );
