@@ -36,6 +36,9 @@ namespace FenbeDor {
 
     public bool hasSourceRelationship(ushort pID) {
       initIfNotAlready();
+      if ((!mSourceIntialized)) {
+        getSource();
+      }
       if ((mBasePartIDX == pID)) {
         return true;
       }
