@@ -160,9 +160,9 @@ namespace FenbeDor
                 s = getClusterCodeUnitCount(s.substr((int)i, s.length() - (int)i));
 
                 s = getClusterGlyphCount(s);
+                i = 0;
 
-                // Reuses i, which indexes the old string, as a position in the new string after
-                // the prefix.
+                // Restarts i at the start of the new string after the prefix.
                 while (i < s.length() && ((s.characterAt((int)i) == ' ') || (s.characterAt((int)i) == '\t') || (s.characterAt((int)i) == '\n') || (s.characterAt((int)i) == '\r') || (s.characterAt((int)i) == ')')))
                     i++;
 
@@ -200,16 +200,17 @@ namespace FenbeDor
             while ((i < s.length()) && ((s.characterAt((int)i) == ' ') || (s.characterAt((int)i) == '\t') || (s.characterAt((int)i) == '\n') || (s.characterAt((int)i) == '\r')))
                 i++;
 
-            if (s.length() == 0)
+            if (i >= s.length())
             {
                 return s;
             }
 
-            // i still indexes the string from before whitespace skipping; after each getDouble, s
-            // is a new string while i keeps its old value.
+            // i indexes the string after whitespace skipping; after each getDouble, s is a new
+            // string and i restarts at 0.
             if (s.characterAt((int)i) == ',')
             {
                 s = getDouble(s.substr((int)i + 1, s.length() - (int)i - 1), out mAdvanceWidth, out mHasAdvanceWidth);
+                i = 0;
 
             }
 
@@ -217,7 +218,7 @@ namespace FenbeDor
                 i++;
 
 
-            if (s.length() == 0)
+            if (i >= s.length())
             {
                 return s;
             }
@@ -225,12 +226,13 @@ namespace FenbeDor
             if (s.characterAt((int)i) == ',')
             {
                 s = getDouble(s.substr((int)i + 1, s.length() - (int)i - 1), out muOffset, out mHasuOffset);
+                i = 0;
 
                 while ((i < s.length()) && ((s.characterAt((int)i) == ' ') || (s.characterAt((int)i) == '\t') || (s.characterAt((int)i) == '\n') || (s.characterAt((int)i) == '\r')))
                     i++;
 
 
-                if (s.length() == 0)
+                if (i >= s.length())
                 {
                     return s;
                 }
