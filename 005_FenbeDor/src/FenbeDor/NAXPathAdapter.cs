@@ -22,7 +22,7 @@ namespace FenbeDor
         {
             NStringAdapter s = new NStringAdapter(mString);
             byte c = s.getCharacter(pPos);
-            return (c >= '0' && c <= '9') || (c == '-') || (c == '+');
+            return (c >= '0' && c <= '9') || (c == '-') || (c == '+') || (c == '.');
         }
 
         ///************************************************
@@ -146,8 +146,8 @@ namespace FenbeDor
             x = scanDouble();
             NStringAdapter s = new NStringAdapter(mString);
 
-            // Moves to the comma between x and y. This scan has no end-of-string check.
-            while (s.getCharacter(mPos) != ',') {
+            // Moves to the comma between x and y, stopping at the end of the string.
+            while (mPos < mLength && s.getCharacter(mPos) != ',') {
                 mPos++;
             }
 
@@ -160,14 +160,14 @@ namespace FenbeDor
             x1 = scanDouble();
             NStringAdapter s = new NStringAdapter(mString);
 
-            while (s.getCharacter(mPos) != ',') {
+            while (mPos < mLength && s.getCharacter(mPos) != ',') {
                 mPos++;
             }
 
             y1 = scanDouble();
             x2 = scanDouble();
 
-            while (s.getCharacter(mPos) != ',') {
+            while (mPos < mLength && s.getCharacter(mPos) != ',') {
                 mPos++;
             }
 
@@ -181,21 +181,21 @@ namespace FenbeDor
             x1 = scanDouble();
             NStringAdapter s = new NStringAdapter(mString);
 
-            while (s.getCharacter(mPos) != ',') {
+            while (mPos < mLength && s.getCharacter(mPos) != ',') {
                 mPos++;
             }
 
             y1 = scanDouble();
             x2 = scanDouble();
 
-            while (s.getCharacter(mPos) != ',') {
+            while (mPos < mLength && s.getCharacter(mPos) != ',') {
                 mPos++;
             }
 
             y2 = scanDouble();
             x3 = scanDouble();
 
-            while (s.getCharacter(mPos) != ',') {
+            while (mPos < mLength && s.getCharacter(mPos) != ',') {
                 mPos++;
             }
 
@@ -213,7 +213,7 @@ namespace FenbeDor
             xr = scanDouble();
             NStringAdapter s = new NStringAdapter(mString);
 
-            while (s.getCharacter(mPos) != ',') {
+            while (mPos < mLength && s.getCharacter(mPos) != ',') {
                 mPos++;
             }
 
@@ -224,7 +224,7 @@ namespace FenbeDor
             fSweep = scanLong();
             x = scanDouble();
 
-            while (s.getCharacter(mPos) != ',') {
+            while (mPos < mLength && s.getCharacter(mPos) != ',') {
                 mPos++;
             }
 
@@ -248,7 +248,8 @@ namespace FenbeDor
                 y2 = y1;
                 toNextSegment();
 
-                for (int counter = 0; counter < 3; counter++) {
+                int counter;
+                for (counter = 0; counter < 3; counter++) {
                     if (getID() != 'L') {
                         break;
                     }
@@ -303,7 +304,7 @@ namespace FenbeDor
                     toNextSegment();
                 }
 
-                if (getID() == 'Z' || getID() == 'z') {
+                if (counter == 3 && (getID() == 'Z' || getID() == 'z')) {
                     return true;
                 }
             }
