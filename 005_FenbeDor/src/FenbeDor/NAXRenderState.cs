@@ -60,9 +60,10 @@ class NAXXPSRenderState
         vState.mFillPattern = mFillPattern;
         vState.mColor  = mColor;
         // mCanvas is assigned by reference and is shared with the parent state;
-        // mNormalizedFontName and mName are not copied.
+        // mName is not copied.
         vState.mCanvas = mCanvas;
         vState.mFontSize = mFontSize;
+        vState.mNormalizedFontName = mNormalizedFontName;
 
         return vState;
     }
