@@ -28,7 +28,7 @@ namespace FenbeDor {
     /// are added to the existing offsets. Example: "1,0,0,1,10,5" with mDeltaX 4 becomes
     /// "1,0,0,1,14,5". With no transform, the identity is used with the deltas as offsets.
     /// </summary>
-    ~NAXVAligner () {
+    private void applyRenderTransform() {
       // do some alignment work here...
       XMLNavigator xNav = new XMLNavigator(mPage.getXMLDoc());
       xNav.setCurrentID(mObjectID);
@@ -86,6 +86,7 @@ namespace FenbeDor {
                     / 2);
           mDeltaY = 0;
         }
+        applyRenderTransform();
         matrix_restore();
       }
       return true;
