@@ -64,12 +64,18 @@ class NAXVPageSearch : NAXVisitor
     }
 
     /// <summary>
-    /// pMatrix is a by-value parameter, so the assignment is not seen by the caller.
+    /// Copies the stored matrix values into pMatrix so that the caller sees them.
     /// </summary>
     public void getMatrix(uint pObjectID, NAMatrix pMatrix)
     {
         if (mTextEntries.find(pObjectID).mHasValue) {
-            pMatrix = mTextEntries.getValueForKey(pObjectID).mMatrix;
+            NAMatrix vStored = mTextEntries.getValueForKey(pObjectID).mMatrix;
+            pMatrix.mM11 = vStored.mM11;
+            pMatrix.mM12 = vStored.mM12;
+            pMatrix.mM21 = vStored.mM21;
+            pMatrix.mM22 = vStored.mM22;
+            pMatrix.mOffsetX = vStored.mOffsetX;
+            pMatrix.mOffsetY = vStored.mOffsetY;
         }
     }
 
