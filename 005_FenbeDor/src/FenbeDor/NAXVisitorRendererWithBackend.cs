@@ -100,7 +100,7 @@ namespace FenbeDor
 
         /// <summary>
         /// For a canvas with children, opens a saved state and applies its render transform and
-        /// clip. It also starts a group when there is opacity or an opacity mask. leave(NAXCanvas)
+        /// clip. It also starts a group for opacity and one for an opacity mask. leave(NAXCanvas)
         /// closes these.
         /// </summary>
         public override bool visit(NAXCanvas pObject)
@@ -136,7 +136,11 @@ namespace FenbeDor
                     setPathOnCairoState(lValue, mPathOnStateIsEmpty); /* outlines do not contain clipping */
             }
 
-            if (pObject.hasOpacity() || pObject.getNumCanvasOpacityMask() != 0) {
+            if (pObject.getNumCanvasOpacityMask() != 0) {
+                mBackend.startGroup();
+            }
+
+            if (pObject.hasOpacity()) {
                 mBackend.startGroup();
             }
 
@@ -613,8 +617,8 @@ namespace FenbeDor
                 lIsLargeArc = 0;
 
             long lSweepDirection;
-            // Counterclockwise becomes sweep flag 1 for arcTo.
-            if (pObject.getSweepDirection().mValue == NAXSweepDirection.NAXSweepDirectionType.Counterclockwise)
+            // Clockwise becomes sweep flag 1 for arcTo.
+            if (pObject.getSweepDirection().mValue == NAXSweepDirection.NAXSweepDirectionType.Clockwise)
                 lSweepDirection = 1;
             else
                 lSweepDirection = 0;
@@ -1751,8 +1755,8 @@ namespace FenbeDor
                         double lVal1, lVal2;
                         lPathAdapter.getPoint(out lVal1, out lVal2);
                         mBackend.moveToRelative(lVal1, lVal2);
-                        lCurX = lVal1;
-                        lCurY = lVal2;
+                        lCurX += lVal1;
+                        lCurY += lVal2;
                     }
                     // absolute lineTo
                     else if (lPathAdapter.getID() == 'L') {
@@ -1781,8 +1785,8 @@ namespace FenbeDor
                         }
 
                         mBackend.relativeLineTo(lVal1, lVal2);
-                        lCurX = lVal1;
-                        lCurY = lVal2;
+                        lCurX += lVal1;
+                        lCurY += lVal2;
                     }
                     //absolute horizontal lineTo
                     else if (lPathAdapter.getID() == 'H') {
