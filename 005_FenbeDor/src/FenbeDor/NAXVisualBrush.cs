@@ -100,13 +100,13 @@ public				NAXVisualBrush()
 				}
 
 		/// <summary>
-		/// The new element is inserted through mNav, so pIndex is a position among all children and
+		/// The new element is inserted through a copy of mNav, so pIndex is a position among all children and
 		/// not among Transform children only.
 		/// </summary>
 		public		NAXCP_Transform
 				createVisualBrushTransform(uint pIndex)
 				{
-					return NAXCP_Transform.create(mNav, pIndex, "VisualBrush.Transform");
+					return NAXCP_Transform.create(new XMLNavigator(mNav), pIndex, "VisualBrush.Transform");
 
 
 
@@ -191,7 +191,7 @@ public				NAXVisualBrush()
 		public		NAXCP_Visual
 				createVisualBrushVisual(uint pIndex)
 				{
-					return NAXCP_Visual.create(mNav, pIndex, "VisualBrush.Visual");
+					return NAXCP_Visual.create(new XMLNavigator(mNav), pIndex, "VisualBrush.Visual");
 
 
 
