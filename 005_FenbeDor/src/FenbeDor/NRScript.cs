@@ -15,11 +15,12 @@ namespace FenbeDor
         public NOutputStream mOs;
         public NRScript(byte[] pData, uint pLen, NOutputStream pOs)
         {
+            GC.SuppressFinalize(this);
             throw new Exception("ERR_GENERIC_ERROR");
         }
         /// <summary>
-        /// This finalizer throws as well, so it runs on the finalizer thread whenever an instance
-        /// exists.
+        /// This finalizer throws as well; the constructor suppresses finalization, so it does not
+        /// run on the finalizer thread.
         /// </summary>
         ~NRScript()
         {
