@@ -261,15 +261,15 @@ namespace FenbeDor
             }
 
             NVector<uint> _tableOffsets = new NVector<uint>();
-            _tableOffsets.push_back (writeTableHHEA (pFile));
-            _tableOffsets.push_back (writeTableMAXP (pFile));
-            _tableOffsets.push_back (writeTableHEAD (pFile));
-            _tableOffsets.push_back (writeTableOS2 (pFile));
-            _tableOffsets.push_back (writeTablePOST (pFile));
-            _tableOffsets.push_back (writeTableNAME (pFile));
-            _tableOffsets.push_back (writeTableHMTX (pFile, pAdvanceWidths));
             _tableOffsets.push_back (writeTableCFF (pFile, pCFFBuffer, pLen));
+            _tableOffsets.push_back (writeTableOS2 (pFile));
             _tableOffsets.push_back (writeTableCMAP(pFile));
+            _tableOffsets.push_back (writeTableHEAD (pFile));
+            _tableOffsets.push_back (writeTableHHEA (pFile));
+            _tableOffsets.push_back (writeTableHMTX (pFile, pAdvanceWidths));
+            _tableOffsets.push_back (writeTableMAXP (pFile));
+            _tableOffsets.push_back (writeTableNAME (pFile));
+            _tableOffsets.push_back (writeTablePOST (pFile));
 
             pFile.setPosition (_startRecords);
 
@@ -401,7 +401,7 @@ namespace FenbeDor
             writeUSHORT (pFile, hheaNumberOfHMetrics);
 
             uint mTableLenghtLenth = pFile.getPosition() - tmpStart;
-            for (n1 = 0; n1<mTableLenghtLenth%4; ++n1)
+            for (n1 = 0; n1<(4 - mTableLenghtLenth%4)%4; ++n1)
                 pFile.putChar(0x00);
 
             mTableOffset.setValueForKey (tmpStart, tag);
@@ -420,7 +420,7 @@ namespace FenbeDor
             writeUSHORT (pFile, maxpNumGlyphs);
 
             uint mTableLenghtLenth = pFile.getPosition() - tmpStart;
-            for (uint n1 = 0; n1<mTableLenghtLenth%4; ++n1)
+            for (uint n1 = 0; n1<(4 - mTableLenghtLenth%4)%4; ++n1)
                 pFile.putChar(0x00);
 
             mTableOffset.setValueForKey (tmpStart, tag);
@@ -502,7 +502,7 @@ namespace FenbeDor
             writeSHORT (pFile, 0x0000);
 
             uint mTableLenghtLenth = pFile.getPosition() - tmpStart;
-            for (uint n1 = 0; n1<mTableLenghtLenth%4; ++n1)
+            for (uint n1 = 0; n1<(4 - mTableLenghtLenth%4)%4; ++n1)
                 pFile.putChar(0x00);
 
             mTableOffset.setValueForKey (tmpStart, tag);
@@ -564,7 +564,7 @@ namespace FenbeDor
             writeUSHORT (pFile, 0x0001); //usMaxContext
 
             uint mTableLenghtLenth = pFile.getPosition() - tmpStart;
-            for (uint n1 = 0; n1<mTableLenghtLenth%4; ++n1)
+            for (uint n1 = 0; n1<(4 - mTableLenghtLenth%4)%4; ++n1)
                 pFile.putChar(0x00);
 
             mTableOffset.setValueForKey (tmpStart, tag);
@@ -589,7 +589,7 @@ namespace FenbeDor
             writeULONG (pFile, 0x00000000); //maxMemType1
 
             uint mTableLenghtLenth = pFile.getPosition() - tmpStart;
-            for (uint n1 = 0; n1<mTableLenghtLenth%4; ++n1)
+            for (uint n1 = 0; n1<(4 - mTableLenghtLenth%4)%4; ++n1)
                 pFile.putChar(0x00);
 
             mTableOffset.setValueForKey (tmpStart, tag);
@@ -731,7 +731,7 @@ namespace FenbeDor
             writeFakeUTF16 (pFile, name0);
 
             uint mTableLenghtLenth = pFile.getPosition() - tmpStart;
-            for (uint n1 = 0; n1<mTableLenghtLenth%4; ++n1)
+            for (uint n1 = 0; n1<(4 - mTableLenghtLenth%4)%4; ++n1)
                 pFile.putChar(0x00);
 
             mTableOffset.setValueForKey (tmpStart, tag);
@@ -748,7 +748,7 @@ namespace FenbeDor
             pFile.writeBytes (pCFFBuffer, pLen);
 
             uint mTableLenghtLenth = pFile.getPosition() - tmpStart;
-            for (uint n1 = 0; n1<mTableLenghtLenth%4; ++n1)
+            for (uint n1 = 0; n1<(4 - mTableLenghtLenth%4)%4; ++n1)
                 pFile.putChar(0x00);
 
             mTableOffset.setValueForKey (tmpStart, tag);
@@ -789,7 +789,7 @@ namespace FenbeDor
             }
 
             uint mTableLenghtLenth = pFile.getPosition() - tmpStart;
-            for (uint n1 = 0; n1<mTableLenghtLenth%4; ++n1)
+            for (uint n1 = 0; n1<(4 - mTableLenghtLenth%4)%4; ++n1)
                 pFile.putChar(0x00);
 
             mTableOffset.setValueForKey (tmpStart, tag);
@@ -815,7 +815,7 @@ namespace FenbeDor
             writeUSHORT (pFile, 0);
 
             uint mTableLenghtLenth = pFile.getPosition() - tmpStart;
-            for (uint n1 = 0; n1<mTableLenghtLenth%4; ++n1)
+            for (uint n1 = 0; n1<(4 - mTableLenghtLenth%4)%4; ++n1)
                 pFile.putChar(0x00);
 
             mTableOffset.setValueForKey (tmpStart, tag);
