@@ -48,7 +48,7 @@ namespace NCommon
         {
             mPath = pPath;
 
-            mFileStream = File.OpenWrite(pPath);
+            mFileStream = File.Open(pPath, FileMode.Create, FileAccess.Write);
         }
 
         public int readBytes(byte[] pBuffer, UInt32 pSize)
@@ -155,7 +155,10 @@ namespace NCommon
 
         static public void copyBufferToFile(byte[] pBytes, UInt32 pLen, string pDestination)
         {
-            File.WriteAllBytes(pDestination, pBytes);
+            using (FileStream fs = File.Create(pDestination))
+            {
+                fs.Write(pBytes, 0, (int)pLen);
+            }
         }
 
         static public bool removeFile(string pFile)
