@@ -100,6 +100,11 @@ namespace NCommon
         // closes the current unzip operation
         public void unzClose()
         {
+            if (szip != null)
+            {
+                szip.Dispose();
+                szip = null;
+            }
         }
 
         // opens the current file for extraction
