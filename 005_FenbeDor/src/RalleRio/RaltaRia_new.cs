@@ -558,7 +558,7 @@ namespace RalleRio {
 			// Register character data token.
 			uint startOfCData = mCursor;
 			// The token ends before the first "]]>"; the terminator itself is excluded.
-			while (peek ("]]>", true) == false) {
+			while (!eof() && peek ("]]>", true) == false) {
 				inc();
 			}
 			uint endOfCData = mCursor;
@@ -585,9 +585,9 @@ namespace RalleRio {
 			
 			// Register PI Name token
 			uint startOfPI = mCursor;
-			// The PI name runs to the first space, tab, LF or CR. The value starts after the
+			// The PI name runs to the first space, tab, LF, CR or "?>". The value starts after the
 			// following whitespace and ends before "?>".
-			while (current() != 0x20 && current() != 0x09 && current() != 0x0A &&current() != 0x0D ) {
+			while (current() != 0x20 && current() != 0x09 && current() != 0x0A &&current() != 0x0D && peek("?>", true) == false) {
 				inc();
 			}
 			mVTDTable.registerToken(TokenNodeSize.FULL, TokenType.TOKEN_PI_NAME, (byte)mDepth, startOfPI, 0, mCursor - startOfPI);
@@ -596,7 +596,7 @@ namespace RalleRio {
 
 			// Register PI Val token.
 			startOfPI = mCursor;
-			while (peek("?>", true) == false) {
+			while (!eof() && peek("?>", true) == false) {
 				inc();
 			}
 			uint endOfPI = mCursor;
