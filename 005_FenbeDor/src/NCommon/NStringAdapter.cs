@@ -511,6 +511,9 @@ namespace NCommon
                                 }
                                 else
                                 {
+                                    UInt32 val;
+                                    if (UInt32.TryParse(System.Text.Encoding.UTF8.GetString(pStringWithEntities, (int)startentity + 2, (int)(i - startentity - 2)), out val))
+                                        pString = pString + NStringAdapter.getUTF8StringFromUnicodeCharacter(val);
                                     break;
                                 }
                             }

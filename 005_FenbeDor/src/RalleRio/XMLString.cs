@@ -352,7 +352,7 @@ namespace RalleRio
 							break;
 						case '#':
 						{
-							//only hexadecimal character references are decoded
+							//hexadecimal and decimal character references are decoded
 							if (pStringWithEntities[iprefix + 2] == 'x')
 							{
 								byte[] tTemp = new byte[64];
@@ -367,6 +367,12 @@ namespace RalleRio
 								tTemp[jj] = 0;
 								NStringAdapter lNA = new NStringAdapter(System.Text.Encoding.UTF8.GetString(tTemp, 0, jj));
 								pString = pString + NStringAdapter.getUTF8StringFromUnicodeCharacter((uint) lNA.hexStringToUInt32());
+							}
+							else
+							{
+								uint tCode;
+								if (uint.TryParse(pStringWithEntities.Substring(iprefix + 2, i - iprefix - 2), out tCode))
+									pString = pString + NStringAdapter.getUTF8StringFromUnicodeCharacter(tCode);
 							}
 							break;
 						}
