@@ -141,7 +141,7 @@ namespace RaltaRia
 
         public void initialize()
         {
-            mNav.initializeObject(PDFObjectType.ePDFDictionary);
+            mNav.initializeObject(PDFObjectType.ePDFArray);
         }
 	}
 }
