@@ -27,7 +27,7 @@ namespace RaltaRia
 
         public void openFromMemory(string pFilePath, string pMemory)
         {
-            this.mBufferSize = pMemory.Length;
+            this.mBufferSize = System.Text.Encoding.UTF8.GetByteCount(pMemory);
             this.mBuffer = new byte[this.mBufferSize];
             Array.Copy(System.Text.Encoding.UTF8.GetBytes(pMemory), 0, this.mBuffer, 0, this.mBufferSize);
         }
