@@ -21,6 +21,8 @@ namespace ZalneZa.SqlServerInstaller
                 }
             };
             process.Start();
+            process.StandardOutput.ReadToEnd();
+            process.WaitForExit();
         }
     }
 }
