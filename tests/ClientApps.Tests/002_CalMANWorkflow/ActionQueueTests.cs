@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading;
 using Cal.CalIO;
 using CalMAN_Workflow;
 using Xunit;
@@ -21,6 +22,37 @@ namespace ClientApps.Tests.CalMAN_Workflow
             Assert.All(points, point => Assert.True(point.IsSet));
             Assert.True(points.Last().Y > points.First().Y);
             Assert.Equal(RunType.Grayscale, app.CurrentRunType);
+        }
+
+        [Fact]
+        public void AnActionQueuedBehindAFailingActionStillReportsItsCompletion()
+        {
+            TestAppContext app = TestAppContext.Shared;
+            CalContext context = (CalContext)app.CurrentWorkflow.SelectedCategory.SelectedLayout.SelectedHistory.calContext;
+            int errors = app.UIThread.Errors.Count;
+            using (ManualResetEvent done = new ManualResetEvent(false))
+            {
+                try
+                {
+                    // Both are queued before the worker can take the first, which fails for want
+                    // of a context.
+                    lock (AppActionQueue.Instance.SyncRoot)
+                    {
+                        AppActionQueue.Instance.EnqueueSyncCommand(new DecodedAppAction("OPTIONS.SetUseMeasuredWhite", app, null, null));
+                        AppActionQueue.Instance.EnqueueSyncCommand(new DecodedAppAction("METER.NOACTION", app, context, state => done.Set()));
+                    }
+
+                    Assert.True(done.WaitOne(10000));
+                    Assert.True(SpinWait.SpinUntil(() => app.UIThread.Errors.Count > errors, 10000));
+                }
+                finally
+                {
+                    lock (app.UIThread.Errors)
+                    {
+                        app.UIThread.Errors.RemoveRange(errors, app.UIThread.Errors.Count - errors);
+                    }
+                }
+            }
         }
 
         [Fact]
