@@ -42,6 +42,22 @@ namespace ClientApps.Tests.CalMAN_Workflow
             }
         }
 
+        [Fact]
+        public void RemovingTheLastPlayerLeavesTheEditorWithoutAPlayerOrCommand()
+        {
+            TestAppContext app = TestAppContext.Shared;
+            Disc_IR_EditorVM editor = new Disc_IR_EditorVM(new ChildWindowBaseVM(app));
+            Assert.Empty(app.ConfigManager.SupportedDVDPlayers);
+
+            editor.AddNewPlayer();
+            editor.RemoveCurrentPlayer();
+
+            Assert.Empty(app.ConfigManager.SupportedDVDPlayers);
+            Assert.Null(editor.CurrentPlayer);
+            Assert.Null(editor.CurrentCommand);
+            Assert.Equal("", editor.CommandInstruction);
+        }
+
         private static DVDCommand Learn(Disc_IR_EditorVM editor, DVDCommands key)
         {
             editor.CurrentCommand = editor.CurrentPlayer.Commands.Single(command => command.Command == key);
