@@ -68,5 +68,18 @@ namespace ClientApps.Tests.CalMAN_Workflow
             Assert.Same(current, app.CurrentWorkflow);
             Assert.Equal(new[] { "LICENSE_WORKFLOW_UNLICENSED" }, app.Messages);
         }
+
+        [Fact]
+        public void APickListUserFieldIsLoadedBackWithTheChosenValue()
+        {
+            MultiValueUserField room = new MultiValueUserField("Room");
+            room.ValueOptions.Add("Lab");
+            room.ValueOptions.Add("Studio");
+            room.Value = "Studio";
+
+            IUserFields loaded = UserFieldSaveRestore.RestoreUserField(UserFieldSaveRestore.SaveUserField(room));
+            Assert.Equal("Studio", loaded.Value);
+            Assert.Equal(new[] { "Lab", "Studio" }, ((MultiValueUserField)loaded).ValueOptions);
+        }
     }
 }
