@@ -80,6 +80,17 @@ namespace ClientApps.Tests.FenbeDorTests
         }
 
         [Fact]
+        public void InsertsAPageInFrontOfPagesWithoutRelationships()
+        {
+            NAPackage lPackage = BuildPackage(mFile);
+            lPackage.getDocument(0).insertPage(NAPackage.readPackageFromFile(mFile).getDocument(0).getPage(1), 0);
+            NAPackage lRead = Reread(lPackage);
+            Assert.Equal(3u, lRead.getDocument(0).getNumberOfPages());
+            Assert.Equal("Second page", Text(lRead, 0, 0));
+            Assert.Equal("Hello World", Text(lRead, 0, 1));
+        }
+
+        [Fact]
         public void MergesTwoDocuments()
         {
             NAPackage lPackage = BuildPackage(mFile);
