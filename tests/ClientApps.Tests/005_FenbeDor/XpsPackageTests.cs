@@ -66,6 +66,17 @@ namespace ClientApps.Tests.FenbeDorTests
         }
 
         [Fact]
+        public void ReadsTextWithADecimalCharacterReference()
+        {
+            NAPackage lPackage = NAPackage.createPackage(true, mFile);
+            NAFixedPagePart lPage = (NAFixedPagePart)lPackage.getPart(lPackage.getDocument(0).createFixedPage());
+            lPage.addRawContent("<Glyphs OriginX=\"20\" OriginY=\"50\" FontRenderingEmSize=\"12\" FontUri=\"" + FontName
+                + "\" UnicodeString=\"Hello &#87;orld\" Fill=\"#000000\"/>");
+            lPackage.writePackageToFile(mFile);
+            Assert.Equal("Hello World", Text(NAPackage.readPackageFromFile(mFile), 0, 0));
+        }
+
+        [Fact]
         public void ExtractsAPageIntoANewPackageAndDeletesAnother()
         {
             NAPackage lPackage = BuildPackage(mFile);
