@@ -55,7 +55,7 @@ namespace FenbeDor
         public string mFillCommand = "";
         public uint mFillPattern;
 
-        public RaltaRia.NAPResource mResource = new RaltaRia.NAPResource();
+        public PDF.NAPResource mResource = new PDF.NAPResource();
         public NVector<NAImagePart> mImages = new NVector<NAImagePart>();
         public NVector<NAFontPart> mFontList = new NVector<NAFontPart>();
         public doubleColor mColor;

@@ -445,7 +445,7 @@ namespace FenbeDor
         /// </summary>
         public uint exportToPDFWithBackend(NOutputStream pStream, NAProgressReporter pReporter, bool pDeflateStreams){
 
-            RaltaRia.RaltaRiaPainter lPainter = new RaltaRia.RaltaRiaPainter(pStream, pDeflateStreams);
+            PDF.PDFPainter lPainter = new PDF.PDFPainter(pStream, pDeflateStreams);
             NAXVisitorRendererWithBackend r = new NAXVisitorRendererWithBackend(lPainter, getPackage());
 
             uint lPageID = 0;

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using NCommon;
 using RalleRio;
-using RaltaRia;
+using PDF;
 
 namespace FenbeDor {
 /* ******************************************************************* */
@@ -1030,7 +1030,7 @@ internal class NAPackage
 	
 	public static NAPackage importPackageFromPDF(string pFileName)
 	{
-		RaltaRiaRenderer mRenderer = new RaltaRiaRenderer(pFileName);
+		PDFRenderer mRenderer = new PDFRenderer(pFileName);
 		NAXXPSPainter mPainter = new NAXXPSPainter();
 		mRenderer.render(mPainter);
 		return mPainter.mPackage;
@@ -1124,7 +1124,7 @@ internal class NAPackage
 	/// the conversion progress.
 	public uint exportToPDFWithBackend(NOutputStream pStream, NAProgressReporter pReporter, bool pDeflateStreams)
 	{
-		RaltaRiaPainter mPainter = new RaltaRiaPainter(pStream, pDeflateStreams);
+		PDFPainter mPainter = new PDFPainter(pStream, pDeflateStreams);
 		NAXVisitorRendererWithBackend mRenderer = new NAXVisitorRendererWithBackend(mPainter, this);
 
 		uint i;

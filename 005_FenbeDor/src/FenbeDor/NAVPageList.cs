@@ -1,5 +1,5 @@
 using NCommon;
-using RaltaRia;
+using PDF;
 
 namespace FenbeDor
 {

@@ -4,7 +4,7 @@ using NCommon;
 using RalleRio;
 using System;
 
-using RaltaRia;
+using PDF;
 
 /// <summary>
 /// Visitor that keeps a matrix stack while walking a page for text search. The top of the stack is

@@ -28,7 +28,7 @@ namespace FenbeDor
         public NAPackage mPackage;
         string mFontName = "";
         NMapStringUInt32 mCachedPatterns;
-        NVector<RaltaRiaPatternInfo> mPatterns = new NVector<RaltaRiaPatternInfo>();
+        NVector<PDFPatternInfo> mPatterns = new NVector<PDFPatternInfo>();
         public NAXXPSPainter()
         {
             mPageID = 0;
@@ -249,7 +249,7 @@ namespace FenbeDor
 
         public override uint createPatternFromImage(NAImageBase pImageBase, doubleRect pViewbox, doubleRect pViewport, int pTileMode, uint pImage)
         {
-            var lPattern = new RaltaRiaPatternInfo();
+            var lPattern = new PDFPatternInfo();
             lPattern.mImage = pImage;
             lPattern.mViewbox = pViewbox;
             lPattern.mViewport = pViewport;
@@ -279,7 +279,7 @@ namespace FenbeDor
         /// Gives the path an ImageBrush fill; the image file becomes an image part of the package
         /// and a required resource of the page.
         /// </summary>
-        void fillWithImage(NAXPath pPath, RaltaRiaPatternInfo pPattern)
+        void fillWithImage(NAXPath pPath, PDFPatternInfo pPattern)
         {
             var lImage = (NAImageDotNet)mImages.atIndex((int)pPattern.mImage - 1);
             string lExtension = lImage.mFormat == Image.Format.jpeg ? ".jpg" : lImage.mFormat == Image.Format.tiff ? ".tif" : ".png";

@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using FenbeDor;
 using NCommon;
-using RaltaRia;
+using PDF;
 using Xunit;
 
 namespace ClientApps.Tests.FenbeDorTests
@@ -34,21 +34,21 @@ namespace ClientApps.Tests.FenbeDorTests
         public void ExportsThePagesAndTheirTextAsPdf()
         {
             Export(false);
-            var lFile = new RaltaRiaFile();
+            var lFile = new PDFFile();
             lFile.initialize();
             lFile.read(mPdf);
-            var lRoot = new RaltaRiaNavigator();
+            var lRoot = new PDFNavigator();
             Assert.True(lFile.mTrailer.getKey("Root", lRoot));
-            var lReference = new RaltaRiaIndirectReference();
+            var lReference = new PDFIndirectReference();
             lReference.initialize(lRoot);
-            var lCatalog = new RaltaRiaNavigator();
+            var lCatalog = new PDFNavigator();
             Assert.True(lReference.resolve(lCatalog));
             lCatalog.advanceObjHeader();
             NAPPageTree lPages = new NAPCatalog(lCatalog).getPages();
             Assert.Equal(2, lPages.getCount());
 
             NAPContentStream lContents = lPages.getKids().getPage(0).getContents();
-            var lData = new RaltaRiaNavigator();
+            var lData = new PDFNavigator();
             lContents.getData(lData);
             string lText = lData.asStringWithLength(lContents.getLength());
             // TinyFont gives character c the glyph c - 31, so "Hello" is drawn as glyphs 41, 70, 77, 77, 80.

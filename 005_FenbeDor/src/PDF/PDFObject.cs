@@ -1,0 +1,9 @@
+namespace PDF;
+
+using NCommon;
+
+/// <summary>
+/// Empty placeholder type in the PDF namespace.
+/// </summary>
+class PDFObject
+{}
