@@ -780,9 +780,9 @@ typeof(LineChart), new PropertyMetadata(AxisType.Category, new PropertyChangedCa
                     // New styles based on the shared resources are created for each series, so the
                     // stroke setter added below applies to this series only and the shared
                     // resource styles stay unchanged.
-                    Style normalDataPointStyle = new Style(typeof(LineDataPoint), (Style)(Style)this.Resources["NormalLineDataPoint"]);
-                    Style normalSeriesStyle = new Style(typeof(LineSeries), (Style)(Style)this.Resources["PerfNormalLineSeriesStyle"]); 
-                    Style normalPolyLineStyle = new Style(typeof(Polyline), (Style)(Style)this.Resources["NormalPolyLineSeries"]);
+                    Style normalDataPointStyle = new Style(typeof(LineDataPoint), (Style)this.Resources["NormalLineDataPoint"]);
+                    Style normalSeriesStyle = new Style(typeof(LineSeries), (Style)this.Resources["PerfNormalLineSeriesStyle"]); 
+                    Style normalPolyLineStyle = new Style(typeof(Polyline), (Style)this.Resources["NormalPolyLineSeries"]);
 
                     // The polyline stroke is bound to this series' own SeriesColorInfo, so every
                     // line series gets its own colour through the converter.
@@ -799,7 +799,7 @@ typeof(LineChart), new PropertyMetadata(AxisType.Category, new PropertyChangedCa
                 case ChartStyle.INTERACTIVE_LINE:
 
                     series = new LineSeries();
-                    (series as LineSeries).Style = (Style)(Style)this.Resources["InteractiveLineSeriesStyle"];
+                    (series as LineSeries).Style = (Style)this.Resources["InteractiveLineSeriesStyle"];
                     (series as DefinitionSeries).SeriesDefinitions[0].DataPointStyle = (Style)this.Resources["InteractiveLineDataPoint"];
                     (series as LineSeries).IndependentAxis = chart.Axes[0];
                     (series as LineSeries).DependentRangeAxis = (IRangeAxis)chart.Axes[1];

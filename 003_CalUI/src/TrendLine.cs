@@ -198,7 +198,7 @@ namespace CalUI
                     TheLine.Points = new PointCollection(theList);
                     TheLine.Fill = new SolidColorBrush(this.LineColor);
                     TheLine.Stroke = new SolidColorBrush(this.LineColor);
-                    TheLine.StrokeThickness = (double)1;
+                    TheLine.StrokeThickness = 1;
                     PlotArea.Children.Add(TheLine);
                 }
             }          

@@ -182,9 +182,7 @@ namespace SyriTix.View_Models
             {
                 ushort? old = _ControlInterfacePort;
                 _ControlInterfacePort = value;
-                // Both values are cast to nullable int before the inequality test, so null and
-                // numeric values are compared directly.
-                if (((int?)old) != ((int?)value))
+                if (old != value)
                 {
                     NotifyPropertyChanged("ControlInterfacePort");
                 }

@@ -71,10 +71,10 @@ namespace FenbeDor
                 return mPartPackageIDs.atIndex(pReaderID);
             }
             // Marked first, because initializing a part initializes the parts it refers to.
-            mPartIsInitialized.setAtIndex((int)pReaderID, true);
+            mPartIsInitialized.setAtIndex(pReaderID, true);
             NAPart lPart = NAPart.factory(mPackage, mPartNames.atIndex(pReaderID).TrimStart('/'), pType);
             ushort lPackageID = mPackage.addPart(lPart);
-            mPartPackageIDs.setAtIndex((int)pReaderID, lPackageID);
+            mPartPackageIDs.setAtIndex(pReaderID, lPackageID);
             lPart.initialize(pReaderID, EncodingType.utf8, NAPart.DataSourceType.SourcePackage);
             return lPackageID;
         }

@@ -508,7 +508,7 @@ namespace FenbeDor
         {
             // The top state is cloned and pushed. restoreState pops it, which also drops any clip
             // or transform canvas chosen since the save.
-            NAXXPSRenderState lState = (NAXXPSRenderState)mRenderStates.last().clone();
+            NAXXPSRenderState lState = mRenderStates.last().clone();
             mRenderStates.push_back(lState);
         }
         public override void restoreState()

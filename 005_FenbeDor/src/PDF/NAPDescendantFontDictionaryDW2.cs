@@ -27,8 +27,8 @@ namespace PDF
             mNav.initializeObject(PDFObjectType.ePDFArray);
             PDFArray lArray = new PDFArray();
             lArray.initialize(mNav);
-            lArray.setItem((uint)0, pPositionY);
-            lArray.setItem((uint)1, pAdvanceY);
+            lArray.setItem(0, pPositionY);
+            lArray.setItem(1, pAdvanceY);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace ClientApps.Tests.CalUI
                 Assert.NotEmpty(agent.ObjectActions);
                 foreach (aoAction action in agent.ObjectActions)
                 {
-                    DecodedAppAction decoded = new DecodedAppAction(agent.Command + "." + action.Command, (AppContext)null, null, null);
+                    DecodedAppAction decoded = new DecodedAppAction(agent.Command + "." + action.Command, null, null, null);
                     Assert.True(decoded.Validate(), agent.Command + "." + action.Command);
                     Assert.Equal(agent.Command, decoded.Agent.ToString());
                     Assert.Equal(action.Command, decoded.Command);

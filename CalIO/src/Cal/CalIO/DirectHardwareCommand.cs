@@ -21,7 +21,7 @@ namespace Cal.CalIO
         /// Calls back with the state once the action ran.
         /// </summary>
         public DirectHardwareCommand(IIOHardwareAction action, Action<object> completed, object state)
-            : this((IOCommand)action, completed == null ? (VoidDelegate)null : () => completed(state))
+            : this((IOCommand)action, completed == null ? null : () => completed(state))
         {
         }
 
