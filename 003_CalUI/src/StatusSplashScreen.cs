@@ -406,7 +406,7 @@ namespace CalUI
             MeterConnect.Start();
 
             // add the simulated meter -- this needs to be the first meter created so we're sure to get one
-            MeterInitObject IO = new MeterInitObject(11, "12345678", MainWindowVM.ConfigManager.SupportedMeters[11]);
+            MeterInitObject IO = new MeterInitObject(MeterDeviceInfo.SimulatedMeterID, "12345678", MainWindowVM.ConfigManager.SupportedMeters[MeterDeviceInfo.SimulatedMeterID]);
             
             // The simulated meter is added first and its response becomes the default, so a meter
             // is selected even if every restored meter fails.

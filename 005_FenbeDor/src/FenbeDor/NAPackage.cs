@@ -1227,7 +1227,7 @@ internal class NAPackage
 		// iterate trough all page structures
 		XMLNavigator navigator_child = fixedDocument.getPageContent(0).mNav;
 		do {
-			if (navigator_child.getName().compare(33)) {
+			if (navigator_child.getName().compare(DravoTiaObjects.NXType.xPageContent)) {
 				NAXPageContent pageContent = new NAXPageContent(navigator_child);
 
 				// check if main structure contains link targets
@@ -1243,7 +1243,7 @@ internal class NAPackage
 				// mLinkTargets must be the first child
 				XMLNavigator navigator_grandChild = linkTargets.getLinkTarget(0).mNav;
 				do {
-					if (navigator_grandChild.getName().compare(26)) {
+					if (navigator_grandChild.getName().compare(DravoTiaObjects.NXType.xLinkTarget)) {
 						NAXLinkTarget linkTarget = new NAXLinkTarget(navigator_grandChild);
 						// check if name equals queried name
 						if (linkTarget.getName() == mRefURIString.mString) {

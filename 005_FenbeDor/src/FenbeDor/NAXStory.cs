@@ -38,7 +38,7 @@ namespace FenbeDor
 
             for (UInt32 nump = mNav.getNumberOfChilds(), i = 0; i < nump; i += 1)
 			{
-			    if (nav.getName().compare(59))
+			    if (nav.getName().compare(DravoTiaObjects.NXType.xStoryFragmentReference))
 			    {
 				    if (found == pIndex )
 				    {
@@ -63,7 +63,7 @@ namespace FenbeDor
 
             for (UInt32 nump = mNav.getNumberOfChilds(); i < nump; i += 1)
             {
-                if (nav.getName().compare(59))
+                if (nav.getName().compare(DravoTiaObjects.NXType.xStoryFragmentReference))
                 {
                     ret += 1;
                 }
@@ -192,7 +192,7 @@ namespace FenbeDor
 
                 XMLString name = liftchild.getName();
 
-                if ( name.compare(59))
+                if ( name.compare(DravoTiaObjects.NXType.xStoryFragmentReference))
 			    {
 				    NAXStoryFragmentReference obj = new NAXStoryFragmentReference( liftchild );
 				    obj.accept(pVisitor);

@@ -91,7 +91,7 @@ namespace ClientApps.Tests.CalIO
             point.SetMeasurement(locus.X / locus.Y, 1, (1 - locus.X - locus.Y) / locus.Y);
             Assert.InRange(point.CCT, 6457, 6477);
 
-            var d65 = new PointD(0.31271, 0.32902);
+            var d65 = new PointD(Illuminants.D65.x, Illuminants.D65.y);
             var rec709 = new GamutTriangle(CalGamut.GetD65());
             Assert.True(rec709.VerifyContainsWhite(d65));
             Assert.False(new GamutTriangle(new PointD(0.64, 0.33), new PointD(0.30, 0.60), new PointD(0.40, 0.40)).VerifyContainsWhite(d65));

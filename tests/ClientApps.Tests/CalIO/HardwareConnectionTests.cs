@@ -30,7 +30,7 @@ namespace ClientApps.Tests.CalIO
                 Bootstrapper loader = new Bootstrapper(new WinCOM_Bootstrapper(Path.Combine(folder, "Loader.ccfx"), "user"), null);
                 ContextManager manager = loader.GetNewContextManager(null);
 
-                MeterHardwareResponse meter = manager.AddMeter(new MeterInitObject(11, "12345678", loader.ConfigManager.SupportedMeters[MeterDeviceInfo.SimulatedMeterID]));
+                MeterHardwareResponse meter = manager.AddMeter(new MeterInitObject(MeterDeviceInfo.SimulatedMeterID, "12345678", loader.ConfigManager.SupportedMeters[MeterDeviceInfo.SimulatedMeterID]));
                 Assert.Same(manager.MeterResponse, meter);
                 XML_MeterInit unknown = new XML_MeterInit() { Name = "Other meter", MeterID = 3 };
                 Assert.Equal(HardwareConnectionStatus.NotConnected, manager.AddMeter(unknown.GetMeterInitObj()).Status);

@@ -28,7 +28,7 @@ namespace Cal.CalIO
             {
                 new WhitePoints("D50", 0.34567, 0.35850),
                 new WhitePoints("D55", 0.33242, 0.34743),
-                new WhitePoints("D65", 0.31271, 0.32902),
+                new WhitePoints("D65", Illuminants.D65.x, Illuminants.D65.y),
                 new WhitePoints("D75", 0.29902, 0.31485),
                 new WhitePoints("A", 0.44757, 0.40745),
                 new WhitePoints("C", 0.31006, 0.31616),
