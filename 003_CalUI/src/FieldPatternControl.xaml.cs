@@ -250,14 +250,14 @@ namespace CalUI
             if (pattern is RGB_SourcePattern)
             {
                 RGB_SourcePattern rgbPattern = pattern as RGB_SourcePattern;
-                var g1 = Cal.CalIO.Utility.GetPercentActualFromBit(rgbPattern.Red, rgbPattern.Is8Bit, rgbPattern.IsVideoLevel) / 100;
-                var g2 = Cal.CalIO.Utility.GetPercentActualFromBit(rgbPattern.Green, rgbPattern.Is8Bit, rgbPattern.IsVideoLevel) / 100;
-                var g3 = Cal.CalIO.Utility.GetPercentActualFromBit(rgbPattern.Blue, rgbPattern.Is8Bit, rgbPattern.IsVideoLevel) / 100;
-                double redPart = Math.Pow(g1, 2.2) * 0.22;
-                double greenPart = Math.Pow(g2, 2.2) * 0.7;
-                double bluePart = Math.Pow(g3, 2.2) * 0.08;
-                double gamma = redPart + bluePart + greenPart;
-               if (gamma > .35)
+                var red = Cal.CalIO.Utility.GetPercentActualFromBit(rgbPattern.Red, rgbPattern.Is8Bit, rgbPattern.IsVideoLevel) / 100;
+                var green = Cal.CalIO.Utility.GetPercentActualFromBit(rgbPattern.Green, rgbPattern.Is8Bit, rgbPattern.IsVideoLevel) / 100;
+                var blue = Cal.CalIO.Utility.GetPercentActualFromBit(rgbPattern.Blue, rgbPattern.Is8Bit, rgbPattern.IsVideoLevel) / 100;
+                double redPart = Math.Pow(red, 2.2) * 0.22;
+                double greenPart = Math.Pow(green, 2.2) * 0.7;
+                double bluePart = Math.Pow(blue, 2.2) * 0.08;
+                double luminance = redPart + bluePart + greenPart;
+               if (luminance > .35)
                {
                    brushColor = System.Windows.Media.Colors.Black;
                }
