@@ -27,7 +27,7 @@ namespace FenbeDor {
     public NAXMatrixTransform getMatrixTransform(uint pIndex) {
       // pIndex counts only MatrixTransform children; children with other names are skipped.
       XMLNavigator xNav = new XMLNavigator(mNav);
-      xNav.toChild(((uint)(0)));
+      xNav.toChild(0);
       uint lIndex = 0;
       uint lNum = mNav.getNumberOfChilds();
       for (uint i = 0; (i < lNum); i = (i + 1)) {
@@ -45,7 +45,7 @@ namespace FenbeDor {
       // Num MatrixTransform
     public uint getNumMatrixTransform() {
       XMLNavigator xNav = new XMLNavigator(mNav);
-      xNav.toChild(((uint)(0)));
+      xNav.toChild(0);
       uint lIndex = 0;
       uint lNum = mNav.getNumberOfChilds();
       for (uint i = 0; (i < lNum); i = (i + 1)) {
@@ -102,7 +102,7 @@ namespace FenbeDor {
       }
       uint lNumber = mNav.getNumberOfChilds();
       XMLNavigator xNav = new XMLNavigator(mNav);
-      xNav.toChild(((uint)(0)));
+      xNav.toChild(0);
       for (uint i = 0; (i < lNumber); i = (i + 1)) {
         // The copy is visited after xNav has advanced, so child visits cannot move the outer
         // cursor. isLast stops early when there are fewer siblings than counted.

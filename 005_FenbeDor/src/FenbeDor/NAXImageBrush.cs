@@ -32,7 +32,7 @@ namespace FenbeDor {
       // pIndex counts only ImageBrush.Transform children; other children are skipped. Index 1 is
       // the second transform child, wherever it sits.
       XMLNavigator xNav = new XMLNavigator(mNav);
-      xNav.toChild(((uint)(0)));
+      xNav.toChild(0);
       uint lIndex = 0;
       uint lNum = mNav.getNumberOfChilds();
       // The loop is bounded by the child count, so the toSibling result is not needed to stop it.
@@ -51,7 +51,7 @@ namespace FenbeDor {
       // Num ImageBrushTransform
     public uint getNumImageBrushTransform() {
       XMLNavigator xNav = new XMLNavigator(mNav);
-      xNav.toChild(((uint)(0)));
+      xNav.toChild(0);
       uint lIndex = 0;
       uint lNum = mNav.getNumberOfChilds();
       for (uint i = 0; (i < lNum); i = (i + 1)) {
@@ -388,7 +388,7 @@ namespace FenbeDor {
       }
       uint lNumber = mNav.getNumberOfChilds();
       XMLNavigator xNav = new XMLNavigator(mNav);
-      xNav.toChild(((uint)(0)));
+      xNav.toChild(0);
       for (uint i = 0; (i < lNumber); i = (i + 1)) {
         // The copy is visited while xNav has already moved on, so a child visit cannot shift the
         // outer cursor.
