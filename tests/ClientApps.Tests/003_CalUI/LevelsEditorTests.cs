@@ -11,7 +11,7 @@ namespace ClientApps.Tests.CalUI
     {
         /// <summary>
         /// A family the editor adds is kept in the loader's LEVELS file with its mask; removing
-        /// it leaves the other family current and the file without it.
+        /// it leaves the other family current and the file without it; removing the last one leaves none.
         /// </summary>
         [Fact]
         public void NewLevelFamiliesAreKeptAndRemoved()
@@ -36,30 +36,7 @@ namespace ClientApps.Tests.CalUI
                 editor.RemoveCurrentLevel();
                 Assert.Same(first, editor.CurrentLevelFamily);
                 Assert.Single(new ConfigurationManager(loaderPath).SupportedLevelOptions);
-            }
-            finally
-            {
-                Directory.Delete(folder, true);
-            }
-        }
 
-        /// <summary>
-        /// Removing the only family the editor added leaves the LEVELS file without families, and the
-        /// remove does not fail for want of another family to select.
-        /// </summary>
-        [Fact]
-        public void RemovingTheOnlyFamilyLeavesNone()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "levels-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            try
-            {
-                string loaderPath = Path.Combine(folder, "Loader.ccfx");
-                File.WriteAllText(loaderPath, "<Loader><Xml Key=\"USERS\" Value=\"Users.ccfx\"/><Xml Key=\"LEVELS\" Value=\"Levels.ccfx\"/></Loader>");
-                File.WriteAllText(Path.Combine(folder, "Users.ccfx"), "<Users />");
-                LevelsEditorVM editor = new LevelsEditorVM(new Bootstrapper(loaderPath, null));
-
-                editor.AddNewLevelsFamily();
                 editor.RemoveCurrentLevel();
                 Assert.Empty(new ConfigurationManager(loaderPath).SupportedLevelOptions);
             }
