@@ -78,9 +78,8 @@ namespace CalMAN_Workflow
             bool effective = WindowData.SinglePoint.EffectiveCheck;
             dataPath = GetRunTypeDataPath(effective);
             ChartStyle style = LineChartWindow.ChartStyleProp.SelectedChartStyle;
-            // The measured series reads Target_Yn too, but its colors come from each measured
-            // point.
-            expressionMember = point => point.Target_Yn;
+            // The measured series reads Yn, and its colors come from each measured point.
+            expressionMember = point => point.Yn;
             MeasuredBindings = new List<SeriesBindingInfo>()
             {
                 new SeriesBindingInfo(ChildWindowContext, dataPath, labelMember, expressionMember, new SeriesColorByMeasuredPointColor(Color.FromArgb(150, 150, 150)))

@@ -30,9 +30,8 @@ namespace CalMAN_Workflow
             {
                 newcodec.PropertyChanged += GenericCalDataSourcePropertyChanged;
             }
-            // This signals a change without recomputing, so the stored value stays the one from
-            // the previous source.
-            OnPropertyChanged("PropertyValue");
+            // The value is recomputed from the new source, which signals the change.
+            SetFieldValue();
         }
 
         private AppContext MainAppContext;

@@ -417,9 +417,8 @@ namespace CalMAN_Workflow
 
 
 
-            // CurrentCubeSettings is read here before its null check below, so a null setting
-            // throws at this line.
-            double deTarget = CurrentCubeSettings.dEThreshold;
+            // Without a current setting (hardware judged invalid) there is no threshold: 0.
+            double deTarget = CurrentCubeSettings != null ? CurrentCubeSettings.dEThreshold : 0;
 
             double maxDE = deTarget;
 

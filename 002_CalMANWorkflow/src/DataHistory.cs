@@ -53,13 +53,13 @@ namespace CalMAN_Workflow
             else
             {
 
-                // If the parent workflow isn't a Workflow, _calContext stays null here.
-                // SetupContext below would then fail on it.
+                // The context is made whatever the parent workflow is, because SetupContext below
+                // needs it; only a Workflow's data is restored into it.
+                _calContext = GetCalContext(mainAppContext.TheContextManager, (parent as Layout).LayoutColorspaceOptions);
+                _calContext.LegendColor = DataHistoryLegendColors.GetNextColor();
                 Workflow workflow = ParentWorkflow as Workflow;
                 if (workflow != null)
                 {
-                    _calContext = GetCalContext(mainAppContext.TheContextManager, (parent as Layout).LayoutColorspaceOptions);
-                    _calContext.LegendColor = DataHistoryLegendColors.GetNextColor();
                     // Measurement data is restored only when saving with data was requested and
                     // data was written. A layout-only save nulls ContextData.
                     if (restoreType == WorkflowSaveRestoreTypes.WorkflowAndData &&

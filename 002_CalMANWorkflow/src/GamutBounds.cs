@@ -771,7 +771,7 @@ namespace CalMAN_Workflow
             
             if (targetsTable.Rows.Count == 0)
             {
-                dimOutsideMeasured = new decimal(1);
+                dimOutsideMeasured = new decimal(0);
             }
 
             // Rows are shared out by stride: a worker with offset j draws rows j, j + cpuCount,
@@ -990,8 +990,7 @@ namespace CalMAN_Workflow
                             if (!isInsideGamutBounds)
                             {
                                 // A dim factor of 0.4 keeps 60% of each channel. With no targets
-                                // the factor is 1, which takes R, G and B to 0 and keeps alpha
-                                // unchanged.
+                                // the factor is 0, which leaves the pixel as it is.
                                 pixelColor = DimPixel(pixelColor, dimOutsideMeasured);
                             }
 

@@ -342,9 +342,8 @@ typeof(LineChart), new PropertyMetadata(AxisType.Category, new PropertyChangedCa
                     SetAxes(this, MainChart, true);
 
                     // SetAxes adds the X axis first and the Y axis second, so index 1 is the
-                    // dependent range axis. A category Y axis is not an IRangeAxis, so this cast
-                    // throws for it.
-                    DependentAxis = (IRangeAxis)MainChart.Axes[1];
+                    // dependent range axis. A category Y axis is not an IRangeAxis: it gives null.
+                    DependentAxis = MainChart.Axes[1] as IRangeAxis;
                     clo2.Stop();
                     clo3.Start();
                     // Series are set only after SetAxes, because GetSeries reads chart.Axes[0] and

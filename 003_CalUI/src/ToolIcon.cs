@@ -75,11 +75,7 @@ namespace CalUI
             return (Stretch)obj.GetValue(ImageStretchProperty);
         }
 
-        /// <summary>
-        /// The setter takes an ImageSource while the property is typed Stretch, so a non-null value
-        /// is rejected when set.
-        /// </summary>
-        public static void SetImageStretch(DependencyObject obj, ImageSource value)
+        public static void SetImageStretch(DependencyObject obj, Stretch value)
         {
             obj.SetValue(ImageStretchProperty, value);
         }

@@ -508,10 +508,9 @@ namespace FenbeDor
         }
 
         /// <summary>
-        /// pPageID and pObjectID are value parameters, so the caller never sees what this method
-        /// finds; only the bool return reaches it.
+        /// The page and object the link points to are handed back in pPageID and pObjectID.
         /// </summary>
-        public bool resolveLink(string pString, ushort pPageID, uint pObjectID) {
+        public bool resolveLink(string pString, ref ushort pPageID, ref uint pObjectID) {
             
             ushort lDoc = getPackageID();
             string lObjectName;

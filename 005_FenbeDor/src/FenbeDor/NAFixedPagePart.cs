@@ -1364,7 +1364,7 @@ namespace FenbeDor
             return lPageCanvas;
         }
 
-        public bool getMarkUpCanvas(NAXBase pCanvas/*must be a NAXBase, not a NAXCanvas*/, bool pCreate)
+        public bool getMarkUpCanvas(ref NAXBase pCanvas/*must be a NAXBase, not a NAXCanvas*/, bool pCreate)
         {
             NAXFixedPage lFixedPage = getFixedPage();
             uint lPos = 0;
@@ -1422,7 +1422,7 @@ namespace FenbeDor
             NAXBase lBase = lFP;
             // pCreate is false, so counting notes never adds a markup canvas. A page without one
             // reports 0.
-            if (getMarkUpCanvas(lBase, false))
+            if (getMarkUpCanvas(ref lBase, false))
             {
                 NAXCanvas lCanvas = (NAXCanvas)lBase;
                 return lCanvas.getNumCanvas();
@@ -1441,7 +1441,7 @@ namespace FenbeDor
             NAXFixedPage lFP = this.getFixedPage();
             NAXBase lBase = lFP;
             // pCreate is true, so a markup canvas is created when the page has none.
-            getMarkUpCanvas(lBase, true);
+            getMarkUpCanvas(ref lBase, true);
             NAXCanvas lCanvas = (NAXCanvas)lBase;
 
             this.assureFontPresent();
@@ -1459,7 +1459,7 @@ namespace FenbeDor
             NAXBase lBase = lFP;
             // A page without a markup canvas throws here rather than creating one. pIndex is
             // passed on to getCanvas without a range check.
-            if (!getMarkUpCanvas(lBase, false))
+            if (!getMarkUpCanvas(ref lBase, false))
             {
                 throw new System.Exception("ERR_ACCESS_PART_ID_OUT_OF_RANGE");
             }

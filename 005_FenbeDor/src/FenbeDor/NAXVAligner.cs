@@ -40,9 +40,9 @@ namespace FenbeDor {
           NAXMatrixAdapter mtx = new NAXMatrixAdapter(str);
           xS.write(mtx.getM11());
           xS.write(",");
-          xS.write(mtx.getM12());
-          xS.write(",");
           xS.write(mtx.getM21());
+          xS.write(",");
+          xS.write(mtx.getM12());
           xS.write(",");
           xS.write(mtx.getM22());
           mDeltaX = (mDeltaX + mtx.getOffsetX());

@@ -351,7 +351,7 @@ namespace NCommon
 
             if ((pBuffer[0] == 0xFF && pBuffer[1] == 0xFE) || (pBuffer[0] == 0xFE && pBuffer[1] == 0xFF))
             {
-                string str = System.Text.Encoding.Unicode.GetString(pBuffer, 0, (int)pLen);
+                string str = (pBuffer[0] == 0xFE ? System.Text.Encoding.BigEndianUnicode : System.Text.Encoding.Unicode).GetString(pBuffer, 0, (int)pLen);
 
                 strarray = System.Text.Encoding.UTF8.GetBytes(str);
 
@@ -604,8 +604,8 @@ namespace NCommon
             NStringAdapter tmp = new NStringAdapter(this.mString);
 
             int i = 0;
-            // The scan runs until a character that is not whitespace is found.
-            while (isWhite(tmp.getCharacter(i)))
+            // The scan runs until a character that is not whitespace is found, or to the end.
+            while (i < tmp.length() && isWhite(tmp.getCharacter(i)))
             {
                 ++i;
             }
@@ -619,7 +619,7 @@ namespace NCommon
                 --i;
             }
 
-            if (i > 0)
+            if (i >= 0)
             {
                 tmp.erase(i + 1, tmp.length() - i - 1);
             }

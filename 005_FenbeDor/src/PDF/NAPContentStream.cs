@@ -86,8 +86,7 @@ namespace PDF
         }
 
         /// <summary>
-        /// Looks for a dictionary key named Data, not at the stream body, so it may be false even
-        /// when stream bytes exist.
+        /// Checks that a stream body follows the dictionary.
         /// </summary>
         public bool hasData()
         {
@@ -95,7 +94,7 @@ namespace PDF
             dict.initialize(mNav);
             
             PDFNavigator valueNav = new PDFNavigator();
-            if( !dict.getKey( "Data", valueNav ) )
+            if( !dict.getStreamData( valueNav ) )
                 return false;
             
             return true;

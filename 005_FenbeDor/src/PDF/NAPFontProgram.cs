@@ -276,8 +276,7 @@ namespace PDF
         }
 
         /// <summary>
-        /// Checks for a dictionary key named Data, not for stream content, so it can report false
-        /// while getData still has bytes to return.
+        /// Checks that a stream body follows the dictionary, the bytes getData returns.
         /// </summary>
         public bool hasData()
         {
@@ -285,7 +284,7 @@ namespace PDF
             lDict.initialize(this.mNav);
             PDFNavigator valueObj = new PDFNavigator();
 
-            if (!lDict.getKey("Data", valueObj))
+            if (!lDict.getStreamData(valueObj))
             {
                 return false;
             }

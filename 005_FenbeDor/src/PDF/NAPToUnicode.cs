@@ -53,8 +53,7 @@ namespace PDF
             lDict.setKey("Length", pObject, true);
         }
         /// <summary>
-        /// Reads the stream body into pNav; hasData looks for a "Data" dictionary key, which is a
-        /// separate check from this read.
+        /// Reads the stream body into pNav; hasData checks that this body is there.
         /// </summary>
         public void getData(PDFNavigator pNav)
         {
@@ -67,7 +66,7 @@ namespace PDF
             PDFDictionary lDict = new PDFDictionary();
             lDict.initialize(mNav);
             PDFNavigator lObj = new PDFNavigator();
-            if (!lDict.getKey("Data", lObj))
+            if (!lDict.getStreamData(lObj))
             {
                 return false;
             }

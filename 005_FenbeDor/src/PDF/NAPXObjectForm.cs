@@ -108,7 +108,7 @@ namespace PDF
             PDFDictionary Dict = new PDFDictionary();
             Dict.initialize(mNav);
             PDFNavigator ValueNav = new PDFNavigator();
-            return Dict.getKey("Data", ValueNav);
+            return Dict.getStreamData(ValueNav);
         }
 
         public bool removeData()

@@ -462,7 +462,7 @@ namespace PDF
         }
 
         /**
-         * @brief checks if key for data is set.
+         * @brief checks if stream data is set.
          */
         public bool hasData()
         {
@@ -472,7 +472,7 @@ namespace PDF
 
             PDFNavigator nav = new PDFNavigator();
 
-            if (!dict.getKey("Data", nav))
+            if (!dict.getStreamData(nav))
             {
                 return false;
             }

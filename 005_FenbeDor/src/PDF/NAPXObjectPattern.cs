@@ -77,8 +77,7 @@ namespace PDF
 		{
 			PDFDictionary dict = new PDFDictionary();
 			dict.initialize(mNav);
-			// Reads the stream body into the caller's navigator. This path does not use the "Data"
-			// key that hasData() checks.
+			// Reads the stream body into the caller's navigator; hasData() checks that it is there.
 			dict.getStreamData(pNav);
 		}
 		public bool hasData()
@@ -87,7 +86,7 @@ namespace PDF
 			dict.initialize(mNav);
 
 			PDFNavigator indObj = new PDFNavigator();
-			if(!dict.getKey("Data", indObj))
+			if(!dict.getStreamData(indObj))
 				return false;
 			return true;
 		}

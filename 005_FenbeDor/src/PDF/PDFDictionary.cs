@@ -255,9 +255,9 @@ namespace PDF
                     // this capacity as the limit.
                     unzippedBuf.realloc(zippedBuf.mBufferAllocated * 16);
                     uint unzippedLength = (uint)(unzippedBuf.mBufferAllocated);
-                    NCommon.NUnzipFile.unzBuffer(zippedBuf.mBuffer, (uint)(zippedBuf.mBufferSize), unzippedBuf.mBuffer, unzippedLength);
-                    // The buffer size becomes the full capacity, so pLength reports sixteen times
-                    // the input size, not the inflated byte count.
+                    unzippedLength = NCommon.NUnzipFile.unzBuffer(zippedBuf.mBuffer, (uint)(zippedBuf.mBufferSize), unzippedBuf.mBuffer, unzippedLength);
+                    // The buffer size and pLength become the inflated byte count, at most the
+                    // capacity.
                     unzippedBuf.mBufferAllocated = (int)(unzippedLength);
                     unzippedBuf.mBufferSize = unzippedBuf.mBufferAllocated;
                     pLength = unzippedLength;

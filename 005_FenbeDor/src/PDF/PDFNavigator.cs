@@ -502,10 +502,10 @@ namespace PDF
 					writeHtmlDictionary(pOut);
 					break;
 				case PDFObjectType.ePDFName:
-					pOut.writeLine(asString());
+					pOut.writeLine(System.Security.SecurityElement.Escape(asString()));
 					break;
 				case PDFObjectType.ePDFString:
-					pOut.writeLine(asString());
+					pOut.writeLine(System.Security.SecurityElement.Escape(asString()));
 					break;
 				case PDFObjectType.ePDFBool:
 					pOut.writeLine(asString());
@@ -581,7 +581,7 @@ namespace PDF
 					throw new System.Exception("ERR_PDF_KEY_NOT_FOUND");
 				}
 				pOut.write("<li>");
-				pOut.write(lVector.atIndex(i));
+				pOut.write(System.Security.SecurityElement.Escape(lVector.atIndex(i)));
 				pOut.write(": ");
 				if (lFoundValue.getType()==PDFObjectType.ePDFIndirectReference)
 				{
@@ -680,7 +680,7 @@ namespace PDF
 				if (lWriteAsASCII)
 				{
 					pOut.write("<li><textarea rows=10 cols=80>");
-					pOut.write(lBuffer, 0, (uint) lStreamLength);
+					pOut.write(System.Security.SecurityElement.Escape(System.Text.Encoding.GetEncoding(28591).GetString(lBuffer, 0, lStreamLength)));
 					pOut.write("</textarea></li>");
 				}
 				else

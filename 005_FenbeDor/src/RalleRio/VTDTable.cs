@@ -83,9 +83,9 @@ namespace RalleRio {
             // Only the first mLength entries are copied into a new array, so the clone's buffer is
             // independent.
             Array.Copy(mBuffer, 0, pClone.mBuffer, 0, mLength); // stand-in for memcpy
-            // The register list is shared by reference, not copied. Inserting into or removing
-            // from either table shifts the indices seen by the other.
-            pClone.mInvariantIDRegister = mInvariantIDRegister;
+            // The register list is copied too, so inserting into or removing from either table
+            // leaves the other's indices alone.
+            pClone.mInvariantIDRegister = new List<uint>(mInvariantIDRegister);
             pClone.mSerial = mSerial;
         }
 

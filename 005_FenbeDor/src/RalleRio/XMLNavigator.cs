@@ -58,9 +58,8 @@ namespace RalleRio
 			mInvariantID = pID;
 		}
 
-		public void getNodeInfo( uint lPos, uint lLen )
+		public void getNodeInfo( out uint lPos, out uint lLen )
 		{
-			// Both parameters are passed by value, so the caller never sees these assignments.
 			lPos = current().mParsedOffset;
 			lLen = current().mParsedLength;
 		}
