@@ -4,15 +4,17 @@ namespace Cal.CalIO
 {
     /// <summary>
     /// The CIE 1931 2 degree observer as the multi-lobe Gaussian fit of Wyman, Sloan and Shirley
-    /// (2013), which follows the tabulated functions to about one percent.
+    /// (2013), which follows the tabulated functions to about one percent. It is used from 400 to
+    /// 700 nm: beyond, the fit's lobes no longer keep the ratios of the tables, so the locus the
+    /// CIE charts draw from it would turn back on itself.
     /// </summary>
     internal sealed class AnalyticObserver : IColorMatchingFunction
     {
         public static readonly AnalyticObserver CIE1931 = new AnalyticObserver();
 
-        public double Min_nm { get { return 380; } }
+        public double Min_nm { get { return 400; } }
 
-        public double Max_nm { get { return 780; } }
+        public double Max_nm { get { return 700; } }
 
         public void GetValues(double nm, out double xBar, out double yBar, out double zBar)
         {
