@@ -26,6 +26,17 @@ namespace ClientApps.Tests.CalMAN_Workflow
             Assert.True(measuredMax > measuredMin);
             Assert.Equal(System.Math.Min(measuredMin, targetMin), min);
             Assert.Equal(System.Math.Max(measuredMax, targetMax), max);
+
+            BrightnessWindow brightness = (BrightnessWindow)history.AddNewChart(new ChildWindowSaved() { ItemType = ChildWindowTypes.BRIGHTNESS }, true);
+            Assert.Equal("Yn", brightness.LineChartVM.MeasuredBindings.Single().DependentPath);
+        }
+
+        [Fact]
+        public void ACieBackgroundWithoutAMeasuredGamutKeepsTheColoursOfTheLocus()
+        {
+            System.Drawing.Bitmap background = (System.Drawing.Bitmap)GamutBounds.GetCIEBackground(CIEtypes_3D.xy, 100, 0m, 0.8m, 0m, 0.8m);
+            System.Drawing.Color white = background.GetPixel(39, background.Height - 42);
+            Assert.True(white.R > 200 && white.G > 200 && white.B > 200, white.ToString());
         }
     }
 }

@@ -26,6 +26,15 @@ namespace ClientApps.Tests.CalMAN_Workflow
             Assert.Equal("Y: {0}", window.FieldChooserProp.DataFieldFormatString);
             DataFieldWindow restored = (DataFieldWindow)ChildWindowFactory.RestoreChildWindowSaved(window.GetXMLData(), history, app);
             Assert.Equal("Y", restored.FieldChooserProp.MyDataSource.CurrentPropertyName.Key);
+
+            ChildWindowSaved preferencesDefaults = new ChildWindowSaved() { ItemType = ChildWindowTypes.DATAFIELD };
+            preferencesDefaults.Properties.Add(new ChildWindowSavedProperty("DataProvider", DataProviderTypes.APP_PREFRENCES.ToString()));
+            DataFieldWindow preferences = (DataFieldWindow)history.AddNewChart(preferencesDefaults, true);
+            BaseCalDataSource preferencesSource = preferences.FieldChooserProp.MyDataSource;
+            preferencesSource.CurrentPropertyName = preferencesSource.PropertyNames.First(name => name.Key == "ICC_Version");
+            string before = preferences.CurrentDataField.ValueAsString;
+            preferencesSource.CurrentDataSource = new AppColorspaceSettings() { ICC_Version = context.Options.UI_Options.ICC_Version == ICC_Versions.V4 ? ICC_Versions.V2 : ICC_Versions.V4 };
+            Assert.NotEqual(before, preferences.CurrentDataField.ValueAsString);
         }
     }
 }

@@ -48,12 +48,36 @@ namespace ClientApps.Tests.FenbeDorTests
             Assert.Equal(2, lPages.getCount());
 
             NAPContentStream lContents = lPages.getKids().getPage(0).getContents();
+            Assert.True(lContents.hasData());
             var lData = new PDFNavigator();
             lContents.getData(lData);
             string lText = lData.asStringWithLength(lContents.getLength());
             // TinyFont gives character c the glyph c - 31, so "Hello" is drawn as glyphs 41, 70, 77, 77, 80.
             string lGlyphs = string.Concat(lText.Split('<').Skip(1).Select(s => (char)(Convert.ToInt32(s.Substring(0, 4), 16) + 31)));
             Assert.Equal("Hello World", lGlyphs);
+        }
+
+        [Fact]
+        public void WritesTheObjectsAsHtmlWithTheirTextAsText()
+        {
+            var lFile = new PDFFile();
+            lFile.initialize();
+            lFile.create(mPdf);
+            var lInfo = new PDFNavigator();
+            Assert.True(lFile.mTrailer.getKey("Info", lInfo));
+            var lReference = new PDFIndirectReference();
+            lReference.initialize(lInfo);
+            Assert.True(lReference.resolve(lInfo));
+            var lDictionary = new PDFDictionary();
+            lDictionary.initialize(lInfo);
+            lDictionary.setKey("Title", "(a<b & c)", true);
+            var lBuffer = new MemoryStream();
+            var lStream = new NOutputStream();
+            lStream.setStream(new BinaryWriter(lBuffer));
+            lFile.writeHtml(lStream);
+            string lHtml = System.Text.Encoding.UTF8.GetString(lBuffer.ToArray());
+            Assert.Contains("<li>Title: (a&lt;b &amp; c)", lHtml);
+            Assert.Contains("<a href=\"#obj1-0\">ref 1 0</a>", lHtml);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using FenbeDor;
 using NCommon;
 using Xunit;
@@ -74,6 +75,27 @@ namespace ClientApps.Tests.FenbeDorTests
                 + "\" UnicodeString=\"Hello &#87;orld\" Fill=\"#000000\"/>");
             lPackage.writePackageToFile(mFile);
             Assert.Equal("Hello World", Text(NAPackage.readPackageFromFile(mFile), 0, 0));
+        }
+
+        [Fact]
+        public void ReadsAPageWrittenAsBigEndianUtf16()
+        {
+            NAPackage lPackage = BuildPackage(mFile);
+            NAFixedPagePart lPage = lPackage.getDocument(0).getPage(0);
+            System.Text.Encoding lEncoding = System.Text.Encoding.BigEndianUnicode;
+            byte[] lPageData = lEncoding.GetPreamble().Concat(lEncoding.GetBytes("<FixedPage Width=\"816\" Height=\"1056\"><Glyphs OriginX=\"20\" OriginY=\"50\" FontRenderingEmSize=\"12\" FontUri=\""
+                + FontName + "\" UnicodeString=\"Big endian\" Fill=\"#000000\"/></FixedPage>")).ToArray();
+            lPage.copyBufferInMemory(lPageData, (uint)lPageData.Length);
+            Assert.Equal("Big endian", lPage.getContent());
+        }
+
+        [Fact]
+        public void CountsTheNotesOfAPageWithAMarkupCanvas()
+        {
+            NAPackage lPackage = BuildPackage(mFile);
+            Assert.Equal(0u, lPackage.getDocument(0).getPage(0).getNumberOfNotes());
+            lPackage.getDocument(0).getPage(0).addRawContent("<Canvas Name=\"nixpsmarkup\"><Canvas/></Canvas>");
+            Assert.Equal(1u, Reread(lPackage).getDocument(0).getPage(0).getNumberOfNotes());
         }
 
         [Fact]
