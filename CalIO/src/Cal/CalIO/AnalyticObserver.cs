@@ -4,21 +4,21 @@ namespace Cal.CalIO
 {
     /// <summary>
     /// The CIE 1931 2 degree observer as the multi-lobe Gaussian fit of Wyman, Sloan and Shirley
-    /// (2013), which follows the tabulated functions to about one percent. It is used from 400 to
-    /// 700 nm: beyond, the fit's lobes no longer keep the ratios of the tables, so the locus the
-    /// CIE charts draw from it would turn back on itself.
+    /// (2013), which follows the tabulated functions to about one percent, from 380 to 780 nm. Its
+    /// chromaticities trace the spectral locus only from 410 to 644 nm, the range it reports:
+    /// beyond, the lobes' tails no longer keep the tables' ratios and the locus would turn back.
     /// </summary>
     internal sealed class AnalyticObserver : IColorMatchingFunction
     {
         public static readonly AnalyticObserver CIE1931 = new AnalyticObserver();
 
-        public double Min_nm { get { return 400; } }
+        public double Min_nm { get { return 410; } }
 
-        public double Max_nm { get { return 700; } }
+        public double Max_nm { get { return 644; } }
 
         public void GetValues(double nm, out double xBar, out double yBar, out double zBar)
         {
-            if (nm < Min_nm || nm > Max_nm)
+            if (nm < 380 || nm > 780)
             {
                 xBar = yBar = zBar = 0;
                 return;
