@@ -24,7 +24,7 @@ namespace CalMAN_Workflow
             {
                 (e.NewValue as ICalDataSourceProvider).PropertyChanged += GenericCalDataSourcePropertyChanged;
             }
-            OnPropertyChanged("PropertyValue");
+            SetFieldValue();
         }
 
         private void GenericCalDataSourcePropertyChanged(Object sender, PropertyChangedEventArgs e)
