@@ -17,8 +17,9 @@ namespace FenbeDor
 
 
         /// <summary>
-        /// The values are read as M11, M12, M21, M22, OffsetX, OffsetY, but the second value goes
-        /// to mM21 and the third to mM12. With "1,2,3,4,5,6", mM21 is 2 and mM12 is 3.
+        /// The values are read as M11, M12, M21, M22, OffsetX, OffsetY. NAMatrix keeps the x term
+        /// of y' in mM21 and the y term of x' in mM12, so the second value goes to mM21 and the
+        /// third to mM12. With "1,2,3,4,5,6", mM21 is 2 and mM12 is 3.
         /// </summary>
         public NAXMatrixAdapter(String pObject)
         {
