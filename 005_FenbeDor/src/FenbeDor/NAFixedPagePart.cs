@@ -531,7 +531,8 @@ namespace FenbeDor
                                 ++(pReplaced);
                             }
 
-                            lNav.setAttributeValueString("UnicodeString", lNewUcAdapter.mString);
+                            // The spliced text is the raw, already encoded attribute value.
+                            lNav.setAttributeValueString("UnicodeString", lNewUcAdapter.mString, false);
 
                             // Indices refers to glyphs of the old text, so it is emptied whenever
                             // the text is rewritten.

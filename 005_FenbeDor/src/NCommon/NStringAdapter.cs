@@ -431,12 +431,12 @@ namespace NCommon
 
         /// <summary>
         /// Turns XML entities back into characters. A leading "{}" escape prefix is dropped. The
-        /// result is false when an '&amp;' has no closing ';'. Other bytes are appended one char
-        /// per byte.
+        /// result is false when an '&amp;' has no closing ';'. Other characters are kept as they
+        /// are.
         /// </summary>
         public static bool decodeEntities(string pStringWithEntitiesStr, out string pString)
         {
-            byte[] pStringWithEntities = System.Text.Encoding.UTF8.GetBytes(pStringWithEntitiesStr);
+            char[] pStringWithEntities = pStringWithEntitiesStr.ToCharArray();
 
             pString = "";
 
@@ -512,7 +512,7 @@ namespace NCommon
                                 else
                                 {
                                     UInt32 val;
-                                    if (UInt32.TryParse(System.Text.Encoding.UTF8.GetString(pStringWithEntities, (int)startentity + 2, (int)(i - startentity - 2)), out val))
+                                    if (UInt32.TryParse(new string(pStringWithEntities, (int)startentity + 2, (int)(i - startentity - 2)), out val))
                                         pString = pString + NStringAdapter.getUTF8StringFromUnicodeCharacter(val);
                                     break;
                                 }
@@ -532,12 +532,12 @@ namespace NCommon
         }
 
         /// <summary>
-        /// Escapes the five XML special characters, so a&lt;b becomes a&amp;lt;b. All other bytes
-        /// are appended one char per byte.
+        /// Escapes the five XML special characters, so a&lt;b becomes a&amp;lt;b. All other
+        /// characters are kept as they are.
         /// </summary>
         public static void encodeEntities(string pStringStr, out string pStringWithEntities )
         {
-            byte[] pString = System.Text.Encoding.UTF8.GetBytes(pStringStr);
+            char[] pString = pStringStr.ToCharArray();
 
             pStringWithEntities = "";
 

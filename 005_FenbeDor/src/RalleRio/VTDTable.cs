@@ -500,8 +500,8 @@ namespace RalleRio {
             lChildStart = lNextElementStart - 1;
 
             // The current offset is the string ID returned by addString, not a buffer position.
-            // The length is in characters of the decoded tag name.
-            lChildStart = insertTokenAfter(lChildStart, TokenType.TOKEN_ENDING_TAG, pUpdatePos, lCurrentEntry.mNestingDepth, lStringID, (uint)lTagName.Length, lCurrentEntry.mPrefixLength);
+            // The length is in UTF-8 bytes of the tag name.
+            lChildStart = insertTokenAfter(lChildStart, TokenType.TOKEN_ENDING_TAG, pUpdatePos, lCurrentEntry.mNestingDepth, lStringID, (uint)Encoding.UTF8.GetByteCount(lTagName), lCurrentEntry.mPrefixLength);
 
             return lChildStart;
         }

@@ -313,12 +313,12 @@ namespace RalleRio
 				lNew = mDoc.addString( lEncoded );
 				// The new text is added to the end of the document buffer and the token is pointed
 				// there; the old bytes stay in the buffer.
-				mVTDTable.relocateToken(lIndex, lNew, (uint)lEncoded.Length );
+				mVTDTable.relocateToken(lIndex, lNew, (uint)Encoding.UTF8.GetByteCount(lEncoded) );
 			}
 			else
 			{
 				lNew = mDoc.addString( pValue );
-				mVTDTable.relocateToken(lIndex, lNew, (uint)pValue.Length ); 
+				mVTDTable.relocateToken(lIndex, lNew, (uint)Encoding.UTF8.GetByteCount(pValue) ); 
 			}
 
 
@@ -371,19 +371,19 @@ namespace RalleRio
 				lNewValOff = mDoc.addString(lEncoded);
 				// The value is inserted first and the name second, both right after the element,
 				// so the name ends up in front of its value.
-				mVTDTable.insertTokenAfter(lElementIndex, TokenType.TOKEN_ATTR_VAL, lOffset, lElement.mNestingDepth, lNewValOff, (uint)lEncoded.Length, 0);
+				mVTDTable.insertTokenAfter(lElementIndex, TokenType.TOKEN_ATTR_VAL, lOffset, lElement.mNestingDepth, lNewValOff, (uint)Encoding.UTF8.GetByteCount(lEncoded), 0);
 			}
 
 			else
 			{
 				lNewValOff =  mDoc.addString(pValue);
-				mVTDTable.insertTokenAfter(lElementIndex, TokenType.TOKEN_ATTR_VAL, lOffset, lElement.mNestingDepth, lNewValOff, (uint)pValue.Length, 0);
+				mVTDTable.insertTokenAfter(lElementIndex, TokenType.TOKEN_ATTR_VAL, lOffset, lElement.mNestingDepth, lNewValOff, (uint)Encoding.UTF8.GetByteCount(pValue), 0);
 			}
 
 		
 
 			uint lStringOffset = mDoc.addString(pName);
-			mVTDTable.insertTokenAfter( lElementIndex, TokenType.TOKEN_ATTR_NAME, lOffset, lElement.mNestingDepth, lStringOffset, (uint)pName.Length, lPrefix );
+			mVTDTable.insertTokenAfter( lElementIndex, TokenType.TOKEN_ATTR_NAME, lOffset, lElement.mNestingDepth, lStringOffset, (uint)Encoding.UTF8.GetByteCount(pName), lPrefix );
 			
 
 			return true;
@@ -445,7 +445,7 @@ namespace RalleRio
 				// lStartTag receives the text offset to use for it.
 				uint lIndex = mVTDTable.findMatchingClosingTag( mDoc, getIndex(), true, out lStartTag );
 				uint lStr = mDoc.addString( pStr );
-				lNewChildID = mVTDTable.insertTokenAfter( lIndex - 1, lType, lStartTag, (byte)(lTmpElement.mNestingDepth + 1), lStr, (uint)pStr.Length, lPrefix );
+				lNewChildID = mVTDTable.insertTokenAfter( lIndex - 1, lType, lStartTag, (byte)(lTmpElement.mNestingDepth + 1), lStr, (uint)Encoding.UTF8.GetByteCount(pStr), lPrefix );
 				if( pGoToChild )
 					mInvariantID = mVTDTable.getInvariantIDForIndex( lNewChildID );
 			}
@@ -454,7 +454,7 @@ namespace RalleRio
 				uint lStr = mDoc.addString( pStr );
 				// Under the root the child is created at the start of the root; the returned index
 				// is one past the new token, hence the - 1 below.
-				lNewChildID = mVTDTable.createToken( lType, 1, mVTDTable.getStartOfRoot(), lPrefix, lStr, (uint)pStr.Length );
+				lNewChildID = mVTDTable.createToken( lType, 1, mVTDTable.getStartOfRoot(), lPrefix, lStr, (uint)Encoding.UTF8.GetByteCount(pStr) );
 				if( pGoToChild )
 					mInvariantID = mVTDTable.getInvariantIDForIndex( lNewChildID-1 );
 			}
@@ -578,7 +578,7 @@ namespace RalleRio
 			uint lStr = mDoc.addString(pStr);
 
 			// Inserting after index - 1 puts the new tag directly in front of the current element.
-			uint lNewSiblingID = mVTDTable.insertTokenAfter( getIndex()-1, TokenType.TOKEN_STARTING_TAG, lOffset, lTmpElement.mNestingDepth, lStr, (uint)pStr.Length, lPrefix );
+			uint lNewSiblingID = mVTDTable.insertTokenAfter( getIndex()-1, TokenType.TOKEN_STARTING_TAG, lOffset, lTmpElement.mNestingDepth, lStr, (uint)Encoding.UTF8.GetByteCount(pStr), lPrefix );
 			if( pGoToSibling )
 				mInvariantID = mVTDTable.getInvariantIDForIndex( lNewSiblingID );
 			return true;
@@ -611,12 +611,12 @@ namespace RalleRio
 				string lEncoded = "";
 				XMLString.encodeEntities( pStr, (uint)pStr.Length, out lEncoded );
 				lStr = mDoc.addString(lEncoded);
-				lStrLen = (uint)(lEncoded.Length);
+				lStrLen = (uint)Encoding.UTF8.GetByteCount(lEncoded);
 			}
 			else
 			{
 				lStr = mDoc.addString(pStr);
-				lStrLen = (uint)pStr.Length;
+				lStrLen = (uint)Encoding.UTF8.GetByteCount(pStr);
 			}
 			
 			// Text that already sits just before the closing tag is pointed at the new string;

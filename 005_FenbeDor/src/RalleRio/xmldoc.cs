@@ -290,14 +290,13 @@ namespace RalleRio
 		
 		public uint addString (string pString)
 		{
-			// Capacity is the update position plus the string length plus 6 spare bytes; for
-			// example position 100 and a 10-char string reserve 116.
-			reserveForUpdates (mCurrentVersion.mUpdatePosition + (uint)pString.Length + (uint)6);
-			// The count copied is pString.Length, which is the number of characters, not the
-			// number of UTF-8 bytes.
-			System.Array.Copy(System.Text.Encoding.UTF8.GetBytes(pString), 0, mCurrentVersion.mBuffer, mCurrentVersion.mUpdatePosition, pString.Length);
+			// Capacity is the update position plus the string's UTF-8 length plus 6 spare bytes;
+			// for example position 100 and a 10-byte string reserve 116.
+			byte[] lBytes = System.Text.Encoding.UTF8.GetBytes(pString);
+			reserveForUpdates (mCurrentVersion.mUpdatePosition + (uint)lBytes.Length + (uint)6);
+			System.Array.Copy(lBytes, 0, mCurrentVersion.mBuffer, mCurrentVersion.mUpdatePosition, lBytes.Length);
 		    uint lUpdatePosition = mCurrentVersion.mUpdatePosition;
-			mCurrentVersion.mUpdatePosition += (uint)pString.Length;
+			mCurrentVersion.mUpdatePosition += (uint)lBytes.Length;
 
 			// The offset where the string starts is returned so the caller can point at it from
 			// the document.

@@ -146,6 +146,19 @@ namespace ClientApps.Tests.FenbeDorTests
         }
 
         [Fact]
+        public void ReplacesTextBesideAccentsAndEntities()
+        {
+            NAPackage lPackage = BuildPackage(mFile);
+            lPackage.getDocument(0).getPage(0).addRawContent("<Glyphs OriginX=\"20\" OriginY=\"80\" FontRenderingEmSize=\"12\" FontUri=\""
+                + FontName + "\" UnicodeString=\"Caf\u00e9 &amp; cr\u00e8me\" Fill=\"#000000\"/>");
+            lPackage = Reread(lPackage);
+            var lReplace = new NAVDocumentSearchAndReplace(new NProgressReporter(), "cr\u00e8me", "creme", null, false);
+            lPackage.accept(lReplace, lPackage.getDocument(0).getPackageID());
+            Assert.Equal(1u, lReplace.getNumReplaced());
+            Assert.Equal("Hello WorldCaf\u00e9 & creme", Text(Reread(lPackage), 0, 0));
+        }
+
+        [Fact]
         public void SkipsAReplacementTheFontHasNoGlyphsFor()
         {
             NAPackage lPackage = BuildPackage(mFile);
