@@ -636,6 +636,9 @@ namespace CalMAN_Workflow
             double actualBlue_xDiff, actualBlue_yDiff, bigYPercentBlue;
             bool resultIsGoodBlue = verifyMeasures(BlueRefmeas, BlueTarmeas, out actualBlue_xDiff, out actualBlue_yDiff, out bigYPercentBlue);
 
+            if (!(resultIsGood && resultIsGoodRed && resultIsGoodGreen && resultIsGoodBlue))
+                UI_IUserInteraction.ShowUserMessage(Localizer.LOC("PROFILE_DRIFT"), "", MessageBoxIcon.Exclamation);
+
             // If we arent targetting the screen, we don't need to check the matrix.
 
             if (! (IsTargetFacingScreen && ReferenceFacingProjector) )

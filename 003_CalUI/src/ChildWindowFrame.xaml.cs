@@ -458,8 +458,8 @@ namespace CalUI
         }
 
         /// <summary>
-        /// For right and bottom edges the cursor position is the new size itself; the
-        /// exact-equality tests only clamp values that equal a limit exactly.
+        /// For right and bottom edges the cursor position is the new size itself, held between
+        /// the Min and Max sizes.
         /// </summary>
         private void Resize_Width_Right()
         {
@@ -467,9 +467,9 @@ namespace CalUI
 
             if (WindowLogic != null)
             {
-                if (_X == this.MinWidth)
+                if (_X <= this.MinWidth)
                     WindowLogic.BaseProps.ChildWidth = this.MinWidth;
-                else if (_X == this.MaxWidth)
+                else if (_X >= this.MaxWidth)
                     WindowLogic.BaseProps.ChildWidth = this.MaxWidth;
                 else
                     WindowLogic.BaseProps.ChildWidth = _X;
@@ -495,9 +495,9 @@ namespace CalUI
 
             if (WindowLogic != null)
             {
-                if (_Y == this.MinHeight)
+                if (_Y <= this.MinHeight)
                     WindowLogic.BaseProps.ChildHeight = this.MinHeight;
-                else if (_Y == this.MaxHeight)
+                else if (_Y >= this.MaxHeight)
                     WindowLogic.BaseProps.ChildHeight = this.MaxHeight;
                 else
                     WindowLogic.BaseProps.ChildHeight = _Y;

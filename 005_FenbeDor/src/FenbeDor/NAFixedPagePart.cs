@@ -712,7 +712,7 @@ namespace FenbeDor
             pHeight = lNav.getAttributeValueAsDouble("Height");
         }
 
-        public void getCachedPageSize(double pWidth, double pHeight)
+        public void getCachedPageSize(out double pWidth, out double pHeight)
         {
             pWidth = mCachedWidth;
             pHeight = mCachedHeight;
@@ -1476,7 +1476,7 @@ namespace FenbeDor
             mLinkCache.clear();
         }
 
-        public bool getCacheLink(string lLink, uint pObjectID)
+        public bool getCacheLink(string lLink, ref uint pObjectID)
         {
             if (!mLinkCache.find(lLink).mHasValue)
             {
@@ -1496,10 +1496,10 @@ namespace FenbeDor
         public double mCachedWidth;
         public double mCachedHeight;
 
-        public NASelectionBase mSelectionBase;
+        public NASelectionBase mSelectionBase = new NASelectionBase();
         public NCommon.NVector<NANote> mNotes = new NVector<NANote>();
 
         /*caches a link that was previously searched or created during this lifetime*/
-        public NCommon.NMap<string, uint> mLinkCache;
+        public NCommon.NMap<string, uint> mLinkCache = new NCommon.NMap<string, uint>();
     }
 }

@@ -670,6 +670,11 @@ namespace PDF
 						lBuffer = lBuffer1;
 						lStreamLength = (int) lDecompressedLength;
 					}
+					else
+					{
+						// other filters: the data as it is stored
+						lStreamData.toBufferWithLength((uint) lStreamLength, lBuffer);
+					}
 				}
 				else
 				{
@@ -1000,7 +1005,7 @@ namespace PDF
 					int lStreamLength = lLengthValue.asInt32();
 					
 					lEnd.skip(lStreamLength);
-					while (!lEnd.advance("endstream"))
+					while (!lEnd.eof() && !lEnd.advance("endstream"))
 					{
 						lEnd.skip(1);
 					}

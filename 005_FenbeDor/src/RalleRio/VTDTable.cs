@@ -97,7 +97,10 @@ namespace RalleRio {
             mCursor = 0;
             mStartOfRoot = 0;
             mXMLStringSemaphore = 0;
-            mSerial = 0;
+            // As in the constructor, register slot 0 is the placeholder for serial 0.
+            mInvariantIDRegister.Clear();
+            mInvariantIDRegister.Add(0);
+            mSerial = (uint)mInvariantIDRegister.Count;
 
             mCheckSemaphore = true;
         }

@@ -78,6 +78,20 @@ namespace ClientApps.Tests.FenbeDorTests
             string lHtml = System.Text.Encoding.UTF8.GetString(lBuffer.ToArray());
             Assert.Contains("<li>Title: (a&lt;b &amp; c)", lHtml);
             Assert.Contains("<a href=\"#obj1-0\">ref 1 0</a>", lHtml);
+
+            // a stream with a filter other than FlateDecode shows its data as it is stored
+            string lPdf = "%PDF-1.4\n1 0 obj\n<< /Type /Catalog >>\nendobj\n"
+                + "2 0 obj\n<< /Length 11 /Filter /ASCIIHexDecode >>\nstream\n48656C6C6F>\nendstream\nendobj\n";
+            lPdf += "xref\n0 3\n0000000000 65535 f \n" + lPdf.IndexOf("1 0 obj").ToString("D10") + " 00000 n \n"
+                + lPdf.IndexOf("2 0 obj").ToString("D10") + " 00000 n \ntrailer\n<< /Size 3 /Root 1 0 R >>\nstartxref\n"
+                + lPdf.Length + "\n%%EOF";
+            lFile = new PDFFile();
+            lFile.initialize();
+            lFile.readFromMemory(mPdf, lPdf);
+            lBuffer = new MemoryStream();
+            lStream.setStream(new BinaryWriter(lBuffer));
+            lFile.writeHtml(lStream);
+            Assert.Contains("<textarea rows=10 cols=80>48656C6C6F&gt;</textarea>", System.Text.Encoding.UTF8.GetString(lBuffer.ToArray()));
         }
 
         [Fact]
